@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+
+namespace ZALNERO.ABControlPanel.Controllers
+{
+    /// <summary>
+    /// Forwards Activate and Deactivate to each added controller in insertion order.
+    /// </summary>
+    class ControllerGroup : IController
+    {
+        readonly List<IController> testControllers = new List<IController>();
+
+        public void Activate()
+        {
+            foreach (var c in testControllers)
+            {
+                c.Activate();
+            }
+        }
+
+        public void Deactivate()
+        {
+            foreach (var c in testControllers)
+            {
+                c.Deactivate();
+            }
+        }
+
+        public void Add(IController testController)
+        {
+            testControllers.Add(testController);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZALNERO.ABControlPanel.Controllers
+{
+    /// <summary>
+    /// Controllers are switched on and off through these two calls.
+    /// </summary>
+    internal interface IController
+    {
+        void Activate();
+
+        void Deactivate();
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZALNERO.ABControlPanel.Views
+{
+    internal interface IFrame
+    {
+        /// <summary>
+        /// Close frame.
+        /// </summary>
+        void Close();
+    }
+}

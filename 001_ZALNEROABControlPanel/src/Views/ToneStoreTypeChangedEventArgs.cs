@@ -1,0 +1,14 @@
+using System;
+
+using ZALNERO.AUD.AUDLogic;
+
+namespace ZALNERO.ABControlPanel.Views
+{
+	internal class ToneStoreTypeChangedEventArgs : EventArgs
+	{
+		/// <summary>
+		/// Carries the newly selected tone store type, an enum defined in TestLogic.
+		/// </summary>
+		public TestLogic.ToneStoreType StoreType { get; set; }
+	}
+}

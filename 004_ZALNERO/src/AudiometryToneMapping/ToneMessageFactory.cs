@@ -1,0 +1,48 @@
+using System;
+using ZALNERO.AUD.AUDLogic.TestLogic;
+using ZenveNo.AudiogramSuiteAndModuleInterface;
+using ZenveNo.GeneralSuiteAndModuleInterface;
+using AuditBaseCommunication;
+
+namespace AudiometryToneMapping{
+
+internal static class ToneMessageFactory {
+
+	public static AuditBaseCommunication.TonePointStoredMessage  CreateTonePointMessage( ZenveNo.GeneralSuiteAndModuleInterface.EarSide side, double frequency, double intensity, bool maskingFlag, double maskingLevel, ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus status, ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType storeType, ZenveNo.AudiogramSuiteAndModuleInterface.ConductionTypes conductionType   )
+{
+	// Casts to int truncate toward zero, so 1000.9 Hz becomes 1000 and -2.5 dB becomes -2. Any
+	// side other than Right maps to Left, and any status other than Valid maps to Invalid.
+	AuditBaseCommunication.TonePointStoredMessage tonePointStoredMessage = new AuditBaseCommunication.TonePointStoredMessage {
+		Side = side == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? AuditBaseCommunication.TonePointStoredMessage.EarSide.Right : AuditBaseCommunication.TonePointStoredMessage.EarSide.Left,
+		Frequency = (int)frequency,
+		Intensity = (int)intensity,
+		MaskingFlag = maskingFlag,
+		MaskingLevel = (int)maskingLevel,
+		Status = status == ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus.Valid? AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.Valid:AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.Invalid
+		};
+		// Bone conduction takes precedence, so storeType is ignored for bone points.
+		if (conductionType == ZenveNo.AudiogramSuiteAndModuleInterface.ConductionTypes.BoneConduction)
+		{
+			tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.Bone;
+		}
+		else
+		{
+			// A storeType other than AIR, UCL or MCL leaves Type at its initial value.
+			switch (storeType)
+			{
+				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.AIR:
+					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.Air;
+					break;
+				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.UCL:
+					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.UCL;
+					break;
+				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.MCL:
+					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.MCL;
+					break;
+			}
+		}
+		return tonePointStoredMessage;
+	}
+}
+
+}

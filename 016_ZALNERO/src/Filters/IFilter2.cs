@@ -1,0 +1,10 @@
+namespace Filters
+{
+    /// <summary>
+    /// Filter given only by its coefficient array.
+    /// </summary>
+    internal interface IFilter2
+    {
+        double[] Coefficients { get; }
+    }
+}
