@@ -1,0 +1,10 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public enum FreeFieldMode
+    {
+        NoFreeField,
+        FreeField,
+        Monaural,
+        Binaural,
+    }
+}

@@ -1,0 +1,6 @@
+using ZenveNo.StandardCommunication;
+
+namespace ZenveNo.GeneralHardware
+{
+    public delegate void ConnectionEstablished(IStandardCommunication communication);
+}

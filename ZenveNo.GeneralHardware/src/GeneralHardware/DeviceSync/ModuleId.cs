@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.DeviceSync
+{
+    public enum ModuleId
+    {
+        None,
+        Audiometry,
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZenveNo.GeneralHardware
+{
+    public enum HWConductionTypes
+    {
+        none,
+        air,
+        bone,
+        freeField,
+        insert,
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenveNo.GeneralHardware
+{
+    public enum HWEarSide
+    {
+        Undefined,
+        Left,
+        Right,
+        Bilateral,
+    }
+}

@@ -1,0 +1,11 @@
+namespace ZenveNo.GeneralHardware
+{
+    public enum HWSpeechMeasurementTypes
+    {
+        NONE,
+        SRT,
+        MCL_BUL,
+        MCL_UCL_BUL,
+        TMLU,
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveNo.HardwareControl.Hardware
+{
+    public interface IWaveFileControl
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenveNo.HardwareControl.Hardware
+{
+    public enum SignalType
+    {
+        None,
+    }
+}
