@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
+using Common = ZenveNo;
 
 namespace ZALNERO.ABControlPanel.Hardware
 {

@@ -6,6 +6,7 @@ using ZenveNo.GeneralHardware.Auxiliary;
 using IAControls;
 using CommonTools;
 using FormsKeys = System.Windows.Forms.Keys;
+using Common = ZenveNo;
 
 namespace ZALNERO.ABControlPanel.Keyboard
 {

@@ -1,4 +1,5 @@
 using ZenveNo.UI;
+using Common = ZenveNo;
 
 namespace ZALNERO.ABControlPanel.Views
 {

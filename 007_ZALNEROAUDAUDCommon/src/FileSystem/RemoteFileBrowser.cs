@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using ZenveNo.UI;
+using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDCommon.FileSystem
 {

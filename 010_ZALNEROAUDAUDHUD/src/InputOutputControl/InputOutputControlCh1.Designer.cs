@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZenveNo.UI;
+using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 {

@@ -8,6 +8,7 @@ using ZALNERO.AUD.AUDLogic;
 using ZALNERO.AUD.AUDLogic.TestLogic;
 
 using ZALNERO.AUD.SettingsData;
+using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 {
