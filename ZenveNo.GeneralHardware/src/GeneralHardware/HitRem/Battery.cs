@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.HitRem
+{
+    /// <summary>Battery type simulated by the battery simulator.</summary>
+    public enum Battery
+    {
+        Default = 0,
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware.HitRem.Calibration
+{
+    public interface ICouplerCalibration
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenveNo.GeneralHardware.HitRem
+{
+    public enum DelayMeasureType
+    {
+        Time = 0,
+        TimeLinear,
+        Phase,
+        Unit,
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware.HitRem
+{
+    public interface ITripleFrequencyMeasurement : IHitRemBase
+    {
+    }
+}

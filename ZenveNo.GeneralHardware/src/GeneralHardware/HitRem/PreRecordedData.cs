@@ -1,0 +1,37 @@
+using System.IO;
+
+namespace ZenveNo.GeneralHardware.HitRem
+{
+    /// <summary>A stored spectrum of a pre-recorded input/output configuration.</summary>
+    public class PreRecordedData
+    {
+        public double[] Levels { get; set; }
+
+        public PreRecordedData()
+        {
+            Levels = new double[0];
+        }
+
+        public void ReadRawData(byte[] data)
+        {
+            var reader = new BinaryReader(new MemoryStream(data));
+            Levels = new double[data.Length / sizeof(float)];
+            for (int i = 0; i < Levels.Length; i++)
+            {
+                Levels[i] = reader.ReadSingle();
+            }
+        }
+
+        public byte[] WriteRawData()
+        {
+            var stream = new MemoryStream();
+            var writer = new BinaryWriter(stream);
+            foreach (double level in Levels)
+            {
+                writer.Write((float)level);
+            }
+            writer.Flush();
+            return stream.ToArray();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.HitRem
+{
+    /// <summary>Stimulus of a HitRem measurement.</summary>
+    public enum SignalType
+    {
+        None = 0,
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.HitRem
+{
+    public enum WarningCode
+    {
+        None = 0,
+        LowInputLevel = 1,
+    }
+}

@@ -1,0 +1,9 @@
+using ZenveNo.GeneralHardware.HitRem;
+
+namespace ZenveNo.HardwareControl.HitRem
+{
+    public interface IRmsMeasurement : IMeasurement
+    {
+        SimpleMeasurementDelegate NewMeasurement { get; set; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace ZenveNo.HardwareControl.HitRem
+{
+    public delegate void ReferenceDataDelegate(byte[] data);
+}
