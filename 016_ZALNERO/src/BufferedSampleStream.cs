@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using Measurement;
+using BRX8YZculvQqgXaxx5;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Sound;
 
 /// <summary>

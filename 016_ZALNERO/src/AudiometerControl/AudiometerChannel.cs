@@ -3,7 +3,7 @@ using ZenveNo.HardwareControl.Audiometer;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZenveNo.HardwareControl;
 using Audiometer.Pulsing;
-using iAboa5ftJamoUvHjoGe;
+using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Audiometer;
 
 namespace AudiometerControl
 {

@@ -10,12 +10,12 @@ namespace Averaging
     {
         int AverageCycles { get; set; }
         int AverageTime { get; set; }
-        int CycleCount { get; }
+        int CycleCount();
         double WarbleFrequency { set; }
         double ComputeAverage(double[] samples);
-        CorrectionCurve Correction { set; }
+        void Correction(CorrectionCurve value);
         void Accumulate();
         void Reset();
-        bool IsReady { get; }
+        bool IsReady();
     }
 }

@@ -65,7 +65,7 @@ namespace CodecFilterLoading
 			// 0.
 			if (attribute == "RBJFilter")
 			{
-				return new CodecFilters.BiquadCodecFilter
+				return new CodecFilters.BiquadCodecFilter(new double[4])
 				{
 					FeedbackCoefficient1 = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(element, "a1").InnerText),
 					FeedforwardCoefficient0 = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(element, "b0").InnerText),
@@ -74,7 +74,7 @@ namespace CodecFilterLoading
 			}
 			if (attribute == "FilterCoefficients")
 			{
-				return new BiquadFilter
+				return new CodecFilters.BiquadFilter(new double[6])
 				{
 					a1 = XmlHelper.ReadValue(element, "a1", 0D),
 					a2 = XmlHelper.ReadValue(element, "a2", 0D),

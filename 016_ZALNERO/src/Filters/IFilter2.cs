@@ -5,6 +5,6 @@ namespace Filters
     /// </summary>
     internal interface IFilter2
     {
-        double[] Coefficients { get; }
+        double[] Coefficients();
     }
 }

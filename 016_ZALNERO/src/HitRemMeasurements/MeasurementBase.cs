@@ -233,7 +233,7 @@ namespace HitRemMeasurements
                 // calibration, the license control is told to break on these two warning codes.
                 if (!CalibrationModeSetting && !Hardware.IsCalibrationSupported())
                 {
-                    Hardware.GetLicenseControl().BreakOnWarnings(new long[] { 13569L, 13570L });
+                    Hardware.GetLicenseControl().RequireFeatures(new long[] { 13569L, 13570L });
                 }
 
                 ReferenceHardware.Apply();

@@ -6,7 +6,7 @@ namespace Measurement
 {
     internal interface IMeasurement2
     {
-        IList<string> AvailableDevices { get; }
+        IList<string> AvailableDevices();
         void Initialize(string deviceName);
         void Initialize(long serial, int channel);
         void Measure();
@@ -17,9 +17,9 @@ namespace Measurement
         void Start(EventWaitHandle startSignal, bool continuous);
         void Stop();
         int ReadStatus();
-        bool IsMeasuring { get; }
-        int Progress { get; }
-        zk8tKbCpFcbZvtKOCT.BufferedSampleStream Result { get; }
+        bool IsMeasuring();
+        int Progress();
+        global::BufferedSampleStream Result();
         /// <summary>
         /// Input latency, to be matched against the player's Delay.
         /// </summary>

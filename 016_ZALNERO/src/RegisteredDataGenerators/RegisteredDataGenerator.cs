@@ -6,12 +6,12 @@ namespace RegisteredDataGenerators
 {
     class RegisteredDataGenerator : SignalGenerator, IDisposable
     {
-        private readonly MemoryStick memoryStick;
+        private readonly wJSPqcfJGUCovV0GNOw.IWaveFileControl memoryStick;
         private Guid registration = Guid.Empty;
         private readonly int registrationIndex;
         private bool enabled;
 
-        public RegisteredDataGenerator(int registration, MemoryStick memoryStick)
+        public RegisteredDataGenerator(int registration, wJSPqcfJGUCovV0GNOw.IWaveFileControl memoryStick)
         {
             this.memoryStick = memoryStick;
             this.registrationIndex = registration;

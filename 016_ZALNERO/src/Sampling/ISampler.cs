@@ -15,17 +15,17 @@ namespace Sampling
         MagnumOutputChannel Output { set; }
         int SettleCycles { set; }
         int SettleTime { set; }
-        double Threshold { set; }
-        double Tolerance { set; }
+        void Threshold(double value);
+        void Tolerance(double value);
         bool IgnoreNoise { set; }
-        byte[] Samples { get; }
+        byte[] Samples();
         byte[] SubstitutionData { set; }
         /// <summary>
         /// The strict flag picks a tighter check; on failure LastError holds the reason.
         /// </summary>
         bool Validate(double[] data, bool strict);
-        ErrorCode LastError { get; }
+        ErrorCode LastError();
         void Start();
-        double Level { get; }
+        double Level();
     }
 }

@@ -85,35 +85,29 @@ namespace SettlingMeasurement
 			return this.threshold;
 		}
 
-		public double Threshold
+		public void Threshold(double value)
 		{
-			set
+			this.threshold = value;
+			// Attenuation is the signal level minus the threshold; a negative value sets an
+			// error and leaves the output unchanged.
+			var currentLevel = this.signalLevel - this.threshold;
+			if (currentLevel < 0)
 			{
-				this.threshold = value;
-				// Attenuation is the signal level minus the threshold; a negative value sets an
-				// error and leaves the output unchanged.
-				var currentLevel = this.signalLevel - this.threshold;
-				if (currentLevel < 0)
-				{
-					this.errorCode = ErrorCode.IoFormat;
-					return;
-				}
-
-				this.errorCode = 0;
-
-				this.Output.SendAttenuator(currentLevel, 1);
-
-				// The count starts negative by the hardware delay so samples still in flight do
-				// not count towards settling.
-				this.count = -this.hardwareControl.GetPrimaryDelay();
+				this.errorCode = ErrorCode.IoFormat;
+				return;
 			}
+
+			this.errorCode = 0;
+
+			this.Output.SendAttenuator(currentLevel, 1);
+
+			// The count starts negative by the hardware delay so samples still in flight do
+			// not count towards settling.
+			this.count = -this.hardwareControl.GetPrimaryDelay();
 		}
 
-		public double Tolerance
+		public void Tolerance(double value)
 		{
-			set
-			{
-			}
 		}
 
 		public bool IgnoreNoise
@@ -123,12 +117,9 @@ namespace SettlingMeasurement
 			}
 		}
 
-		public byte[] Samples
+		public byte[] Samples()
 		{
-			get
-			{
-				return this.substitutionData;
-			}
+			return this.substitutionData;
 		}
 
 		public byte[] SubstitutionData
@@ -148,15 +139,12 @@ namespace SettlingMeasurement
 
 			// E.g. SettleTime 100 ms gives 4410 samples; with 256 averaging cycles the count must
 			// exceed 4666.
-			return this.count > this.settleSamples + this.AverageMethod.CycleCount;
+			return this.count > this.settleSamples + this.AverageMethod.CycleCount();
 		}
 
-		public ErrorCode LastError
+		public ErrorCode LastError()
 		{
-			get
-			{
-				return this.errorCode;
-			}
+			return this.errorCode;
 		}
 
 		public SettlingMeasurementImpl(HardwareControl parent, double level)
@@ -170,12 +158,9 @@ namespace SettlingMeasurement
 			this.Output.SendAttenuator(this.signalLevel - this.threshold, 1);
 		}
 
-		public double Level
+		public double Level()
 		{
-			get
-			{
-				return this.signalLevel;
-			}
+			return this.signalLevel;
 		}
 
 		private void UpdateSettleSamples(int frequency)

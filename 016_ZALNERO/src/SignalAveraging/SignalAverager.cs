@@ -23,18 +23,15 @@ namespace SignalAveraging
 
 		private static double bamDif;
 
-		public double[] Coefficients
+		public double[] Coefficients()
 		{
-			get
+			// Each read takes the next queued column if one exists, otherwise it repeats the
+			// last one.
+			if (this.data.Count > 0)
 			{
-				// Each read takes the next queued column if one exists, otherwise it repeats the
-				// last one.
-				if (this.data.Count > 0)
-				{
-					this.currentColumn = this.data.Dequeue();
-				}
-				return this.currentColumn;
+				this.currentColumn = this.data.Dequeue();
 			}
+			return this.currentColumn;
 		}
 
 		internal void ProcessBlock(double[] p)

@@ -89,12 +89,9 @@ namespace TimedSettleMeasurement
 			}
 		}
 
-		public byte[] Samples
+		public byte[] Samples()
 		{
-			get
-			{
-				return this.substitutionData;
-			}
+			return this.substitutionData;
 		}
 
 		public byte[] SubstitutionData
@@ -105,28 +102,22 @@ namespace TimedSettleMeasurement
 			}
 		}
 
-		public double Threshold
+		public void Threshold(double value)
 		{
-			set
+			var currentLevel = this.signalLevel - value;
+			// A negative attenuation sets an error that stays for this instance, since nothing
+			// shown clears it.
+			if (currentLevel < 0)
 			{
-				var currentLevel = this.signalLevel - value;
-				// A negative attenuation sets an error that stays for this instance, since nothing
-				// shown clears it.
-				if (currentLevel < 0)
-				{
-					this.errorCode = ErrorCode.IoFormat;
-					return;
-				}
-
-				this.Output.SendAttenuator(currentLevel, 1);
+				this.errorCode = ErrorCode.IoFormat;
+				return;
 			}
+
+			this.Output.SendAttenuator(currentLevel, 1);
 		}
 
-		public double Tolerance
+		public void Tolerance(double value)
 		{
-			set
-			{
-			}
 		}
 
 		public bool IgnoreNoise
@@ -143,7 +134,7 @@ namespace TimedSettleMeasurement
 			this.current += p.Length;
 			// Samples keep accumulating while the averager is not ready, so the period can already
 			// be exceeded once it is.
-			if (!this.AverageMethod.IsReady)
+			if (!this.AverageMethod.IsReady())
 			{
 				return false;
 			}
@@ -158,24 +149,18 @@ namespace TimedSettleMeasurement
 			return false;
 		}
 
-		public ErrorCode LastError
+		public ErrorCode LastError()
 		{
-			get
-			{
-				return this.errorCode;
-			}
+			return this.errorCode;
 		}
 
 		public void Start()
 		{
 		}
 
-		public double Level
+		public double Level()
 		{
-			get
-			{
-				return this.signalLevel;
-			}
+			return this.signalLevel;
 		}
 
 		public void ChangeFrequency(int frequency)
@@ -195,7 +180,7 @@ namespace TimedSettleMeasurement
 
 			settleSamples *= 44100;
 			this.periodSize = Convert.ToInt32(settleSamples);
-			this.periodSize += this.AverageMethod.CycleCount;
+			this.periodSize += this.AverageMethod.CycleCount();
 			this.current = 0;
 		}
 	}

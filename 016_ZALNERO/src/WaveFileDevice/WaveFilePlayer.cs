@@ -10,7 +10,7 @@ using ZenveNo.HardwareControl.Hardware;
 
 namespace WaveFileDevice
 {
-    class WaveFilePlayer : wJSPqcfJGUCovV0GNOw.StandardDuplex, IWaveFileControl
+    class WaveFilePlayer : wJSPqcfJGUCovV0GNOw.StandardDuplex, wJSPqcfJGUCovV0GNOw.IWaveFileControl
     {
         Thread playThread;
         volatile bool playEnd;

@@ -6,7 +6,6 @@ using Audio.DuplexBuffers;
 using Audio.Players;
 using BRX8YZculvQqgXaxx5;
 using Measurement;
-using zk8tKbCpFcbZvtKOCT;
 using Microsoft.DirectX.DirectSound;
 using Diagnostics = System.Diagnostics;
 using ZenveNo.Logic.Tools;

@@ -140,7 +140,7 @@ namespace Audiometer.Pulsing {
             get { return _isToneSwitchPlaying; }
             set {
                 if (!_driver.IsCalibrationSupported()) {
-                    _driver.GetLicenseControl().ValidateFeatures(new long[] { 13568L });
+                    _driver.GetLicenseControl().VerifyFeatures(new long[] { 13568L });
                 }
                 _isToneSwitchPlaying = value;
                 NotifyToneSwitchChange();
@@ -295,7 +295,7 @@ namespace Audiometer.Pulsing {
                     // The feature check is made only when unmuting and isResetting is false.
                     // Muting never triggers it.
                     if (!isResetting) {
-                        _driver.GetLicenseControl().ValidateFeatures(new long[] { 13568L });
+                        _driver.GetLicenseControl().VerifyFeatures(new long[] { 13568L });
                     }
                     _toneSignalGenerator.AppendRamp(_offEnvelope);
                 }

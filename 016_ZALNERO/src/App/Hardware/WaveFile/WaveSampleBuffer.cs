@@ -11,7 +11,7 @@ namespace App.Hardware.WaveFile
     /// Each registered consumer gets its own queue. The two registrations created in the
     /// constructor are capped at 10 blocks each.
     /// </summary>
-    class WaveSampleBuffer : IWaveFileControl
+    class WaveSampleBuffer : wJSPqcfJGUCovV0GNOw.IWaveFileControl
     {
         RequestSoundDelegate rq;
         static readonly int samples = SignalGenerator.BufferSize;

@@ -36,11 +36,11 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl
 
     private IStandardCommunication communication;
     private readonly IAudiometerControl audiometerControl;
-    private readonly yoS6acwlcgORgTIOld.LicenseProxy licenseProxy;
+    private readonly Licensing.LicenseProxy licenseProxy;
     private readonly HardwareInfo.HardwareVersionInfo versionInfo;
     private readonly IDataStorage dataStorage;
     internal static readonly string DataDirectory;
-    private readonly wJSPqcfJGUCovV0GNOw.r865pifibeegay5TMfc waveFileControl;
+    private readonly wJSPqcfJGUCovV0GNOw.IWaveFileControl waveFileControl;
     private readonly ITalkBackControl talkBackControl;
     private readonly App.Metering.RmsMeterControl rmsMeterControl;
     private readonly SignalBufferController signalBufferController;
@@ -76,7 +76,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl
       calibrationTypes = new SortedList<string, int>();
       connectionEstablishedHandlers = delegate(IHardwareControl hardware_control) { };
       communication = comm;
-      licenseProxy = new yoS6acwlcgORgTIOld.LicenseProxy(this);
+      licenseProxy = new Licensing.LicenseProxy(this);
       isSimulation = simulation;
       versionInfo = new HardwareInfo.HardwareVersionInfo(this);
       soundSetup = new SoundSetup();
@@ -114,7 +114,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl
       talkBackControl = audiometerControl.TalkBack;
 
       hitRemMonitor = new App.Hardware.InputMonitoring.InputMonitor(this);
-      filter = new iAboa5ftJamoUvHjoGe.AudiometerFilter(this, 0);
+      filter = new Audiometer.AudiometerFilter(this, 0);
       if (simulation)
       {
         // In simulation, storage is file-based under DataDirectory instead of on the device.
@@ -133,7 +133,6 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl
       }
       soundWave = new SignalStreaming.SignalDataStream(signalBufferController);
       recorder = new Recorder(this);
-      volumeController = new VolumeControl2.VolumeController(this);
     }
     public SignalBufferController SignalBufferController
     {
@@ -191,7 +190,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl
     {
       return soundPlayer.Delay;
     }
-    internal yoS6acwlcgORgTIOld.LicenseProxy GetLicenseControl()
+    internal Licensing.LicenseProxy GetLicenseControl()
     {
       return licenseProxy;
     }
@@ -377,7 +376,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl
         return (T)((object)waveFileControl);
       }
       // The same wave-file object is exposed under both the interface and its concrete type.
-      if (requested == typeof(wJSPqcfJGUCovV0GNOw.r865pifibeegay5TMfc))
+      if (requested == typeof(wJSPqcfJGUCovV0GNOw.IWaveFileControl))
       {
         return (T)((object)waveFileControl);
       }

@@ -20,7 +20,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.SignalGenerators
     public class SignalGeneratorFactory
     {
         private readonly HardwareControl hardwareControl;
-        private readonly MemoryStick memoryStick;
+        private readonly wJSPqcfJGUCovV0GNOw.IWaveFileControl memoryStick;
         private readonly PcMicControl pcMicControl;
 
         #region Constructor
@@ -30,7 +30,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.SignalGenerators
         public SignalGeneratorFactory(HardwareControl hardwareControl)
         {
             this.hardwareControl = hardwareControl;
-            memoryStick = hardwareControl.GetControlInterface<MemoryStick>();
+            memoryStick = hardwareControl.GetControlInterface<wJSPqcfJGUCovV0GNOw.IWaveFileControl>();
             // Created with the factory but never used by CreateGenerator.
             pcMicControl = new PcMicControl(hardwareControl);
         }

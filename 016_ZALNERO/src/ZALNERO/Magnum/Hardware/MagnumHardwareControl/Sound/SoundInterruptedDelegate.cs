@@ -1,0 +1,4 @@
+namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.Sound
+{
+    public delegate void SoundInterruptedDelegate();
+}
