@@ -9,5 +9,10 @@ namespace ResourceStrings
         {
             return "S" + index;
         }
+
+        internal static string GetString(int index)
+        {
+            return "S" + index;
+        }
     }
 }

@@ -1,7 +1,7 @@
 using ZenveNo.HardwareControl;
 using ZenveNo.GeneralHardware;
 using ZenveNo.HitRemCore;
-using HardwareModes;
+using HardwareTypes;
 using HardwareDriver;
 using App.AttenuatorCalibration;
 
@@ -15,12 +15,12 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardware
         /// </summary>
         public static IGeneralHardware CreateMagnumHardware()
         {
-            return new AudiometerDevice(HardwareFactoryMode.RealHardware);
+            return new AudiometerDevice(MagnumType.RealHardware);
         }
 
         public static IGeneralHardware CreateSimulatedHardware()
         {
-            return new AudiometerDevice(HardwareFactoryMode.Simulated);
+            return new AudiometerDevice(MagnumType.Simulated);
         }
     }
 }

@@ -101,5 +101,32 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.Properties
         internal static string GetStringResource4() {
             return ResourceManager.GetString("SignalSelectorNote", resourceCulture);
         }
+    
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Strings_NoValidAudioInput {
+            get {
+                return ResourceManager.GetString("Strings_NoValidAudioInput", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Recorder_Message_BadInputLevel {
+            get {
+                return ResourceManager.GetString("Recorder_Message_BadInputLevel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Strings_Battery {
+            get {
+                return ResourceManager.GetString("Strings_Battery", resourceCulture);
+            }
+        }
     }
 }

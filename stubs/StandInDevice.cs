@@ -13,7 +13,7 @@ namespace Stubs
         {
             Attached = Environment.GetEnvironmentVariable("MAGNUM_STANDIN_DEVICE") != "none";
             Serial = 20061;
-            ProductName = "USB Audiometer";
+            ProductName = "Magnum USB Audiometer";
         }
 
         public static bool Attached { get; set; }

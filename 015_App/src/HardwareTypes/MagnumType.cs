@@ -1,0 +1,11 @@
+namespace HardwareTypes
+{
+    /// <summary>
+    /// Which Magnum device an AudiometerDevice drives: the USB device or the simulation.
+    /// </summary>
+    internal enum MagnumType
+    {
+        RealHardware,
+        Simulated
+    }
+}
