@@ -18,12 +18,12 @@ internal static class ToneMessageFactory {
 		Intensity = (int)intensity,
 		MaskingFlag = maskingFlag,
 		MaskingLevel = (int)maskingLevel,
-		Status = status == ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus.Valid? AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.Valid:AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.Invalid
+		Status = status == ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus.Valid? AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.Heard:AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.NotHeard
 		};
 		// Bone conduction takes precedence, so storeType is ignored for bone points.
 		if (conductionType == ZenveNo.AudiogramSuiteAndModuleInterface.ConductionTypes.BoneConduction)
 		{
-			tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.Bone;
+			tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.BONE;
 		}
 		else
 		{
@@ -31,7 +31,7 @@ internal static class ToneMessageFactory {
 			switch (storeType)
 			{
 				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.AIR:
-					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.Air;
+					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.AIR;
 					break;
 				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.UCL:
 					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.UCL;

@@ -42,16 +42,16 @@ namespace SpeechPoints
                 // SRT is stored as the synchronized SRT curve. Store types not listed here leave
                 // Type at its default value.
                 case ProtocolExtensions.SpeechStoreType.SRT:
-                    sizes.Type = SpeechPointStoredMessage.CurveType.SRTSynchronized;
+                    sizes.Type = SpeechPointStoredMessage.CurveType.SRT;
                     break;
                 case ProtocolExtensions.SpeechStoreType.UCL:
                     sizes.Type = SpeechPointStoredMessage.CurveType.UCL;
                     break;
                 case ProtocolExtensions.SpeechStoreType.WR1:
-                    sizes.Type = SpeechPointStoredMessage.CurveType.WR1;
+                    sizes.Type = SpeechPointStoredMessage.CurveType.MD1;
                     break;
                 case ProtocolExtensions.SpeechStoreType.WR2:
-                    sizes.Type = SpeechPointStoredMessage.CurveType.WR2;
+                    sizes.Type = SpeechPointStoredMessage.CurveType.MD2;
                     break;
             }
             return sizes;

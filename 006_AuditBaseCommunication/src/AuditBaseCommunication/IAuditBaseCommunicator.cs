@@ -1,0 +1,8 @@
+namespace AuditBaseCommunication;
+
+public interface IAuditBaseCommunicator
+{
+	IMessageBoard MessageBoard { get; }
+
+	IMessageProcessor MessageProcessor { get; }
+}

@@ -1,0 +1,6 @@
+namespace AuditBaseCommunication;
+
+public interface IAuditBaseCommunicatorFactory
+{
+	IAuditBaseCommunicator Create();
+}

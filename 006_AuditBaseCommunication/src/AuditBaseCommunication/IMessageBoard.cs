@@ -1,0 +1,6 @@
+namespace AuditBaseCommunication;
+
+public interface IMessageBoard
+{
+	void PostMessage(IMessage o);
+}

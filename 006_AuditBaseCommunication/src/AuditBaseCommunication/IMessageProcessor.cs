@@ -1,0 +1,6 @@
+namespace AuditBaseCommunication;
+
+public interface IMessageProcessor
+{
+	int ProcessMessage(int o);
+}

@@ -1,0 +1,6 @@
+namespace AuditBaseCommunication;
+
+public interface IMessageReceiver
+{
+	IMessageProcessor MessageProcessor { set; }
+}
