@@ -58,7 +58,7 @@ namespace MagnumOutputs
 
 		internal void SetOutputGainDb(double db)
 		{
-			var ob = hardwareControl.SignalBufferController.SignalChannels[index];
+			var ob = hardwareControl.SignalBufferController.GetBuffers()[index];
 
 			// Non-negative levels go to the attenuator; negative ones are applied as buffer gain,
 			// e.g. -6 dB gives 10^(6/20), about 2.0.

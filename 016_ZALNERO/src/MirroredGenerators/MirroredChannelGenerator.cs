@@ -1,7 +1,7 @@
 using System;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.SignalGenerators;
-using MUfe1450DmniJMW3Ep;
+using ZenveNo.AudiogramSuiteAndModuleInterface;
 
 namespace MirroredGenerators
 {
@@ -32,8 +32,8 @@ namespace MirroredGenerators
                     // For a master of 0 or 1, ~value & 0x1 picks the other one of the pair: 0
                     // gives 1 and 1 gives 0. Any other value is still masked into that range,
                     // while the master index is used as given.
-                    carrierBuffer = hardwareControl.SignalBufferController.DoubleBuffer[~value & 0x1];
-                    masterBuffer = hardwareControl.SignalBufferController.DoubleBuffer[value];
+                    carrierBuffer = hardwareControl.SignalBufferController.GetBuffers()[~value & 0x1];
+                    masterBuffer = hardwareControl.SignalBufferController.GetBuffers()[value];
                     masterBuffer.BufferGenerated += OnMasterData;
                     masterBuffer.QueueCleared += OnMasterStop;
                 }

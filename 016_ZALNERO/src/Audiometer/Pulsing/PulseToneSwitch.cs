@@ -7,7 +7,7 @@ using ZenveNo.HardwareControl.Hardware;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.SignalGenerators;
 using MagnumOutputs;
-using MUfe1450DmniJMW3Ep;
+using ZenveNo.AudiogramSuiteAndModuleInterface;
 
 namespace Audiometer.Pulsing {
     internal class PulseToneSwitch : ZenveNo.HardwareControl.Audiometer.IToneSwitch, IPulse {
@@ -86,7 +86,7 @@ namespace Audiometer.Pulsing {
             PulseOnTime = 500;
             PulseOffTime = 500;
 
-            _toneSignalGenerator = driver.SignalBufferController.GetSignalGenerators()[controlInterfaceIndex];
+            _toneSignalGenerator = driver.SignalBufferController.GetBuffers()[controlInterfaceIndex];
             _mute = true;
 
             driver.ConnectCalled += ApplyHardwareState;

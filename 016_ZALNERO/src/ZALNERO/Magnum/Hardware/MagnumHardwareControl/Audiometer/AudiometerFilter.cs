@@ -25,7 +25,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.Audiometer
             this.index = index;
             filterSetup = hardware.GetCodecFilterSetup();
             creator = new CodecFilterRegistry();
-            outputController = hardware.SignalBufferController.GetSignalBuffers()[index];
+            outputController = hardware.SignalBufferController.GetBuffers()[index];
             hsl = new HLSFilter();
         }
 

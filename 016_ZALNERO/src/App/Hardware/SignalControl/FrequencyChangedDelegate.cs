@@ -1,0 +1,4 @@
+namespace App.Hardware.SignalControl
+{
+    public delegate void FrequencyChangedDelegate(int frequency);
+}
