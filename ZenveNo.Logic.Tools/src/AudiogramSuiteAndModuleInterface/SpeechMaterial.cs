@@ -1,0 +1,11 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum SpeechMaterial
+    {
+        Undefined = -1,
+        None,
+        Numbers,
+        Sentences,
+        Words,
+    }
+}

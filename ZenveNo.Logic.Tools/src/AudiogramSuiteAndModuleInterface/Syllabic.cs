@@ -1,0 +1,10 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum Syllabic
+    {
+        Undefined = -1,
+        MultiSyllabic,
+        None,
+        SingleSyllabic,
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum THCondidtion
+    {
+        Aided,
+        None,
+        NotInitializated,
+        Unaided,
+        Undifined,
+        Unknown,
+    }
+}

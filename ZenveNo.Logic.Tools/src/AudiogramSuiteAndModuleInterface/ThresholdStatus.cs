@@ -1,0 +1,38 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum ThresholdStatus
+    {
+        Undefined = -1,
+        CouldNotTest,
+        Default,
+        DidNotTest,
+        FoundAtCurrentIntensity,
+        Heard,
+        HeardCenter,
+        HeardLeft,
+        HeardRight,
+        Invalid,
+        LeftRight_Minus_Center,
+        Left_Minus_Right,
+        Left_Minus_Right_Negated,
+        NoResponse,
+        NoResponseAboveFrequencyRange,
+        NoResponseAtMaximum,
+        Normal,
+        NotFound,
+        NotHeard,
+        NotInitializated,
+        OK,
+        Other,
+        Response,
+        ResponseAtThreshold,
+        ResponseBelowFrequencyRangeE,
+        ResponseBelowHearingLevelA,
+        ResponseBelowThresholdD,
+        Right_Minus_Left,
+        Right_Minus_Left_Negated,
+        SameAsPrevious,
+        Valid,
+        ManuallyExcluded,
+    }
+}
