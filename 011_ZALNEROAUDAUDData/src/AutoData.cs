@@ -99,7 +99,7 @@ namespace ZALNERO.AUD.AUDData
             get
             {
                 ToneCurve result = new ToneCurve();
-                result.AddRange(curve.Where(Q => Q.UmaskedThresholdStatus != ZenveNo.AudiogramSuiteAndModuleInterface.Threshold.ManuallyExcluded).ToList());
+                result.AddRange(curve.Where(Q => Q.UmaskedThresholdStatus != ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus.ManuallyExcluded).ToList());
                 return result;
             }
         }

@@ -258,7 +258,7 @@ namespace ZALNERO.AUD.AUDData
 
             // The report is Base64-encoded here and decoded on load only when the text is
             // non-empty.
-            ZenveNo.XmlTools.XmlHelper.AddElement(RootElement, "Report").InnerText = ZenveNo.XmlTools.XmlHelper.base64Encode(Report);
+            ZenveNo.XmlTools.XmlHelper.AddElement(RootElement, "Report").InnerText = ZenveNo.XmlTools.XmlHelper.Base64Encode(Report);
             ZenveNo.XmlTools.XmlHelper.AddElement(RootElement, "Guid").InnerText = Guid.ToString();
             XmlElement moduleId = ZenveNo.XmlTools.XmlHelper.AddElement(RootElement, "AlienData");
 
@@ -661,7 +661,7 @@ namespace ZALNERO.AUD.AUDData
             System.Globalization.CultureInfo ic = new System.Globalization.CultureInfo("sv");
             // Reading Report loads a database session first, so _protocol is filled before it is
             // used below.
-            ZenveNo.XmlTools.XmlHelper.AddElement(root, "Report").InnerText = ZenveNo.XmlTools.XmlHelper.base64Encode(Report);
+            ZenveNo.XmlTools.XmlHelper.AddElement(root, "Report").InnerText = ZenveNo.XmlTools.XmlHelper.Base64Encode(Report);
             ZenveNo.XmlTools.XmlHelper.AddElement(root, "Guid").InnerText = Guid.ToString();
             XmlElement settingsElement = ZenveNo.XmlTools.XmlHelper.AddElement(root, "Protocol");
             // Writes the session's own protocol as the override; tester and test records are not

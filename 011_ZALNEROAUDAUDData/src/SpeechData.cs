@@ -8,7 +8,6 @@ using ZenveNo;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.XmlTools;
 
-using ZenveNo.MathTools;
 using ZenveNo.GeneralSuiteAndModuleInterface;
 
 namespace ZALNERO.AUD.AUDData

@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Xml;
-using XmlHelper;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.GeneralSuiteAndModuleInterface;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using ZenveNo.UI;
-using ZenveNo.Constants;
 
 namespace ZALNERO.ABControlPanel.Views
 {

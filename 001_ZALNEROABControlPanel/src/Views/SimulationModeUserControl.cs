@@ -1,6 +1,5 @@
 using ZenveNo.UI;
 using System.Windows.Forms;
-using ZenveNo.Constants;
 using Microsoft.Win32;
 
 namespace ZALNERO.ABControlPanel.Views

@@ -1,5 +1,4 @@
 using System;
-using ZenveNo.Utility;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.StandardCommunication;
 using ZenveNo.GeneralHardware.HitRem;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenveNo.HardwareControl.Hardware;
-using ZenveNo.Utility;
 using ZenveNo.HardwareControl;
 using Hardware.Outputs;
 using SignalControls;

@@ -1,4 +1,3 @@
-using ZenveNo.Utility;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.StandardCommunication;
 using Hardware.DacControl;
