@@ -8,6 +8,7 @@ using SampleSequencing;
 using Spectrum;
 using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
 using HardwareSignalType = ZenveNo.HardwareControl.Hardware.SignalType;
+using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
 
 internal class LinearizationMeasurement : LinearizedMeasurementBase
 {
@@ -52,7 +53,7 @@ internal class LinearizationMeasurement : LinearizedMeasurementBase
 
 	public override void ConfigureMeasurement()
 	{
-		if (MainLogic.ParamSettings().AutomaticLinearization)
+		if (MainLogic.GetLinearizationManager().AutomaticLinearization)
 		{
 			InputTransducer inputTransducer = Settings.RefenceTransducer;
 			OutputTransducer outputTransducer = Settings.OutputTransducer;
@@ -82,7 +83,7 @@ internal class LinearizationMeasurement : LinearizedMeasurementBase
 
 		IReferenceControl referenceControl = _fftMeasurement.ReferenceControl;
 		referenceControl.ReferenceMethod = ReferenceMethod.Sound;
-		referenceControl.ReferenceLevel = SoundLevel;
+		referenceControl.ReferenceLevel = ReferenceLevel();
 		referenceControl.Input.Input = HitRemMeasurementBase.ToMicrophoneInput(Settings.RefenceTransducer);
 		referenceControl.Output.Output = HitRemMeasurementBase.ToHardwareOutput(Settings.OutputTransducer);
 
@@ -91,8 +92,8 @@ internal class LinearizationMeasurement : LinearizedMeasurementBase
 		{
 			referenceControl.OutputLinearization = _correctionCurve.GetLinearization().ScaleValues;
 		}
-		_waveFileControl.Gain = _audioSource.GetScaleValue(SignalType.PureToneOut);
-		_waveFileControl.RequestSound = _audioSource.GetRequestSound();
+		_waveFileControl.Gain = _audioSource.GetGain(SignalType.PureToneOut);
+		_waveFileControl.RequestSound = _audioSource.GetSoundRequest();
 	}
 
 	/// <summary>
@@ -101,14 +102,14 @@ internal class LinearizationMeasurement : LinearizedMeasurementBase
 	/// </summary>
 	public override double Level()
 	{
-		double signalValue = _audioSource.GetPhysicalValue(SignalType.PureToneOut);
+		double signalValue = _audioSource.GetLevel(SignalType.PureToneOut);
 
 		if (_correctionCurve != null)
 		{
 			LinearizationCurve linearizationCurve = _correctionCurve.Linearization();
 			if (linearizationCurve != null)
 			{
-				double[] scaleValuesArray = _audioSource.GetScaleValues(SignalType.PureToneOut);
+				double[] scaleValuesArray = _audioSource.GetSamples(SignalType.PureToneOut);
 				signalValue = SpectrumAnalyzer.ComputeProductNorm(linearizationCurve.ScaleValues, scaleValuesArray);
 			}
 		}

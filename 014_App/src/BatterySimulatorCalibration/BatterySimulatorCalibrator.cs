@@ -42,7 +42,7 @@ namespace BatterySimulatorCalibration
             : base(parent)
         {
             this.hardwareCalibration = CalibrationData.HardwareCalibration;
-            this.hardwareCal = parent.GetContainer().GetControlInterface<IMeasurementControl>();
+            this.hardwareCal = parent.GetHardware().GetControlInterface<IMeasurementControl>();
         }
 
         /// <summary>

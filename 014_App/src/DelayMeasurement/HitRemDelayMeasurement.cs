@@ -17,6 +17,7 @@ namespace DelayMeasurement
     using MathNet.Numerics.Transformations;
     using MathNet.SignalProcessing.Windowing;
     using SampleSequencing;
+    using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
 
     #endregion
 
@@ -81,7 +82,7 @@ namespace DelayMeasurement
             rawMeasurement.NewMeasurement = OnNewMeasurement;
             rawMeasurement.NewRawMeasurement = OnNewRawMeasurement;
             waveFileControl =
-                mainLogic.EmtPRrbjrX().GetControlInterface<IWaveFileControl>();
+                mainLogic.GetHardware().GetControlInterface<IWaveFileControl>();
             sampleRate = rawMeasurement.SampleRate;
             // Frequency of FFT bin 32 in a 4096-point transform. Example: 48000 Hz gives 375 Hz.
             // CalculateDelays anchors its unwrapping at bin 32, so the two values have to stay in
@@ -402,7 +403,7 @@ namespace DelayMeasurement
         {
             base.SetupMeasurement();
             SpecificSetup();
-            raixONPM7y(waveFileControl, activeSource);
+            ConfigureSweepPlayback(waveFileControl, activeSource);
             MonitorUnit.Start();
         }
 

@@ -6,6 +6,7 @@ namespace EqInputNoiseSweeps
     using ZenveNo.GeneralHardware.HitRem;
     using ZenveNo.HitRemCore;
     using ZenveNo.HitRemCore.Simulation;
+    using MainHitRemLogic = ZenveNo.HitRemCore.Simulation.MainHitRemLogic;
 
     /// <summary>
     ///     Implementation of <see cref="IEqInputNoiseSweptMeasurement"/> .

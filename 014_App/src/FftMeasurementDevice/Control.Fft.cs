@@ -59,7 +59,7 @@ namespace FftMeasurementDevice
             this.fftMeasurement.NewRawMeasurement = new ZenveNo.GeneralHardware.HitRem.FftMeasurementDelegate(OnNewRawMeasurement);
  
             // hardware used 
-            this.waveFileControl = logic.Cards().GetControlInterface<ZenveNo.HardwareControl.Hardware.IWaveFileControl>();
+            this.waveFileControl = logic.GetHardware().GetControlInterface<ZenveNo.HardwareControl.Hardware.IWaveFileControl>();
 
             // This must come after the three lines above, because SetDefaults writes to
             // fftMeasurement and to fftMeasurementCorrector through CorrectionMethod.
@@ -128,9 +128,9 @@ namespace FftMeasurementDevice
         public string WaveFileName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return waveFormControl.FilePath(); }
+            get { return waveFormControl.FilePath; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { waveFormControl.FilePath(value); }
+            set { waveFormControl.FilePath = value; }
         }
 
         public double CrestFactor
@@ -256,7 +256,7 @@ namespace FftMeasurementDevice
             base.SetupMeasurement();
             // Runs after the base setup so the window choice is applied on top of it.
             SpecificSetup();
-            SetupWaveFilePlayback(waveFileControl, waveFormControl); 
+            ConfigureSweepPlayback(waveFileControl, waveFormControl); 
         }
 
         internal override MeasurementType MeasurementType

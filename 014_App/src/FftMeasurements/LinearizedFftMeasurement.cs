@@ -4,9 +4,6 @@ using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.GeneralHardware;
 using ZenveNo.HitRemCore;
 using HitRemMeasurement;
-using IdgQl1vENVGEHMfm7q;
-using AiDM2ySQOXHdYGkcAh;
-using OAd4gdQ3ZoyMdkQsGp;
 
 namespace FftMeasurements
 {
@@ -29,7 +26,7 @@ namespace FftMeasurements
 		{
             m_LinearizationCurve = new LinearizationCurve();
             m_FftMeasurement = control.CreateMeasurement<ZenveNo.HardwareControl.HitRem.IFftMeasurement>();
-            m_LinearizationManager = logic.UpfPdNlxj3();
+            m_LinearizationManager = logic.GetLinearizationManager();
             m_Spectrum = null;
 		}
 		public override MeasurementFlags Type
@@ -51,13 +48,13 @@ namespace FftMeasurements
 		{
 			if (m_LinearizationManager.AutomaticLinearization)
 			{
-                InputTransducer refenceTransducer = la7xs1Pbfu.RefenceTransducer;
-                OutputTransducer outputTransducer = la7xs1Pbfu.OutputTransducer;
+                InputTransducer refenceTransducer = Settings.RefenceTransducer;
+                OutputTransducer outputTransducer = Settings.OutputTransducer;
                 // When this check passes, the curve comes from the manager and no hardware
                 // measurement is configured.
-                if (m_LinearizationManager.eQvPEbytm2(refenceTransducer, outputTransducer))
+                if (m_LinearizationManager.HasLinearizationCurve(refenceTransducer, outputTransducer))
                 {
-                    m_LinearizationCurve = m_LinearizationManager.mAUPxBn7NM(refenceTransducer, outputTransducer);
+                    m_LinearizationCurve = m_LinearizationManager.LoadLinearizationCurve(refenceTransducer, outputTransducer);
                     // Completion is reported as status 0 straight away, and the method returns
                     // before the handlers are hooked, so no new curve is generated or stored.
                     if (m_FftMeasurement.EndMeasurement != null)
@@ -75,7 +72,7 @@ namespace FftMeasurements
 			m_FftMeasurement.PreconditionTime = 50;
 			m_FftMeasurement.ReadOutTime = 40;
 			m_FftMeasurement.ReferenceControl.ReferenceMethod = ReferenceMethod.Manuel;
-			m_FftMeasurement.ReferenceControl.ReferenceLevel = YaZxGc041n;
+			m_FftMeasurement.ReferenceControl.ReferenceLevel = ReferenceLevel();
 			m_FftMeasurement.MeasurementCount = 50;
 			m_FftMeasurement.FftWindow = FftWindow.Hanning;
 			m_FftMeasurement.ReferenceControl.Output.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WhiteNoise;
@@ -89,7 +86,7 @@ namespace FftMeasurements
 			m_FftMeasurement.EndMeasurement = OnEndMeasurement;
         }
 
-        public override LinearizationCurve GetLinearizationCurve()
+        public override LinearizationCurve GetLinearization()
 		{
 			return m_LinearizationCurve;
 		}
@@ -101,9 +98,9 @@ namespace FftMeasurements
             if (status == 0)
             {
                 GenerateOutputLinearizationCurve();
-                InputTransducer input = la7xs1Pbfu.RefenceTransducer;
-                OutputTransducer output = la7xs1Pbfu.OutputTransducer;
-                m_LinearizationManager.SuvPbqhBKK(input, output, m_LinearizationCurve);
+                InputTransducer input = Settings.RefenceTransducer;
+                OutputTransducer output = Settings.OutputTransducer;
+                m_LinearizationManager.SaveLinearizationCurve(input, output, m_LinearizationCurve);
             }
 			if (m_EndMeasurement != null)
 				m_EndMeasurement(status);

@@ -144,7 +144,7 @@ namespace HitRemCalibration
 
             referenceLevel = MeasurementControl.GeneralReferenceLevel;
 
-            this.waveFileControl = parent.GetContainer().GetControlInterface<IWaveFileControl>();
+            this.waveFileControl = parent.GetHardware().GetControlInterface<IWaveFileControl>();
 
             // SetDefaults must run before Reload because Reload reads the curve for
             // MeasuringInputChoice, which SetDefaults assigns.
@@ -447,7 +447,7 @@ namespace HitRemCalibration
         {
             base.SetupMeasurement();
             numAvTCalDone = 0;
-            SetupCalibrationMeasurement(waveFileControl, audioSource);
+            ConfigureSweepPlayback(waveFileControl, audioSource);
         }
 
         /// <summary>

@@ -10,14 +10,12 @@ using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HitRemCore;
 using SampleSequencing;
 using Audio.Hrtf;
-using RQcK2FPdepsUku0CmXO;
-using r2I5OHP5YqQhkppmVbA;
 using AuxiliarySignal;
 using RGcISo0peWOKE2NTT8;
 
-using INThluPeIaejqONc1gn;
 using ResourceText;
 using App.Measurement;
+using HitRemMonitoring;
 
 using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
 using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
@@ -46,11 +44,11 @@ namespace HitRemMeasurement
             MeasuringMaxLevels = MaxLevels.Default;
             SyncRoot = new object();
             MainLogic = o;
-            var hardwareControl = o.EmtPRrbjrX();
+            var hardwareControl = o.GetHardware();
             MeasurementControl = hardwareControl.GetControlInterface<IMeasurementControl>();
             InputControl = hardwareControl.GetControlInterface<IInputControl>();
             OutputControl = hardwareControl.GetControlInterface<IOutputControl>();
-            ReferenceStore = o.IcpP5cKwOh();
+            ReferenceStore = o.GetLinearizationChecker();
             CalibrationData = o.Calibration;
             ReferenceOutputChannel = OutputControl[0];
             AuxOutputChannel = OutputControl[1];
@@ -206,7 +204,7 @@ namespace HitRemMeasurement
         {
             get
             {
-                return MainLogic.IcpP5cKwOh().iru2ITC38t(ReferenceInputChoice, OutputSelection,
+                return MainLogic.GetLinearizationChecker().TryCreateAutomaticLinearization(ReferenceInputChoice, OutputSelection,
                     SignalKind, Frequencies, FileNameId);
             }
         }
@@ -468,13 +466,13 @@ namespace HitRemMeasurement
             {
                 case ReferenceMethod.CalibratedMicrophone:
                 case ReferenceMethod.CalibratedTrueRms:
-                    if (!ReferenceStore.iru2ITC38t(ReferenceInputChoice, OutputSelection,
+                    if (!ReferenceStore.TryCreateAutomaticLinearization(ReferenceInputChoice, OutputSelection,
                         SignalKind, Frequencies, FileNameId))
                     {
                         throw new ArgumentException(StringTable.GVby3HcRis(1888));
                     }
-                    referenceControl.SubstitutionData = ReferenceStore.p9s2LRApHh(ReferenceInputChoice, OutputSelection);
-                    ReferenceValue = ReferenceStore.Qav23EqJ5N(ReferenceInputChoice, OutputSelection, SignalKind, FileNameId);
+                    referenceControl.SubstitutionData = ReferenceStore.GetReferenceData(ReferenceInputChoice, OutputSelection);
+                    ReferenceValue = ReferenceStore.GetReferenceValue(ReferenceInputChoice, OutputSelection, SignalKind, FileNameId);
                     break;
 
                 case ReferenceMethod.Manual:
@@ -482,7 +480,7 @@ namespace HitRemMeasurement
                     break;
 
                 case ReferenceMethod.RmsSubstitution:
-                    referenceControl.SubstitutionData = ReferenceStore.S0j21uqZbM(ReferenceInputChoice, OutputSelection);
+                    referenceControl.SubstitutionData = ReferenceStore.GetReferenceData(ReferenceInputChoice, OutputSelection);
                     o.NewReferenceData = OnNewReferenceData;
                     break;
             }
@@ -556,12 +554,12 @@ namespace HitRemMeasurement
         {
             lock (SyncRoot)
             {
-                if (MainLogic.EmtPRrbjrX().Connected)
+                if (MainLogic.GetHardware().Connected)
                     ReferenceOutputChannel.Signal.Frequency = 0;
                 
                 MonitorUnit.Stop();
                 
-                if (MainLogic.EmtPRrbjrX().Connected)
+                if (MainLogic.GetHardware().Connected)
                 {
                     foreach (var channel in AuxiliaryChannels)
                     {
@@ -727,7 +725,7 @@ namespace HitRemMeasurement
             ApplyCalibration(MeasuringInputChoice, MeasurementDevice.MeasureInputControl,
                 CorrectionSetting);
             MeasurementDevice.MeasureInputControl.SetMaxLevel(MeasuringMaxLevels);
-            MonitorUnit.FBB2U6AMMQ((MeasuringInputChannel).Index);
+            MonitorUnit.SetInputIndex((MeasuringInputChannel).Index);
             MonitorUnit.Start();
 
             // RMS meter channels use the reference or measuring channel when the transducer
@@ -758,13 +756,13 @@ namespace HitRemMeasurement
                         }
                         InputControl[nextChannel].Input = ToMicrophoneInput(transducer);
                         IMeasureInputControl inputControl
-                            = rmsMeter.Wi52qBnnpB(InputControl[nextChannel]);
+                            = rmsMeter.ConnectInput(InputControl[nextChannel]);
                         ApplyCalibration(transducer, inputControl, CorrectionSetting);
                         nextChannel++;
                     }
                     index++;
                 }
-                rmsMeter.iZY2OSw217(channels);
+                rmsMeter.SetMeasuredChannels(channels);
             }
 
             if (Trigger != null)
@@ -919,7 +917,7 @@ namespace HitRemMeasurement
 
                 default:
                     var curve
-                        = MainLogic.LocalSettings.Nffzvf5L5(transducer)
+                        = MainLogic.LocalSettings.GetCurve(transducer)
                         ?? CalibrationData.GetCalibrationCurve(transducer);
                     if (curve == null || double.IsNaN(curve[0]))
                     {
@@ -977,9 +975,9 @@ namespace HitRemMeasurement
                         extraLevel;
                     gainFactor = Math.Pow(10.0, extraLevel/(20.0));
                 }
-                waveFileControl.Gain = source.GetScale(SignalKind)
+                waveFileControl.Gain = source.GetGain(SignalKind)
                     *gainFactor;
-                waveFileControl.RequestSound = source.GetSoundRequestHandler();
+                waveFileControl.RequestSound = source.GetSoundRequest();
             }
         }
 
@@ -1000,7 +998,7 @@ namespace HitRemMeasurement
             {
                 return 0;
             }
-            var fullScale = 32767.0/source.GetScale(SignalKind);
+            var fullScale = 32767.0/source.GetGain(SignalKind);
             return 20.0*Math.Log10(fullScale/(peak));
         }
 
@@ -1059,7 +1057,7 @@ namespace HitRemMeasurement
                 case SignalType.Sweep:
                 case SignalType.Sweep2:
                 {
-                    ReferenceStore.NT02Anu6gt(ReferenceInputChoice,
+                    ReferenceStore.StoreReference(ReferenceInputChoice,
                         OutputSelection,
                         data,
                         SignalKind,
@@ -1071,7 +1069,7 @@ namespace HitRemMeasurement
                     {
                         var oppositeTransducer = GetOppositeTransducer(ReferenceInputChoice);
                         var oppositeSignal = GetOppositeSignalType(SignalKind);
-                        ReferenceStore.NT02Anu6gt(oppositeTransducer,
+                        ReferenceStore.StoreReference(oppositeTransducer,
                             OutputSelection,
                             data,
                             oppositeSignal,
@@ -1083,7 +1081,7 @@ namespace HitRemMeasurement
                     break;
                 }
                 default:
-                    ReferenceStore.NT02Anu6gt(ReferenceInputChoice,
+                    ReferenceStore.StoreReference(ReferenceInputChoice,
                         OutputSelection,
                         data,
                         SignalKind,
@@ -1094,7 +1092,7 @@ namespace HitRemMeasurement
                     if (SaveReferenceDataToOppposite == true)
                     {
                         var oppositeTransducer = GetOppositeTransducer(ReferenceInputChoice);
-                        ReferenceStore.NT02Anu6gt(oppositeTransducer,
+                        ReferenceStore.StoreReference(oppositeTransducer,
                             OutputSelection,
                             data,
                             SignalKind,

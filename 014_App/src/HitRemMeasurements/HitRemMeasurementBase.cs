@@ -8,6 +8,7 @@ using ZenveNo.HitRemCore;
 using ZenveNo.HitRemCore.Simulation;
 using Monitoring;
 using AuxiliarySignal;
+using MainHitRemLogic = ZenveNo.HitRemCore.Simulation.MainHitRemLogic;
 
 namespace HitRemMeasurements
 {

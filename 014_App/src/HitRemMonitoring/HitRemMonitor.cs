@@ -25,7 +25,7 @@ namespace HitRemMonitoring
         private HitRemMeasurementBase m_Measurement;
         public HitRemMonitor(MainHitRemLogic logic, int currentInput, int currentOutput)
 		{
-			m_Control = logic.EmtPRrbjrX();
+			m_Control = logic.GetHardware();
 			m_Monitor = m_Control.GetControlInterface<IHitRemMonitor>();
 			m_InputIndex = -1;
 			m_CurrentInput = currentInput;

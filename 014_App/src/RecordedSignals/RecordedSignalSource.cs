@@ -9,6 +9,7 @@ using ZenveNo.Logic.Tools.IO;
 using SampleSequencing;
 using Spectrum;
 using Audio.Hrtf;
+using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
 
 namespace RecordedSignals
 {
@@ -83,7 +84,7 @@ namespace RecordedSignals
         /// Resets the generator back to its initial state.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Reset()
+        public override void Reset()
         {
             output.Position = 0;
         }
@@ -92,7 +93,7 @@ namespace RecordedSignals
         #region [ AudioSource ]
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double GetLevel(SignalType signal)
+        public override double GetLevel(SignalType signal)
         {
             // Only Left and Right are accepted; any other signal type throws.
             switch (signal)
@@ -110,7 +111,7 @@ namespace RecordedSignals
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double GetGain(SignalType signal)
+        public override double GetGain(SignalType signal)
         {
             switch (signal)
             {
@@ -127,13 +128,13 @@ namespace RecordedSignals
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RequestSoundDelegate GetSoundRequest()
+        public override RequestSoundDelegate GetSoundRequest()
         {
             return new RequestSoundDelegate(BufferRequestNonSmooth);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double[] GetSamples(SignalType signal)
+        public override double[] GetSamples(SignalType signal)
         {
             switch (signal)
             {

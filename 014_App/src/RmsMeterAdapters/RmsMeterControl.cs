@@ -55,7 +55,7 @@ namespace RmsMeterAdapters
             this.transducersList = new List<InputTransducer>();
             // The handler is registered on the measure loop taken from the mode control, so
             // measurements are forwarded from construction on.
-            this.measureLoop = hitRemLogic.GetModeControl().GetControlInterface<IRmsMeterControl>();
+            this.measureLoop = hitRemLogic.GetHardware().GetControlInterface<IRmsMeterControl>();
 
             this.measureLoop.RmsMeterMeasurement = MeasureLoopMeasurement;
         }

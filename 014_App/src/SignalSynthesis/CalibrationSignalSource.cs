@@ -41,7 +41,7 @@ namespace SignalSynthesis
             signalValues = SpectrumAnalyzer.AverageSpectra(CreateSoundWriter(), 1024)[0];
         }
 
-        public void Reset()
+        public override void Reset()
         {
             index = 0;
         }

@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 using ZenveNo.HitRemCore;
 using System.IO;
 using SampleSequencing;
+using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
 
 namespace SweepSignals
 {
@@ -51,7 +52,7 @@ namespace SweepSignals
         /// Resets the generator back to its initial state.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Reset()
+        public override void Reset()
         {
             theta = 0;
         }
@@ -60,25 +61,25 @@ namespace SweepSignals
         #region [ AudioSource ]
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double GetLevel(SignalType signal)
+        public override double GetLevel(SignalType signal)
         {
             return rms;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double GetGain(SignalType signal)
+        public override double GetGain(SignalType signal)
         {
             return 1.0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public RequestSoundDelegate GetSoundRequest()
+        public override RequestSoundDelegate GetSoundRequest()
         {
             return new RequestSoundDelegate(BufferRequestNonSmooth);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public double[] GetSamples(SignalType signal)
+        public override double[] GetSamples(SignalType signal)
         {
             return null;
         }

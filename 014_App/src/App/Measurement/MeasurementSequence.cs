@@ -11,6 +11,7 @@ namespace App.Measurement
 	using SampleSequencing;
 	using Spectrum;
 	using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
+	using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
 
 	/// <summary>
 	/// Runs the child measurements of one spectrum measurement strictly one after another; each
@@ -77,7 +78,7 @@ namespace App.Measurement
 				type |= MeasurementFlags.CalibrationMeasurement;
 			}
 
-			_acqMeasCurveCollection = _MainLogic.GetSpectrumSettings().CreateMeasurementCurves(_settings, type, correctionCurve);
+			_acqMeasCurveCollection = _MainLogic.GetLinearizationManager().CreateMeasurementCurves(_settings, type, correctionCurve);
 			_childMeasurements = new IMeasurement[_acqMeasCurveCollection.Count];
 			int measCurveCollectionIdx = 0;
 
@@ -262,12 +263,12 @@ namespace App.Measurement
 			{
 				return 0;
 			}
-			double physicalValue2 = audioSource.GetPhysicalValue(signalType);
-			double scaleValue = audioSource.GetScaleValue(signalType);
+			double physicalValue2 = audioSource.GetLevel(signalType);
+			double scaleValue = audioSource.GetGain(signalType);
 			LinearizationCurve linearizationCurve = _calFactorCurve.Linearization();
 			if (linearizationCurve != null)
 			{
-				double[] scaleValuesArray = audioSource.GetScaleValues(signalType);
+				double[] scaleValuesArray = audioSource.GetSamples(signalType);
 				physicalValue2 = SpectrumAnalyzer.ComputeProductNorm(linearizationCurve.ScaleValues, scaleValuesArray);
 			}
 

@@ -13,6 +13,7 @@ using ZenveNo.XmlTools;
 using System.Xml;
 using Spectrum;
 using Streams;
+using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
 
 namespace Audio.Hrtf
 {
@@ -165,12 +166,32 @@ namespace Audio.Hrtf
             get { return sampleCount; }
         }
 
-        public void Reset()
+        public override void Reset()
         {
             if (readStream != null)
             {
                 readStream.Position = 0;
             }
+        }
+
+        public override double GetLevel(SignalType type)
+        {
+            return GetPeak(type);
+        }
+
+        public override double GetGain(SignalType type)
+        {
+            return GetScale(type);
+        }
+
+        public override RequestSoundDelegate GetSoundRequest()
+        {
+            return GetSoundRequestHandler;
+        }
+
+        public override double[] GetSamples(SignalType type)
+        {
+            return GetImpulseResponse(type);
         }
 
         internal static double[][] LoadImpulseResponses(Stream stream)

@@ -6,6 +6,7 @@ namespace HitRem.EqInputNoise
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
+    using ITripleFrequencyMeasurement = ZenveNo.GeneralHardware.HitRem.ITripleFrequencyMeasurement;
 
     internal class EqInputNoiseMeasurement : Measurement.Sequencing.SequencedMeasurement, IEqInputNoiseMeasurement, IHitRemBase, ZenveNo.GeneralHardware.IMeasurement, ITripleFrequencyMeasurement
     {

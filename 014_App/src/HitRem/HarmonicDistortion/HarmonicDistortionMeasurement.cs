@@ -4,6 +4,7 @@ namespace HitRem.HarmonicDistortion
     using ZenveNo.HardwareControl.HitRem;
     using System;
     using System.Runtime.CompilerServices;
+    using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
 
     internal class HarmonicDistortionMeasurement : HitRemMeasurement.HitRemMeasurementBase, IHarmonicDistortionMeasurement, IHitRemBase, ZenveNo.GeneralHardware.IMeasurement
     {

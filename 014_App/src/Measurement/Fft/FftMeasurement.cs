@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HitRemCore;
-using OAd4gdQ3ZoyMdkQsGp;
 using SignalSynthesis;
-using RQcK2FPdepsUku0CmXO;
-using IdgQl1vENVGEHMfm7q;
 using HitRemMeasurement;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HardwareControl.Hardware;
@@ -45,21 +42,21 @@ namespace Measurement.Fft
         {
             signalSource = new CalibrationSignalSource(CalibrationSignalSource.SignalKind.Technical);
             fftMeasurement = measurementControl.CreateMeasurement<ZenveNo.HardwareControl.HitRem.IFftMeasurement>();
-            waveFileControl = hitRemLogic.EmtPRrbjrX().GetControlInterface<IWaveFileControl>();
+            waveFileControl = hitRemLogic.GetHardware().GetControlInterface<IWaveFileControl>();
             linearizationMeasurement = linearization;
-            linearizationChecker = hitRemLogic.IcpP5cKwOh();
+            linearizationChecker = hitRemLogic.GetLinearizationChecker();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void ConfigureMeasurement()
         {
-            if (snNxWIP1hf.UpfPdNlxj3().AutomaticLinearization)
+            if (MainLogic.GetLinearizationManager().AutomaticLinearization)
             {
-                ZenveNo.GeneralHardware.HitRem.InputTransducer refenceTransducer = la7xs1Pbfu.RefenceTransducer;
-                ZenveNo.GeneralHardware.HitRem.OutputTransducer outputTransducer = la7xs1Pbfu.OutputTransducer;
+                ZenveNo.GeneralHardware.HitRem.InputTransducer refenceTransducer = Settings.RefenceTransducer;
+                ZenveNo.GeneralHardware.HitRem.OutputTransducer outputTransducer = Settings.OutputTransducer;
                 // When the checker returns true here, the measurement is not configured and
                 // instead reports completion immediately with result 0.
-                if (linearizationChecker.iru2ITC38t(refenceTransducer, outputTransducer, ZenveNo.GeneralHardware.HitRem.SignalType.WaveFile, LinearizationPoints, la7xs1Pbfu.FileNameId))
+                if (linearizationChecker.TryCreateAutomaticLinearization(refenceTransducer, outputTransducer, ZenveNo.GeneralHardware.HitRem.SignalType.WaveFile, LinearizationPoints, Settings.FileNameId))
                 {
                     // If no end handler is attached, nothing is signalled and the method simply
                     // returns.
@@ -82,14 +79,14 @@ namespace Measurement.Fft
             // is Own.
             IReferenceControl referenceControl = ((IMeasurement)fftMeasurement).ReferenceControl;
             referenceControl.ReferenceMethod = ReferenceMethod.Own;
-            referenceControl.ReferenceLevel = YaZxGc041n;
-            ((IMeasureInputControl)referenceControl).Input.Input = HitRemMeasurementBase.ToMicrophoneInput(la7xs1Pbfu.RefenceTransducer);
-            referenceControl.Output.Output = HitRemMeasurementBase.ToHardwareOutput(la7xs1Pbfu.OutputTransducer);
+            referenceControl.ReferenceLevel = ReferenceLevel();
+            ((IMeasureInputControl)referenceControl).Input.Input = HitRemMeasurementBase.ToMicrophoneInput(Settings.RefenceTransducer);
+            referenceControl.Output.Output = HitRemMeasurementBase.ToHardwareOutput(Settings.OutputTransducer);
             referenceControl.Output.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WaveFile;
             // Without a linearization measurement, OutputLinearization is left untouched.
             if (linearizationMeasurement != null)
             {
-                referenceControl.OutputLinearization = linearizationMeasurement.NPaGImUHlI().ScaleValues;
+                referenceControl.OutputLinearization = linearizationMeasurement.GetLinearization().ScaleValues;
             }
             // Gain and sound writer come from the same calibration source that ReferenceLevel
             // reads, so the reported level matches what is played.

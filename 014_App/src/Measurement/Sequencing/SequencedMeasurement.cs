@@ -28,16 +28,16 @@ namespace Measurement.Sequencing
         {
             // Only one measurement may be active. When the request is refused, the exception
             // reports the running measurement next to this one.
-            if (!gnmwROIban.MeasurementLogic.RequestStart((ZenveNo.GeneralHardware.IMeasurement)this))
+            if (!MainLogic.MeasurementLogic.RequestStart((ZenveNo.GeneralHardware.IMeasurement)this))
             {
-                throw new MeasurementRunningException(gnmwROIban.MeasurementLogic.ActiveMeasurement, (ZenveNo.GeneralHardware.IMeasurement)this);
+                throw new MeasurementRunningException(MainLogic.MeasurementLogic.ActiveMeasurement, (ZenveNo.GeneralHardware.IMeasurement)this);
             }
             try
             {
                 // Restarting always begins again at the first entry.
                 CurrentIndex = 0;
                 StartCurrentMeasurement();
-                WpBweerSCt = true;
+                IsRunning = true;
             }
             catch (Exception)
             {

@@ -23,7 +23,9 @@ namespace ZenveNo.HitRemCore
 
         public abstract IMeasurement ControlMeasurement { get; }
 
-        public abstract void ConfigureMeasurement();
+        public virtual void ConfigureMeasurement()
+        {
+        }
 
         /// <summary>The level the sequence is prepared with; it is the reference level of the curve.</summary>
         public void SetMeasurementTime(double level)

@@ -1,6 +1,8 @@
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.GeneralHardware.HitRem;
 using System.Runtime.CompilerServices;
+using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
+using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
 
 namespace ZenveNo.HitRemCore
 {

@@ -5,11 +5,10 @@ using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HitRemCore;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.GeneralHardware;
-using ZenveNo.HardwareQueueing;
-using ZenveNo.Filtering;
 using HitRemMeasurement;
 using FftMeasurementDevice;
 using SampleSequencing;
+using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
 
 
 namespace App.HitRem.Linearization
@@ -43,14 +42,14 @@ namespace App.HitRem.Linearization
             _linearizationCurve = new LinearizationCurve();
 			_measurement = mc.CreateMeasurement<IFftMeasurement>();
 
-            _linearizationHandler = p.LinearizationHandler;
+            _linearizationHandler = p.GetLinearizationManager();
 
             _amplitudeData = null;
 
             _waveFileControl =
-                p.AcousticHardware.GetControlInterface<IWaveFileControl>();
+                p.GetHardware().GetControlInterface<IWaveFileControl>();
 
-            _playbackControlConfig = p.PlaybackControlConfig;
+            _playbackControlConfig = p.GetAudioSource();
             
         }
 
@@ -70,8 +69,8 @@ namespace App.HitRem.Linearization
             if (_linearizationHandler.AutomaticLinearization)
             {
 
-                InputTransducer inTr = ownerTask.RefenceTransducer;
-                OutputTransducer outTr = ownerTask.OutputTransducer;
+                InputTransducer inTr = Settings.RefenceTransducer;
+                OutputTransducer outTr = Settings.OutputTransducer;
 
                 // With a stored curve for this pair, the measurement is not set up. The current
                 // end handler is called directly with 0, and the hooks below are not installed.
@@ -93,7 +92,7 @@ namespace App.HitRem.Linearization
 			_measurement.PreconditionTime = 0;		
 			_measurement.ReadOutTime = 40;
 			_measurement.ReferenceControl.ReferenceMethod = ReferenceMethod.OnValue;
-			_measurement.ReferenceControl.ReferenceLevel = ReferenceLevel;
+			_measurement.ReferenceControl.ReferenceLevel = ReferenceLevel();
 			_measurement.ReferenceControl.ReferenceTolerance = 5;
 			// The added one keeps the count at least one when a single measurement takes longer
 			// than 1000.
@@ -105,10 +104,10 @@ namespace App.HitRem.Linearization
 			_measurement.ReferenceControl.Output.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WhiteNoise;
 
 			_waveFileControl.Gain = 
-				_playbackControlConfig.SignalTypeGain(ZenveNo.GeneralHardware.HitRem.SignalType.WhiteNoise);
+				_playbackControlConfig.GetGain(ZenveNo.GeneralHardware.HitRem.SignalType.WhiteNoise);
 
             _waveFileControl.RequestSound = 
-                _playbackControlConfig.RequestedSound ;
+                _playbackControlConfig.GetSoundRequest() ;
             
             // Setup for measurement:
             _measurement.AverageCount = _measurement.MeasurementCount;
@@ -121,7 +120,7 @@ namespace App.HitRem.Linearization
             _measurement.EndMeasurement = OnEndMeasurement;
             }
 
-        public override LinearizationCurve GetCorrectionCurve()
+        public override LinearizationCurve GetLinearization()
         {
 			return _linearizationCurve;
         }
@@ -137,14 +136,14 @@ namespace App.HitRem.Linearization
             {
                 CalculateLinearization();
 
-                InputTransducer inTr = ownerTask.RefenceTransducer;
-                OutputTransducer outTr = ownerTask.OutputTransducer;
+                InputTransducer inTr = Settings.RefenceTransducer;
+                OutputTransducer outTr = Settings.OutputTransducer;
 
                 _linearizationHandler.SaveLinearizationCurve(inTr, outTr, _linearizationCurve);
             }
 
             HitRemFftMeasurement ifftMeasurement;
-            ifftMeasurement = ownerTask as HitRemFftMeasurement;
+            ifftMeasurement = Settings as HitRemFftMeasurement;
             if (ifftMeasurement != null)
             {
                 ifftMeasurement.HandleSpectrum(_linearizationCurve.ToArray());
@@ -216,7 +215,7 @@ namespace App.HitRem.Linearization
         public override double GetSignalLevel()
         {
             return
-            _playbackControlConfig.SignalTypeLevel(ZenveNo.GeneralHardware.HitRem.SignalType.WhiteNoise);
+            _playbackControlConfig.GetLevel(ZenveNo.GeneralHardware.HitRem.SignalType.WhiteNoise);
         }
 
 		/// <summary>

@@ -89,7 +89,7 @@ namespace App.Measurements.FftMultiInput {
             this.MeasurementDevice = this.measurement = MeasurementControl.CreateMeasurement<ZenveNo.HardwareControl.HitRem.IFftMultiInputsMeasurement>();
             this.measurement.NewMeasurement = OnNewMeasurement;
             this.measurement.NewRawMeasurement = OnNewRawMeasurement;
-            this.waveFileControl = logic.EmtPRrbjrX().GetControlInterface<IWaveFileControl>();
+            this.waveFileControl = logic.GetHardware().GetControlInterface<IWaveFileControl>();
             SetDefaults();
             // Trigger is created after SetDefaults, so SetDefaults must not use it.
             Trigger = new MeasurementSequence(logic, this);
@@ -185,7 +185,7 @@ namespace App.Measurements.FftMultiInput {
             // chirp.
             if (SignalKind == SignalType.Wave || SignalKind == SignalType.Chirp) {
                 Trigger.SetReferenceLevel(ReferenceValue);
-                raixONPM7y(this.waveFileControl, hrtfSource);
+                ConfigureSweepPlayback(this.waveFileControl, hrtfSource);
             }
             // Index i links the transducer, inputs[i] and MeasureInputControls[i], so AssignInputs
             // must have run first.
@@ -198,10 +198,10 @@ namespace App.Measurements.FftMultiInput {
             if (RmsEnabled) {
                 // Each RMS meter transducer is mapped to the hardware channel of its matching
                 // measuring input. The array keeps the RMS meter's own order.
-                int[] channelIndexes = new int[gnmwROIban.RmsMeter.MeasuringTransducers.Count];
-                var rmsMeter = (RmsMeterControl)gnmwROIban.RmsMeter;
+                int[] channelIndexes = new int[MainLogic.RmsMeter.MeasuringTransducers.Count];
+                var rmsMeter = (RmsMeterControl)MainLogic.RmsMeter;
                 int position = 0;
-                foreach (ZenveNo.GeneralHardware.HitRem.InputTransducer transducer in gnmwROIban.RmsMeter.MeasuringTransducers) {
+                foreach (ZenveNo.GeneralHardware.HitRem.InputTransducer transducer in MainLogic.RmsMeter.MeasuringTransducers) {
                     int index = measuringTransducers.IndexOf(transducer);
                     if (index != -1) {
                         channelIndexes[position] = inputs[index].Index;

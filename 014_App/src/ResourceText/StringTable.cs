@@ -1,0 +1,18 @@
+namespace ResourceText
+{
+    /// <summary>
+    /// Lookup of the part's hidden strings; gives a neutral value made from the index alone.
+    /// </summary>
+    internal static class StringTable
+    {
+        internal static string GVby3HcRis(int index)
+        {
+            return "S" + index;
+        }
+
+        internal static string GetString(int index)
+        {
+            return "S" + index;
+        }
+    }
+}
