@@ -139,9 +139,9 @@ namespace ZALNERO.AUD.AUDCommon
             // two steps. Both throw on anything outside the three listed values.
             switch (value)
             {
-                case PulseType.Continouos:
+                case PulseType.Continuous:
                     return PulsePresentation.Continuous;
-                case PulseType.Pulse:
+                case PulseType.SinglePulse:
                     return PulsePresentation.Pulse;
                 case PulseType.Warble:
                     return PulsePresentation.Warble;
@@ -218,9 +218,9 @@ namespace ZALNERO.AUD.AUDCommon
         {
             switch (presentation) {
                 case ZenveNo.GeneralHardware.HWPulseType.Continuous:
-                    return PulseType.Continouos;
+                    return PulseType.Continuous;
                 case ZenveNo.GeneralHardware.HWPulseType.Pulse:
-                    return PulseType.Pulse;
+                    return PulseType.SinglePulse;
                 case ZenveNo.GeneralHardware.HWPulseType.Warble:
                     return PulseType.Warble;
                 default:
@@ -301,15 +301,15 @@ namespace ZALNERO.AUD.AUDCommon
         {
             switch (conduction) {
                 case ZenveNo.GeneralHardware.HWConductionTypes.air:
-                    return ConductionTypes.air;
+                    return ConductionTypes.Air;
                 case ZenveNo.GeneralHardware.HWConductionTypes.bone:
-                    return ConductionTypes.bone;
+                    return ConductionTypes.Bone;
                 case ZenveNo.GeneralHardware.HWConductionTypes.freeField:
-                    return ConductionTypes.freeField;
+                    return ConductionTypes.FreeField;
                 case ZenveNo.GeneralHardware.HWConductionTypes.insert:
-                    return ConductionTypes.insert;
+                    return ConductionTypes.External;
                 case ZenveNo.GeneralHardware.HWConductionTypes.none:
-                    return ConductionTypes.none;
+                    return ConductionTypes.None;
                 default:
                     throw new ArgumentOutOfRangeException("The conduction is out of range!");
             }
@@ -333,7 +333,7 @@ namespace ZALNERO.AUD.AUDCommon
                 case ZenveNo.GeneralHardware.HWEarSide.Right:
                     return EarSide.Right;
                 case ZenveNo.GeneralHardware.HWEarSide.Bilateral:
-                    return EarSide.Bilateral;
+                    return EarSide.Both;
                 default:
                     throw new ArgumentOutOfRangeException("the ear side is out of range!");
             }
@@ -355,19 +355,19 @@ namespace ZALNERO.AUD.AUDCommon
                 case ZenveNo.GeneralHardware.HWInputTypes.Tone:
                     return InputTypes.Tone;
                 case ZenveNo.GeneralHardware.HWInputTypes.NarrowBand:
-                    return InputTypes.NarrowBand;
+                    return InputTypes.NB;
                 case ZenveNo.GeneralHardware.HWInputTypes.Warble:
-                    return InputTypes.Warble;
+                    return InputTypes.WAVE;
                 case ZenveNo.GeneralHardware.HWInputTypes.WhiteNoise:
-                    return InputTypes.WhiteNoise;
+                    return InputTypes.WN;
                 case ZenveNo.GeneralHardware.HWInputTypes.SpeechNoise:
-                    return InputTypes.SpeechNoise;
+                    return InputTypes.SN;
                 case ZenveNo.GeneralHardware.HWInputTypes.CD1:
-                    return InputTypes.CD1;
+                    return InputTypes.CD;
                 case ZenveNo.GeneralHardware.HWInputTypes.Mic1:
-                    return InputTypes.Mic1;
+                    return InputTypes.MIC;
                 case ZenveNo.GeneralHardware.HWInputTypes.Wavefile:
-                    return InputTypes.Wavefile;
+                    return InputTypes.WaveFile;
                 default:
                     throw new ArgumentOutOfRangeException("The input type is out ouf range!");
             }

@@ -157,7 +157,7 @@ namespace ZALNERO.AUD.AUDCommon
                     return Resource.textTone;
                 case TestType.Speech:
                     return Resource.textSpeech;
-                case TestType.MaskedLevelDifferences:
+                case TestType.MLD:
                     return Resource.textMLD;
                 case TestType.Weber:
                     return Resource.textWeber;

@@ -129,7 +129,7 @@ namespace ZALNERO.AUD.AUDCommon
                 case MaskingTransducer.InsertMasking:
                     return ConductionTypes.Masking;
                 case MaskingTransducer.TDH:
-                    return ConductionTypes.AC;
+                    return ConductionTypes.Air;
                 case MaskingTransducer.Bone:
                     return ConductionTypes.Bone;
                 case MaskingTransducer.FF:
@@ -145,7 +145,7 @@ namespace ZALNERO.AUD.AUDCommon
             // Other.
             switch (C)
             {
-                case ConductionTypes.AC:
+                case ConductionTypes.Air:
                     return MaskingTransducer.TDH;
                 //AC can also be outputted on the ER 3A insert, not possible to know
                 case ConductionTypes.Bone:

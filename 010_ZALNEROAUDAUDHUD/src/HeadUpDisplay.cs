@@ -686,7 +686,7 @@ namespace ZALNERO.AUD.AUDHUD
     {
       switch (outputChannel.GetEarSide())
       {
-        case EarSide.None:
+        case EarSide.Undefined:
           leftColor = Color.Transparent;
           break;
 
@@ -716,7 +716,7 @@ namespace ZALNERO.AUD.AUDHUD
     {
       switch (outputChannel.GetEarSide())
       {
-        case EarSide.None:
+        case EarSide.Undefined:
           rightColor = Color.Transparent;
           break;
 

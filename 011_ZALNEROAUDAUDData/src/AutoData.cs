@@ -79,7 +79,7 @@ namespace ZALNERO.AUD.AUDData
             get
             {
                 // Anything not flagged as Bekesy is reported as an SOAE test.
-                return (IsBekesy) ? TestType.AudBekesy : TestType.AudSOAE;
+                return (IsBekesy) ? TestType.Bekesy : TestType.AudSOAE;
             }
         }
 

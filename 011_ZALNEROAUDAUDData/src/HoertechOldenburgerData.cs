@@ -25,7 +25,7 @@ namespace ZALNERO.AUD.AUDData
 
         public override TestType TestType
         {
-            get { return TestType.HoerteChOldenburger; }
+            get { return TestType.HoertechOldenburger; }
         }
 
         /// <summary>

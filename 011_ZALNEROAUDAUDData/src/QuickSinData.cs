@@ -31,7 +31,7 @@ namespace ZALNERO.AUD.AUDData
     {
         #region Private Variables
 
-        private EarSide side = EarSide.None;
+        private EarSide side = EarSide.Undefined;
 
         /// <summary>
         /// The list is returned mutably by Tracks. Tracks added through it, or by LoadQuickSin, are
@@ -347,7 +347,7 @@ namespace ZALNERO.AUD.AUDData
             /// </summary>
             public override TestType TestType
         {
-            get { return TestType.QuickSin; }
+            get { return TestType.QuickSIN; }
         }
 
         #endregion Public Methods

@@ -395,7 +395,7 @@ namespace ZALNERO.AUD.AUDData
                 _testDataSet.SaveBekesy(Doc);
                 var Test = session.GetInstance<ITest>();
                 Test.Name = "Bekesy";
-                Test.EarSideId = this.DetermineEarSide(this._testDataSet, TestType.BekesyTone);
+                Test.EarSideId = this.DetermineEarSide(this._testDataSet, TestType.Bekesy);
                 var mem2 = new System.IO.MemoryStream();
                 Doc.Save(mem2);
                 Test.Data = mem2.ToArray();
@@ -619,7 +619,7 @@ namespace ZALNERO.AUD.AUDData
                         containsRight = true;
                     }
                     break;
-                case TestType.BekesyTone:
+                case TestType.Bekesy:
                     foreach (ToneData data in dataSet.BekesyDataSet) {
                         if (data.Earside == GeneralSuiteAndModuleInterface.EarSide.Left || data.Earside == GeneralSuiteAndModuleInterface.EarSide.Both)
                             containsLeft = true;

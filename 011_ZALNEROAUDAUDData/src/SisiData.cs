@@ -26,7 +26,7 @@ namespace ZALNERO.AUD.AUDData
         public SisiData(bool ReadOnly) : base(ReadOnly)
         {
             // Stays NA until it is set or loaded. Frequency and Result start at 0.
-            earSide = EarSide.NA;
+            earSide = EarSide.Undefined;
         }
 
         #region public propeties
@@ -102,7 +102,7 @@ namespace ZALNERO.AUD.AUDData
         /// </summary>
         public override TestType TestType
         {
-            get { return TestType.Sisi; }
+            get { return TestType.SISI; }
         }
 
         #endregion

@@ -21,16 +21,16 @@ namespace ZALNERO.AUD.AUDData
         /// <summary>
         /// The ear side.
         /// </summary>
-        protected EarSide earSide = EarSide.None;
+        protected EarSide earSide = EarSide.Undefined;
 
-        protected EarSide earSideInCh1 = EarSide.None;
-        protected EarSide earSideInCh2 = EarSide.None;
+        protected EarSide earSideInCh1 = EarSide.Undefined;
+        protected EarSide earSideInCh2 = EarSide.Undefined;
         protected Ch2EarSide ch2EarSide = Ch2EarSide.None;
 
         /// <summary>
         /// THCondition
         /// </summary>
-        protected THCondidtion thCondidtion = THCondidtion.None;
+        protected THCondidtion thCondidtion = THCondidtion.Unknown;
 
         /// <summary>
         /// Conduction type 
@@ -74,13 +74,13 @@ namespace ZALNERO.AUD.AUDData
         /// Test method 
         /// <example> LDS </example>
         /// </summary>
-        protected SpeechMaterial material1 = SpeechMaterial.None;
+        protected SpeechMaterial material1 = SpeechMaterial.Undefined;
         
         /// <summary>
         /// Test method 
         /// <example> LDS </example>
         /// </summary>
-        protected Syllabic material2 = Syllabic.None;
+        protected Syllabic material2 = Syllabic.Undefined;
         
 
         private string _additionalComment = "";

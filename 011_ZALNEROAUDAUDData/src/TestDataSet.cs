@@ -232,21 +232,21 @@ namespace ZALNERO.AUD.AUDData
         {
             switch (type)
             {
-                case TestType.DLL:
+                case TestType.ToneDecay:
                     return toneDecayData.GetList();
-                case TestType.PTA:
+                case TestType.Tone:
                     return toneDataSet;
                 case TestType.MLD:
                     return mldDataSet;
-                case TestType.Sisi:
+                case TestType.SISI:
                     return sisiDataSet;
-                case TestType.SRT:
+                case TestType.Speech:
                     return speechDataSet;
                 case TestType.Weber:
                     return weberDataSet;
-                case TestType.QUICKSIN:
+                case TestType.QuickSIN:
                     return quickSinDataSet;
-                case TestType.HOERTECHOLDENBURG:
+                case TestType.HoertechOldenburger:
                     return hoertechOldenburgerDataSet.DataSet;
                 // Types not listed return null, including HughsonWestlake, Bekesy and Tinnitus, so
                 // callers must check for null before enumerating.
@@ -289,7 +289,7 @@ namespace ZALNERO.AUD.AUDData
             // A point matches when the record's ear equals the query, when the record is binaural,
             // or when the query is binaural. A binaural query therefore returns matches from every
             // ear.
-            return toneDataSet.Where(td => (td.Earside == earside || td.Earside == EarSide.Binaural || earside == EarSide.Binaural) && td.FindThreshold(pt) != null).ToList();
+            return toneDataSet.Where(td => (td.Earside == earside || td.Earside == EarSide.Both || earside == EarSide.Both) && td.FindThreshold(pt) != null).ToList();
         }
 
         /// <summary>
@@ -331,15 +331,15 @@ namespace ZALNERO.AUD.AUDData
         {
             switch (testType)
             {
-                case TestType.PTA:
+                case TestType.Tone:
                     return this.ToneDataSet.Count > 0;
-                case TestType.SRT:
+                case TestType.Speech:
                     return this.SpeechDataSet.Count > 0;
                 case TestType.MLD:
                     return this.MLDDataSet.Count > 0;
                 case TestType.Weber:
                     return this.WeberDataSet.Count > 0;
-                case TestType.Sisi:
+                case TestType.SISI:
                     return this.SisiDataSet.Count > 0;
                 // TEN, STG, CELL, Tinnitus and any type not listed report true whatever the sets
                 // hold.
@@ -349,9 +349,9 @@ namespace ZALNERO.AUD.AUDData
                     return true;
                 case TestType.CELL:
                     return true;
-                case TestType.QUICKSIN:
+                case TestType.QuickSIN:
                     return this.QuickSinDataList.Count > 0;
-                case TestType.DLL:
+                case TestType.ToneDecay:
                     return this.ToneDecayData.GetList().Count > 0;
                 case TestType.HughsonWestlake:
                     return hughsonWestlakeDataSet.Count > 0;
@@ -613,12 +613,12 @@ namespace ZALNERO.AUD.AUDData
             List<string> result = new List<string>();
             foreach (int freq in frequencys)
             {
-                SisiData sd = sisiDataSet.FirstOrDefault(q => q.Frequency == freq && q.EarSide == EarSide.LeftEar);
+                SisiData sd = sisiDataSet.FirstOrDefault(q => q.Frequency == freq && q.EarSide == EarSide.Left);
                 result.Add(sd!=null?sd.Result.ToString() : String.Empty);
             }
             foreach (int freq in frequencys)
             {
-                SisiData sd = sisiDataSet.FirstOrDefault(q => q.Frequency == freq && q.EarSide == EarSide.RightEar);
+                SisiData sd = sisiDataSet.FirstOrDefault(q => q.Frequency == freq && q.EarSide == EarSide.Right);
                 result.Add(sd!=null?sd.Result.ToString() : String.Empty);
             }
             return result;

@@ -27,28 +27,28 @@ namespace ZALNERO.AUD.AUDData
         public ToneData(bool readOnly)
             : base(readOnly)
         {
-            earside = EarSide.NotInitializated;
-            thCondition = THCondidtion.NotInitializated;
-            conduction = ConductionTypes.NotInitializated;
-            subMeasurementtype = SubMeasurementTypes.NotInitializated;
-            signalType = InputTypes.NotInitializated;
-            signalTypeMasking = InputTypes.NotInitializated;
-            presentationType = PulseType.NotInitializated;
+            earside = EarSide.Undefined;
+            thCondition = THCondidtion.Unknown;
+            conduction = ConductionTypes.Undefined;
+            subMeasurementtype = SubMeasurementTypes.Undefined;
+            signalType = InputTypes.Undefined;
+            signalTypeMasking = InputTypes.Undefined;
+            presentationType = PulseType.Undefined;
             curve = new ToneCurve();
         }
 
         public ToneData(EarSide side, THCondidtion thCondition, ConductionTypes conduction, SubMeasurementTypes subMeasurementtype, bool readOnly)
             : base(readOnly)
         {
-            earside = EarSide.NotInitializated;
-            this.thCondition = THCondidtion.NotInitializated;
-            this.conduction = ConductionTypes.NotInitializated;
-            this.subMeasurementtype = SubMeasurementTypes.NotInitializated;
+            earside = EarSide.Undefined;
+            this.thCondition = THCondidtion.Unknown;
+            this.conduction = ConductionTypes.Undefined;
+            this.subMeasurementtype = SubMeasurementTypes.Undefined;
             // The signal and presentation types stay NotInitializated until they are set through
             // their properties.
-            signalType = InputTypes.NotInitializated;
-            signalTypeMasking = InputTypes.NotInitializated;
-            presentationType = PulseType.NotInitializated;
+            signalType = InputTypes.Undefined;
+            signalTypeMasking = InputTypes.Undefined;
+            presentationType = PulseType.Undefined;
             curve = new ToneCurve();
             earside = side;
             this.thCondition = thCondition;
@@ -59,13 +59,13 @@ namespace ZALNERO.AUD.AUDData
         public ToneData(XmlElement root, bool readOnly)
             : base(readOnly)
         {
-            earside = EarSide.NotInitializated;
-            thCondition = THCondidtion.NotInitializated;
-            conduction = ConductionTypes.NotInitializated;
-            subMeasurementtype = SubMeasurementTypes.NotInitializated;
-            signalType = InputTypes.NotInitializated;
-            signalTypeMasking = InputTypes.NotInitializated;
-            presentationType = PulseType.NotInitializated;
+            earside = EarSide.Undefined;
+            thCondition = THCondidtion.Unknown;
+            conduction = ConductionTypes.Undefined;
+            subMeasurementtype = SubMeasurementTypes.Undefined;
+            signalType = InputTypes.Undefined;
+            signalTypeMasking = InputTypes.Undefined;
+            presentationType = PulseType.Undefined;
             curve = new ToneCurve();
             // Fixed en-US culture so numbers parse the same way on any machine. SaveData writes
             // with the same culture.
@@ -177,7 +177,7 @@ namespace ZALNERO.AUD.AUDData
         {
             get
             {
-                return TestType.TonalAudiometry;
+                return TestType.Tone;
             }
         }
 
@@ -435,7 +435,7 @@ namespace ZALNERO.AUD.AUDData
                 {
                     TonePoint ntp = (TonePoint) tp.Clone();
                     ntp.MaskedThersholdIntensity = ntp.MaskedThresholdIntensityMasked= int.MinValue;
-                    ntp.MaskedThresholdStatus = ThresholdStatus.NotInitializated;
+                    ntp.MaskedThresholdStatus = ThresholdStatus.Undefined;
                     newData.curve.Add(ntp);
                 }
             }

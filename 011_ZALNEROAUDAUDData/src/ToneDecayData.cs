@@ -127,11 +127,11 @@ namespace ZALNERO.AUD.AUDData
 			_toneDecayPoints[Frequency].Frequency = (int)Frequency;
 			// An EarSide other than LeftEar or RightEar changes neither value, yet the point is
 			// still created and both events still fire.
-			if (Earside == EarSide.LeftEar)
+			if (Earside == EarSide.Left)
 			{
 				_toneDecayPoints[Frequency].Left = Value;
 			}
-			if (Earside == EarSide.RightEar)
+			if (Earside == EarSide.Right)
 			{
 				_toneDecayPoints[Frequency].Right = Value;
 			}

@@ -322,7 +322,7 @@ namespace ZALNERO.AUD.AUDData
         /// <summary>
         /// Masked Threshold Status of BC masking
         /// </summary>
-        protected ThresholdStatus maskedThresholdStatus = ThresholdStatus.Default;
+        protected ThresholdStatus maskedThresholdStatus = ThresholdStatus.Undefined;
 
         /// <summary>
         /// Masking Conduction for which masked threshold are capture
@@ -342,7 +342,7 @@ namespace ZALNERO.AUD.AUDData
         /// <summary>
         /// Threshold status of unmasked of BC masking.
         /// </summary>
-        protected ThresholdStatus umaskedThresholdStatus = ThresholdStatus.Default;
+        protected ThresholdStatus umaskedThresholdStatus = ThresholdStatus.Undefined;
 
         /// <summary>
         /// Comment.

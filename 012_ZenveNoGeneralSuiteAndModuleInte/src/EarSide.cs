@@ -6,14 +6,5 @@ namespace ZenveNo.GeneralSuiteAndModuleInterface
         Left,
         Right,
         Both,
-        None,
-        Bilateral,
-        Binaural,
-        LeftEar,
-        RightEar,
-        NA,
-        NotInitializated,
-        RightLeft,
-        Stereo,
     }
 }

@@ -164,7 +164,7 @@ namespace ZALNERO.ABControlPanel.Configuration
                 currentProtocol.SpeechSettings.NumberOfWords = 1000;
                 currentProtocol.SpeechSettings.StopWhenNumberOfWordsIsReached = false;
                 currentProtocol.SpeechSettings.InputChannel1 = InputChannel.Cd1;
-                currentProtocol.SpeechSettings.PulseTypeChannel1 = Common.AudiogramSuiteAndModuleInterface.PulseType.None;
+                currentProtocol.SpeechSettings.PulseTypeChannel1 = Common.AudiogramSuiteAndModuleInterface.PulseType.Continuous;
                 currentProtocol.SpeechSettings.PresentationStateChannel1 = PresentationState.OnOff;
                 currentProtocol.SpeechSettings.Masking = true;
 

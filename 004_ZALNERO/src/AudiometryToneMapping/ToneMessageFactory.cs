@@ -18,10 +18,10 @@ internal static class ToneMessageFactory {
 		Intensity = (int)intensity,
 		MaskingFlag = maskingFlag,
 		MaskingLevel = (int)maskingLevel,
-		Status = status == ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus.Valid? AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.Heard:AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.NotHeard
+		Status = status == ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus.Heard? AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.Heard:AuditBaseCommunication.TonePointStoredMessage.ThresholdStatus.NotHeard
 		};
 		// Bone conduction takes precedence, so storeType is ignored for bone points.
-		if (conductionType == ZenveNo.AudiogramSuiteAndModuleInterface.ConductionTypes.BoneConduction)
+		if (conductionType == ZenveNo.AudiogramSuiteAndModuleInterface.ConductionTypes.Bone)
 		{
 			tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.BONE;
 		}

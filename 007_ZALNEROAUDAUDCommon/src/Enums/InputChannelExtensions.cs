@@ -229,35 +229,35 @@ namespace ZALNERO.AUD.AUDCommon.Enums
                 case InputChannel.Tone:
                     return InputTypes.Tone;
                 case InputChannel.Wable_tone:
-                    return InputTypes.WarbleTone;
+                    return InputTypes.WAVE;
                 case InputChannel.NB:
                     return InputTypes.NB;
                 case InputChannel.WN:
                     return InputTypes.WN;
                 case InputChannel.TEN_Noise:
-                    return InputTypes.TEN;
+                    return InputTypes.TENNoise;
                 case InputChannel.Mic1:
-                    return InputTypes.StaticMicrophone;
+                    return InputTypes.MIC;
                 case InputChannel.Mic2:
-                    return InputTypes.StaticMicrophone;
+                    return InputTypes.MIC;
                 case InputChannel.CD1:
-                    return InputTypes.SingleSource;
+                    return InputTypes.CD;
                 case InputChannel.CD2:
-                    return InputTypes.SingleSource;
+                    return InputTypes.CD;
                 case InputChannel.SN:
                     return InputTypes.SN;
                 case InputChannel.Wavefile:
-                    return InputTypes.Wave;
+                    return InputTypes.WaveFile;
                 case InputChannel.Wavefile1:
-                    return InputTypes.Wave;
+                    return InputTypes.WaveFile;
                 case InputChannel.Wavefile2:
-                    return InputTypes.Wave;
+                    return InputTypes.WaveFile;
                 case InputChannel.KnasterNoise:
                     return InputTypes.Undefined;
                 case InputChannel.Mic3:
-                    return InputTypes.StaticMicrophone;
+                    return InputTypes.MIC;
                 case InputChannel.PediatricNoise:
-                    return InputTypes.PED;
+                    return InputTypes.PEDNoise;
                 default:
                     throw new ArgumentOutOfRangeException("InputChannelExtensions_EnumWrapper");
             }

@@ -68,19 +68,19 @@ namespace ZALNERO.AUD.AUDCommon.Enums
 					return EarSide.Left;
 
 				case OutputChannel.Insert_Mask:
-					return EarSide.RightLeft;
+					return EarSide.Both;
 
 				case OutputChannel.Off:
 					return EarSide.Undefined;
 
 				case OutputChannel.Both:
-					return EarSide.RightLeft;
+					return EarSide.Both;
 
 				case OutputChannel.Bone:
 					return EarSide.Undefined;
 
 				case OutputChannel.InsertBoth:
-					return EarSide.RightLeft;
+					return EarSide.Both;
 
 				case OutputChannel.AudiometricHeadPhones:
 					return EarSide.Undefined;
@@ -155,16 +155,16 @@ namespace ZALNERO.AUD.AUDCommon.Enums
 
 				case OutputChannel.Right:
 				case OutputChannel.Left:
-					return ConductionTypes.AC;
+					return ConductionTypes.Air;
 
 				case OutputChannel.Bone_Right:
 				case OutputChannel.Bone_Left:
-					return ConductionTypes.BC;
+					return ConductionTypes.Bone;
 
 				case OutputChannel.FF1:
 				case OutputChannel.FF1L:
 				case OutputChannel.FF2:
-					return ConductionTypes.FF;
+					return ConductionTypes.FreeField;
 
 				case OutputChannel.InsertRight:
 				case OutputChannel.InsertLeft:
@@ -176,27 +176,27 @@ namespace ZALNERO.AUD.AUDCommon.Enums
 					return ConductionTypes.Undefined;
 
 				case OutputChannel.Both:
-					return ConductionTypes.AC;
+					return ConductionTypes.Air;
 
 				case OutputChannel.Bone:
-					return ConductionTypes.BC;
+					return ConductionTypes.Bone;
 
 				case OutputChannel.AudiometricHeadPhones:
-					return ConductionTypes.AC;
+					return ConductionTypes.Air;
 
 				case OutputChannel.HF_HLS_Sockets:
 					return ConductionTypes.Undefined;
 
 				case OutputChannel.FF:
-					return ConductionTypes.FF;
+					return ConductionTypes.FreeField;
 
 				case OutputChannel.HfHlsRight:
 				case OutputChannel.HfHlsLeft:
-					return ConductionTypes.AC;
+					return ConductionTypes.Air;
 
 				case OutputChannel.HfRight:
 				case OutputChannel.HfLeft:
-					return ConductionTypes.AC;
+					return ConductionTypes.Air;
 
 				default:
 					throw new ArgumentOutOfRangeException(Resources.ArgumentExceptionMessage);
@@ -460,7 +460,7 @@ namespace ZALNERO.AUD.AUDCommon.Enums
 		{
 			// Uses RightLeft and an Off alternative. With these, Right gives TDH39_Right, and
 			// AudiometricHeadPhones also gives TDH39_Right because the side is not Left.
-			return outputChannel.GetAsOutputTransducer(EarSide.RightLeft);
+			return outputChannel.GetAsOutputTransducer(EarSide.Both);
 		}
 
         /// <summary>
@@ -471,7 +471,7 @@ namespace ZALNERO.AUD.AUDCommon.Enums
         {
             // The side defaults to RightLeft, so socket channels resolve to their right-hand
             // transducer.
-            return outputChannel.GetAsOutputTransducer(EarSide.RightLeft, alternativeTransducer);
+            return outputChannel.GetAsOutputTransducer(EarSide.Both, alternativeTransducer);
         }
 
         /// <summary>

@@ -37,13 +37,13 @@ namespace ZALNERO.AUD.AUDCommon.Enums
                 case TestTypesForSettings.SISI:
                     return TestType.SISI;
                 case TestTypesForSettings.HLS:
-                    return TestType.HLS;
+                    return TestType.HighLevelSpeech;
                 case TestTypesForSettings.MHA:
-                    return TestType.MHA;
+                    return TestType.MinimumHearingAidStrength;
                 case TestTypesForSettings.Knaster:
                     return TestType.Knaster;
                 case TestTypesForSettings.QuickSIN:
-                    return TestType.Quick_SIN;
+                    return TestType.QuickSIN;
                 // toneDecay has no TestType of the same name. It maps to SixMinuteTest.
                 case TestTypesForSettings.toneDecay:
                     return TestType.SixMinuteTest;

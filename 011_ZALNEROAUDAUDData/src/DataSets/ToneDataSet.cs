@@ -56,9 +56,9 @@ namespace ZALNERO.AUD.AUDData.DataSets
         /// All three EarSide keys are seeded so indexing never throws. double.MinValue means "no
         /// value" here and is compared with == throughout, so it must stay exactly that constant.
         /// </summary>
-        readonly Dictionary<EarSide, double> CPT = new Dictionary<EarSide, double>() { { EarSide.Left, double.MinValue }, { EarSide.Right, double.MinValue }, { EarSide.None, double.MinValue } };
-        readonly Dictionary<EarSide, double> PTA_AC = new Dictionary<EarSide, double>() { { EarSide.Left, double.MinValue }, { EarSide.Right, double.MinValue }, { EarSide.None, double.MinValue } };
-        readonly Dictionary<EarSide, double> PTA_BC = new Dictionary<EarSide, double>() { { EarSide.Left, double.MinValue }, { EarSide.Right, double.MinValue }, { EarSide.None, double.MinValue } };
+        readonly Dictionary<EarSide, double> CPT = new Dictionary<EarSide, double>() { { EarSide.Left, double.MinValue }, { EarSide.Right, double.MinValue }, { EarSide.Undefined, double.MinValue } };
+        readonly Dictionary<EarSide, double> PTA_AC = new Dictionary<EarSide, double>() { { EarSide.Left, double.MinValue }, { EarSide.Right, double.MinValue }, { EarSide.Undefined, double.MinValue } };
+        readonly Dictionary<EarSide, double> PTA_BC = new Dictionary<EarSide, double>() { { EarSide.Left, double.MinValue }, { EarSide.Right, double.MinValue }, { EarSide.Undefined, double.MinValue } };
 
         PTAChangedDelegate ptaAcChanged;
         PTAChangedDelegate ptaBcChanged;
@@ -263,7 +263,7 @@ namespace ZALNERO.AUD.AUDData.DataSets
         /// </summary>
         void toneData_ToneDataChanged(ToneData td, ToneDataChangeType changeType, TonePoint tonePoint)
         {
-            if (td.Conduction == ConductionTypes.Aerial || td.Conduction == ConductionTypes.None)
+            if (td.Conduction == ConductionTypes.Air || td.Conduction == ConductionTypes.None)
             {
                 RecalculateCPT(td.Earside);
                 RecalculatePTA_AC(td.Earside);
@@ -479,7 +479,7 @@ namespace ZALNERO.AUD.AUDData.DataSets
             ToneData toneData = null;
 
             foreach (var data in this)
-                if ((data.Conduction == ConductionTypes.Aerial || data.Conduction == ConductionTypes.None)
+                if ((data.Conduction == ConductionTypes.Air || data.Conduction == ConductionTypes.None)
                     && data.SubMeasurementtype == SubMeasurementTypes.RT && data.Earside == earSide)
                     toneData = data;
 
@@ -664,21 +664,21 @@ namespace ZALNERO.AUD.AUDData.DataSets
 
             foreach (var q in datasOtherEar)
             {
-                if (q.Curve.Where(m => m.HasMaskedThreshold && m.MaskedThresholdStatus == ThresholdStatus.OK || m.HasUnmaskedThreshold && m.UmaskedThresholdStatus == ThresholdStatus.OK).ToList().Count() > 0)
+                if (q.Curve.Where(m => m.HasMaskedThreshold && m.MaskedThresholdStatus == ThresholdStatus.Heard || m.HasUnmaskedThreshold && m.UmaskedThresholdStatus == ThresholdStatus.Heard).ToList().Count() > 0)
                     return false; //the other ear must not have valid bone thresholds of its own
             }
             foreach (var q in datas)
             {
-                if (q.Curve.Where(m => m.HasMaskedThreshold && m.MaskedThresholdStatus == ThresholdStatus.OK).ToList().Count() > 0)
+                if (q.Curve.Where(m => m.HasMaskedThreshold && m.MaskedThresholdStatus == ThresholdStatus.Heard).ToList().Count() > 0)
                         return false;
             }
 
             List<int> fr = frequencies_BC.ToList();//getting all the fletcher frequencies
 
             foreach (var q in datas)
-                foreach (var m in q.Curve.Where(w => (w.HasUnmaskedThreshold && w.UmaskedThresholdStatus == ThresholdStatus.OK)).ToList())
+                foreach (var m in q.Curve.Where(w => (w.HasUnmaskedThreshold && w.UmaskedThresholdStatus == ThresholdStatus.Heard)).ToList())
                 {
-                    if (frequencies_BC.Contains((int)m.Frequency) && m.UmaskedThresholdStatus == ThresholdStatus.OK) //substract them with all the unmask curve datas we have
+                    if (frequencies_BC.Contains((int)m.Frequency) && m.UmaskedThresholdStatus == ThresholdStatus.Heard) //substract them with all the unmask curve datas we have
                         fr.Remove((int)m.Frequency);
                 }
             if (fr.Count == 0)//see how many fletcher frequency we are left with, if 0 return true
@@ -695,10 +695,10 @@ namespace ZALNERO.AUD.AUDData.DataSets
         /// </summary>
         private List<TonePoint> GetAllFreqs_AC(EarSide earSide)
         {
-            List<ToneData> datas = this.Where(q => q.Earside == earSide && (q.Conduction == ConductionTypes.Aerial || q.Conduction == ConductionTypes.None)).ToList();
+            List<ToneData> datas = this.Where(q => q.Earside == earSide && (q.Conduction == ConductionTypes.Air || q.Conduction == ConductionTypes.None)).ToList();
             List<TonePoint> points = new List<TonePoint>();
             foreach (var data in datas)
-                foreach (var q in data.Curve.Where(q => ferquencies_AC.Contains((int)q.Frequency) && ((q.HasMaskedThreshold && q.MaskedThresholdStatus == ThresholdStatus.OK) || (q.HasUnmaskedThreshold && q.UmaskedThresholdStatus == ThresholdStatus.OK))).ToList())
+                foreach (var q in data.Curve.Where(q => ferquencies_AC.Contains((int)q.Frequency) && ((q.HasMaskedThreshold && q.MaskedThresholdStatus == ThresholdStatus.Heard) || (q.HasUnmaskedThreshold && q.UmaskedThresholdStatus == ThresholdStatus.Heard))).ToList())
                 {
                     if (points.Count(r => r.Frequency == q.Frequency) > 0)
                     {
@@ -747,7 +747,7 @@ namespace ZALNERO.AUD.AUDData.DataSets
             List<ToneData> datas = this.Where(q => q.Earside == earSide && q.Conduction == ConductionTypes.Bone).ToList();
             List<TonePoint> points = new List<TonePoint>();
             foreach (var data in datas)
-                foreach (var q in data.Curve.Where(q => frequencies_BC.Contains((int)q.Frequency) && ((q.HasMaskedThreshold && q.MaskedThresholdStatus == ThresholdStatus.OK) || (q.HasUnmaskedThreshold && q.UmaskedThresholdStatus == ThresholdStatus.OK))).ToList())
+                foreach (var q in data.Curve.Where(q => frequencies_BC.Contains((int)q.Frequency) && ((q.HasMaskedThreshold && q.MaskedThresholdStatus == ThresholdStatus.Heard) || (q.HasUnmaskedThreshold && q.UmaskedThresholdStatus == ThresholdStatus.Heard))).ToList())
                 {
                     if (points.Count(r => r.Frequency == q.Frequency) > 0)
                     {

@@ -17,7 +17,7 @@ namespace ZALNERO.AUD.AUDData.ThresholdInformation
         private readonly ConductionTypes conductionType = ConductionTypes.None;
         private readonly SpeechMeasurementTypes speechMeasurementType = SpeechMeasurementTypes.Undefined;
         private readonly SubMeasurementTypes subMeasurementType = SubMeasurementTypes.Undefined;
-        private readonly THCondidtion isAidedType = THCondidtion.Undifined;
+        private readonly THCondidtion isAidedType = THCondidtion.Unknown;
         private readonly bool isMasked;
         private readonly ThresholdStatus thresholdStatus = ThresholdStatus.Undefined;
         private readonly bool isBSAMasked;
@@ -31,7 +31,7 @@ namespace ZALNERO.AUD.AUDData.ThresholdInformation
             // The values here are fixed: an MLD result for both ears, air conduction only.
             testType = TestType.MLD;
             earSide = EarSide.Both;
-            conductionType = ConductionTypes.AirOnly;
+            conductionType = ConductionTypes.Air;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace ZALNERO.AUD.AUDData.ThresholdInformation
 
             // Bone-only results never take the BSA path; the flag is cleared before both the mask
             // flip and the IsBSAMasked check below.
-            if ((this.conductionType == ConductionTypes.BoneOnly) && useBSA)
+            if ((this.conductionType == ConductionTypes.Bone) && useBSA)
                 useBSA = false;
 
             this.subMeasurementType = td.SubMeasurementtype;
@@ -144,7 +144,7 @@ namespace ZALNERO.AUD.AUDData.ThresholdInformation
             // HeardStatus is always the point's own status and conduction is always bone only;
             // IsMasked stays false.
             this.thresholdStatus = weberPoint.Status;
-            this.conductionType = ConductionTypes.BoneOnly;
+            this.conductionType = ConductionTypes.Bone;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace ZALNERO.AUD.AUDData.ThresholdInformation
             this.testType = testType;
             this.earSide = earSide;
             this.subMeasurementType = subMeasurementType;
-            this.conductionType = ConductionTypes.AirOnly;
+            this.conductionType = ConductionTypes.Air;
             // These short constructors always report Heard; aided state and, here, speech type
             // keep their Undefined defaults.
             this.thresholdStatus = ThresholdStatus.Heard;
@@ -217,7 +217,7 @@ namespace ZALNERO.AUD.AUDData.ThresholdInformation
             this.speechMeasurementType = speechMeasurementType;
             this.subMeasurementType = subMeasurementType;
             // Speech results built here are always air-only and Heard, with IsMasked false.
-            this.conductionType = ConductionTypes.AirOnly;
+            this.conductionType = ConductionTypes.Air;
             this.thresholdStatus = ThresholdStatus.Heard;
         }
 

@@ -2,17 +2,11 @@ namespace ZenveNo.AudiogramSuiteAndModuleInterface
 {
     public enum PulseType
     {
-        Continouos,
-        Continues,
+        Undefined = -1,
         Continuous,
-        Mpd,
-        MultiPulse,
-        None,
-        NotInitializated,
-        Pd,
-        Pulse,
         SinglePulse,
-        SingleSidePulse,
+        MultiPulse,
         Warble,
+        SingleSidePulse,
     }
 }

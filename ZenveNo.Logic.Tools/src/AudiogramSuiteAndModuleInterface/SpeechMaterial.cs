@@ -3,9 +3,8 @@ namespace ZenveNo.AudiogramSuiteAndModuleInterface
     public enum SpeechMaterial
     {
         Undefined = -1,
-        None,
         Numbers,
-        Sentences,
         Words,
+        Sentences,
     }
 }

@@ -3,18 +3,18 @@ namespace ZenveNo.AudiogramSuiteAndModuleInterface
     public enum SpeechMeasurementTypes
     {
         Undefined = -1,
-        MCL_BUL,
-        MCL_UCL_BUL,
         None,
-        RawSpeech,
-        SD_SpeechTable_Tone,
-        SD_WRS_Tone,
         SRT,
-        SRT_WRS_Tone,
-        SRT_WRS_WaveFile,
-        TMLU,
         WR1,
         WR2,
+        SRT_WRS_Tone,
+        SD_WRS_Tone,
+        SD_SpeechTable_Tone,
+        SRT_WRS_WaveFile,
+        RawSpeech,
+        MCL_BUL,
+        MCL_UCL_BUL,
+        TMLU,
         uniqueMeasurement,
     }
 }

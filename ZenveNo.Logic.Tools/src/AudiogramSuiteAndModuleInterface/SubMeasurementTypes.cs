@@ -3,17 +3,16 @@ namespace ZenveNo.AudiogramSuiteAndModuleInterface
     public enum SubMeasurementTypes
     {
         Undefined = -1,
-        BekketYlllekviss,
-        HL,
-        HLM,
-        HLMShort,
-        MCL,
-        Manual,
         None,
         NotAvailable,
-        NotInitializated,
-        RT,
-        Tinnitus,
+        HL,
+        MCL,
         UCL,
+        RT,
+        HLM,
+        HLMShort,
+        BekketYlllekviss,
+        Manual,
+        Tinnitus,
     }
 }

@@ -3,8 +3,7 @@ namespace ZenveNo.AudiogramSuiteAndModuleInterface
     public enum Syllabic
     {
         Undefined = -1,
-        MultiSyllabic,
-        None,
         SingleSyllabic,
+        MultiSyllabic,
     }
 }

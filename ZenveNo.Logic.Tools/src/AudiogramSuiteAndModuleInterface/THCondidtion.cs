@@ -2,11 +2,8 @@ namespace ZenveNo.AudiogramSuiteAndModuleInterface
 {
     public enum THCondidtion
     {
-        Aided,
-        None,
-        NotInitializated,
+        Unknown = -1,
         Unaided,
-        Undifined,
-        Unknown,
+        Aided,
     }
 }

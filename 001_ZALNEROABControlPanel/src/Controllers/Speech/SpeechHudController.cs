@@ -141,7 +141,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 
 		private void StorePoint(object sender, EventArgs eventArgs)
 		{
-			this.speechLogic.Store(true, ThresholdStatus.Normal);
+			this.speechLogic.Store(true, ThresholdStatus.Heard);
 		}
 
 		private void AddWordScoreIncorrect(object sender, MouseEventArgs mouseEventArgs)
@@ -179,7 +179,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 					this.speechLogic.AddWordScore(VirtualScoreModifiers.WordsCorrectIncreseRight);
 					break;
 				case Keys.Store:
-					this.speechLogic.Store(true, ThresholdStatus.Normal);
+					this.speechLogic.Store(true, ThresholdStatus.Heard);
 					break;
 				case Keys.IncreaseChannel1Intensity:
 					this.speechLogic.IncreaseIntensityChannel1();

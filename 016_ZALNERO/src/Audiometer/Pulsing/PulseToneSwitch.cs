@@ -424,7 +424,7 @@ namespace Audiometer.Pulsing {
                     _wasPlayingToSwitch = false;
                     switch (_pulseMode) {
                         case ZenveNo.HardwareControl.Audiometer.PulseMode.SwitchOnThenPulsePerPulseOffTime:
-                            isOn = _pulseType == PulseType.None && isTonePlaying;
+                            isOn = _pulseType == PulseType.Continuous && isTonePlaying;
                             break;
                         case ZenveNo.HardwareControl.Audiometer.PulseMode.SwitchOnThenPulsePerPulseOnTime: {
                             int pulseTime = _toneSwitchMode == ToneSwitchMode.FullPulse ? _pulseOnTime : _pulseOffTime;
@@ -470,7 +470,7 @@ namespace Audiometer.Pulsing {
                 }
 
                 switch (_pulseType) {
-                    case PulseType.None:
+                    case PulseType.Continuous:
                         // Listeners are told only when the pulse state really changes, never on a
                         // tick that repeats the same state.
                         if (_shouldToneSwitchPlay != isOn) {
@@ -515,7 +515,7 @@ namespace Audiometer.Pulsing {
             }
             PulseType temp = _pulseType;
             switch (temp) {
-                case PulseType.None:
+                case PulseType.Continuous:
                     if (isPulseOn) {
                         DrivePulsingSoftware();
                     } else {
@@ -600,7 +600,7 @@ namespace Audiometer.Pulsing {
             // level-scaled arrays, so its off state sits at the AM floor rather than at silence.
             if (_shouldToneSwitchPlay != isTonePulsing) {
                 switch (_pulseType) {
-                    case PulseType.None:
+                    case PulseType.Continuous:
                         return isTonePulsing ? _amOnEnvelope : _amOffEnvelope;
                     case PulseType.SingleSidePulse:
                         return isTonePulsing ? _amOnEnvelopeMagnitudeArray : _amOffEnvelopeMagnitudeArray;

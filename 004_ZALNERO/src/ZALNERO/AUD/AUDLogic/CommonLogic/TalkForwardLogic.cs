@@ -260,7 +260,7 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
             // current outputs, and any other type throws.
             switch (TestLogic.OutputChannel1.GetConductionType())
             {
-                case ConductionTypes.AC:
+                case ConductionTypes.Air:
                     if (TestLogic.GetSwitchHeadsetToAlternativeHeadSet())
                     {
                         // The high-frequency pair is chosen only when the alternative headset is
@@ -276,11 +276,11 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
                     _talkForward.Output1 = OutputTransducer.Right;
                     _talkForward.Output2 = OutputTransducer.Left;
                     break;
-                case ConductionTypes.BC:
+                case ConductionTypes.Bone:
                     _talkForward.Output1 = OutputTransducer.Bone;
                     _talkForward.Output2 = OutputTransducer.Bone;
                     break;
-                case ConductionTypes.FF:
+                case ConductionTypes.FreeField:
                     _talkForward.Output1 = OutputTransducer.FreeFieldRight;
                     _talkForward.Output2 = OutputTransducer.FreeFieldLeft;
                     break;
@@ -326,7 +326,7 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
             // Talk-forward is unavailable only when channel 1 is free field and the protocol does
             // not allow talk-forward in free field. Every other conduction type is available.
             TalkForwardAvailable =
-                TestLogic.OutputChannel1.GetConductionType() != ConductionTypes.FF
+                TestLogic.OutputChannel1.GetConductionType() != ConductionTypes.FreeField
                 || TestLogic.Protocol.CommonSettings.AllowTalkFwdInFF;
 
             // Losing availability also switches talk-forward off; regaining it does not switch it

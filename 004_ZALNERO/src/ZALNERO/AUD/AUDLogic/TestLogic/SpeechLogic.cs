@@ -48,7 +48,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         #region Private Fields
 
         /// <summary>
-        /// Starts true, so a new instance keys its speech data by EarSide.Stereo until the protocol
+        /// Starts true, so a new instance keys its speech data by EarSide.Both until the protocol
         /// sets Binaural.
         /// </summary>
         private bool binaural = true;
@@ -90,7 +90,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         #region Public Properties - All
 
-        public override ZenveNo.AudiogramSuiteAndModuleInterface.TestType TestType => ZenveNo.AudiogramSuiteAndModuleInterface.TestType.SpeechSettings;
+        public override ZenveNo.AudiogramSuiteAndModuleInterface.TestType TestType => ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech;
 
         /// <summary>
         /// Get the OutputChannel that original were used for OutputChannel1. That is the "real" propertiy for OutputChannel1 and the virutal one hold the masker on OutputChannel2. 
@@ -398,7 +398,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // A saved setting may change the standard and the filter mode. Both decide which
             // outputs and inputs are offered, so the lists are rebuilt and published again.
-            standard = StandardExstension.FromString(mainLogic.GetStandard(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.SpeechSettings));
+            standard = StandardExstension.FromString(mainLogic.GetStandard(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech));
             filterMode = generalSettings.FilterMode.GetAsFilterType();
             DeterminAvailebelOutputs();
             FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.One]);
@@ -521,7 +521,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             IsChannel2Masking = protocol.SpeechSettings.Masking;
             // On time and off time are set equal: the multi-pulse length for Pd, and the
             // single-pulse length for any other pulse type.
-            audiometer.VirtualChannel1.Pulse.OffTime = audiometer.VirtualChannel1.Pulse.OnTime = protocol.SpeechSettings.PulseTypeChannel1 == PulseType.Pd
+            audiometer.VirtualChannel1.Pulse.OffTime = audiometer.VirtualChannel1.Pulse.OnTime = protocol.SpeechSettings.PulseTypeChannel1 == PulseType.SinglePulse
                 ? protocol.CommonSettings.MultiPulseLength
                 : protocol.CommonSettings.SinglePulseLength;
             SpeechStoreType = protocol.GetSpeechStoreType();
@@ -719,9 +719,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     if (value.IsWave())
                     {
                         PresentationStateChannel1 = PresentationState.ExternaOnChannel1;
-                        PulseType = PulseType.Continues;
+                        PulseType = PulseType.Continuous;
                         SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
-                        SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continues });
+                        SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continuous });
                     }
                     else
                     {
@@ -729,7 +729,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // through AddWord.
                         ResetScore();
                         SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
-                        SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continues, PulseType.Mpd , PulseType.Pd});
+                        SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continuous, PulseType.MultiPulse , PulseType.SinglePulse});
                     }
 
                     // Channel 2 may play a wave only while channel 1 does, so it falls back to
@@ -1168,7 +1168,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // calibration check.
             if (outputChannel == OutputChannel.None)
             {
-                return mainLogic.FeatureAvailability.BaseInputs(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.SpeechSettings, AUDCommon.Enums.Channel.Two).OrderBy(x => x).ToList();
+                return mainLogic.FeatureAvailability.BaseInputs(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech, AUDCommon.Enums.Channel.Two).OrderBy(x => x).ToList();
             }
             var availebelInputs = new List<InputChannel>();
             // A supported signal is offered only if the transducer is calibrated for it at exactly
@@ -1352,14 +1352,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // When the wave logic ignores scoring, only ScoreValueAdded is raised.
             if (waveLogic != null && waveLogic.IgnoreScoreing)
             {
-                if (ScoreValueAdded != null) { ScoreValueAdded(score == 3 ? ThresholdStatus.NoResponse : ThresholdStatus.Response); }
+                if (ScoreValueAdded != null) { ScoreValueAdded(score == 3 ? ThresholdStatus.NoResponse : ThresholdStatus.Heard); }
                 return;
             }
             // Once NumberOfWords words are counted, further scores only raise ScoreValueAdded. A
             // wave retest is the exception.
             if (CurrentSpeechPoint.WordCount >= protocol.SpeechSettings.NumberOfWords && (waveLogic == null || !waveLogic.IsRetesting))
             {
-                if (ScoreValueAdded != null) { ScoreValueAdded(score == 3 ? ThresholdStatus.NoResponse : ThresholdStatus.Response); }
+                if (ScoreValueAdded != null) { ScoreValueAdded(score == 3 ? ThresholdStatus.NoResponse : ThresholdStatus.Heard); }
                 return;
             }
             if (inputChannel1.IsWave())
@@ -1388,7 +1388,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
 
             if (ScoreChanged != null) { ScoreChanged(CurrentSpeechPoint.Score); }
-            if (ScoreValueAdded != null) { ScoreValueAdded(score == 3 ? ThresholdStatus.NoResponse : ThresholdStatus.Response); }
+            if (ScoreValueAdded != null) { ScoreValueAdded(score == 3 ? ThresholdStatus.NoResponse : ThresholdStatus.Heard); }
             if (WordcountChagned != null) { WordcountChagned(CurrentSpeechPoint.WordCount); }
         }
 
@@ -1401,7 +1401,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // replaced.
             if (waveLogic != null && waveLogic.WaitingForScore && ScoreValueAdded != null)
             {
-                ScoreValueAdded(ThresholdStatus.Response);
+                ScoreValueAdded(ThresholdStatus.Heard);
             }
             currentSpeechPoint = new SpeechPoint();
             if (CurrentSpeechPointChanged != null)
@@ -1567,7 +1567,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // New data is keyed the way CurrentSpeechData looks it up: Stereo when binaural,
             // otherwise the ear of the given channel. It is added to the data set and subscribed
             // to.
-            var speechData = new SpeechData(Binaural ? EarSide.Stereo : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide(), this.outputChannel1.GetEarSide(), outputChannel2.GetEarSide(), GetCurrentCh2EarSide(), THCondition, outputChannel1.GetConductionType(), outputChannel2.GetConductionType(), SpeechMeasurementType, SubMeasurementType, false);
+            var speechData = new SpeechData(Binaural ? EarSide.Both : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide(), this.outputChannel1.GetEarSide(), outputChannel2.GetEarSide(), GetCurrentCh2EarSide(), THCondition, outputChannel1.GetConductionType(), outputChannel2.GetConductionType(), SpeechMeasurementType, SubMeasurementType, false);
             switch (speechMeasurmentType)
             {
                 case SpeechMeasurementTypes.SRT_WRS_Tone:
@@ -1654,7 +1654,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // The key is the ear (Stereo when binaural), channel 1's conduction for both channels,
             // the sub type, the condition and the measurement type. The first match wins, and null
             // is returned when there is none yet.
-            return speechDataSet.FirstOrDefault(toneData => toneData.EarSide == (Binaural ? EarSide.Stereo : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide()) &&
+            return speechDataSet.FirstOrDefault(toneData => toneData.EarSide == (Binaural ? EarSide.Both : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide()) &&
                                toneData.Conduction == outputChannel1.GetConductionType() &&
                                toneData.SubMeasurementType == subMeasuretementType &&
                                toneData.THCondition == thCondition &&

@@ -295,10 +295,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // is whenever one channel is air and the other bone. The two setters can call each
                 // other; the equality checks at their top end the chain once both agree.
                 if ((!outputChannel1.IsBone() && outputChannel2 != OutputChannel.No_Signal && protocol.CommonSettings.Ch2OppositeCh1Output) ||
-                    (outputChannel1.GetConductionType() == ConductionTypes.AirConduction &&
-                     outputChannel2.GetConductionType() == ConductionTypes.BoneConduction) ||
-                    (outputChannel1.GetConductionType() == ConductionTypes.BoneConduction &&
-                     outputChannel2.GetConductionType() == ConductionTypes.AirConduction))
+                    (outputChannel1.GetConductionType() == ConductionTypes.Air &&
+                     outputChannel2.GetConductionType() == ConductionTypes.Bone) ||
+                    (outputChannel1.GetConductionType() == ConductionTypes.Bone &&
+                     outputChannel2.GetConductionType() == ConductionTypes.Air))
                 {
                     OutputChannel2 = outputChannel1.GetOppesiteOutputChannel();
                 }
@@ -1521,7 +1521,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // With the alternative headset in use, an air output is looked up under an
                 // alternative key. RA maps to RA_HDA or RA_ExtendetHight, any other air output to
                 // the LA variant, depending on whether the alternative is HDA280R.
-                tempOut = switchHeadsetToAlternativeHeadSet && outputChannel1.GetConductionType() == ConductionTypes.AirConduction ? 
+                tempOut = switchHeadsetToAlternativeHeadSet && outputChannel1.GetConductionType() == ConductionTypes.Air ? 
                     (outputChannel1 == OutputChannel.RA ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.RA_HDA : OutputChannel.RA_ExtendetHight) :
                     (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel1;
 
@@ -1534,7 +1534,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 return new List<InputChannel>();
             }
 
-            tempOut = switchHeadsetToAlternativeHeadSet && outputChannel2.GetConductionType() == ConductionTypes.AirConduction ? 
+            tempOut = switchHeadsetToAlternativeHeadSet && outputChannel2.GetConductionType() == ConductionTypes.Air ? 
                 (outputChannel2 == OutputChannel.RA ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.RA_HDA : OutputChannel.RA_ExtendetHight) :
                 (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel2;
 
@@ -1575,10 +1575,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     switch (protocol.CommonSettings.BoneMaskingOutput)
                     {
                         case BoneMasking.Ipsilateral:
-                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.LeftEar ? OutputChannel.LB : OutputChannel.RB;
+                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.LB : OutputChannel.RB;
                             break;
                         case BoneMasking.Contralateral:
-                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.LeftEar ? OutputChannel.LA : OutputChannel.RA;
+                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.LA : OutputChannel.RA;
                             break;
                         case BoneMasking.Both:
                             OutputChannel2 = OutputChannel.BC;
@@ -2095,7 +2095,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         AUDCommon.Enums.PatientResponse patientResponse;
         protected PresentationState presentationStateChannel1;
         protected PresentationState presentationStateChannel2;
-        protected EarSide primaryEarSide = EarSide.None;
+        protected EarSide primaryEarSide = EarSide.Undefined;
         protected Protocol protocol;
         protected PulseType pulseType = PulseType.Continuous;
         private readonly IPower powerInterface;

@@ -333,7 +333,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         public void Store(bool jump)
         {
-            StoreToneChannel1(ThresholdStatus.FoundAtCurrentIntensity);
+            StoreToneChannel1(ThresholdStatus.Heard);
             // The point is posted before the jump, so it uses the frequency it was heard at.
             if (jump)
                 Frequency = jumpStrategy.GetStoreFrequency(frequency);
@@ -347,7 +347,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Nothing is stored from channel 2 while it masks or has no output.
             if (IsChannel2Masking || outputChannel2 == OutputChannel.NoOutput)
                 return;
-            storeQtoneChannel2(ThresholdStatus.FoundAtCurrentIntensity);
+            storeQtoneChannel2(ThresholdStatus.Heard);
             if (jump)
                 Frequency = jumpStrategy.GetStoreFrequency(frequency);
         }
@@ -357,7 +357,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         }
         public void NotHeard(bool jump)
         {
-            StoreToneChannel1(ThresholdStatus.NotFound);
+            StoreToneChannel1(ThresholdStatus.NotHeard);
             if (jump)
                 Frequency = jumpStrategy.GetStoreFrequency(frequency);
         }
@@ -365,7 +365,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             if (IsChannel2Masking || outputChannel2 == OutputChannel.NoOutput)
                 return;
-            storeQtoneChannel2(ThresholdStatus.NotFound);
+            storeQtoneChannel2(ThresholdStatus.NotHeard);
             if (jump)
                 Frequency = jumpStrategy.GetStoreFrequency(frequency);
         }
@@ -1086,7 +1086,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     zw = false;
 
                 // High frequencies also need channel 2 to be air conduction or off.
-                highFrequencyAvailebel = highFrequencyAvailebel && (rightOutput.GetConductionType() == ConductionTypes.AirConduction || rightOutput == OutputChannel.NoOutput);
+                highFrequencyAvailebel = highFrequencyAvailebel && (rightOutput.GetConductionType() == ConductionTypes.Air || rightOutput == OutputChannel.NoOutput);
             }
 
             // The frequency is pulled down to 8000 Hz before the frequency list is rebuilt, so it

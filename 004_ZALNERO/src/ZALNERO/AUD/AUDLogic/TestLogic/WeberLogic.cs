@@ -52,7 +52,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// </summary>
         public override TestType TestType
         {
-            get { return TestType.SpeechWeber; }
+            get { return TestType.Weber; }
         }
 
         /// <summary>
