@@ -9,6 +9,7 @@ using Spectrum;
 using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
 using HardwareSignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
+using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
 
 internal class LinearizationMeasurement : LinearizedMeasurementBase
 {

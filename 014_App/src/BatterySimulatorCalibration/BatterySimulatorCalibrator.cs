@@ -204,7 +204,7 @@ namespace BatterySimulatorCalibration
         {
             // Outside a factory test the values only change in the stored calibration and are not
             // sent to the device.
-            if (factoryTestMeasurement)
+            if (IsRunning)
             {
                 hardwareCal.SetBatteryHardwareCalibration(
                     (int)hardwareCalibration.BatteryVoltageOffset,

@@ -94,7 +94,7 @@ namespace DelayMeasurement
             activeSource =
                                             defaultSource =
                                                          mainLogic.
-                                                             eTnPHdCmS7();
+                                                             GetAudioSource();
             SetDefaults();
         }
 

@@ -34,7 +34,7 @@ namespace FftMeasurements
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get
 			{
-				return MeasurementFlags.FFT;
+				return MeasurementFlags.Fft;
 			}
 		}
 

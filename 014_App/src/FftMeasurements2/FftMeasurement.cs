@@ -21,10 +21,10 @@ namespace FftMeasurements2
 			this.SetDefaults();
 			// The octave bands are the part of the frequency table from the entry closest to 100
 			// to the entry closest to 10000. Both ends are included, hence the +1 in the length.
-			int num = FrequencyTable.FindClosestIndex(100, 24);
-			int num2 = FrequencyTable.FindClosestIndex(10000, 24);
+			int num = octaveFrequencies.FindClosestIndex(100, 24);
+			int num2 = octaveFrequencies.FindClosestIndex(10000, 24);
 			this.octaveBandFrequencies = new double[num2 - num + 1];
-			Array.Copy(FrequencyTable.FrequencyArray, num, this.octaveBandFrequencies, 0, this.octaveBandFrequencies.Length);
+			Array.Copy(octaveFrequencies.FrequencyArray, num, this.octaveBandFrequencies, 0, this.octaveBandFrequencies.Length);
 		}
 
 		public double FrequencyStep

@@ -105,7 +105,7 @@ namespace HitRemCalibration2
                 {
                     return null;
                 }
-                return calibration.GetPreRecordedData(Level, signalType, inputTransducer, outputTransducer)?.Levels;
+                return calibration.FindPreRecordedData(Level, signalType, inputTransducer, outputTransducer)?.Levels;
             }
         }
 
@@ -113,7 +113,7 @@ namespace HitRemCalibration2
         {
             // Passing null clears the entry stored under the current level, signal and transducer
             // pair.
-            calibration.SetPreRecordedData(Level, signalType, inputTransducer, outputTransducer, null);
+            calibration.StorePreRecordedData(Level, signalType, inputTransducer, outputTransducer, null);
         }
 
         public event FrequencyMeasurementDelegate NewSweepMeasurement;
@@ -128,7 +128,7 @@ namespace HitRemCalibration2
             // entry untouched.
             if (errorCode == 0)
             {
-                calibration.SetPreRecordedData(Level, signalType, inputTransducer, outputTransducer, measuredData);
+                calibration.StorePreRecordedData(Level, signalType, inputTransducer, outputTransducer, measuredData);
             }
             EndMeasurement?.Invoke(errorCode);
         }

@@ -16,6 +16,7 @@ using RGcISo0peWOKE2NTT8;
 using ResourceText;
 using App.Measurement;
 using HitRemMonitoring;
+using RmsMeterAdapters;
 
 using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
 using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;

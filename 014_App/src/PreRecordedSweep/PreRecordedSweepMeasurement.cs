@@ -109,7 +109,7 @@ namespace PreRecordedSweep
             {
                 // The record is keyed by level, signal kind, input transducer and output. Changing
                 // any of these reads a different record, and null means none is stored.
-                PreRecordedData data = this.CalibrationData.LoadPreRecordedData(this.Level, this.SignalKind, this.inputTransducer, this.OutputSelection);
+                PreRecordedData data = this.CalibrationData.FindPreRecordedData(this.Level, this.SignalKind, this.inputTransducer, this.OutputSelection);
                 if (data == null)
                 {
                     return null;
@@ -122,7 +122,7 @@ namespace PreRecordedSweep
         public void DeletePreRecordedData()
         {
             // Saving null for the current key removes that entry.
-            this.CalibrationData.SavePreRecordedData(this.Level, this.SignalKind, this.inputTransducer, this.OutputSelection, null);
+            this.CalibrationData.StorePreRecordedData(this.Level, this.SignalKind, this.inputTransducer, this.OutputSelection, null);
         }
 
         int[] IPreRecordedDataCalibration.Frequencies
@@ -189,7 +189,7 @@ namespace PreRecordedSweep
             {
                 // Saves only when the run ends with result 0. Any other result leaves the stored
                 // data for this key unchanged.
-                this.CalibrationData.SavePreRecordedData(this.Level, this.SignalKind, this.inputTransducer, this.OutputSelection, this.preRecordedData);
+                this.CalibrationData.StorePreRecordedData(this.Level, this.SignalKind, this.inputTransducer, this.OutputSelection, this.preRecordedData);
             }
             base.OnEndMeasurement(result);
         }

@@ -79,7 +79,7 @@ namespace SweepMeasurements
 			InputDb = 70;
 			// Defaults write the fields directly, so nothing is snapped or sent to the control
 			// until SetupMeasurement.
-			m_SweepControl.Resolution = SweepResolution._48;
+			m_SweepControl.Resolution = SweepResolution.OctaveStep1_24;
 			m_StartFrequency = 200;
 			m_StopFrequency = 8000;
         }

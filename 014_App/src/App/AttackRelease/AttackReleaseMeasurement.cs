@@ -13,7 +13,7 @@ namespace App.AttackRelease
     {
       // The device must be assigned before SetDefaults runs, since the defaults are written
       // through it.
-      this.MeasurementDevice = (object) (this.measurement = MeasurementFactory.CreateMeasurement<ZenveNo.HardwareControl.HitRem.IAttackReleaseMeasurement>());
+      this.MeasurementDevice = (this.measurement = MeasurementControl.CreateMeasurement<ZenveNo.HardwareControl.HitRem.IAttackReleaseMeasurement>());
       this.measurement.NewMeasurement += new ZenveNo.GeneralHardware.HitRem.AttackReleaseMeasurementDelegate(this.HandleNewMeasurement);
       this.SetDefaults();
     }

@@ -63,7 +63,7 @@ namespace App.CorrectedSweep
             ZenveNo.CommonTools.MathTools.Interpolation interpolation = new ZenveNo.CommonTools.MathTools.Interpolation(201, 1);
             for (int i = 0; i < 201; i++)
             {
-                interpolation.AddValue(Math.Log10(octaveFrequencies[i]), crossCurve[i]);
+                interpolation.SetValue(i, Math.Log10(octaveFrequencies[i]), crossCurve[i]);
             }
             // calculate new curve interpolated in log10 on linear frequency scale
             sumCurve[0] = 0; // 0Hz

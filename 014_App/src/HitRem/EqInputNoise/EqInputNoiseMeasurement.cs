@@ -7,6 +7,9 @@ namespace HitRem.EqInputNoise
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
     using ITripleFrequencyMeasurement = ZenveNo.GeneralHardware.HitRem.ITripleFrequencyMeasurement;
+    using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
+    using HardwareOutput = ZenveNo.HardwareControl.Hardware.OutputTransducer;
+    using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
 
     internal class EqInputNoiseMeasurement : Measurement.Sequencing.SequencedMeasurement, IEqInputNoiseMeasurement, IHitRemBase, ZenveNo.GeneralHardware.IMeasurement, ITripleFrequencyMeasurement
     {
@@ -79,7 +82,7 @@ namespace HitRem.EqInputNoise
             }
             else if (this.CurrentIndex == 1)
             {
-                (this.MeasurementDevice as IFftMeasurement).FftWindow = FftWindow.Rectangle;
+                (this.MeasurementDevice as IFftMeasurement).FftWindow = FftWindow.Rectangular;
                 this.MeasurementDevice.SettleTime = 10;
                 this.MeasurementDevice.SettleCycles = 5;
                 this.MeasurementDevice.PreconditionTime = 0;
@@ -100,19 +103,19 @@ namespace HitRem.EqInputNoise
                 // value is moved to Speaker1, and the default value is left as it is.
                 switch (referenceControl.Output.Output)
                 {
-                    case default(OutputTransducer):
+                    case default(HardwareOutput):
                         break;
 
-                    case OutputTransducer.Speaker0:
-                        referenceControl.Output.Output = OutputTransducer.Speaker1;
+                    case HardwareOutput.Speaker0:
+                        referenceControl.Output.Output = HardwareOutput.Speaker1;
                         break;
 
-                    case OutputTransducer.Speaker1:
-                        referenceControl.Output.Output = OutputTransducer.Speaker0;
+                    case HardwareOutput.Speaker1:
+                        referenceControl.Output.Output = HardwareOutput.Speaker0;
                         break;
 
                     default:
-                        referenceControl.Output.Output = OutputTransducer.Speaker1;
+                        referenceControl.Output.Output = HardwareOutput.Speaker1;
                         break;
                 }
             }

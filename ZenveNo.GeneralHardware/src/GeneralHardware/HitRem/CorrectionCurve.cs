@@ -66,6 +66,13 @@ namespace ZenveNo.GeneralHardware.HitRem
             }
         }
 
+        public CorrectionCurve Clone()
+        {
+            var clone = new CorrectionCurve();
+            scaledValues.CopyTo(clone.scaledValues, 0);
+            return clone;
+        }
+
         public byte[] WriteRawData()
         {
             var stream = new MemoryStream();

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
+using ZenveNo.GeneralHardware;
 
 namespace ZenveNo.GeneralHardware.HitRem
 {
     /// <summary>Settings and events shared by every HitRem measurement.</summary>
-    public interface IHitRemBase
+    public interface IHitRemBase : IMeasurement
     {
         SignalType SignalType { get; set; }
         int Frequency { get; set; }

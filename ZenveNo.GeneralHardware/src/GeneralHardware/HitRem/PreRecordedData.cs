@@ -7,9 +7,16 @@ namespace ZenveNo.GeneralHardware.HitRem
     {
         public double[] Levels { get; set; }
 
+        /// <summary>One level per point of the 1/24-octave table.</summary>
         public PreRecordedData()
         {
-            Levels = new double[0];
+            Levels = new double[CorrectionCurve.Size];
+        }
+
+        public double this[int index]
+        {
+            get { return Levels[index]; }
+            set { Levels[index] = value; }
         }
 
         public void ReadRawData(byte[] data)

@@ -4,5 +4,23 @@ namespace ZenveNo.GeneralHardware.HitRem
     public enum ReferenceMethod
     {
         None = 0,
+        A_PeakValue,
+        Battery,
+        CalibratedMicrophone,
+        CalibratedTrueRms,
+        Electrical,
+        Equalization,
+        EstimatedMaximum,
+        External,
+        FluctuatingLinearization,
+        Manual,
+        Manuel,
+        NoOutput,
+        OnValue,
+        Own,
+        RmsSubstitution,
+        SessionBased,
+        Sound,
+        SplAutoCal,
     }
 }

@@ -3,9 +3,10 @@ namespace ZenveNo.HardwareControl.HitRem
     /// <summary>Window applied before the FFT of a hardware FFT measurement.</summary>
     public enum FftWindow
     {
-        Unwindowed = 0,
+        Rectangular = 0,
         Hanning,
         Hamming,
         Flat,
+        Adaptive,
     }
 }

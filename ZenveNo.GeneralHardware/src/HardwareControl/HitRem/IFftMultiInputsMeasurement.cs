@@ -6,5 +6,11 @@ namespace ZenveNo.HardwareControl.HitRem
     {
         FftMultiInputsMeasurementDelegate NewMeasurement { get; set; }
         FftMultiInputsMeasurementDelegate NewRawMeasurement { get; set; }
+        double FrequencyStep { get; }
+        int PointCount { get; }
+        int SingleMeasurementTime { get; }
+        int AverageCount { get; set; }
+        FftWindow FftWindow { get; set; }
+        IMeasureInputControl[] MeasureInputControls { get; }
     }
 }

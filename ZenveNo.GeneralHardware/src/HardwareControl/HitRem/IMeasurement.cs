@@ -28,5 +28,6 @@ namespace ZenveNo.HardwareControl.HitRem
         WarningDelegate Warning { get; set; }
         BatteryCurrentDelegate BatteryMeasurement { get; set; }
         ReferenceDataDelegate NewReferenceData { get; set; }
+        bool CalibrationMode { get; set; }
     }
 }

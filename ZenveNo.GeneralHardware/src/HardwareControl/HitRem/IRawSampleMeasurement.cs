@@ -4,5 +4,9 @@ namespace ZenveNo.HardwareControl.HitRem
     {
         TimeDelayMeasurementDelegate NewMeasurement { get; set; }
         TimeDelayMeasurementDelegate NewRawMeasurement { get; set; }
+        int SampleRate { get; }
+        int PointCount { get; }
+        int AverageCount { get; set; }
+        bool QueueContainsData { get; }
     }
 }

@@ -9,6 +9,7 @@ using HitRemMeasurement;
 using FftMeasurementDevice;
 using SampleSequencing;
 using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
+using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
 
 
 namespace App.HitRem.Linearization

@@ -12,6 +12,8 @@ namespace App.Measurements.FftMultiInput {
     using ZenveNo.HardwareControl.Hardware;
     using App.Measurement;
     using RmsMeterAdapters;
+    using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
+    using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
     /// <summary>
     /// Runs an FFT measurement over several input transducers at once. Every spectrum gets the
     /// octave correction in place before any subscriber sees it.
@@ -57,9 +59,9 @@ namespace App.Measurements.FftMultiInput {
         private IWaveFileControl waveFileControl;
         public string WaveFileName {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return hrtfSource.FilePath(); }
+            get { return hrtfSource.FilePath; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { hrtfSource.FilePath(value); }
+            set { hrtfSource.FilePath = value; }
         }
         public double CrestFactor {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -193,7 +195,7 @@ namespace App.Measurements.FftMultiInput {
                 measurement.MeasureInputControls[i].Input = inputs[i];
                 InputTransducer transducer = measuringTransducers[i];
                 ApplyCalibration(transducer, measurement.MeasureInputControls[i], null);
-                measurement.MeasureInputControls[i].SetMaxLevel(aC8wHuesBQ);
+                measurement.MeasureInputControls[i].SetMaxLevel(MeasuringMaxLevels);
             }
             if (RmsEnabled) {
                 // Each RMS meter transducer is mapped to the hardware channel of its matching

@@ -7,6 +7,7 @@ namespace App.Measurements.SimpleInputOutput {
     using ZenveNo.HitRemCore;
     using ZenveNo.GeneralHardware;
     using ZenveNo.HardwareControl.Hardware;
+    using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
     /// <summary>
     /// Sweeps the stimulus level from StartLevel to StopLevel in Resolution steps. It reports each
     /// (level, value) pair to subscribers.

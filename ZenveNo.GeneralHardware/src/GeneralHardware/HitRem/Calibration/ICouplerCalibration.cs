@@ -1,6 +1,11 @@
+using ZenveNo.GeneralHardware.HitRem;
+
 namespace ZenveNo.GeneralHardware.HitRem.Calibration
 {
-    public interface ICouplerCalibration
+    /// <summary>Calibration of the coupler: a correction per 1/24-octave frequency.</summary>
+    public interface ICouplerCalibration : IHitRemBase
     {
+        double[] CalibrationCurve { get; }
+        event FrequencyMeasurementDelegate NewMeasurement;
     }
 }

@@ -1,0 +1,9 @@
+namespace ZenveNo.GeneralHardware.Audiometer.Calibration
+{
+    public enum Coupler
+    {
+        None,
+        Ear,
+        Oaea,
+    }
+}

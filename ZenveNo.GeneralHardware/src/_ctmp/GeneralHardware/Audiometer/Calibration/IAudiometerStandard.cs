@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware.Audiometer.Calibration
+{
+    public interface IAudiometerStandard
+    {
+    }
+}

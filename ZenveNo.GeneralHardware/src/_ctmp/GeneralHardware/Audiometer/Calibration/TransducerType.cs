@@ -1,0 +1,7 @@
+namespace ZenveNo.GeneralHardware.Audiometer.Calibration
+{
+    public enum TransducerType
+    {
+        None,
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public delegate void SoundChangeDelegate(bool soundOn);
+
+    public delegate void VuMeterDelegate(double level);
+
+    public delegate void PatientResponseDelegate(PatientResponse response);
+}

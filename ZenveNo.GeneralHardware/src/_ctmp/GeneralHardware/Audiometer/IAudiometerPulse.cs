@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public interface IAudiometerPulse
+    {
+        int OnTime { get; set; }
+        int OffTime { get; set; }
+    }
+}

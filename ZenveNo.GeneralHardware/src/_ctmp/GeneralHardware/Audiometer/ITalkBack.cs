@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public interface ITalkBack
+    {
+    }
+}

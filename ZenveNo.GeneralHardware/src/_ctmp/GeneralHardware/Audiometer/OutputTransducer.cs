@@ -1,0 +1,7 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public enum OutputTransducer
+    {
+        None,
+    }
+}

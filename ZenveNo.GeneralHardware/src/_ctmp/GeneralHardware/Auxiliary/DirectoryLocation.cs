@@ -1,0 +1,14 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public enum DirectoryLocation
+    {
+        Installation,
+        ApplicationData,
+        LocalApplicationData,
+        UserApplicationData,
+        MeasurementData,
+        Temporary,
+        LocalDocuments,
+        RemoteDocuments,
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public interface ICodecSetup
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public interface IFileHandler
+    {
+        string GetFolderPath(DirectoryLocation location);
+    }
+}

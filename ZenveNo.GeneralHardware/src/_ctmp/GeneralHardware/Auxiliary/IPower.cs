@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public interface IPower
+    {
+        PowerStatus PowerStatus { get; }
+        event PowerStatusChangedDelegate PowerStatusChanged;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public enum Key
+    {
+        F1,
+    }
+}

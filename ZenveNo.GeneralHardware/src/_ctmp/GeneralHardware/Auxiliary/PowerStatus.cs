@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public enum PowerStatus
+    {
+        Battery,
+        External,
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware
+{
+    public enum ConnectionType
+    {
+        Usb,
+        Simulated,
+    }
+}

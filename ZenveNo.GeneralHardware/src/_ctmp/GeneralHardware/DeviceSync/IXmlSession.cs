@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware.DeviceSync
+{
+    public interface IXmlSession
+    {
+    }
+}

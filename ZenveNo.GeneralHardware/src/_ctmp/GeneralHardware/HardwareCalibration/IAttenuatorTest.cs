@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware.HardwareCalibration
+{
+    public interface IAttenuatorTest
+    {
+    }
+}

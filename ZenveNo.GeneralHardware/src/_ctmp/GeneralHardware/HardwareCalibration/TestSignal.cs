@@ -1,0 +1,7 @@
+namespace ZenveNo.GeneralHardware.HardwareCalibration
+{
+    public enum TestSignal
+    {
+        Silence,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenveNo.GeneralHardware
+{
+    public enum HardwareId
+    {
+        Unknown,
+        Thor,
+        Magnum,
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace ZenveNo.GeneralHardware
+{
+    public class HardwareNotConnectedException : Exception
+    {
+        public HardwareNotConnectedException()
+        {
+        }
+
+        public HardwareNotConnectedException(string message)
+            : base(message)
+        {
+        }
+    }
+}

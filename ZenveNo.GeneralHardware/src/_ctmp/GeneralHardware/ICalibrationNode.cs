@@ -1,0 +1,6 @@
+namespace ZenveNo.GeneralHardware
+{
+    public interface ICalibrationNode
+    {
+    }
+}

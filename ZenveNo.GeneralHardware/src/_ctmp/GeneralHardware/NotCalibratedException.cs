@@ -1,0 +1,17 @@
+using System;
+
+namespace ZenveNo.GeneralHardware
+{
+    public class NotCalibratedException : Exception
+    {
+        public NotCalibratedException()
+        {
+        }
+
+        public NotCalibratedException(string message)
+            : base(message)
+        {
+        }
+        public NotCalibratedException(string message, int transducer) : base(message) { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenveNo.HardwareControl.Audiometer
+{
+    public enum FilterType
+    {
+        None,
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZenveNo.HardwareControl.Audiometer
+{
+    public interface IAudiometerInput
+    {
+        double InputDamping { get; set; }
+        event InputDampningChangedDelegate InputDampningChanged;
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenveNo.HardwareControl.Audiometer
+{
+    public interface IToneSwitch
+    {
+        bool ToneSwitch { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using ZenveNo.HardwareControl.Hardware;
+
+namespace ZenveNo.HardwareControl.Audiometer
+{
+    public interface IVuMeter
+    {
+        void SetAnalogInput(IInput input, IOutput output);
+        void SetWaveFileInput(SignalType type, IOutput output);
+        bool Active { get; set; }
+        event VuMeterDataDelegate VuMeterData;
+    }
+}

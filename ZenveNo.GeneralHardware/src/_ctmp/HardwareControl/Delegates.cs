@@ -1,0 +1,6 @@
+namespace ZenveNo.HardwareControl
+{
+    public delegate void ConnectCalledDelegate();
+
+    public delegate void DisconnectCalledDelegate(bool devicePresent);
+}

@@ -1,0 +1,4 @@
+namespace ZenveNo.HardwareControl.Hardware
+{
+    public delegate void RequestSoundDelegate(byte[] buffer);
+}

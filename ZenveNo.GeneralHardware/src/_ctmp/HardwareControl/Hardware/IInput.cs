@@ -1,0 +1,8 @@
+namespace ZenveNo.HardwareControl.Hardware
+{
+    public interface IInput
+    {
+        int Index { get; }
+        MicrophoneInput Input { get; set; }
+    }
+}

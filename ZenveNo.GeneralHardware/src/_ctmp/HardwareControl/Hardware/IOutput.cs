@@ -1,0 +1,13 @@
+namespace ZenveNo.HardwareControl.Hardware
+{
+    public interface IOutput
+    {
+        int Index { get; }
+        ISignalControl Signal { get; }
+        double AttenuatorLevel { get; set; }
+        double GetActualLevel();
+        double CalibrationLevel { get; set; }
+        bool ExtentedRange { get; set; }
+        OutputTransducer Output { get; set; }
+    }
+}

@@ -1,0 +1,37 @@
+namespace ZenveNo.HardwareControl.Hardware
+{
+    public enum OutputTransducer
+    {
+        None,
+        Array,
+        Casing,
+        Coil,
+        Coil100,
+        EarphoneBoth,
+        EarphoneLeft,
+        EarphoneMonitor,
+        EarphoneRight,
+        HDA200,
+        Hats,
+        Iec711GtfLeft,
+        Iec711GtfLeftOtf,
+        MagnettrakLeft,
+        MagnettrakMono,
+        MagnettrakRight,
+        MagnettrakStereo,
+        NoOutput,
+        OutputA,
+        OutputG,
+        RawLineOutputBoth,
+        RawLineOutputLeft,
+        RawLineOutputMapped,
+        RawLineOutputRight,
+        Speaker0,
+        Speaker1,
+        TactileTransducer,
+        UlfCoilLeft,
+        UlfCoilLeftVest,
+        UlfCoilRight,
+        UlfCoilRightVest,
+    }
+}

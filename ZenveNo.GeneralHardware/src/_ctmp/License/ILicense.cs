@@ -1,0 +1,12 @@
+using ZenveNo.License.Enumerators;
+
+namespace ZenveNo.License
+{
+    public interface ILicense
+    {
+        bool IsLicensed(Types type, Types subType);
+        bool IsLicensedGeneral(GeneralTypes type, GeneralTypes subType);
+        bool SetLicenseKey(string licenseKey);
+        string GetLicenseKey();
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace ZenveNo.License
+{
+    public class NotLicensedException : Exception
+    {
+        public NotLicensedException()
+        {
+        }
+
+        public NotLicensedException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveNo.StandardCommunication
+{
+    public interface ILoggerManager
+    {
+    }
+}
