@@ -255,7 +255,7 @@ namespace AuxiliarySignal
                 return;
             switch (signalType)
             {
-                case SignalType.NONE:
+                case SignalType.None:
                     outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.SILENCE;
                     break;
 
@@ -290,7 +290,7 @@ namespace AuxiliarySignal
                     outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WAVEFILE;
                     break;
 
-                case SignalType.NOISE:
+                case SignalType.Noise:
                     // Clearing the input avoids leaving a microphone routed while a 1000 Hz sine
                     // plays.
                     inputChannel.Input = 0;
@@ -300,7 +300,7 @@ namespace AuxiliarySignal
                 default:
                     // Captured before the reset so the message names the rejected type.
                     var unsupportedType = signalType;
-                    signalType = SignalType.NONE;
+                    signalType = SignalType.None;
                     throw new NotSupportedException(string.Format(strings.HITREM__signal__mode_is_not_supported_, unsupportedType.ToString()));
             }
         }

@@ -71,7 +71,7 @@ namespace FftMeasurements
 			m_FftMeasurement.Continuous = false;
 			m_FftMeasurement.PreconditionTime = 50;
 			m_FftMeasurement.ReadOutTime = 40;
-			m_FftMeasurement.ReferenceControl.ReferenceMethod = ReferenceMethod.Manuel;
+			m_FftMeasurement.ReferenceControl.ReferenceMethod = ReferenceMethod.Manual;
 			m_FftMeasurement.ReferenceControl.ReferenceLevel = ReferenceLevel();
 			m_FftMeasurement.MeasurementCount = 50;
 			m_FftMeasurement.FftWindow = FftWindow.Hanning;

@@ -380,7 +380,7 @@ namespace HitRemMeasurement
                 {
                     case SignalType.Tone:
                     case SignalType.Warble:
-                    case SignalType.NarrowbandNoise:
+                    case SignalType.NarrowBandNoise:
                         yield return FrequencyHz;
                         yield break;
                 }

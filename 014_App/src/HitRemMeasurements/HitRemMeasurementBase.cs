@@ -315,7 +315,7 @@ namespace HitRemMeasurements
 
             inputLevel = 70.0;
             coilCurrent = 0.0;
-            outputTransducer = OutputTransducer.EarPhone;
+            outputTransducer = OutputTransducer.Earphone;
             referenceTransducer = InputTransducer.Microphone1;
             measuringTransducer = InputTransducer.Microphone2;
             batterySimulator = Battery.Default;
@@ -341,9 +341,9 @@ namespace HitRemMeasurements
             // previous run.
             switch (signalType)
             {
-                case SignalType.PureTone:
-                case SignalType.WarbledTone:
-                case SignalType.NarrowBand:
+                case SignalType.Tone:
+                case SignalType.Warble:
+                case SignalType.NarrowBandNoise:
                     activeFrequency = frequency;
                     break;
                 case SignalType.None:

@@ -13,7 +13,7 @@ namespace ZenveNo.GeneralHardware.HitRem
         Casing,
         CoilLeft,
         CoilRight,
-        EarPhone,
+        Earphone,
         EarphoneBoth,
         EarphoneLeft,
         EarphoneMonitor,
@@ -37,5 +37,10 @@ namespace ZenveNo.GeneralHardware.HitRem
         UnprocessedLineOut2,
         UnprocessedLineOutBoth,
         UnprocessedLineOutMapped,
+        Left,
+        Right,
+        Speaker,
+        Type7,
+        Type8,
     }
 }

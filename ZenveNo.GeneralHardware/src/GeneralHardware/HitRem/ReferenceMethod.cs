@@ -14,7 +14,6 @@ namespace ZenveNo.GeneralHardware.HitRem
         External,
         FluctuatingLinearization,
         Manual,
-        Manuel,
         NoOutput,
         OnValue,
         Own,
