@@ -116,7 +116,7 @@ namespace HitRemCore
             _measurement.MeasuringTransducer = MeasuringInputChoice;
             _measurement.OutputTransducer = OutputSelection;
             _measurement.Start();
-            Running = _measurement.Running;
+            IsRunning = _measurement.Running;
         }
 
         public override void Stop()
@@ -142,7 +142,7 @@ namespace HitRemCore
         private void _measurement_EndMeasurement(int status)
         {
             // Running is cleared before listeners are told the measurement ended.
-            Running = false;
+            IsRunning = false;
             // Only a status of zero stores the curve; any other status leaves a NaN curve, which
             // reads back as no calibration.
             if (status == 0)

@@ -73,7 +73,7 @@ namespace RepeatingMeasurements
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoMeasurementWithTreatment()
         {
-            Start();
+            base.Start();
         }
     }
 }

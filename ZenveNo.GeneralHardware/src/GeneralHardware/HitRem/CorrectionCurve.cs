@@ -31,6 +31,22 @@ namespace ZenveNo.GeneralHardware.HitRem
             }
         }
 
+        /// <summary>A flat curve of value dB.</summary>
+        public CorrectionCurve(double value)
+            : this(value, true)
+        {
+        }
+
+        /// <summary>A curve of 201 values in dB.</summary>
+        public CorrectionCurve(double[] values)
+        {
+            scaledValues = new double[Size];
+            for (int i = 0; i < Size; i++)
+            {
+                this[i] = values[i];
+            }
+        }
+
         /// <summary>Reads the 201 power factors written by WriteRawData.</summary>
         public CorrectionCurve(byte[] data)
         {
@@ -45,6 +61,20 @@ namespace ZenveNo.GeneralHardware.HitRem
         public double[] ScaledValues
         {
             get { return scaledValues; }
+        }
+
+        /// <summary>The values in dB.</summary>
+        public double[] Values
+        {
+            get
+            {
+                var values = new double[Size];
+                for (int i = 0; i < Size; i++)
+                {
+                    values[i] = this[i];
+                }
+                return values;
+            }
         }
 
         public double this[int index]

@@ -55,6 +55,16 @@ namespace ZenveNo.HitRemCore.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Byte[].
         /// </summary>
+        internal static byte[] SwitchMatrix_rss {
+            get {
+                object obj = ResourceManager.GetObject("SwitchMatrix_rss", resourceCulture);
+                return ((byte[])(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Byte[].
+        /// </summary>
         internal static byte[] GetResourceBytes1() {
             object obj = ResourceManager.GetObject("SingleMeasCtrl", resourceCulture);
             return ((byte[])(obj));

@@ -5,7 +5,7 @@ namespace ZenveNo.GeneralHardware.HitRem.Calibration
     /// <summary>Calibration of the coupler: a correction per 1/24-octave frequency.</summary>
     public interface ICouplerCalibration : IHitRemBase
     {
-        double[] CalibrationCurve { get; }
+        double[] CalibrationCurve { get; set; }
         event FrequencyMeasurementDelegate NewMeasurement;
     }
 }
