@@ -5,6 +5,7 @@ namespace App.HitRemCalibration {
   using ZenveNo.GeneralHardware.HitRem;
   using ZenveNo.HitRemCore;
   using ZenveNo.XmlTools;
+  using ZALNERO.Magnum.Hardware.MagnumHardware.Properties;
 
   /// <summary>
   ///   Calibration node

@@ -55,5 +55,23 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardware.Properties {
                 return ResourceManager.GetString("MagnumGuidIdentifier", resourceCulture);
             }
         }
+    
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string MagnumHardwareLocalSettingsDefault {
+            get {
+                return ResourceManager.GetString("MagnumHardwareLocalSettingsDefault", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        internal static string Magnum_PreRecorded_Line_1001 {
+            get {
+                return ResourceManager.GetString("Magnum_PreRecorded_Line_1001", resourceCulture);
+            }
+        }
     }
 }
