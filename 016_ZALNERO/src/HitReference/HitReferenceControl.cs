@@ -252,7 +252,7 @@ namespace HitReference
             this._TonesController = new PulseToneSwitch(this._Hardware, this._ReferenceGenerator.Index);
             // The new switch is stopped, left unmuted and set to tone mode so a tone can be heard
             // as soon as Begin starts the sampler.
-            this._TonesController.Stop();
+            this._TonesController.ApplyHardwareState();
             this._TonesController.SetMuteState(false, true);
             this._TonesController.SetToneSwitchAndMode(true, ToneSwitchMode.Tone);
         }

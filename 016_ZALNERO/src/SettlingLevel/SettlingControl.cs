@@ -110,14 +110,14 @@ namespace SettlingLevel
 
         public byte[] Samples()
         {
-            return this._Generator.Data;
+            return this._Generator.MixerResultsStore;
         }
 
         public byte[] SubstitutionData
         {
             set
             {
-                this._Generator.Data = value;
+                this._Generator.MixerResultsStore = value;
             }
         }
 
@@ -145,7 +145,7 @@ namespace SettlingLevel
 
         public double Level()
         {
-            return this._Generator.ToneLevel(this._ReferenceGenerator.SignalType, this._ReferenceGenerator.Frequency);
+            return this._Generator[this._ReferenceGenerator.SignalType, this._ReferenceGenerator.Frequency];
         }
 
         /// <summary>
@@ -178,7 +178,7 @@ namespace SettlingLevel
 
         bool DoChangeFrequency(int frequency)
         {
-            double level = this._Generator.ToneLevel(this._ReferenceGenerator.SignalType, frequency) - this.GetReferenceLevel();
+            double level = this._Generator[this._ReferenceGenerator.SignalType, frequency] - this.GetReferenceLevel();
             this.Output.SetOutputGainDb(level);
             return true;
         }

@@ -57,9 +57,9 @@ namespace SingleFrequencyMeasurements
                 int frequency = ReferenceHardware.GetCurrentSettings().Signal.Frequency;
 
                 if (ReferenceRmsCalibration != null)
-                    ReferenceRmsCalibration.Raise(result, null);
+                    ReferenceRmsCalibration.Process(result, null);
                 if (MeasureRmsCalibration != null)
-                    MeasureRmsCalibration.Raise(referenceSignal, null);
+                    MeasureRmsCalibration.Process(referenceSignal, null);
                 MeasurementUtilities.SendMeasurementGeneratorFinishedEvent(ReferenceRmsCalibration, MeasureRmsCalibration);
 
                 double inputLevel = PrimaryAverager.ComputeAverage(result);

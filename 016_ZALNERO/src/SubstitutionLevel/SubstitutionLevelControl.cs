@@ -29,7 +29,7 @@ namespace SubstitutionLevel
         {
             if (base.Validate(data, newValue))
             {
-                this._Generator.SetToneLevel(this._Signal.SignalType, this._Signal.Frequency, GetTargetLevel() + GetLevelError());
+                this._Generator[this._Signal.SignalType, this._Signal.Frequency] = GetTargetLevel() + GetLevelError();
                 return true;
             }
             return false;
@@ -42,14 +42,14 @@ namespace SubstitutionLevel
 
         public override byte[] Samples()
         {
-            return this._Generator.Data;
+            return this._Generator.MixerResultsStore;
         }
 
         public override byte[] SubstitutionData
         {
             set
             {
-                this._Generator.Data = value;
+                this._Generator.MixerResultsStore = value;
             }
         }
     }

@@ -112,9 +112,9 @@ namespace SweepOctaveMeasurements
                                 break;
 
                             if (ReferenceRmsCalibration != null)
-                                ReferenceRmsCalibration.Raise(result, null);
+                                ReferenceRmsCalibration.Process(result, null);
                             if (MeasureRmsCalibration != null)
-                                MeasureRmsCalibration.Raise(reference, null);
+                                MeasureRmsCalibration.Process(reference, null);
                             MeasurementUtilities.SendMeasurementGeneratorFinishedEvent(ReferenceRmsCalibration, MeasureRmsCalibration);
 
                             double inputLevel = PrimaryAverager.ComputeAverage(result);

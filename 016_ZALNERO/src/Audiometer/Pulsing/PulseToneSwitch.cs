@@ -561,14 +561,14 @@ namespace Audiometer.Pulsing {
                 _controlInterface = (MagnumOutputChannel)_driver.GetControlInterface<IOutputControl>()[_controlInterfaceIndex];
             }
 
-            _controlInterface.SetToneSwitchOn(true);
+            _controlInterface.SetOutputEnabled(true);
         }
 
         private void SetTrackToDefaultEnvelopes() {
             if (_controlInterface == null) {
                 _controlInterface = (MagnumOutputChannel)_driver.GetControlInterface<IOutputControl>()[_controlInterfaceIndex];
             }
-            _controlInterface.SetToneSwitchOn(false);
+            _controlInterface.SetOutputEnabled(false);
         }
 
         /// <summary>

@@ -232,7 +232,7 @@ namespace App.Hardware.SignalControl
 
         internal void RefreshHardwareState()
         {
-            bufferController.GetBuffers()[channel].Refresh();
+            bufferController.GetBuffers()[channel].ResetPending();
         }
 
         /// <summary>
