@@ -347,7 +347,7 @@ namespace AttackReleaseMeasurement {
                         break;
                     if (CheckMeasuredLevels(measuredSamples, new double[][] { referenceSamples }))
                         return Double.NaN;
-                    DataProcessor.Pace();
+                    DataProcessor.DelayToLessenCPU();
                 }
             }
             return level;

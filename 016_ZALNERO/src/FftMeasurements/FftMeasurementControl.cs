@@ -268,7 +268,7 @@ namespace FftMeasurements
                         // The measured-level check uses referenceBuffer, which
                         // MeasureRmsCalibration fills from output.
                         if (CheckMeasuredLevels(ucln, new double[][] { referenceBuffer })) return;
-                        DataProcessor.Pace();
+                        DataProcessor.DelayToLessenCPU();
                     }
                 }
             }

@@ -279,7 +279,7 @@ namespace FftMeasurements2
 							ComputeFFT(inputRawDataList[inputIdx], out measuredFunctionList[inputIdx]);
 
 							// do average and update buffers
-							fftSmootherList[inputIdx].UpdateWithNewData(measuredFunctionList[inputIdx], averageStep);
+							fftSmootherList[inputIdx].AddSpectrum(measuredFunctionList[inputIdx], averageStep);
 							measFrfList[inputIdx] = fftSmootherList[inputIdx].averagedSpectrum;
 							measCoherenceList[inputIdx] = fftSmootherList[inputIdx].currentSpectrum;
 						}

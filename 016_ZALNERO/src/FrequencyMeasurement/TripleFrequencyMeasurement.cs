@@ -122,7 +122,7 @@ namespace FrequencyMeasurement
 							// otherwise the loop keeps reading the same frequency.
 							if (this.IsSettleComplete(isSettled)) break;
 
-							this.DataProcessor.Pace();
+							this.DataProcessor.DelayToLessenCPU();
 						}
 					}
 				}

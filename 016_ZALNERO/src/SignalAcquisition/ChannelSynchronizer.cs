@@ -133,6 +133,15 @@ namespace SignalAcquisition
             return delayCounter < -88200;
         }
 
+        /// <summary>
+        /// Gives the capture a moment between two passes of a measurement loop, so the loop does
+        /// not spin while no new block has arrived.
+        /// </summary>
+        internal void DelayToLessenCPU()
+        {
+            System.Threading.Thread.Sleep(5);
+        }
+
         internal void ResetDelay()
         {
             lock (queues)

@@ -124,7 +124,7 @@ namespace SimpleMeasurements
 
                 for (int i = 0; i < measurePoints; i++)
                 {
-                    DataProcessor.BeginStep();
+                    DataProcessor.ResetDelay();
                     // The sampler's threshold is moved before waiting, so only readings settled at
                     // the new level are accepted.
                     sampler.Threshold(level);
@@ -163,7 +163,7 @@ namespace SimpleMeasurements
                             }
 
                             if (CheckMeasuredLevels(input, new double[][] { output })) return;
-                            DataProcessor.Pace();
+                            DataProcessor.DelayToLessenCPU();
                         }
                     }
 
