@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Xml;
-using GeneralHardware;
 using ZALNERO.AUD.AUDData.DataSets;
 using ZenveNo;
 using ZenveNo.AudiogramSuiteAndModuleInterface;

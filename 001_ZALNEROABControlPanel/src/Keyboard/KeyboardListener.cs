@@ -3,7 +3,6 @@ using System.Timers;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ZenveNo.GeneralHardware.Auxiliary;
-using IAControls;
 using CommonTools;
 using FormsKeys = System.Windows.Forms.Keys;
 
