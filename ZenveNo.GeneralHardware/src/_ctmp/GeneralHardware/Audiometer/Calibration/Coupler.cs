@@ -1,9 +1,0 @@
-namespace ZenveNo.GeneralHardware.Audiometer.Calibration
-{
-    public enum Coupler
-    {
-        None,
-        Ear,
-        Oaea,
-    }
-}

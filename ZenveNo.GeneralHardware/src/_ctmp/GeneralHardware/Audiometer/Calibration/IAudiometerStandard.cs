@@ -1,6 +1,0 @@
-namespace ZenveNo.GeneralHardware.Audiometer.Calibration
-{
-    public interface IAudiometerStandard
-    {
-    }
-}

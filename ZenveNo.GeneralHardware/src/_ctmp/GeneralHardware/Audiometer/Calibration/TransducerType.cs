@@ -1,7 +1,0 @@
-namespace ZenveNo.GeneralHardware.Audiometer.Calibration
-{
-    public enum TransducerType
-    {
-        None,
-    }
-}

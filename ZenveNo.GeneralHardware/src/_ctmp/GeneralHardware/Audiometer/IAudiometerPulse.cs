@@ -1,8 +1,0 @@
-namespace ZenveNo.GeneralHardware.Audiometer
-{
-    public interface IAudiometerPulse
-    {
-        int OnTime { get; set; }
-        int OffTime { get; set; }
-    }
-}

@@ -1,7 +1,0 @@
-namespace ZenveNo.GeneralHardware.Audiometer
-{
-    public enum OutputTransducer
-    {
-        None,
-    }
-}

@@ -1,8 +1,0 @@
-namespace ZenveNo.GeneralHardware.Auxiliary
-{
-    public interface IBatteryIndicator
-    {
-        BatteryStatus Status { get; }
-        event BatteryLevelChangedDelegate BatteryLevelChanged;
-    }
-}

@@ -1,6 +1,0 @@
-namespace ZenveNo.GeneralHardware.Auxiliary
-{
-    public interface ICodecSetup
-    {
-    }
-}

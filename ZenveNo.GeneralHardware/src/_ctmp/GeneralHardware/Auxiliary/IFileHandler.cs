@@ -1,7 +1,0 @@
-namespace ZenveNo.GeneralHardware.Auxiliary
-{
-    public interface IFileHandler
-    {
-        string GetFolderPath(DirectoryLocation location);
-    }
-}

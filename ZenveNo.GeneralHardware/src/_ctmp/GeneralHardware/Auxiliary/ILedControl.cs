@@ -1,7 +1,0 @@
-namespace ZenveNo.GeneralHardware.Auxiliary
-{
-    public interface ILedControl
-    {
-        void SetSingleColoredDiode(int index, LedState state, int color);
-    }
-}

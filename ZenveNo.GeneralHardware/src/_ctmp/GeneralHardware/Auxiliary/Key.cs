@@ -1,7 +1,0 @@
-namespace ZenveNo.GeneralHardware.Auxiliary
-{
-    public enum Key
-    {
-        F1,
-    }
-}

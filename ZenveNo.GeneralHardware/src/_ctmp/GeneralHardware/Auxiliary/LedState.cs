@@ -1,9 +1,0 @@
-namespace ZenveNo.GeneralHardware.Auxiliary
-{
-    public enum LedState
-    {
-        Off,
-        On,
-        Interval,
-    }
-}

@@ -1,8 +1,0 @@
-namespace ZenveNo.GeneralHardware.Auxiliary
-{
-    public enum PowerStatus
-    {
-        Battery,
-        External,
-    }
-}

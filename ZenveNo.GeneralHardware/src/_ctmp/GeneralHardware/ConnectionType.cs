@@ -1,8 +1,0 @@
-namespace ZenveNo.GeneralHardware
-{
-    public enum ConnectionType
-    {
-        Usb,
-        Simulated,
-    }
-}

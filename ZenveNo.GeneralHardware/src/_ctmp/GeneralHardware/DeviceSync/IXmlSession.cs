@@ -1,6 +1,0 @@
-namespace ZenveNo.GeneralHardware.DeviceSync
-{
-    public interface IXmlSession
-    {
-    }
-}

@@ -1,8 +1,0 @@
-namespace ZenveNo.GeneralHardware
-{
-    public enum ErrorCodeSave
-    {
-        SUCCESS,
-        FAILED,
-    }
-}

@@ -1,6 +1,0 @@
-namespace ZenveNo.GeneralHardware.HardwareCalibration
-{
-    public interface IOutputAttenuator
-    {
-    }
-}

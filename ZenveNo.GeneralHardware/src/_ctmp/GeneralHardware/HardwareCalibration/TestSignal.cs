@@ -1,7 +1,0 @@
-namespace ZenveNo.GeneralHardware.HardwareCalibration
-{
-    public enum TestSignal
-    {
-        Silence,
-    }
-}

@@ -1,9 +1,0 @@
-namespace ZenveNo.GeneralHardware
-{
-    public enum HardwareId
-    {
-        Unknown,
-        Thor,
-        Magnum,
-    }
-}

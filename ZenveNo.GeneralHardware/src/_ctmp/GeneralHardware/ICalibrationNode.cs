@@ -1,6 +1,0 @@
-namespace ZenveNo.GeneralHardware
-{
-    public interface ICalibrationNode
-    {
-    }
-}

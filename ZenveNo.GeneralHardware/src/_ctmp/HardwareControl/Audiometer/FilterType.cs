@@ -1,7 +1,0 @@
-namespace ZenveNo.HardwareControl.Audiometer
-{
-    public enum FilterType
-    {
-        None,
-    }
-}

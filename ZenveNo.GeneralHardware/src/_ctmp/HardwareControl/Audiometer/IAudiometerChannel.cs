@@ -1,9 +1,0 @@
-namespace ZenveNo.HardwareControl.Audiometer
-{
-    public interface IAudiometerChannel
-    {
-        IFilter Filter { get; }
-        IPulse Pulse { get; }
-        IToneSwitch ToneSwitch { get; }
-    }
-}

@@ -1,7 +1,0 @@
-namespace ZenveNo.HardwareControl.Audiometer
-{
-    public interface IToneSwitch
-    {
-        bool ToneSwitch { get; set; }
-    }
-}

@@ -1,4 +1,0 @@
-namespace ZenveNo.HardwareControl.Hardware
-{
-    public delegate void RequestSoundDelegate(byte[] buffer);
-}

@@ -1,8 +1,0 @@
-namespace ZenveNo.HardwareControl.Hardware
-{
-    public interface IInput
-    {
-        int Index { get; }
-        MicrophoneInput Input { get; set; }
-    }
-}
