@@ -42,7 +42,7 @@ namespace BatterySimulatorCalibration
             : base(parent)
         {
             this.hardwareCalibration = CalibrationData.HardwareCalibration;
-            this.hardwareCal = parent.GetContainer().GetControlInterface<IMeasurementControl>();
+            this.hardwareCal = parent.GetHardware().GetControlInterface<IMeasurementControl>();
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace BatterySimulatorCalibration
         {
             // Outside a factory test the values only change in the stored calibration and are not
             // sent to the device.
-            if (factoryTestMeasurement)
+            if (IsRunning)
             {
                 hardwareCal.SetBatteryHardwareCalibration(
                     (int)hardwareCalibration.BatteryVoltageOffset,

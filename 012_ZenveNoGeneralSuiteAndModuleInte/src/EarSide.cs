@@ -1,0 +1,10 @@
+namespace ZenveNo.GeneralSuiteAndModuleInterface
+{
+    public enum EarSide
+    {
+        Undefined = -1,
+        Left,
+        Right,
+        Both,
+    }
+}
