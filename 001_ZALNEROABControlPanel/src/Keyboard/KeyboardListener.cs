@@ -3,9 +3,9 @@ using System.Timers;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using ZenveNo.GeneralHardware.Auxiliary;
-using IAControls;
 using CommonTools;
 using FormsKeys = System.Windows.Forms.Keys;
+using Common = ZenveNo;
 
 namespace ZALNERO.ABControlPanel.Keyboard
 {

@@ -11,7 +11,7 @@ using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HardwareControl.Hardware;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
-using ReferenceControls;
+using HitReference;
 using MeasureInputControls;
 using SignalAcquisition;
 using Averaging;
@@ -21,7 +21,6 @@ using App.Metering;
 using App.Hardware.InputMonitoring;
 using Configuration;
 using Measurement;
-using Playback;
 using VolumeControl2;
 using Tones;
 using InputDevices;
@@ -233,7 +232,7 @@ namespace HitRemMeasurements
                 // calibration, the license control is told to break on these two warning codes.
                 if (!CalibrationModeSetting && !Hardware.IsCalibrationSupported())
                 {
-                    Hardware.GetLicenseControl().BreakOnWarnings(new long[] { 13569L, 13570L });
+                    Hardware.GetLicenseControl().RequireFeatures(new long[] { 13569L, 13570L });
                 }
 
                 ReferenceHardware.Apply();

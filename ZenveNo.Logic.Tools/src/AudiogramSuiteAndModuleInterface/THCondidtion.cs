@@ -1,0 +1,9 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum THCondidtion
+    {
+        Unknown = -1,
+        Unaided,
+        Aided,
+    }
+}
