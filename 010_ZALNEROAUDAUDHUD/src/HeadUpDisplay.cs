@@ -122,12 +122,12 @@ namespace ZALNERO.AUD.AUDHUD
     {
       // This overrides the lower description that StyleChanged set. Any mode other than HL shows
       // SPL.
-      blackDisplay.DescriptionRightLower = levelMode == LevelMode.HL ? Resources.HL : Resource.textSPL;
+      blackDisplay.DescriptionRightLower = levelMode == LevelMode.Db_HL ? Resources.HL : Resource.textSPL;
     }
 
     private void OntestLogicLevelModeCh1Changed(LevelMode levelMode)
     {
-      blackDisplay.DescriptionLeftLower = levelMode == LevelMode.HL ? Resources.HL : Resource.textSPL;
+      blackDisplay.DescriptionLeftLower = levelMode == LevelMode.Db_HL ? Resources.HL : Resource.textSPL;
     }
 
     private void OntestLogicExtendedRangeCh2Changed(bool extendedRange)

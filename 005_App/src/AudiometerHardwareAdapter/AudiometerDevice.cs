@@ -283,7 +283,7 @@ namespace AudiometerHardwareAdapter
         /// <summary>
         /// The connection type
         /// </summary>
-        public ConnectionType ConnectionType { get { return (m_productId != 0x0000 ? ConnectionType.Hardware : ConnectionType.Simulation); } }
+        public ConnectionType ConnectionType { get { return (m_productId != 0x0000 ? ConnectionType.Usb : ConnectionType.Simulated); } }
 
 //----------------------------------------------------------        
         

@@ -412,7 +412,7 @@ namespace CalibrationStore
           if(calibrationRoot != source)
           {
             XmlElement target =
-              GetOrCreateTransducerElement(calibrationRoot, attribute, TransducerType.Tdh39, false);
+              GetOrCreateTransducerElement(calibrationRoot, attribute, TransducerType.TDH39, false);
             target.InnerXml = node.InnerXml;
             foreach(XmlAttribute attr in node.Attributes)
             {
@@ -563,15 +563,15 @@ namespace CalibrationStore
     {
       switch(type)
       {
-        case TransducerType.Tdh39:
+        case TransducerType.TDH39:
         case TransducerType.StaxShield:
-        case TransducerType.Dd45:
+        case TransducerType.DD45:
         case TransducerType.TdhX5:
         case TransducerType.Dd65:
           return Coupler.Ear;
         case TransducerType.InsertEarphone:
-        case TransducerType.Ip30:
-        case TransducerType.Er3A:
+        case TransducerType.IP30:
+        case TransducerType.ER3A:
         case TransducerType.SpeakerFarField2018:
         case TransducerType.AurisControlStax2018:
           return Coupler.Oaea;
@@ -1232,7 +1232,7 @@ namespace CalibrationStore
     {
       switch(type)
       {
-        case TransducerType.Tdh39:
+        case TransducerType.TDH39:
           return CalibrationDataSource.GetTdh39Template();
         case TransducerType.InsertEarphone:
           return CalibrationDataSource.GetInsertEarphoneTemplate();

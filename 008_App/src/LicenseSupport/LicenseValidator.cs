@@ -295,6 +295,10 @@ namespace LicenseSupport
 			moduleKeys.TryGetValue((int)currentType, out key);
 			return key;
 		}
+
+		public void LicenseRelated()
+		{
+		}
 		private Enumerators.Types ToLicenseType(Enumerators.GeneralTypes type)
 		{
 			switch((int)type)

@@ -56,5 +56,9 @@ namespace Licensing
 		{
 			return this.licenseKey;
 		}
+
+		public void LicenseRelated()
+		{
+		}
 	}
 }

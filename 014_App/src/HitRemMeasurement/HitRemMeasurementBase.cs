@@ -596,7 +596,7 @@ namespace HitRemMeasurement
             switch (transducer)
             {
                 case InputTransducer.None:
-                    return MicrophoneInput.None;
+                    return MicrophoneInput.InputNone;
                 case InputTransducer.ExternalMic:
                     return MicrophoneInput.Front;
                 case InputTransducer.Microphone:
@@ -627,7 +627,7 @@ namespace HitRemMeasurement
                 case InputTransducer.Coil:
                 case InputTransducer.Coil100:
                 case InputTransducer.Coil2:
-                    return MicrophoneInput.None;
+                    return MicrophoneInput.InputNone;
                 default:
                     throw new NotSupportedException(StringTable.GVby3HcRis(2036));
             }

@@ -191,8 +191,8 @@ namespace AudiometerDriver {
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.HDA200;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.TDH39;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.Telephonics;
-                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3a;
-                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3c;
+                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3A;
+                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3C;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3t;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER5c;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.B71;

@@ -254,7 +254,7 @@ namespace HitReference
             // as soon as Begin starts the sampler.
             this._TonesController.ApplyHardwareState();
             this._TonesController.SetMuteState(false, true);
-            this._TonesController.SetToneSwitchAndMode(true, ToneSwitchMode.Tone);
+            this._TonesController.SetToneSwitchAndMode(true, ToneSwitchMode.ToneSwitch);
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace HitReference
             if (ht != null)
             {
                 ht.Mute = true;
-                ht.SetToneSwitchAndMode(false, ToneSwitchMode.Tone);
+                ht.SetToneSwitchAndMode(false, ToneSwitchMode.ToneSwitch);
                 ht.OnDisconnectCalled(this._Hardware.Connected);
             }
         }

@@ -377,6 +377,10 @@ namespace Licensing
 			return licenseKey;
 		}
 
+		public void LicenseRelated()
+		{
+		}
+
 
 
 

@@ -207,7 +207,7 @@ namespace MeasurementControls
                     return 0b0100;
                 case MicrophoneInput.Ai3:
                     return 0b1000;
-                case MicrophoneInput.None:
+                case MicrophoneInput.InputNone:
                     return 0b1111;
                 default:
                     return 0b0011;

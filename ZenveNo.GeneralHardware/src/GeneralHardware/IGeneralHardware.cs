@@ -13,6 +13,7 @@ namespace ZenveNo.GeneralHardware
         long Serial { get; }
         string ProductName { get; }
         ConnectionType ConnectionType { get; }
+        IMeasurement RunningMeasurement { get; }
         T CreateMeasurement<T>();
         T GetInterface<T>();
         bool GetFeatureSupported(string className);

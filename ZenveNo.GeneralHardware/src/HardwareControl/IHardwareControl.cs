@@ -12,6 +12,7 @@ namespace ZenveNo.HardwareControl
         IEnumerable<Type> GetSupportedInterfaces();
         T GetControlInterface<T>();
         object ActiveMeasurement { get; set; }
+        void AddCalibrationsTypes(IEnumerable<Type> types);
         event Action<IHardwareControl> ConnectionEstablished;
     }
 }

@@ -8,5 +8,8 @@ namespace ZenveNo.License
         bool IsLicensedGeneral(GeneralTypes type, GeneralTypes subType);
         bool SetLicenseKey(string licenseKey);
         string GetLicenseKey();
+
+        /// <summary>Marks the licence contract; the licence code looks the method up by its name.</summary>
+        void LicenseRelated();
     }
 }

@@ -15,6 +15,7 @@ namespace ZenveNo.StandardCommunication
         ProductInformation ProductInformation { get; }
         int DataOutSize { get; }
         IList<long> FindDevices();
+        T GetInterface<T>();
         void SendCommand(ushort command, ref Parameters parameters);
         void SendCommand(ushort command, ref Parameters parameters, Stream response);
         void SendCommand(ushort command, ref Parameters parameters, Stream data, int count);

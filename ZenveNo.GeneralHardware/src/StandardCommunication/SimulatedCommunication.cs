@@ -89,6 +89,11 @@ namespace ZenveNo.StandardCommunication
             return new List<long> { Serial };
         }
 
+        public T GetInterface<T>()
+        {
+            return default(T);
+        }
+
         public void SendCommand(ushort command, ref Parameters parameters)
         {
             SendCommand(command, ref parameters, null, 0);

@@ -46,6 +46,11 @@ namespace ZenveNo.StandardCommunication
             return new List<long>();
         }
 
+        public T GetInterface<T>()
+        {
+            return default(T);
+        }
+
         public void SendCommand(ushort command, ref Parameters parameters)
         {
             throw new DeviceNotFoundException();

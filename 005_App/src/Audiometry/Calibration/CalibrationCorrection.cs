@@ -235,7 +235,7 @@ namespace Audiometry.Calibration
                 int frequency = levelInfo.Frequency;
                 // In Hl mode the returned level is the stored maximum SPL. Otherwise
                 // presentationLevel serves as the HL/SPL conversion.
-                if (mode == LevelMode.Hl)
+                if (mode == LevelMode.Db_HL)
                 {
                     double maxSpl = GetMaxSpl(calibSignal, frequency);
                     // Double.MinValue marks a signal and frequency with no stored maximum.

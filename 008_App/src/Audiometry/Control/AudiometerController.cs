@@ -263,8 +263,8 @@ namespace Audiometry.Control
 			{
 				// Index 0 is the left byte and maps to Headphone1. Index 1 is the right byte and
 				// maps to Headphone2. An event is raised only when the value changes.
-				if (lt != mPatientResponse[0]) OnPatientResponse(lt ? PatientResponse.Headphone1On : PatientResponse.Headphone1Off);
-				if (rt != mPatientResponse[1]) OnPatientResponse(rt ? PatientResponse.Headphone2On : PatientResponse.Headphone2Off);
+				if (lt != mPatientResponse[0]) OnPatientResponse(lt ? PatientResponse.Response1Pressed : PatientResponse.Response1Unpressed);
+				if (rt != mPatientResponse[1]) OnPatientResponse(rt ? PatientResponse.Response2Pressed : PatientResponse.Response2Unpressed);
 			}
 
 			mPatientResponse[0] = lt;

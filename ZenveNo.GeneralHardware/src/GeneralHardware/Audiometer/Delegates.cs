@@ -4,5 +4,7 @@ namespace ZenveNo.GeneralHardware.Audiometer
 
     public delegate void VuMeterDelegate(double level);
 
+    public delegate void MicLevelChangedDelegate(double level);
+
     public delegate void PatientResponseDelegate(PatientResponse response);
 }

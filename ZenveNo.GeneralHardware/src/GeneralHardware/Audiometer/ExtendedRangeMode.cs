@@ -2,6 +2,8 @@ namespace ZenveNo.GeneralHardware.Audiometer
 {
     public enum ExtendedRangeMode
     {
-        None,
+        NoExtendedRange = 0,
+        Cut = 1,
+        Mode0 = 2,
     }
 }

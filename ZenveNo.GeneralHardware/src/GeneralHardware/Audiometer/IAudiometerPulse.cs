@@ -4,5 +4,6 @@ namespace ZenveNo.GeneralHardware.Audiometer
     {
         int OnTime { get; set; }
         int OffTime { get; set; }
+        PulsePresentation PulsePresentation { get; set; }
     }
 }

@@ -2,6 +2,9 @@ namespace ZenveNo.GeneralHardware.Audiometer
 {
     public enum LevelMode
     {
-        HL,
+        Db_HL = 0,
+        DB_SPL = 1,
+        EarLevel = 2,
+        TLLevel = 3,
     }
 }

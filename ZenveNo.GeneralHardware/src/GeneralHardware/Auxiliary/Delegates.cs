@@ -7,4 +7,6 @@ namespace ZenveNo.GeneralHardware.Auxiliary
     public delegate void DeviceChangedDelegate(string device);
 
     public delegate void PowerStatusChangedDelegate(PowerStatus powerStatus);
+
+    public delegate void KeyDelegate(Key key);
 }

@@ -1,7 +1,13 @@
 namespace ZenveNo.GeneralHardware.Auxiliary
 {
+    /// <summary>Files and folders of the device side.</summary>
     public interface IFileHandler
     {
+        bool UsesRemoteFileBrowser { get; }
         string GetFolderPath(DirectoryLocation location);
+        void SetFile(string path, byte[] data);
+        void DeleteFile(string path);
+        void CreateDirectory(string path);
+        void DeleteDirectory(string path);
     }
 }

@@ -1,6 +1,8 @@
 namespace ZenveNo.GeneralHardware.Auxiliary
 {
+    /// <summary>External switches of the device.</summary>
     public interface ISwitchControl
     {
+        void SetSwitch(ArmstongSwitch armstongSwitch, bool on);
     }
 }

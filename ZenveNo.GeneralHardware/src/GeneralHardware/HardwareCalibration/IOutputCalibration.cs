@@ -1,6 +1,13 @@
 namespace ZenveNo.GeneralHardware.HardwareCalibration
 {
-    public interface IOutputCalibration
+    /// <summary>Calibrates the attenuator of one output channel.</summary>
+    public interface IOutputCalibration : IMeasurement
     {
+        int ChannelCount { get; }
+        int Channel { get; set; }
+        int Level { get; set; }
+        short Offset { get; set; }
+        float Gain { get; set; }
+        short Thd { get; set; }
     }
 }

@@ -1,10 +1,8 @@
 namespace ZenveNo.HardwareControl.Audiometer
 {
-    public delegate void InputDampningChangedDelegate(double damping);
+    public delegate void InputDampningChangedDelegate(double damping, int index);
 
     public delegate void LevelChangedDelegate(double level);
 
     public delegate void PulseChangeDelegate(bool on);
-
-    
 }

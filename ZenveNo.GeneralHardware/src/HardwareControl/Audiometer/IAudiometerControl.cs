@@ -4,6 +4,7 @@ using ZenveNo.GeneralHardware.Audiometer.Calibration;
 
 namespace ZenveNo.HardwareControl.Audiometer
 {
+    /// <summary>The audiometer part of the hardware: its channels, monitors, talk back and inputs.</summary>
     public interface IAudiometerControl
     {
         int NumberOfAudiometerChannels { get; }
@@ -18,6 +19,7 @@ namespace ZenveNo.HardwareControl.Audiometer
         IAudiometerInput[] AnalogInputs { get; }
         IEnumerable<TransducerType> SupportedTypes { get; }
         int CountSupportedFreeField(TransducerType transducerType);
+        bool GetSupportsFilter(TransducerType transducerType, ZenveNo.GeneralHardware.Audiometer.SignalType signalType, FilterType filterType);
         event PatientResponseDelegate OnPatientResponse;
     }
 }

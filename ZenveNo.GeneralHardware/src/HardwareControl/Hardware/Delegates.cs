@@ -1,4 +1,4 @@
 namespace ZenveNo.HardwareControl.Hardware
 {
-    public delegate void RequestSoundDelegate();
+    public delegate void RequestSoundDelegate(byte[] buffer);
 }

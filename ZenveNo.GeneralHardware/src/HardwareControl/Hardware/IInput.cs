@@ -4,5 +4,6 @@ namespace ZenveNo.HardwareControl.Hardware
     {
         int Index { get; }
         MicrophoneInput Input { get; set; }
+        void SetHardwareCalibration(short channel, double calibrationLevel, short value);
     }
 }

@@ -3,6 +3,7 @@ namespace ZenveNo.HardwareControl.Hardware
     public interface IOutput
     {
         int Index { get; }
+        OutputTransducer Output { get; set; }
         ISignalControl Signal { get; }
         double AttenuatorLevel { get; set; }
         double GetActualLevel();

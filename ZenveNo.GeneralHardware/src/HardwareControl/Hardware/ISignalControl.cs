@@ -8,5 +8,6 @@ namespace ZenveNo.HardwareControl.Hardware
         int Frequency { get; set; }
         double WarbleFrequency { get; set; }
         double WarbleIntensity { get; set; }
+        void ApplyWarble();
     }
 }

@@ -202,7 +202,7 @@ namespace App.Calibration.Output
       // setter.
       for (int index = 0; index < this.outputControl.NumberOfOutputChannels; ++index)
       {
-        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.Normal;
+        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.ToneSwitch;
         this.audiometerControl[index].ToneSwitch.Mute = true;
         this.audiometerControl[index].ToneSwitch.ToneSwitch = false;
       }

@@ -121,7 +121,7 @@ namespace App.Calibration.Talkback
       base.Start();
       for (int index = 0; index < this.outputControl.NumberOfOutputChannels; ++index)
       {
-        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.Normal;
+        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.ToneSwitch;
         this.audiometerControl[index].ToneSwitch.Mute = false;
         this.audiometerControl[index].ToneSwitch.ToneSwitch = true;
         // All channels are unmuted but held at attenuator level 120 with no transducer, so tone
@@ -149,7 +149,7 @@ namespace App.Calibration.Talkback
       base.Stop();
       for (int index = 0; index < this.outputControl.NumberOfOutputChannels; ++index)
       {
-        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.Normal;
+        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.ToneSwitch;
         this.audiometerControl[index].ToneSwitch.Mute = true;
         this.audiometerControl[index].ToneSwitch.ToneSwitch = false;
         this.outputControl[index].Signal.Frequency = 1000;

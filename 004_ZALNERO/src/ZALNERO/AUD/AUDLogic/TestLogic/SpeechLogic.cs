@@ -1530,7 +1530,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 }
             }
             if (filterMode != Common.GeneralHardware.Audiometer.FilterType.Hearingloss)
-                return Common.GeneralHardware.Audiometer.FilterType.Normal;
+                return Common.GeneralHardware.Audiometer.FilterType.Standard;
             else
                 return Common.GeneralHardware.Audiometer.FilterType.Hearingloss;
         }
@@ -1671,7 +1671,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Without an audiometer it is 120. The event fires only on change.
             var newValue = audiometer == null
                                ? 120
-                               : (int)audiometer.VirtualChannel1.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel1() != ZenveNo.GeneralHardware.Audiometer.ExtendedRangeMode.None ? 0 : 20);
+                               : (int)audiometer.VirtualChannel1.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel1() != ZenveNo.GeneralHardware.Audiometer.ExtendedRangeMode.NoExtendedRange ? 0 : 20);
             if (maxIntensityChannel1 == newValue) { return; }
             maxIntensityChannel1 = newValue;
             if (MaxLevelChangedChannel1 != null) { MaxLevelChangedChannel1(maxIntensityChannel1); }
@@ -1685,7 +1685,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             var newValue = 120;
             if (outputChannel2 != OutputChannel.None)
             {
-                newValue = audiometer == null ? 120 : (int)audiometer.VirtualChannel2.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel2() != ZenveNo.GeneralHardware.Audiometer.ExtendedRangeMode.None ? 0 : 20);
+                newValue = audiometer == null ? 120 : (int)audiometer.VirtualChannel2.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel2() != ZenveNo.GeneralHardware.Audiometer.ExtendedRangeMode.NoExtendedRange ? 0 : 20);
             }
             if (maxIntensityChannel2 == newValue) { return; }
             maxIntensityChannel2 = newValue;

@@ -56,7 +56,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // members stay null.
             if (hardware != null)
             #region Hardware connected, create objects for mesurment and attach events
-                if (hardware.Connected || hardware.ConnectionType == ConnectionType.Simulator)
+                if (hardware.Connected || hardware.ConnectionType == ConnectionType.Simulated)
                 {
                     audiometer = hardware.CreateMeasurement<IAudiometer>();
 
@@ -144,7 +144,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 case HardwarePatientResponse.Response1Pressed:
                     patientResponse |= AUDCommon.Enums.PatientResponse.Response1;
                     break;
-                case HardwarePatientResponse.Response1UnPressed:
+                case HardwarePatientResponse.Response1Unpressed:
                     patientResponse &= ~AUDCommon.Enums.PatientResponse.Response1;
                     break;
                 case HardwarePatientResponse.Response2Pressed:

@@ -1059,7 +1059,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 candFrequecies = audiometer.GetCalibratedFrequencies(
                     leftOutput.GetAsOutputTransducer(),
                     inputChannel1.GetAsSignalType(leftOutput.GetEarSide()),
-                    FilterType.Unknown);
+                    FilterType.Undefined);
             else
                 candFrequecies = _40HzResolution;
 
@@ -1075,7 +1075,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     highFrequencyAvailebel = GetAlternativeHighFrequencyHeadset() != OutputTransducer.Unknown &&
                                  audiometer.GetCalibratedFrequencies(GetAlternativeHighFrequencyHeadset(),
                                                                      inputChannel1.GetAsSignalType(),
-                                                                     FilterType.Unknown).Any(a => a > 8000);
+                                                                     FilterType.Undefined).Any(a => a > 8000);
                     // zw records that high frequencies come from the alternative headset, not from
                     // the selected output. That removes 12500 Hz from the HF frequency set and
                     // limits multi-frequency checks to 8000 Hz.

@@ -1,0 +1,10 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public enum MonitorOutput
+    {
+        None,
+        Channel1,
+        Channel2,
+        Both,
+    }
+}

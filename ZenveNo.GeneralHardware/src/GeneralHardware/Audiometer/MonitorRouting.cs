@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public enum MonitorRouting
+    {
+        Routing1,
+        Routing2,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenveNo.GeneralHardware.Audiometer
+{
+    public enum PulsePresentation
+    {
+        Continuous,
+        Pulse,
+        Warble,
+    }
+}

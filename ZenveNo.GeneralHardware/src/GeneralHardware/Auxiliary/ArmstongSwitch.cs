@@ -1,0 +1,8 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public enum ArmstongSwitch
+    {
+        AR1,
+        AR2,
+    }
+}

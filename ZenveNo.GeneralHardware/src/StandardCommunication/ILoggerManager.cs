@@ -1,6 +1,0 @@
-namespace ZenveNo.StandardCommunication
-{
-    public interface ILoggerManager
-    {
-    }
-}
