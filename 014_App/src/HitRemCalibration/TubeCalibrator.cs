@@ -23,6 +23,8 @@ using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HitRemCore;
 using MathNet.Numerics.Transformations;
 using SampleSequencing;
+using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
+using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
 
 #endregion
 

@@ -144,9 +144,9 @@ namespace ZenveNo.HitRemCore
             else if (type == typeof(IDelayMeasurement))
                 measurement = new global::DelayMeasurement.HitRemDelayMeasurement(this);
             else if (type == typeof(ITubeCalibration))
-                measurement = null;
+                measurement = new global::HitRemCalibration.TubeCalibrator(this, UseHardwareTubeCalibration);
             else if (type == typeof(ICouplerCalibration))
-                measurement = null;
+                measurement = new global::HitRemCore.CouplerCalibrationMeasurement(this);
             else if (type == typeof(IBatterySimulatorCalibration))
                 measurement = new global::BatterySimulatorCalibration.BatterySimulatorCalibrator(this);
             else if (type == typeof(IPreRecordedDataCalibration))

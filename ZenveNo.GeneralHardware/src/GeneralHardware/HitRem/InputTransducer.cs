@@ -73,5 +73,9 @@ namespace ZenveNo.GeneralHardware.HitRem
         PlayVoltage,
         ProbeTubeFunctionId,
         ProbeTubeVoltage,
+        DRTip,
+        EarCanal,
+        Input,
+        InternalDiode,
     }
 }

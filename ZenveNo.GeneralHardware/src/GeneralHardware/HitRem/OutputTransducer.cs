@@ -42,5 +42,7 @@ namespace ZenveNo.GeneralHardware.HitRem
         Speaker,
         Type7,
         Type8,
+        EarPhoneInsert,
+        TVMS,
     }
 }

@@ -21,5 +21,6 @@ namespace ZenveNo.GeneralHardware.HitRem
         SessionBased,
         Sound,
         SplAutoCal,
+        Ear,
     }
 }

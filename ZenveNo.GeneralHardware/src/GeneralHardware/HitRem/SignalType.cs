@@ -53,5 +53,6 @@ namespace ZenveNo.GeneralHardware.HitRem
         Tone250Hz,
         Music,
         Speech,
+        PinkNoisePower,
     }
 }
