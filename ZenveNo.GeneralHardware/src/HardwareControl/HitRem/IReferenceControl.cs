@@ -11,8 +11,10 @@ namespace ZenveNo.HardwareControl.HitRem
         ReferenceMethod ReferenceMethod { get; set; }
         int ManualReferenceValue { get; set; }
         IOutput Output { get; set; }
+        IOutput SecondaryOutput { get; set; }
         double[] OutputLinearization { get; set; }
         byte[] SubstitutionData { get; set; }
         double ExtraLevel { get; }
+        void Apply();
     }
 }
