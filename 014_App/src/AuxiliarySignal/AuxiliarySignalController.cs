@@ -220,7 +220,7 @@ namespace AuxiliarySignal
                 case SignalType.PINK_NOISE:
                     waveFileControl.SetIndividualGain(normalisedInputDamping, waveFileControl.Gain);
                     break;
-                case SignalType.WHITE_NOISE:
+                case SignalType.WhiteNoise:
                     waveFileControl.SetIndividualGain(waveFileControl.Gain, normalisedInputDamping);
                     break;
                 case SignalType.LEFT_MICROPHONE:
@@ -263,7 +263,7 @@ namespace AuxiliarySignal
                     outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.PINK_NOISE;
                     break;
 
-                case SignalType.WHITE_NOISE:
+                case SignalType.WhiteNoise:
                     outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WHITE_NOISE;
                     break;
 

@@ -303,7 +303,7 @@ namespace FftMeasurementDevice
         protected ZenveNo.HardwareControl.HitRem.FftWindow SelectFftWindow()
         {
             // A sine signal is analysed unwindowed; every other signal kind uses a Hanning window.
-            if (SignalKind == SignalType.SineWave) return ZenveNo.HardwareControl.HitRem.FftWindow.Rectangular;
+            if (SignalKind == SignalType.Sine) return ZenveNo.HardwareControl.HitRem.FftWindow.Rectangular;
 
             return ZenveNo.HardwareControl.HitRem.FftWindow.Hanning;
         }

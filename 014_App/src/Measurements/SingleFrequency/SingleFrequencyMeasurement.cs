@@ -76,7 +76,7 @@ namespace Measurements.SingleFrequency
 		{
 			base.SetDefaults();
 
-            signalType = ZenveNo.GeneralHardware.HitRem.SignalType.White;
+            signalType = ZenveNo.GeneralHardware.HitRem.SignalType.WhiteNoise;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -44,7 +44,7 @@ namespace Measurements.Sweep
 		{
 			base.SetDefaults();
 
-            this.signalType = ZenveNo.GeneralHardware.HitRem.SignalType.White;
+            this.signalType = ZenveNo.GeneralHardware.HitRem.SignalType.WhiteNoise;
 
 			// The default sweep runs in third-octave steps from 125 to 8000 Hz.
 			this.resolution = ZenveNo.GeneralHardware.HitRem.SweepResolution.PerThird;

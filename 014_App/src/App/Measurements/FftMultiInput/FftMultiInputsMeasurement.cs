@@ -185,7 +185,7 @@ namespace App.Measurements.FftMultiInput {
             measurement.FftWindow = SignalKind == SignalType.SineSweep ? ZenveNo.HardwareControl.HitRem.FftWindow.Rectangular : ZenveNo.HardwareControl.HitRem.FftWindow.Flat;
             // The reference level and wave file are passed on only for signals that play a file or
             // chirp.
-            if (SignalKind == SignalType.Wave || SignalKind == SignalType.Chirp) {
+            if (SignalKind == SignalType.WaveFile || SignalKind == SignalType.Chirp) {
                 Trigger.SetReferenceLevel(ReferenceValue);
                 ConfigureSweepPlayback(this.waveFileControl, hrtfSource);
             }
