@@ -78,7 +78,7 @@ namespace SignalControls
 		{
 			SignalType type = selectedSignalType;
 			int result;
-			if (type != SignalType.SineWave && type != SignalType.SquareWave)
+			if (type != SignalType.Sine && type != SignalType.SquareWave)
 			{
 				result = channelMask;
 			}
@@ -232,7 +232,7 @@ namespace SignalControls
 			case SignalType.Zero:
 				result = SignalControl.SignalCode.Zero;
 				break;
-			case SignalType.SineWave:
+			case SignalType.Sine:
 				result = SignalControl.SignalCode.Sine;
 				break;
 			case SignalType.SquareWave:

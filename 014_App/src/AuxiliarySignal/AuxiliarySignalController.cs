@@ -200,7 +200,7 @@ namespace AuxiliarySignal
             vuMeter.Active = false;
             outputChannel.Output = 0;
             inputChannel.Input = 0;
-            outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.SILENCE;                
+            outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.Silence;                
         }
 
         void SetupInput()
@@ -256,45 +256,45 @@ namespace AuxiliarySignal
             switch (signalType)
             {
                 case SignalType.None:
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.SILENCE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.Silence;
                     break;
 
                 case SignalType.PINK_NOISE:
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.PINK_NOISE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.PinkNoise;
                     break;
 
                 case SignalType.WhiteNoise:
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WHITE_NOISE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WhiteNoise;
                     break;
 
                 case SignalType.LEFT_MICROPHONE:
                     // change input
                     inputChannel.Input = MicrophoneInput.MICROPHONE1;
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WAVEFILE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WaveFile;
                     break;
                 case SignalType.RIGHT_MICROPHONE:
                     // change input
                     inputChannel.Input = MicrophoneInput.MICROPHONE2;
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WAVEFILE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WaveFile;
                     break;
 
                 case SignalType.AXIS_X_MICROPHONE:
                     // change input
                     inputChannel.Input = MicrophoneInput.MICROPHONE3;
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WAVEFILE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WaveFile;
                     break;
 
                 case SignalType.AXIS_Y_MICROPHONE:
                     // change input
                     inputChannel.Input = MicrophoneInput.MICROPHONE4;
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WAVEFILE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.WaveFile;
                     break;
 
                 case SignalType.Noise:
                     // Clearing the input avoids leaving a microphone routed while a 1000 Hz sine
                     // plays.
                     inputChannel.Input = 0;
-                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.SIMPLE_SINE;
+                    outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.Sine;
                     outputChannel.Signal.Frequency = 1000;
                     break;
                 default:

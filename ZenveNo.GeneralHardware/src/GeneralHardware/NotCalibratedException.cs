@@ -12,5 +12,14 @@ namespace ZenveNo.GeneralHardware
             : base(message)
         {
         }
+
+        public NotCalibratedException(string message, int transducer)
+            : base(message)
+        {
+            Transducer = transducer;
+        }
+
+        /// <summary>The transducer whose calibration is missing.</summary>
+        public int Transducer { get; private set; }
     }
 }

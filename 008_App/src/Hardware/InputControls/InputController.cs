@@ -41,7 +41,7 @@ namespace Hardware.InputControls {
 		    yield return SignalType.Tone;
 		    yield return SignalType.VoiceBurst;
             yield return SignalType.Speech;
-		    yield return SignalType.White;
+		    yield return SignalType.WhiteNoise;
 		    yield return SignalType.NBN;
 		    yield return SignalType.Babble;
 		    yield return SignalType.NB500;

@@ -99,7 +99,7 @@ namespace App.SweepMeasurement
                     case ZenveNo.HardwareControl.Hardware.OutputTransducer.OutputG:
                         refControl.Output.Output = ZenveNo.HardwareControl.Hardware.OutputTransducer.OutputA;
                         break;
-                    case ZenveNo.HardwareControl.Hardware.OutputTransducer.NoOutput:
+                    case ZenveNo.HardwareControl.Hardware.OutputTransducer.None:
                         break;
                     default:
                         refControl.Output.Output = ZenveNo.HardwareControl.Hardware.OutputTransducer.OutputG;
