@@ -12,6 +12,7 @@ using ZenveNo.XmlTools;
 using ZenveNo.HardwareControl;
 using ResourceStrings;
 using HardwareOutputTransducer = ZenveNo.HardwareControl.Hardware.OutputTransducer;
+using FilterType = ZenveNo.GeneralHardware.Audiometer.FilterType;
 
 namespace CalibrationStore
 {

@@ -4,6 +4,7 @@ using ZenveNo.StandardCommunication;
 using ZenveNo.GeneralHardware.Audiometer;
 using ZenveNo.GeneralHardware.Audiometer.Calibration;
 using ZenveNo.HardwareControl.Audiometer;
+using FilterType = ZenveNo.HardwareControl.Audiometer.FilterType;
 using Hardware.DacControl;
 
 namespace Audiometry.Control

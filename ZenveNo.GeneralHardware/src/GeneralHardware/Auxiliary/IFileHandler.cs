@@ -5,6 +5,10 @@ namespace ZenveNo.GeneralHardware.Auxiliary
     {
         bool UsesRemoteFileBrowser { get; }
         string GetFolderPath(DirectoryLocation location);
+        string[] GetDirectoryNames(string path);
+        string[] GetFileNames(string path);
+        string[] GetFileNames(string path, string filter);
+        byte[] GetFile(string path);
         void SetFile(string path, byte[] data);
         void DeleteFile(string path);
         void CreateDirectory(string path);

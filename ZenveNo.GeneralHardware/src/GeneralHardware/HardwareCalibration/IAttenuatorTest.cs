@@ -17,8 +17,8 @@ namespace ZenveNo.GeneralHardware.HardwareCalibration
         IMonitorOutput MonitorOutput { get; }
         IMonitorOutput AssistantMonitorOutput { get; }
         double FftFrequencyStep { get; }
-        int FftPoints { get; set; }
-        bool FftActive { get; set; }
+        int FftPoints { get; }
+        bool FftActive { get; }
         event FftMultiInputsMeasurementDelegate NewFft;
     }
 }

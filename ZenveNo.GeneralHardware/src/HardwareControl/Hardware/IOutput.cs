@@ -6,7 +6,6 @@ namespace ZenveNo.HardwareControl.Hardware
         OutputTransducer Output { get; set; }
         ISignalControl Signal { get; }
         double AttenuatorLevel { get; set; }
-        double GetActualLevel();
         double CalibrationLevel { get; set; }
         bool ExtentedRange { get; set; }
     }
