@@ -316,7 +316,7 @@ namespace HitRemMeasurements
             inputLevel = 70.0;
             coilCurrent = 0.0;
             outputTransducer = OutputTransducer.Earphone;
-            referenceTransducer = InputTransducer.Microphone1;
+            referenceTransducer = InputTransducer.Microphone;
             measuringTransducer = InputTransducer.Microphone2;
             batterySimulator = Battery.Default;
             continuousDelay = 100;

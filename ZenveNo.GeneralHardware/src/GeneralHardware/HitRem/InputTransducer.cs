@@ -32,7 +32,6 @@ namespace ZenveNo.GeneralHardware.HitRem
         LoopMic2,
         Mic2,
         Microphone,
-        Microphone1,
         Microphone2,
         NormalizingMic,
         RightEarInSimulator,
