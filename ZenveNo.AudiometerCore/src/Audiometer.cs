@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ZenveNo.AudiometerCore.Calibration;
+using ZenveNo.GeneralHardware;
+using ZenveNo.GeneralHardware.Audiometer;
+using ZenveNo.HardwareControl;
+using ZenveNo.HardwareControl.Audiometer;
+using ZenveNo.HardwareControl.Hardware;
+using FilterType = ZenveNo.GeneralHardware.Audiometer.FilterType;
+using OutputTransducer = ZenveNo.GeneralHardware.Audiometer.OutputTransducer;
+using SignalType = ZenveNo.GeneralHardware.Audiometer.SignalType;
+
+namespace ZenveNo.AudiometerCore
+{
+    /// <summary>
+    /// The audiometer measurement: two channels, talk back, talk forward and the monitor, driving
+    /// the hardware control's audiometer channels and outputs. It runs only after the device grants
+    /// the start.
+    /// </summary>
+    internal class Audiometer : IAudiometer
+    {
+        /// <summary>
+        /// Group 0x0007 of the measurement ids: threshold audiometry.
+        /// </summary>
+        private const int AudiometerMeasurementId = 0x00070001;
+        private static readonly SignalType[] GeneratorSignals =
+        {
+            SignalType.PureTone, SignalType.Warble, SignalType.NarrowBandNoise, SignalType.WhiteNoise, SignalType.SpeechNoise
+        };
+        private readonly IMeasurementLogic measurementLogic;
+        private readonly IAudiometerControl audiometerControl;
+        private readonly IInputControl inputControl;
+        private readonly VirtualChannel[] channels;
+        private readonly Dictionary<SignalType, double> inputCalibration = new Dictionary<SignalType, double>();
+        private FreeFieldMode freeFieldMode = FreeFieldMode.NoFreeField;
+        private double warbleFrequency = 5.0;
+        private bool running;
+
+        public Audiometer(IMeasurementLogic measurementLogic, IHardwareControl hardwareControl, ICalibrationReader reader, AudiometerStandard standard)
+        {
+            this.measurementLogic = measurementLogic;
+            Reader = reader;
+            Standard = standard;
+            audiometerControl = hardwareControl.GetControlInterface<IAudiometerControl>();
+            IOutputControl outputControl = hardwareControl.GetControlInterface<IOutputControl>();
+            inputControl = hardwareControl.GetControlInterface<IInputControl>();
+            channels = new[]
+            {
+                new VirtualChannel(this, 0, audiometerControl[0], outputControl[0]),
+                new VirtualChannel(this, 1, audiometerControl[1], outputControl[1])
+            };
+            IInput microphone = inputControl == null ? null : inputControl.Inputs.LastOrDefault();
+            IAudiometerInput analogInput = audiometerControl.AnalogInputs == null ? null : audiometerControl.AnalogInputs.FirstOrDefault();
+            TalkBack = new TalkBack(audiometerControl.TalkBack);
+            TalkForward = new TalkForward(this, outputControl, microphone, analogInput);
+            TalkForwardIntercom = new TalkForward(this, outputControl, microphone, null) { SignalType = SignalType.IntercomNormalized };
+            Monitor1 = new AudiometerMonitor(audiometerControl.Monitor1);
+            audiometerControl.OnPatientResponse += response =>
+            {
+                PatientResponseDelegate handler = OnPatientResponse;
+                if (handler != null)
+                    handler(response);
+            };
+        }
+
+        internal ICalibrationReader Reader { get; private set; }
+
+        internal AudiometerStandard Standard { get; private set; }
+
+        internal IAudiometerControl AudiometerControl
+        {
+            get { return audiometerControl; }
+        }
+
+        public IVirtualChannel VirtualChannel1
+        {
+            get { return channels[0]; }
+        }
+
+        public IVirtualChannel VirtualChannel2
+        {
+            get { return channels[1]; }
+        }
+
+        public ITalkBack TalkBack { get; private set; }
+
+        public ITalkForward TalkForward { get; private set; }
+
+        public ITalkForward TalkForwardIntercom { get; private set; }
+
+        public IAudiometerMonitor Monitor1 { get; private set; }
+
+        public IMonitorOutput AssistantMonitorOutput
+        {
+            get { return audiometerControl.AssistantMonitorOutput; }
+        }
+
+        public event PatientResponseDelegate OnPatientResponse;
+
+        public event EndMeasurementDelegate EndMeasurement;
+
+        public int MeasurementId
+        {
+            get { return AudiometerMeasurementId; }
+        }
+
+        public Type GetInterfaceType
+        {
+            get { return typeof(IAudiometer); }
+        }
+
+        public bool Running
+        {
+            get { return running; }
+        }
+
+        public bool GetFeatureSupported(string feature)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// The device decides: it throws when it is not connected or the measurement is not
+        /// licensed, and refuses while another measurement runs.
+        /// </summary>
+        public void Start()
+        {
+            if (running)
+                return;
+            if (!measurementLogic.RequestStart(this))
+                throw new MeasurementRunningException(measurementLogic.ActiveMeasurement, this);
+            running = true;
+            ApplyChannels();
+            foreach (VirtualChannel channel in channels)
+                channel.Restart();
+        }
+
+        public void Stop()
+        {
+            if (!running)
+                return;
+            running = false;
+            foreach (VirtualChannel channel in channels)
+                channel.Restart();
+            measurementLogic.StopMeasurement(this);
+            EndMeasurementDelegate handler = EndMeasurement;
+            if (handler != null)
+                handler(0);
+        }
+
+        public IEnumerable<OutputTransducer> SupportedOutputs
+        {
+            get { return audiometerControl.SupportedOutputs; }
+        }
+
+        /// <summary>
+        /// The generator's signals and the signals of the hardware's inputs.
+        /// </summary>
+        public IEnumerable<SignalType> SupportedSignals
+        {
+            get
+            {
+                List<SignalType> signals = new List<SignalType>(GeneratorSignals);
+                if (inputControl != null)
+                    foreach (ZenveNo.HardwareControl.Hardware.SignalType input in inputControl.SupportedSignals)
+                    {
+                        SignalType signal;
+                        if (Enum.TryParse(input.ToString(), true, out signal) && !signals.Contains(signal))
+                            signals.Add(signal);
+                    }
+                return signals;
+            }
+        }
+
+        /// <summary>
+        /// The calibrated frequencies of a signal on an output that the standard gives a level
+        /// range for; TEN noise only at the frequencies its data covers.
+        /// </summary>
+        public IEnumerable<int> GetCalibratedFrequencies(OutputTransducer output, SignalType signalType, FilterType filterType)
+        {
+            IEnumerable<int> frequencies = Reader.GetFrequencies(output, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), filterType);
+            if (signalType == SignalType.Ten)
+                frequencies = frequencies.Intersect(TenNoiseFiles.Frequencies);
+            if (!SignalMapping.IsFrequencySpecific(signalType))
+                return frequencies.ToList();
+            ZenveNo.GeneralHardware.Audiometer.Calibration.TransducerType type = Reader.GetTransducerType(output);
+            return frequencies.Where(f => !double.IsNaN(Standard.GetCalibrationInfo(type, signalType, f, filterType, 0.0, 0.0, freeFieldMode, 0).HlSplConversion)).ToList();
+        }
+
+        public bool GetSupportsLinear(OutputTransducer output, SignalType signalType)
+        {
+            return Reader.GetFrequencies(output, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.Linear).Any();
+        }
+
+        public bool GetSupportsEquivalentFreeField(OutputTransducer output, SignalType signalType)
+        {
+            return Reader.GetFrequencies(output, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.FFEquiv).Any();
+        }
+
+        /// <summary>
+        /// The level in dB that an input's signal has at its reference (0 VU); speech from that input
+        /// is presented relative to it.
+        /// </summary>
+        public void SetInputCalibration(SignalType signalType, double level)
+        {
+            inputCalibration[signalType] = level;
+            ApplyChannels();
+        }
+
+        /// <summary>
+        /// The hardware input a signal comes from: the first input for CD 1 and wave file 1, the
+        /// second for CD 2 and wave file 2, the last (the microphone) for the rest.
+        /// </summary>
+        internal IInput GetInput(SignalType signalType)
+        {
+            if (inputControl == null)
+                return null;
+            List<IInput> inputs = inputControl.Inputs.ToList();
+            if (inputs.Count == 0)
+                return null;
+            switch (signalType)
+            {
+                case SignalType.CD1:
+                case SignalType.WaveFile1:
+                case SignalType.Speech:
+                    return inputs[0];
+                case SignalType.CD2:
+                case SignalType.WaveFile2:
+                    return inputs[Math.Min(1, inputs.Count - 1)];
+                default:
+                    return inputs[inputs.Count - 1];
+            }
+        }
+
+        internal double GetInputCalibration(SignalType signalType)
+        {
+            double level;
+            return inputCalibration.TryGetValue(signalType, out level) ? level : 0.0;
+        }
+
+        public FreeFieldMode FreeFieldMode
+        {
+            get { return freeFieldMode; }
+            set
+            {
+                freeFieldMode = value;
+                ApplyChannels();
+            }
+        }
+
+        public double WarbleFrequency
+        {
+            get { return warbleFrequency; }
+            set
+            {
+                warbleFrequency = value;
+                foreach (VirtualChannel channel in channels)
+                    channel.SetWarbleFrequency(value);
+            }
+        }
+
+        /// <summary>
+        /// Sets both channels on the hardware again from their settings.
+        /// </summary>
+        internal void ApplyChannels()
+        {
+            foreach (VirtualChannel channel in channels)
+                channel.Apply();
+        }
+    }
+}
