@@ -52,7 +52,7 @@ namespace AxisLabels
         public void SetVerticalPosition(int x)
         {    
             // The scaled value becomes X and the argument becomes Y.
-            int wc = parent.GetScale().ToScreen(value); 
+            int wc = parent.GetScale().ToPixel(value); 
             sP = new Vector3(wc, x, 0);
         }
 
@@ -60,7 +60,7 @@ namespace AxisLabels
         public void SetHorizontalPosition(int y)
         {
             // The argument becomes X and the scaled value becomes Y.
-            int wc = parent.GetScale().ToScreen(value); 
+            int wc = parent.GetScale().ToPixel(value); 
             sP = new Vector3(y, wc, 0);
         }
 

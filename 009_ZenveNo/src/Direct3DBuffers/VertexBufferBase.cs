@@ -3,7 +3,7 @@ namespace Direct3DBuffers {
 	using System.Runtime.CompilerServices;
 	using System.Threading;
 	using Microsoft.DirectX.Direct3D;
-	using luvlqEpWBxbJF507FY;
+	using Rendering2;
 
 	/// <summary>
 	/// Keeps CPU vertex and index arrays alongside device buffers of the same length. The arrays

@@ -10,13 +10,13 @@ namespace GdiRendering {
 	using Microsoft.DirectX.Direct3D;
 	using Rendering.Text;
 	using uj953BkXsCePgwIoar;
-	using Ylfk3ZBhQuRVnUuZTM;
+	using Images;
 
 	/// <summary>
 	/// Software fallback: fills triangle meshes in a single colour and passes every other colour
 	/// through BlendWithBackground before the base class draws it.
 	/// </summary>
-	class GdiTriangleRenderer : uj953BkXsCePgwIoar.aaiwiGcrk7UuPLrpod {
+	class GdiTriangleRenderer : uj953BkXsCePgwIoar.SoftwareRenderer {
 		#region Constructors
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -105,13 +105,13 @@ namespace GdiRendering {
 			// Any failure while fetching or drawing the image is swallowed, and the image is
 			// skipped.
 			try {
-				Image image = source.tJKtpH0Mjf();
+				Image image = source.GetFullImage();
 				// The offset keeps the scaled image centred where the unscaled one would be.
 				// Example: width 100 at scale 2 draws 50 pixels starting at x + 25.
-				float width = (float)((double)source.tJKtpH0Mjf().Width / scale);
-				float height = (float)((double)source.tJKtpH0Mjf().Height / scale);
-				float halfWidth = (float)((double)source.tJKtpH0Mjf().Width / 2.0);
-				float halfHeight = (float)((double)source.tJKtpH0Mjf().Height / 2.0);
+				float width = (float)((double)source.GetFullImage().Width / scale);
+				float height = (float)((double)source.GetFullImage().Height / scale);
+				float halfWidth = (float)((double)source.GetFullImage().Width / 2.0);
+				float halfHeight = (float)((double)source.GetFullImage().Height / 2.0);
 				graphics.DrawImage(image, (float)point.X + (halfWidth - width / 2f), (float)point.Y + (halfHeight - height / 2f), width, height);
 			} catch (Exception) {
 			}
@@ -121,20 +121,20 @@ namespace GdiRendering {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void
 			DrawText(TextMeasure textMeasure, string text, ContentAlignment alignment, Rectangle bounds, Color color) {
-			base.DrawText(textMeasure, text, alignment, bounds, aaiwiGcrk7UuPLrpod.BlendWithBackground(color));
+			base.DrawText(textMeasure, text, alignment, bounds, SoftwareRenderer.BlendWithBackground(color));
 		}
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void
 			DrawPolyline(D3DLineAdapter lineAdapter, Vector3[] points, Color color, LineStyle style) {
-			base.DrawPolyline(lineAdapter, points, aaiwiGcrk7UuPLrpod.BlendWithBackground(color), style);
+			base.DrawPolyline(lineAdapter, points, SoftwareRenderer.BlendWithBackground(color), style);
 		}
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void DrawLine(PointF[] points, short startIndex, short endIndex, Color color) {
-			base.DrawLine(points, startIndex, endIndex, aaiwiGcrk7UuPLrpod.BlendWithBackground(color));
+			base.DrawLine(points, startIndex, endIndex, SoftwareRenderer.BlendWithBackground(color));
 		}
 
 
@@ -158,7 +158,7 @@ namespace GdiRendering {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override Brush GetSolidBrush(Color color) {
-			return base.GetSolidBrush(aaiwiGcrk7UuPLrpod.BlendWithBackground(color));
+			return base.GetSolidBrush(SoftwareRenderer.BlendWithBackground(color));
 		}
 
 

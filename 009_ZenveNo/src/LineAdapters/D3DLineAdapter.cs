@@ -41,8 +41,8 @@ namespace LineAdapters {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void RebuildLine() {
-			if (renderer.GraphicsDevice() != null) {
-				line = new Line(renderer.GraphicsDevice()) {
+			if (renderer.GraphicsDevice != null) {
+				line = new Line(renderer.GraphicsDevice) {
 					PatternScale = 1f,
 					Antialias = true,
 					Width = width

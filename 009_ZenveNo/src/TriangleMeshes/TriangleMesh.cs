@@ -262,7 +262,7 @@ namespace TriangleMeshes
             {
                 // Drawing takes the same lock that the Add* methods hold while they write the
                 // buffers.
-                drawingStrategy.DrawBuffer(this);
+                drawingStrategy.DrawPrimitives(this);
             }
         }
 

@@ -26,7 +26,7 @@ namespace Rendering.DirectX
             public SpriteRenderer(ChartRenderer manager, Microsoft.DirectX.Direct3D.Sprite aMesh)
             {
                 myManager = manager;
-                myDevice = myManager.GraphicsDevice();
+                myDevice = myManager.GraphicsDevice;
                 mySprite = aMesh;
             }
 
@@ -35,7 +35,7 @@ namespace Rendering.DirectX
                 // Not drawable while the renderer is not ready or a device reset is pending, even
                 // if a device exists.
                 if (myManager == null) return false;
-                if (!myManager.IsReady() || myManager.ResetPending()) return false;
+                if (!myManager.IsReady || myManager.ResetPending) return false;
 
                 return myManager.IsDeviceAvailable();
             }
@@ -52,8 +52,8 @@ namespace Rendering.DirectX
                 // The scissor rectangle is set before enabling; turning it off leaves the
                 // rectangle unchanged.
                 if (active)
-                    myManager.ScissorRect(_DestinationRectangle_Transformed_WithOffsets);
-                myManager.ScissorEnabled(active);
+                    myManager.ScissorRect = _DestinationRectangle_Transformed_WithOffsets;
+                myManager.ScissorEnabled = active;
             }
 
             public Rectangle GetBounds()
@@ -169,6 +169,21 @@ namespace Rendering.DirectX
             }
             public void Dispose()
             { }
+            #endregion
+
+            #region DrawingStrategy
+            bool DrawingStrategy.HasGraphics { get { return IsVisible(); } }
+            void DrawingStrategy.RenderChart(Chart chart) { Render(chart); }
+            bool DrawingStrategy.SetClipMode { set { SetActive(value); } }
+            Rectangle DrawingStrategy.Bounds { get { return GetBounds(); } set { SetBounds(value); } }
+            Rectangle DrawingStrategy.OuterBounds { get { return GetClipBounds(); } set { SetClipBounds(value); } }
+            void DrawingStrategy.DrawPrimitives(VertexBufferBase prim) { DrawMesh(prim); }
+            void DrawingStrategy.DrawImage(ImageSource imageSource, Microsoft.DirectX.Vector3 container, Microsoft.DirectX.Vector3 relativeOrigin, double time) { DrawSprite(imageSource, container, relativeOrigin, time); }
+            void DrawingStrategy.BeginFrame() { BeginSprite(); }
+            Rectangle DrawingStrategy.MeasureTextBounds(TextMeasure utility, string text, ContentAlignment alignment) { return MeasureText(utility, text, alignment); }
+            void DrawingStrategy.DrawText(TextMeasure utility, string text, ContentAlignment alignment, Rectangle rectangle, Color color) { DrawText2(utility, text, alignment, rectangle, color); }
+            void DrawingStrategy.EndFrame() { EndSprite(); }
+            void DrawingStrategy.DrawPolyline(D3DLineAdapter lineAdapter, Microsoft.DirectX.Vector3[] vertices, Color color, LineStyle lineStyle) { DrawLine(lineAdapter, vertices, color, lineStyle); }
             #endregion
         }
 }

@@ -39,8 +39,8 @@ namespace Rendering.Text
         {
             // With no device the Direct3D font is null, so GetD3DFont can return null; calling
             // this again builds on the current device.
-            if (myRenderer.GraphicsDevice() != null)
-                _Font = new Microsoft.DirectX.Direct3D.Font(myRenderer.GraphicsDevice(), _NormalFont);
+            if (myRenderer.GraphicsDevice != null)
+                _Font = new Microsoft.DirectX.Direct3D.Font(myRenderer.GraphicsDevice, _NormalFont);
             else
                 _Font = null;
         }

@@ -655,7 +655,7 @@ namespace ZenveNo.MelleFen
                 // the last one is left in gridLine.
                 this.gridLine = Chart.DeviceHost.GetScaleEntry(group.Key.width);
                 Vector3[] points = group.Value.ToArray();
-                strategy.p6AloAlR5M(this.gridLine, points, lineInfo.color, lineInfo.lineStyle);
+                strategy.DrawPolyline(this.gridLine, points, lineInfo.color, lineInfo.lineStyle);
             }
         }
 
@@ -664,7 +664,7 @@ namespace ZenveNo.MelleFen
         {
             // Marked selects which font entry draws the labels.
             TextMeasure textMeasure = this.marked ? this.markedText : this.normalText;
-            strategy.uPqlkGD9Xx();
+            strategy.BeginFrame();
             if (isXAxis)
             {
                 this.DrawHorizontalAxis(strategy, textMeasure);
@@ -1167,7 +1167,7 @@ namespace ZenveNo.MelleFen
         internal Rectangle MeasureUnitsText(string text)
         {
             // Units text is always measured with the marked font, whatever the value of Marked.
-            return chart.GetActiveRenderer().OYMlpHkelg(markedText, text, ContentAlignment.TopLeft);
+            return chart.GetActiveRenderer().MeasureTextBounds(markedText, text, ContentAlignment.TopLeft);
         }
 
         #endregion Axis implementation
@@ -1226,13 +1226,13 @@ namespace ZenveNo.MelleFen
                 }
 
                 string text = label.FormatText();
-                r = strategy.OYMlpHkelg(textMeasure, text, alignment);
+                r = strategy.MeasureTextBounds(textMeasure, text, alignment);
                 //coordinates in internal chart are integers so cast is safe
                 r.X = r.X + (int)label.GetPosition().X;
                 // labelStagger is null until ComputeLabelStagger has allocated it; the null check
                 // gives no offset in that case.
                 r.Y = r.Y + (textPosition + offset + (labelStagger != null ? labelStagger[i] : 0));
-                strategy.aYGleUd0SA(textMeasure, text, alignment, r, Color.Black);
+                strategy.DrawText(textMeasure, text, alignment, r, Color.Black);
                 i++;
                 // Units text is placed only when the last label in the list is itself in range,
                 // since i counts skipped labels too.
@@ -1240,17 +1240,17 @@ namespace ZenveNo.MelleFen
                 {
                     if (unitTextPosition == UnitTextPlacement.OutsideCoordinate)
                     {
-                        r = strategy.OYMlpHkelg(textMeasure, unitsText, alignment);
+                        r = strategy.MeasureTextBounds(textMeasure, unitsText, alignment);
                         // OutsideCoordinate puts the units 16 px to the right of the last label's
                         // tick, on the unstaggered row.
                         r.X = (int)label.GetPosition().X + 16;
                         r.Y = r.Y + (textPosition + offset);
-                        strategy.aYGleUd0SA(textMeasure, unitsText, ContentAlignment.TopLeft, r, Color.Black);
+                        strategy.DrawText(textMeasure, unitsText, ContentAlignment.TopLeft, r, Color.Black);
                         unitTextLocation = r;
                     }
                     else if (UnitTextPosition == UnitTextPlacement.LastLabel)
                     {
-                        r = strategy.OYMlpHkelg(textMeasure, unitsText, alignment);
+                        r = strategy.MeasureTextBounds(textMeasure, unitsText, alignment);
                         switch (this.UnitTextCorner)
                         {
                             case UnitTextCorner.TopRight:
@@ -1269,16 +1269,16 @@ namespace ZenveNo.MelleFen
                                 break;
                         }
 
-                        strategy.aYGleUd0SA(textMeasure, unitsText, ContentAlignment.TopLeft, r, Color.Black);
+                        strategy.DrawText(textMeasure, unitsText, ContentAlignment.TopLeft, r, Color.Black);
                         unitTextLocation = r;
                     }
                 }
             }
-            strategy.aD5lZxEwwS();
+            strategy.EndFrame();
             axisVertices[0].X = start;
             axisVertices[1].X = end;
             axisVertices[0].Y = axisVertices[1].Y = axisPosition;
-            strategy.p6AloAlR5M(this.axisLine, axisVertices, Color.Black, LineStyle.Continuous);
+            strategy.DrawPolyline(this.axisLine, axisVertices, Color.Black, LineStyle.Continuous);
         }
 
         private void DrawVerticalAxis(DrawingStrategy strategy, TextMeasure textMeasure)
@@ -1315,11 +1315,11 @@ namespace ZenveNo.MelleFen
                     }
 
                     string text = label.FormatText();
-                    r = strategy.OYMlpHkelg(textMeasure, text, alignment);
+                    r = strategy.MeasureTextBounds(textMeasure, text, alignment);
                     r.X = r.X + (textPosition - offset);
                     //coordinates in internal chart are integers, so cast is safe
                     r.Y = r.Y + (int)label.GetPosition().Y;
-                    strategy.aYGleUd0SA(textMeasure, text, alignment, r, Color.Black);
+                    strategy.DrawText(textMeasure, text, alignment, r, Color.Black);
                     // index counts only drawn labels, so the units text appears here only when
                     // every label was in range.
                     index++;
@@ -1327,17 +1327,17 @@ namespace ZenveNo.MelleFen
                     {
                         if (unitTextPosition == UnitTextPlacement.OutsideCoordinate)
                         {
-                            r = strategy.OYMlpHkelg(textMeasure, unitsText, alignment);
+                            r = strategy.MeasureTextBounds(textMeasure, unitsText, alignment);
                             r.X = r.X + (textPosition - offset);
                             // OutsideCoordinate lifts the units text fully above the top end of
                             // the axis.
                             r.Y = (r.Y + top) - r.Height;
-                            strategy.aYGleUd0SA(textMeasure, unitsText, ContentAlignment.TopLeft, r, Color.Black);
+                            strategy.DrawText(textMeasure, unitsText, ContentAlignment.TopLeft, r, Color.Black);
                             this.unitTextLocation = r;
                         }
                         else if (UnitTextPosition == UnitTextPlacement.LastLabel)
                         {
-                            r = strategy.OYMlpHkelg(textMeasure, unitsText, alignment);
+                            r = strategy.MeasureTextBounds(textMeasure, unitsText, alignment);
                             switch (this.UnitTextCorner)
                             {
                                 case UnitTextCorner.BottomLeft:
@@ -1363,19 +1363,19 @@ namespace ZenveNo.MelleFen
                                     break;
                             }
 
-                            strategy.aYGleUd0SA(textMeasure, unitsText, ContentAlignment.BottomRight, r, Color.Black);
+                            strategy.DrawText(textMeasure, unitsText, ContentAlignment.BottomRight, r, Color.Black);
                             unitTextLocation = r;
                         }
                     }
                 }
             }
             // The axis line is drawn even when there are no labels.
-            strategy.aD5lZxEwwS();
+            strategy.EndFrame();
             axisVertices[0].X = axisPosition;
             axisVertices[1].X = axisPosition;
             axisVertices[0].Y = top;
             axisVertices[1].Y = bottom;
-            strategy.p6AloAlR5M(this.axisLine, axisVertices, Color.Black, LineStyle.Continuous);
+            strategy.DrawPolyline(this.axisLine, axisVertices, Color.Black, LineStyle.Continuous);
         }
 
         public IList<int> TicXScreenPositions

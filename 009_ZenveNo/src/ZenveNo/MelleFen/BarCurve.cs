@@ -151,7 +151,7 @@ namespace ZenveNo.MelleFen
             // 100 span 97 to 107.
             float halfWidth = barWidth / 2f;
 			int index = 0;
-            int baseline = coordinateSystem.XAxis.GetBaselinePixel();
+            int baseline = coordinateSystem.XAxis.GetScreenPosition();
 			// A non-empty DataList2 supplies the second edge of each bar by position, and baseline
 			// -1 marks that mode for the loop below.
 			if (barChartYData != null && barChartYData.Count > 0)
@@ -220,7 +220,7 @@ namespace ZenveNo.MelleFen
             // A previous mesh is dropped from the disposables before a new one is built on this
             // chart's graphics device.
             RemoveDisposable(lines);
-            lines = new TriangleMeshes.TriangleMesh(renderer.GraphicsDevice());
+            lines = new TriangleMeshes.TriangleMesh(renderer.GraphicsDevice);
 			AddDisposable(lines);
             base.AttachToChart(parent);
         }

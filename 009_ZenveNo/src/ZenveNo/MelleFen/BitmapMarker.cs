@@ -150,7 +150,7 @@ namespace ZenveNo.MelleFen
             // The old source is unregistered before the new one is registered, so only the current
             // source is left in the disposables.
             base.RemoveDisposable(this._bitmap);
-            this._bitmap = new ImageSource(renderer.GraphicsDevice());
+            this._bitmap = new ImageSource(renderer.GraphicsDevice);
             base.AddDisposable(this._bitmap);
             this._bitmap.SetBitmap(bitmap);
         }

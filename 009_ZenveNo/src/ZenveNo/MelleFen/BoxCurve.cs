@@ -300,7 +300,7 @@ namespace ZenveNo.MelleFen
                 {
                     foreach (Microsoft.DirectX.Vector3[] line in itsVectors)
                     {
-                        drawingStrategy.StyledLines(StyleLine, line, color, lineStyle);
+                        drawingStrategy.DrawPolyline(StyleLine, line, color, lineStyle);
                     }
                 }
             }

@@ -12,8 +12,8 @@ using ZenveNo.GeneralSuiteAndModuleInterface;
 using ChartRendering;
 using uj953BkXsCePgwIoar;
 using DrawingStrategy = Rendering2.DrawingStrategy;
-using TextRenderer2 = wpYfx67Sx7cTiCrmXP.TextRenderer2;
-using DeviceResetHandler = gNq6PQoAbmPLVvtP3x.DeviceResetHandler;
+using TextRenderer2 = ZenveNo.MelleFen.TextRenderer2;
+using DeviceResetHandler = ChartRendering.DeviceResetHandler;
 
 namespace ZenveNo.MelleFen
 {
@@ -36,7 +36,7 @@ namespace ZenveNo.MelleFen
         /// Created without a Graphics. OnPaint therefore paints through a temporary GDI strategy
         /// bound to e.Graphics.
         /// </summary>
-        private readonly DrawingStrategy GDIRENDER = new GdiDrawingStrategy(null);
+        private readonly DrawingStrategy GDIRENDER = new SoftwareRenderer(null);
         private readonly DrawingStrategy IRENDER = DeviceHost.CreateDrawingStrategy();
         private System.ComponentModel.IContainer components;
         private PictureBox titleImg;
@@ -364,7 +364,7 @@ namespace ZenveNo.MelleFen
                     ref topAxisHeightMax, ref bottomAxisHeightMax, 5);
                     // If any x-axis shows no unit text, the right margin later becomes exactly
                     // sideMargin.
-                    if (axis.UnitTextPosition != Placement.None)
+                    if (axis.UnitTextPosition != UnitTextPlacement.None)
                     {
                         if (m_CustomMargin.Right == -1)
                             sideMargin = Math.Max(sideMargin, axis.GetTitleExtent());
@@ -518,14 +518,14 @@ namespace ZenveNo.MelleFen
 
                 // Centres the title above the plot area, 5 pixels clear of it, and above any top
                 // axis.
-                title.SetScreenPosition(new Point(((gRect.Left + gRect.Right) / 2), (gRect.Top - 5 - offset)));
+                title.SetPosition(new Point(((gRect.Left + gRect.Right) / 2), (gRect.Top - 5 - offset)));
 
                 if (titleImg.Image != null)
                 {
                     // The picture's offset is half the title text width. Example: header X 300 and
                     // text width 120 put a right picture at 360, and a 24-pixel-wide left picture
                     // at 216.
-                    int imageX = title.GetTextWidth();
+                    int imageX = title.GetWidth();
                     titleImg.Visible = true;
                     if (Earside == EarSide.Right)
                         titleImg.Location = new Point(title.GetHeaderPoint().X + imageX - imageX/2, gRect.Top - 5 - titleImg.Height);
@@ -584,7 +584,7 @@ namespace ZenveNo.MelleFen
                             }
                             XYPoint PosOffEndPoint = cur.coordinateSystem.FromScreen(PosOffStartPosition);
                             
-                            ((LineCurve)cur).CurveTextMarker.PositionChanged(true);
+                            ((LineCurve)cur).CurveTextMarker.RequestRedraw(true);
                             
                            if (((LineCurve)cur).CurveTextMarker.AutoMarkerPosition)
                                 ((LineCurve)cur).textMarker.position = PosOffEndPoint;
@@ -617,7 +617,7 @@ namespace ZenveNo.MelleFen
                                 if (!OverlappingMarkers(GraphRect,cur, renderer))
                                 {
                                     XYPoint PosOff = cur.coordinateSystem.FromScreen(PosOffset);
-                                    ((LineCurve)cur).CurveTextMarker.PositionChanged(true);
+                                    ((LineCurve)cur).CurveTextMarker.RequestRedraw(true);
                                     if (((LineCurve)cur).CurveTextMarker.AutoMarkerPosition)
                                         ((LineCurve)cur).textMarker.position = PosOff;
                                     if (((LineCurve)cur).CurveTextMarker.AutoMarkerStartPosition)
@@ -904,7 +904,7 @@ namespace ZenveNo.MelleFen
         /// </summary>
         private void DoPaint(DrawingStrategy renderer)
         {
-            if (!renderer.HasGraphics())
+            if (!renderer.HasGraphics)
                 return;
             if (invalidRectangle || !forcePaint)
                 return;
@@ -925,14 +925,14 @@ namespace ZenveNo.MelleFen
             {
                 if (showCoordSys)
                 {
-                    renderer.SetClipMode(true);
+                    renderer.SetClipMode = true;
                     cs_Curve.CoordinateSystem.PaintAxes(renderer);
-                    renderer.SetClipMode(false);
+                    renderer.SetClipMode = false;
                     cs_Curve.CoordinateSystem.PrepareAxes(renderer);
                 }
-                renderer.SetClipMode(true);
+                renderer.SetClipMode = true;
                 cs_Curve.Draw(renderer);
-                renderer.SetClipMode(false);
+                renderer.SetClipMode = false;
                 title.Render(renderer);
                 return;
             }
@@ -948,7 +948,7 @@ namespace ZenveNo.MelleFen
                 }
             }
 
-            renderer.SetClipMode(true);
+            renderer.SetClipMode = true;
             lock (curves)           
             {
                 bool doneScale = false;
@@ -989,7 +989,7 @@ namespace ZenveNo.MelleFen
                 }
             }
 
-            renderer.SetClipMode(false);
+            renderer.SetClipMode = false;
 
             // Axis labels are prepared outside the clip region so they can sit in the margins.
             if (showCoordSys)

@@ -39,7 +39,7 @@ namespace ZenveNo.MelleFen
         {
             ren.Bounds = rect;
             // do all that layout stuff, again
-            if (!ren.HasGraphics())
+            if (!ren.HasGraphics)
             {
                 return;
             }
@@ -55,7 +55,7 @@ namespace ZenveNo.MelleFen
             }
             catch (Direct3DXException)
             {
-                DeviceHost.ResetPending(true);
+                DeviceHost.ResetPending = true;
             }
             uiChanged = true;
         }

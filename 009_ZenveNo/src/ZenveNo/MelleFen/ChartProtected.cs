@@ -24,7 +24,7 @@ namespace ZenveNo.MelleFen
         /// </summary>
         private void InitSecondaryRenderer()
         {
-            if (!renderer.HasGraphics() && renderer != GDIRENDER)
+            if (!renderer.HasGraphics && renderer != GDIRENDER)
             {
                 renderer = GDIRENDER;
                 DoubleBuffered = true;
@@ -36,12 +36,12 @@ namespace ZenveNo.MelleFen
             InitSecondaryRenderer();
             // GDIRENDER has no Graphics, so each paint wraps e.Graphics in a temporary strategy.
             // The strategy is disposed afterwards, and GDIRENDER is kept as the renderer.
-            bool returnToOriginal = !renderer.HasGraphics();
+            bool returnToOriginal = !renderer.HasGraphics;
             DrawingStrategy backup = renderer;
 
             if (returnToOriginal)
             {
-                renderer = new GdiDrawingStrategy(e.Graphics);
+                renderer = new SoftwareRenderer(e.Graphics);
                 if (backup == IRENDER)
                     backup = GDIRENDER;
             }
@@ -49,7 +49,7 @@ namespace ZenveNo.MelleFen
             this.renderer.Bounds = ClientRectangle;
             renderer.OuterBounds = this.coordinateRectangle;
                                    
-            if (!renderer.HasGraphics())
+            if (!renderer.HasGraphics)
             {
                 return;
             }
@@ -69,7 +69,7 @@ namespace ZenveNo.MelleFen
             }
             catch (Direct3DXException)
             {
-                DeviceHost.ResetPending(true);
+                DeviceHost.ResetPending = true;
             }
             if (returnToOriginal)
             {
@@ -104,11 +104,11 @@ namespace ZenveNo.MelleFen
             }
             catch (Microsoft.DirectX.Direct3D.OutOfVideoMemoryException)
             {
-                DeviceHost.ResetPending(true);
+                DeviceHost.ResetPending = true;
             }
             catch (Microsoft.DirectX.DirectXException)
             {
-                DeviceHost.ResetPending(true);
+                DeviceHost.ResetPending = true;
             }
         }
     }

@@ -9,11 +9,10 @@ using System.Drawing.Text;
 
 using ZenveNo.GeneralSuiteAndModuleInterface;
 using Microsoft.DirectX;
-using Microsoft.DirectX.Direct3D;
 using ChartRendering;
 using GdiRendering;
 using DrawingStrategy = Rendering2.DrawingStrategy;
-using TextRenderer2 = wpYfx67Sx7cTiCrmXP.TextRenderer2;
+using TextRenderer2 = ZenveNo.MelleFen.TextRenderer2;
 
 namespace ZenveNo.MelleFen
 {
@@ -273,7 +272,7 @@ namespace ZenveNo.MelleFen
                     {
                         // The device renderer is restored only when it currently has graphics.
                         // Otherwise the chart stays on GDI.
-                        if ((IRENDER.HasGraphics()) && renderer != IRENDER)
+                        if ((IRENDER.HasGraphics) && renderer != IRENDER)
                         {
                             renderer = IRENDER;
 
@@ -582,11 +581,11 @@ namespace ZenveNo.MelleFen
             }
             catch (Microsoft.DirectX.Direct3D.OutOfVideoMemoryException)
             {
-                DeviceHost.ResetPending(true);
+                DeviceHost.ResetPending = true;
             }
             catch (Microsoft.DirectX.DirectXException)
             {
-                DeviceHost.ResetPending(true);
+                DeviceHost.ResetPending = true;
             }
         }
         
@@ -662,7 +661,7 @@ namespace ZenveNo.MelleFen
             {
                 // The title band is the text height plus 5 pixels above and 5 below.
                 if (m_CustomMargin.Top == -1)
-                    titleHeight = title.GetTextHeight() + 5 + 5; /* spaces */
+                    titleHeight = title.GetHeight() + 5 + 5; /* spaces */
                 else
                     titleHeight = m_CustomMargin.Top;
             }            
@@ -694,7 +693,7 @@ namespace ZenveNo.MelleFen
                 // find right label height
                 if (coordSystems.Count > 1)
                     gRect.Width -= rightBorderlength / 2 + rightEarWidth;
-                else if (xAxis.Count > 0 && xAxis[0].UnitTextPosition == Placement.None)
+                else if (xAxis.Count > 0 && xAxis[0].UnitTextPosition == UnitTextPlacement.None)
                 {
                     // A single system whose first x-axis shows no unit text loses only the right
                     // border. An automatic right border is padded by 5 pixels.
@@ -863,9 +862,9 @@ namespace ZenveNo.MelleFen
             // Only the text colour is set. Line, fill and shadow are set to Color.Empty.
             title = new TextRenderer2(this, null);
             title.GetStyle().Font = m_TitleFnt;
-            title.GetStyle().SetAlignment(ContentAlignment.BottomCenter);
+            title.GetStyle().Alignment = ContentAlignment.BottomCenter;
             title.GetStyle().TextColor = Color.Black;
-            title.GetStyle().SetLineColor(Color.Empty);
+            title.GetStyle().FrameColor = Color.Empty;
             title.GetStyle().FillColor = Color.Empty;
             title.GetStyle().ShadowColor = Color.Empty;
         }

@@ -230,7 +230,7 @@ namespace ZenveNo.MelleFen
                 // The axis is stored before it is checked, so the exception is thrown after the
                 // replacement.
                 this._xPosAxis = value;
-                if (!this._xPosAxis.IsXPositionAxis())
+                if (!this._xPosAxis.IsXAxis())
                 {
                     throw new ArgumentException(Resources.AxisNotDefinedAsAnXAxis);
                 }
@@ -250,7 +250,7 @@ namespace ZenveNo.MelleFen
             set
             {
                 this._yPosAxis = value;
-                if (this._yPosAxis.IsXPositionAxis())
+                if (this._yPosAxis.IsXAxis())
                 {
                     throw new ArgumentException(Resources.AxisDefinedAsAnXAxis);
                 }

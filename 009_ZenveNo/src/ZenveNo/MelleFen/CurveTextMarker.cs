@@ -30,8 +30,8 @@ namespace ZenveNo.MelleFen
 
         public string Text
         {
-            get { return textRectangle.Text; }
-            set { textRectangle.Text = value; }
+            get { return textRectangle.GetText(); }
+            set { textRectangle.SetText(value); }
         }
 
         public Color TextColor
@@ -219,11 +219,11 @@ namespace ZenveNo.MelleFen
 
         internal override int GetTextWidth()
         {
-            return textRectangle.Width;
+            return textRectangle.GetWidth();
         }
         internal override int GetTextHeight()
         {
-            return textRectangle.Height;
+            return textRectangle.GetHeight();
         }
 
         #region constructor
@@ -273,8 +273,8 @@ namespace ZenveNo.MelleFen
                 }
 
                 uiElement.FrameColor = color;
-                textRectangle.StringBounds = ScreenPosition;
-                textRectangle.PrepareForDrawingText(false, drawingStrategy);
+                textRectangle.SetPosition(ScreenPosition);
+                textRectangle.UpdateGeometry(false, drawingStrategy);
             }
         }
 
@@ -292,7 +292,7 @@ namespace ZenveNo.MelleFen
             lock (this)
             {
                 // Only the text box is hit-testable; clicks on the pointer fall through.
-                Rectangle r = textRectangle.BoundingRectangle();
+                Rectangle r = textRectangle.GetBounds();
                 return r.Contains(Location);
             }
         }
@@ -308,7 +308,7 @@ namespace ZenveNo.MelleFen
 
             uiElement = new TextStyle(renderer);
             textRectangle = new TextRenderer2(parent, uiElement);
-            MarkerElement = new TriangleMesh(renderer.GraphicsDevice());
+            MarkerElement = new TriangleMesh(renderer.GraphicsDevice);
         }
 
         #endregion

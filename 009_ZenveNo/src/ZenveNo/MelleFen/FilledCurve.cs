@@ -105,7 +105,7 @@ namespace ZenveNo.MelleFen
                 // example, (120, 40) pairs with (120, 400) in a view 400 pixels high.
                 if (dataList2 == null)
                 {
-                    float y = drawingStrategy.GetViewSize().Height;
+                    float y = drawingStrategy.Bounds.Height;
                     // The array is reallocated only when the point count changes, so it is reused
                     // across redraws of the same size.
                     if (low.Length != points.Length)
@@ -122,7 +122,7 @@ namespace ZenveNo.MelleFen
 
             // Both arrays were filled under the lock above; the fill uses them after it is
             // released.
-            polygon.Fill(points, low, color2);
+            polygon.AddNormalStrip(points, low, color2);
         }
 
         internal override void Draw(DrawingStrategy drawingStrategy)
@@ -137,7 +137,7 @@ namespace ZenveNo.MelleFen
         {
             ChartRenderer cs = parent.GetDeviceHost();
             base.AttachToChart(parent);
-            CreateNewDisposable(new TriangleMesh(cs.GraphicsDevice()), ref polygon);
+            CreateNewDisposable(new TriangleMesh(cs.GraphicsDevice), ref polygon);
         }
 
         protected override void DoDispose()

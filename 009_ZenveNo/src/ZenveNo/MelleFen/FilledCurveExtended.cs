@@ -84,7 +84,7 @@ namespace ZenveNo.MelleFen
 
 		private bool resized;
 
-		private object syncRoot;
+		private object syncRoot = new object();
 
 		private List<XYPoint>[] previousLineCurveData;
 
@@ -363,8 +363,8 @@ namespace ZenveNo.MelleFen
 				previousLineCurveData = lineCurveData;
 				middlePoint = lineCurveData[0][lineCurveData[0].Count / 2];
 				// Any change in the rectangle returned by CSPlqKtSvE forces a rebuild.
-				bool flag2 = drawingStrategy.CSPlqKtSvE().X != lastViewport.X || drawingStrategy.CSPlqKtSvE().Y != lastViewport.Y || drawingStrategy.CSPlqKtSvE().Width != lastViewport.Width || drawingStrategy.CSPlqKtSvE().Height != lastViewport.Height;
-				lastViewport = drawingStrategy.CSPlqKtSvE();
+				bool flag2 = drawingStrategy.OuterBounds.X != lastViewport.X || drawingStrategy.OuterBounds.Y != lastViewport.Y || drawingStrategy.OuterBounds.Width != lastViewport.Width || drawingStrategy.OuterBounds.Height != lastViewport.Height;
+				lastViewport = drawingStrategy.OuterBounds;
 				// Skip the rebuild only if the content is the same, the y-axis minimum is
 				// unchanged, no resize was flagged and the viewport matches. Data counts as
 				// changed only when the setter flagged it and the comparison above found a
@@ -844,7 +844,7 @@ namespace ZenveNo.MelleFen
 						Vector3[] array = tiltedLines[i];
 						if (array.Length != 0)
 						{
-							drawingStrategy.p6AloAlR5M(lineAdapter, array, color, LineStyle.Continuous);
+							drawingStrategy.DrawPolyline(lineAdapter, array, color, LineStyle.Continuous);
 						}
 					}
 				}
@@ -873,7 +873,7 @@ namespace ZenveNo.MelleFen
 			ChartRenderer chartRenderer = chartparent.GetDeviceHost();
 			// On re-attach the old mesh is released and a new one is created on the new device.
 			RemoveDisposable(triangleMesh);
-			triangleMesh = new TriangleMesh(chartRenderer.GraphicsDevice());
+			triangleMesh = new TriangleMesh(chartRenderer.GraphicsDevice);
 			AddDisposable(triangleMesh);
 			object obj = syncRoot;
 			Monitor.Enter(obj);

@@ -54,7 +54,7 @@ namespace ZenveNo.MelleFen
 
         internal virtual void RefreshLayout(DrawingStrategy drawingStrategy)
         {
-            Rectangle rect = drawingStrategy.GetCoordinateRectangle();
+            Rectangle rect = drawingStrategy.OuterBounds;
             // Geometry is rebuilt only when the plot rectangle moved or a change was flagged. The
             // flag is cleared in both cases.
             if (coordRect != rect || uiChanged)

@@ -11,7 +11,7 @@ namespace ZenveNo.MelleFen
 {
     public class LineCurve : Curve
     {
-        private float lineWidth;
+        private float lineWidth = 1;
 
         private LineStyle curveStyle;
 
@@ -57,7 +57,7 @@ namespace ZenveNo.MelleFen
                     else
                     {
                         parent.RemoveMarker(textMarker);
-                        textMarker.SetVisible(false);
+                        textMarker.Hidden = true;
                     }
                 }
             }
@@ -145,7 +145,7 @@ namespace ZenveNo.MelleFen
                 || curveStyle == LineStyle.None) return;
             lock (this)
             {
-                drawingStrategy.DrawLines(line, lines, color, curveStyle);
+                drawingStrategy.DrawPolyline(line, lines, color, curveStyle);
             }
         }
 

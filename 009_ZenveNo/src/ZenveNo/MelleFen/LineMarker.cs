@@ -95,7 +95,7 @@ namespace ZenveNo.MelleFen
                 // of it.
                 if (lineMarkerType == LineMarkerType.Position)
                 {
-                    int xPos = coordinateSystem.XAxis.GetScale().ValueToPixel(position.X);
+                    int xPos = coordinateSystem.XAxis.GetScale().ToPixel(position.X);
                     lines[0].X = xPos;
                     lines[0].Y = coordRect.Top;
 
@@ -109,12 +109,12 @@ namespace ZenveNo.MelleFen
                         higherRect.fillColor = higherFillColor;
                         // The mesh is built from two opposite corners here and only rendered to
                         // the device in Draw.
-                        higherRect.Render(xPosTop, rightBottom);
+                        higherRect.AddRectangle(xPosTop, rightBottom);
                     }
                     if (lowerFillColor != Color.Empty)
                     {
                         lowerRect.fillColor = lowerFillColor;
-                        lowerRect.Render(xPosTop, leftBottom);
+                        lowerRect.AddRectangle(xPosTop, leftBottom);
                     }
                 }
                 else
@@ -123,7 +123,7 @@ namespace ZenveNo.MelleFen
                     // the plot top down to the line, the lower fill from the line to the bottom.
                     // For a top of 10, a bottom of 210 and a yPos of 110, the fills cover 10..110
                     // and 110..210.
-                    int yPos = coordinateSystem.YAxis.GetScale().ValueToPixel(position.Y);
+                    int yPos = coordinateSystem.YAxis.GetScale().ToPixel(position.Y);
                     lines[0].X = coordRect.Left;
                     lines[0].Y = yPos;
 
@@ -134,13 +134,13 @@ namespace ZenveNo.MelleFen
                     {
                         Vector3 rightYPos = new Vector3(coordRect.Right, yPos, 0);
                         higherRect.fillColor = higherFillColor;
-                        higherRect.Render(leftTop, rightYPos);
+                        higherRect.AddRectangle(leftTop, rightYPos);
                     }
                     if (lowerFillColor != Color.Empty)
                     {
                         Vector3 leftYPos = new Vector3(coordRect.Left, yPos, 0);
                         lowerRect.fillColor = lowerFillColor;
-                        lowerRect.Render(leftYPos, rightBottom);
+                        lowerRect.AddRectangle(leftYPos, rightBottom);
                     }
                 }
             }
@@ -154,7 +154,7 @@ namespace ZenveNo.MelleFen
                 lock (this)
                 {
                     if (line != null)
-                        drawingStrategy.DrawLines(line, lines, color, lineStyle);
+                        drawingStrategy.DrawPolyline(line, lines, color, lineStyle);
                     if (higherFillColor != Color.Empty)
                         higherRect.Render(drawingStrategy);
                     if (lowerFillColor != Color.Empty)
@@ -189,8 +189,8 @@ namespace ZenveNo.MelleFen
             // are null and skipped.
             RemoveDisposable(higherRect);
             RemoveDisposable(lowerRect);
-            higherRect = new TriangleMesh(cs.GraphicsDevice());
-            lowerRect = new TriangleMesh(cs.GraphicsDevice());
+            higherRect = new TriangleMesh(cs.GraphicsDevice);
+            lowerRect = new TriangleMesh(cs.GraphicsDevice);
             AddDisposable(higherRect);
             AddDisposable(lowerRect);
             UpdateLine(parent.GetDeviceHost());

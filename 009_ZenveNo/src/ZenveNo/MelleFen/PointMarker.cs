@@ -3,6 +3,7 @@ using System.Drawing;
 using Microsoft.DirectX;
 using ZenveNo.MelleFen;
 using ChartRendering;
+using Rendering2;
 using System.Windows.Forms;
 using System.Drawing.Text;
 using System.Runtime.CompilerServices;
@@ -118,7 +119,7 @@ namespace ZenveNo.MelleFen
 
             // Depending on the type to be drawn, we use the 
             // according shape.
-            parent.GetDeviceHost().GraphicsDevice();
+            _ = parent.GetDeviceHost().GraphicsDevice;
             shape = null;
             // There is no default branch here, unlike PointsCurve. A value outside these cases
             // reaches Polyline with shape still null.
@@ -288,7 +289,7 @@ namespace ZenveNo.MelleFen
             // On the first call, from the constructor, ls is still null. Later calls unregister
             // the renderer built for the previous device before making one for the new device.
             RemoveDisposable(ls);
-            ls = new MarkerRenderer(sdm.GraphicsDevice());
+            ls = new MarkerRenderer(sdm.GraphicsDevice);
             AddDisposable(ls);
         }
 

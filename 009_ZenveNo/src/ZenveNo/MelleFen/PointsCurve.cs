@@ -1,6 +1,7 @@
 using System;
 using Microsoft.DirectX;
 using ChartRendering;
+using Rendering2;
 using LineAdapters;
 using System.Drawing;
 using System.Windows.Forms;
@@ -170,7 +171,7 @@ namespace ZenveNo.MelleFen
             {
                 // Passed by ref so the transform can replace the array when the number of data
                 // points changes.
-                coordinateSystem.TransformWorldtoScreen(dataPoints, 0f, ref points);
+                coordinateSystem.ToVector3Points(dataPoints, 0f, ref points);
             }
 
             shape = null;
@@ -219,7 +220,7 @@ namespace ZenveNo.MelleFen
             {
                 lock (this)
                 {
-                    coordinateSystem.TransformWorldtoScreen(dataPoints, 0f, ref lines);
+                    coordinateSystem.ToVector3Points(dataPoints, 0f, ref lines);
                 }
             }
         }
@@ -234,7 +235,7 @@ namespace ZenveNo.MelleFen
             // A line string needs at least two vertices. lines is null after DoDispose.
             if (lineVisible && lines != null && lines.Length > 1)
                 lock (this)
-                    drawingStrategy.DrawLineString(lineRenderer, lines, lineColor, lineStyle);
+                    drawingStrategy.DrawPolyline(lineRenderer, lines, lineColor, lineStyle);
             
             // Symbols are drawn after the line, and outside the lock.
             ls.Draw(drawingStrategy);
@@ -257,7 +258,7 @@ namespace ZenveNo.MelleFen
             lock (this)
             {
                 RemoveDisposable(ls);
-                ls = new MarkerRenderer(sdm.GraphicsDevice());
+                ls = new MarkerRenderer(sdm.GraphicsDevice);
                 AddDisposable(ls);
                 lineRenderer = sdm.GetScaleEntry(lineWidth);
             }

@@ -9,7 +9,7 @@ namespace ZenveNo.MelleFen
     /// <summary>
     /// A text intended to label something in a chart, in screen coordinates of its parents.
     /// </summary>
-    public class TextMarker : Marker, MarkerInterfaces.IMarkerRenderable
+    public class TextMarker : Marker, IMarkerRenderable
     {
         private Vector3[] tariff = new Vector3[1];
 
@@ -18,9 +18,9 @@ namespace ZenveNo.MelleFen
         /// </summary>
         private Vector3 textToMarkerOffset = new Vector3();
 
-        private TextStyling.TextStyle Decor;
+        private TextStyle Decor;
 
-        private TextRendering.TextRenderer2 text;
+        private TextRenderer2 text;
 
         /// <summary>
         /// Textual content of the object.
@@ -122,14 +122,14 @@ namespace ZenveNo.MelleFen
         public System.Drawing.ContentAlignment TextAlignment
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Decor.GetAlignment(); }
+            get { return Decor.Alignment; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Same locking as Font: alignment and the uiChanged flag change together.
                 lock (this)
                 {
-                    Decor.SetAlignment(value);
+                    Decor.Alignment = value;
                     uiChanged = true;
                 }
             }
@@ -182,7 +182,7 @@ namespace ZenveNo.MelleFen
             // this call.
             AttachToChart(parent);
 
-            Decor.SetAlignment(alignment);
+            Decor.Alignment = alignment;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
@@ -192,7 +192,7 @@ namespace ZenveNo.MelleFen
             {
                 // The border color is pushed on every update so TextBoxStyle changes show up.
                 // Style and position must be set before the text geometry is rebuilt.
-                Decor.SetBorderColor(color);
+                Decor.FrameColor = color;
 
                 text.SetPosition(ScreenPosition);
 
@@ -302,8 +302,8 @@ namespace ZenveNo.MelleFen
             
             // Every attach builds a new style and renderer. Font, colors, alignment and text set
             // earlier are not carried over.
-            Decor = new TextStyling.TextStyle(rm);
-            text = new TextRendering.TextRenderer2(parent, Decor);
+            Decor = new TextStyle(rm);
+            text = new TextRenderer2(parent, Decor);
         }
     }
 }

@@ -1,0 +1,8 @@
+namespace ScaleMapping
+{
+    internal enum ScaleKind
+    {
+        Linear,
+        Logarithmic
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenveNo.MelleFen
+{
+    public enum UnitTextPlacement
+    {
+        OutsideCoordinate,
+        LastLabel,
+        None
+    }
+}
