@@ -23,6 +23,8 @@ using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HitRemCore;
 using MathNet.Numerics.Transformations;
 using SampleSequencing;
+using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
+using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
 
 #endregion
 
@@ -144,7 +146,7 @@ namespace HitRemCalibration
 
             referenceLevel = MeasurementControl.GeneralReferenceLevel;
 
-            this.waveFileControl = parent.GetContainer().GetControlInterface<IWaveFileControl>();
+            this.waveFileControl = parent.GetHardware().GetControlInterface<IWaveFileControl>();
 
             // SetDefaults must run before Reload because Reload reads the curve for
             // MeasuringInputChoice, which SetDefaults assigns.
@@ -447,7 +449,7 @@ namespace HitRemCalibration
         {
             base.SetupMeasurement();
             numAvTCalDone = 0;
-            SetupCalibrationMeasurement(waveFileControl, audioSource);
+            ConfigureSweepPlayback(waveFileControl, audioSource);
         }
 
         /// <summary>
