@@ -188,6 +188,12 @@ namespace ZALNERO.AUD.AUDHUD.Properties {
             }
         }
         
+        public static string LevelUpDownButton_InitializeComponent_Tahoma {
+            get {
+                return ResourceManager.GetString("LevelUpDownButton_InitializeComponent_Tahoma", resourceCulture);
+            }
+        }
+        
         public static string LevelUpDownButton_InitializeComponent_Stimuli {
             get {
                 return ResourceManager.GetString(FontCatalog.ResourceStrings.Decode(1896), resourceCulture);

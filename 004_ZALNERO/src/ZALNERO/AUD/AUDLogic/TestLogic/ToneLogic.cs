@@ -986,7 +986,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             UpdateMaxIntensities(Channel.Multi);
             // A new jump strategy is built from the final frequency list and bounded by the
             // max-level table, which can be narrower.
-            jumpStrategy = ProtocolsIntializer.GetJumpStrategy(protocol.ToneSettings.JumpStrategy, AvailebelFrequencies);
+            jumpStrategy = JumpStrategyFactory.CreateJumpStrategy(protocol.ToneSettings.JumpStrategy, AvailebelFrequencies);
             jumpStrategy.HighFrequencyState = hFAvailebel ? highFrequencyState : HighFrequencyState.Normal;
             jumpStrategy.SetMinMaxFrequency((int)MaxIntensitiesChannel1.First().Frequency, (int)MaxIntensitiesChannel1.Last().Frequency);
         }

@@ -1,0 +1,7 @@
+namespace ZALNERO.AUD.AUDLogic
+{
+    public enum StandardType
+    {
+        UnknownStandard
+    }
+}
