@@ -122,12 +122,12 @@ namespace ZALNERO.AUD.AUDHUD
     {
       // This overrides the lower description that StyleChanged set. Any mode other than HL shows
       // SPL.
-      blackDisplay.DescriptionRightLower = levelMode == LevelMode.HL ? Resources.HL : Resource.textSPL;
+      blackDisplay.DescriptionRightLower = levelMode == LevelMode.Db_HL ? Resources.HL : Resource.textSPL;
     }
 
     private void OntestLogicLevelModeCh1Changed(LevelMode levelMode)
     {
-      blackDisplay.DescriptionLeftLower = levelMode == LevelMode.HL ? Resources.HL : Resource.textSPL;
+      blackDisplay.DescriptionLeftLower = levelMode == LevelMode.Db_HL ? Resources.HL : Resource.textSPL;
     }
 
     private void OntestLogicExtendedRangeCh2Changed(bool extendedRange)
@@ -686,7 +686,7 @@ namespace ZALNERO.AUD.AUDHUD
     {
       switch (outputChannel.GetEarSide())
       {
-        case EarSide.None:
+        case EarSide.Undefined:
           leftColor = Color.Transparent;
           break;
 
@@ -716,7 +716,7 @@ namespace ZALNERO.AUD.AUDHUD
     {
       switch (outputChannel.GetEarSide())
       {
-        case EarSide.None:
+        case EarSide.Undefined:
           rightColor = Color.Transparent;
           break;
 

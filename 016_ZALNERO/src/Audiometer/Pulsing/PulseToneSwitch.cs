@@ -7,7 +7,7 @@ using ZenveNo.HardwareControl.Hardware;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.SignalGenerators;
 using MagnumOutputs;
-using MUfe1450DmniJMW3Ep;
+using ZenveNo.AudiogramSuiteAndModuleInterface;
 
 namespace Audiometer.Pulsing {
     internal class PulseToneSwitch : ZenveNo.HardwareControl.Audiometer.IToneSwitch, IPulse {
@@ -86,7 +86,7 @@ namespace Audiometer.Pulsing {
             PulseOnTime = 500;
             PulseOffTime = 500;
 
-            _toneSignalGenerator = driver.SignalBufferController.GetSignalGenerators()[controlInterfaceIndex];
+            _toneSignalGenerator = driver.SignalBufferController.GetBuffers()[controlInterfaceIndex];
             _mute = true;
 
             driver.ConnectCalled += ApplyHardwareState;
@@ -140,7 +140,7 @@ namespace Audiometer.Pulsing {
             get { return _isToneSwitchPlaying; }
             set {
                 if (!_driver.IsCalibrationSupported()) {
-                    _driver.GetLicenseControl().ValidateFeatures(new long[] { 13568L });
+                    _driver.GetLicenseControl().VerifyFeatures(new long[] { 13568L });
                 }
                 _isToneSwitchPlaying = value;
                 NotifyToneSwitchChange();
@@ -295,7 +295,7 @@ namespace Audiometer.Pulsing {
                     // The feature check is made only when unmuting and isResetting is false.
                     // Muting never triggers it.
                     if (!isResetting) {
-                        _driver.GetLicenseControl().ValidateFeatures(new long[] { 13568L });
+                        _driver.GetLicenseControl().VerifyFeatures(new long[] { 13568L });
                     }
                     _toneSignalGenerator.AppendRamp(_offEnvelope);
                 }
@@ -424,7 +424,7 @@ namespace Audiometer.Pulsing {
                     _wasPlayingToSwitch = false;
                     switch (_pulseMode) {
                         case ZenveNo.HardwareControl.Audiometer.PulseMode.SwitchOnThenPulsePerPulseOffTime:
-                            isOn = _pulseType == PulseType.None && isTonePlaying;
+                            isOn = _pulseType == PulseType.Continuous && isTonePlaying;
                             break;
                         case ZenveNo.HardwareControl.Audiometer.PulseMode.SwitchOnThenPulsePerPulseOnTime: {
                             int pulseTime = _toneSwitchMode == ToneSwitchMode.FullPulse ? _pulseOnTime : _pulseOffTime;
@@ -470,7 +470,7 @@ namespace Audiometer.Pulsing {
                 }
 
                 switch (_pulseType) {
-                    case PulseType.None:
+                    case PulseType.Continuous:
                         // Listeners are told only when the pulse state really changes, never on a
                         // tick that repeats the same state.
                         if (_shouldToneSwitchPlay != isOn) {
@@ -515,7 +515,7 @@ namespace Audiometer.Pulsing {
             }
             PulseType temp = _pulseType;
             switch (temp) {
-                case PulseType.None:
+                case PulseType.Continuous:
                     if (isPulseOn) {
                         DrivePulsingSoftware();
                     } else {
@@ -561,14 +561,14 @@ namespace Audiometer.Pulsing {
                 _controlInterface = (MagnumOutputChannel)_driver.GetControlInterface<IOutputControl>()[_controlInterfaceIndex];
             }
 
-            _controlInterface.SetToneSwitchOn(true);
+            _controlInterface.SetOutputEnabled(true);
         }
 
         private void SetTrackToDefaultEnvelopes() {
             if (_controlInterface == null) {
                 _controlInterface = (MagnumOutputChannel)_driver.GetControlInterface<IOutputControl>()[_controlInterfaceIndex];
             }
-            _controlInterface.SetToneSwitchOn(false);
+            _controlInterface.SetOutputEnabled(false);
         }
 
         /// <summary>
@@ -600,7 +600,7 @@ namespace Audiometer.Pulsing {
             // level-scaled arrays, so its off state sits at the AM floor rather than at silence.
             if (_shouldToneSwitchPlay != isTonePulsing) {
                 switch (_pulseType) {
-                    case PulseType.None:
+                    case PulseType.Continuous:
                         return isTonePulsing ? _amOnEnvelope : _amOffEnvelope;
                     case PulseType.SingleSidePulse:
                         return isTonePulsing ? _amOnEnvelopeMagnitudeArray : _amOffEnvelopeMagnitudeArray;

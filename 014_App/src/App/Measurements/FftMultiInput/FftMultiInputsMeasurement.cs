@@ -12,6 +12,8 @@ namespace App.Measurements.FftMultiInput {
     using ZenveNo.HardwareControl.Hardware;
     using App.Measurement;
     using RmsMeterAdapters;
+    using SignalType = ZenveNo.GeneralHardware.HitRem.SignalType;
+    using OutputTransducer = ZenveNo.GeneralHardware.HitRem.OutputTransducer;
     /// <summary>
     /// Runs an FFT measurement over several input transducers at once. Every spectrum gets the
     /// octave correction in place before any subscriber sees it.
@@ -57,9 +59,9 @@ namespace App.Measurements.FftMultiInput {
         private IWaveFileControl waveFileControl;
         public string WaveFileName {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return hrtfSource.FilePath(); }
+            get { return hrtfSource.FilePath; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { hrtfSource.FilePath(value); }
+            set { hrtfSource.FilePath = value; }
         }
         public double CrestFactor {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -89,7 +91,7 @@ namespace App.Measurements.FftMultiInput {
             this.MeasurementDevice = this.measurement = MeasurementControl.CreateMeasurement<ZenveNo.HardwareControl.HitRem.IFftMultiInputsMeasurement>();
             this.measurement.NewMeasurement = OnNewMeasurement;
             this.measurement.NewRawMeasurement = OnNewRawMeasurement;
-            this.waveFileControl = logic.EmtPRrbjrX().GetControlInterface<IWaveFileControl>();
+            this.waveFileControl = logic.GetHardware().GetControlInterface<IWaveFileControl>();
             SetDefaults();
             // Trigger is created after SetDefaults, so SetDefaults must not use it.
             Trigger = new MeasurementSequence(logic, this);
@@ -183,9 +185,9 @@ namespace App.Measurements.FftMultiInput {
             measurement.FftWindow = SignalKind == SignalType.SineSweep ? ZenveNo.HardwareControl.HitRem.FftWindow.Rectangular : ZenveNo.HardwareControl.HitRem.FftWindow.Flat;
             // The reference level and wave file are passed on only for signals that play a file or
             // chirp.
-            if (SignalKind == SignalType.Wave || SignalKind == SignalType.Chirp) {
+            if (SignalKind == SignalType.WaveFile || SignalKind == SignalType.Chirp) {
                 Trigger.SetReferenceLevel(ReferenceValue);
-                raixONPM7y(this.waveFileControl, hrtfSource);
+                ConfigureSweepPlayback(this.waveFileControl, hrtfSource);
             }
             // Index i links the transducer, inputs[i] and MeasureInputControls[i], so AssignInputs
             // must have run first.
@@ -193,15 +195,15 @@ namespace App.Measurements.FftMultiInput {
                 measurement.MeasureInputControls[i].Input = inputs[i];
                 InputTransducer transducer = measuringTransducers[i];
                 ApplyCalibration(transducer, measurement.MeasureInputControls[i], null);
-                measurement.MeasureInputControls[i].SetMaxLevel(aC8wHuesBQ);
+                measurement.MeasureInputControls[i].SetMaxLevel(MeasuringMaxLevels);
             }
             if (RmsEnabled) {
                 // Each RMS meter transducer is mapped to the hardware channel of its matching
                 // measuring input. The array keeps the RMS meter's own order.
-                int[] channelIndexes = new int[gnmwROIban.RmsMeter.MeasuringTransducers.Count];
-                var rmsMeter = (RmsMeterControl)gnmwROIban.RmsMeter;
+                int[] channelIndexes = new int[MainLogic.RmsMeter.MeasuringTransducers.Count];
+                var rmsMeter = (RmsMeterControl)MainLogic.RmsMeter;
                 int position = 0;
-                foreach (ZenveNo.GeneralHardware.HitRem.InputTransducer transducer in gnmwROIban.RmsMeter.MeasuringTransducers) {
+                foreach (ZenveNo.GeneralHardware.HitRem.InputTransducer transducer in MainLogic.RmsMeter.MeasuringTransducers) {
                     int index = measuringTransducers.IndexOf(transducer);
                     if (index != -1) {
                         channelIndexes[position] = inputs[index].Index;

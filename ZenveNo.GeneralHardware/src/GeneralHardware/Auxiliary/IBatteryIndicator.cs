@@ -1,0 +1,10 @@
+namespace ZenveNo.GeneralHardware.Auxiliary
+{
+    public interface IBatteryIndicator
+    {
+        int Level { get; }
+        BatteryStatus Status { get; }
+        event BatteryLevelChangedDelegate BatteryLevelChanged;
+        event BatteryStatusChangedDelegate BatteryStatusChanged;
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum SpeechMaterial
+    {
+        Undefined = -1,
+        Numbers,
+        Words,
+        Sentences,
+    }
+}
