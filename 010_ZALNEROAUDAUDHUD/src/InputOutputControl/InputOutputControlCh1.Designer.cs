@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZenveNo.UI;
 using Common = ZenveNo;
+using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 {

@@ -9,6 +9,7 @@ using ZALNERO.AUD.AUDLogic.TestLogic;
 
 using ZALNERO.AUD.SettingsData;
 using Common = ZenveNo;
+using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 {
@@ -45,7 +46,7 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             onlyShowOnMouseOver = true;
             // -1 is not a named InputChannel value, so it marks "no input selected yet" until the
             // first valid change arrives.
-            currentInputChannel = unchecked((InputChannel)-1);
+            currentInputChannel = unchecked((InputChannel)(-1));
             // The transparent back color set in the designer needs SupportsTransparentBackColor.
             // Double buffering is turned on to reduce flicker during repaint.
             this.SetStyle(
@@ -135,7 +136,7 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             }
             // Clears the old highlight. Its text follows the current visibility, so a deselected
             // tag disappears if the labels are hidden.
-            if (currentInputChannel != unchecked((InputChannel)-1) && inputLabels.ContainsKey(currentInputChannel))
+            if (currentInputChannel != unchecked((InputChannel)(-1)) && inputLabels.ContainsKey(currentInputChannel))
             {
                 inputLabels[currentInputChannel].BackColor = Color.Transparent;
                 inputLabels[currentInputChannel].ForeColor = labelsVisible

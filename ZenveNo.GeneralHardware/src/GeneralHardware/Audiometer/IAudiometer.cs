@@ -13,6 +13,9 @@ namespace ZenveNo.GeneralHardware.Audiometer
         bool GetSupportsLinear(OutputTransducer output, SignalType signalType);
         bool GetSupportsEquivalentFreeField(OutputTransducer output, SignalType signalType);
         void SetInputCalibration(SignalType signalType, double level);
+        /// <summary>Plays wave data (a speech fragment) on the channels whose signal is a wave file; returns when it has played or StopWave ends it.</summary>
+        void PlayWave(byte[] waveData);
+        void StopWave();
         FreeFieldMode FreeFieldMode { get; set; }
         double WarbleFrequency { get; set; }
         ITalkBack TalkBack { get; }

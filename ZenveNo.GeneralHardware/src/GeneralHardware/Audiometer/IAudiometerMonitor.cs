@@ -7,5 +7,7 @@ namespace ZenveNo.GeneralHardware.Audiometer
         double MinLevel { get; }
         double MaxLevel { get; }
         bool SoundOn { get; set; }
+        /// <summary>Whether channel 1 or 2 is heard on the monitor.</summary>
+        bool this[int channel] { get; set; }
     }
 }

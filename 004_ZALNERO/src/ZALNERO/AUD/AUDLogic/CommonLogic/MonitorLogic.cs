@@ -6,13 +6,14 @@ using ZenveNo.GeneralHardware.Audiometer;
 namespace ZALNERO.AUD.AUDLogic.CommonLogic
 {
     /// <summary>
-    /// Monitor control logic: routes channel 1, channel 2 or both to the monitor output and sets
-    /// its volume (0 to 100). Channel 2 can be monitored only while it has an output.
+    /// Monitor control logic: lets the operator listen to channel 1, channel 2 or both and sets the
+    /// monitor level on a 0 to 100 scale spread over the monitor's level range. Channel 2 can be
+    /// monitored only while it has an output.
     /// </summary>
     public class MonitorLogic : IDisposable
     {
         private readonly TestLogicBase testLogic;
-        private IMonitorOutput monitor;
+        private IAudiometerMonitor monitor;
         private bool channel1Enabled;
         private bool channel2Enabled;
         private bool isAvailebelChannel2;
@@ -22,7 +23,9 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
         {
             this.testLogic = testLogic;
             monitor = audiometer.Monitor1;
-            monitorLevel = (int)monitor.MasterVolume;
+            monitorLevel = monitor.MaxLevel > monitor.MinLevel
+                ? (int)((monitor.Level - monitor.MinLevel) * 100 / (monitor.MaxLevel - monitor.MinLevel))
+                : 0;
             isAvailebelChannel2 = !testLogic.OutputChannel2.IsOff();
             testLogic.OutputChannel2Changed += TestLogicOutputChannel2Changed;
         }
@@ -77,7 +80,9 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
                 if (monitorLevel == value) return;
 
                 monitorLevel = value;
-                if (monitor != null) monitor.MasterVolume = value;
+                // Linear map from the 0..100 scale to the hardware range: with MinLevel -10 and MaxLevel
+                // 90, level 50 gives 40.
+                if (monitor != null) monitor.Level = monitor.MinLevel + (monitor.MaxLevel - monitor.MinLevel) * (value / 100.0);
                 if (MonitorLevelChanged != null) MonitorLevelChanged(value);
             }
         }
@@ -103,14 +108,9 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
         {
             if (monitor == null) return;
 
-            if (channel1Enabled && channel2Enabled)
-                monitor.Output = MonitorOutput.Both;
-            else if (channel1Enabled)
-                monitor.Output = MonitorOutput.Channel1;
-            else if (channel2Enabled)
-                monitor.Output = MonitorOutput.Channel2;
-            else
-                monitor.Output = MonitorOutput.None;
+            monitor[1] = channel1Enabled;
+            monitor[2] = channel2Enabled;
+            monitor.SoundOn = channel1Enabled || channel2Enabled;
         }
 
         public void Dispose()

@@ -96,13 +96,13 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
 
             Audiometer = audiometer;
 
+            _talkForward = audiometer.TalkForward;
+
             // These subscriptions are made before the hardware check, so they exist even when the
             // audiometer has no talk-forward channel.
             testLogic.CurrentProtocolChanged += TestLogic_CurrentProtocolChanged;
             testLogic.OutputChannel1Changed += TestLogic_OutputChannel1Changed;
             TestLogic_CurrentProtocolChanged(testLogic.Protocol);
-
-            _talkForward = audiometer.TalkForward;
 
             if (_talkForward == null) return;
 

@@ -18,6 +18,7 @@ using ZenveNo.GeneralSuiteAndModuleInterface;
 using AuditBaseCommunication;
 using SpeechPoints;
 using SpeechStoreType = ZALNERO.ABControlPanel.Extensions.ProtocolExtensions.SpeechStoreType;
+using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDLogic.TestLogic
 {
@@ -532,9 +533,6 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         #region OutputChannelChanges
 
         #region Overrided Properties
-
-        private int maxIntensityChannel1;
-        private int maxIntensityChannel2;
 
         #region Output Channels
         public override OutputChannel OutputChannel1

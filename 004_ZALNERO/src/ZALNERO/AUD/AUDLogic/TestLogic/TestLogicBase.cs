@@ -588,7 +588,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             singlePulseLength = offtime;
                         }
                     }
-                    audiometer.VirtualChannel1.Pulse.PulsePresentation = value.PulseType2PulsePresentation();
+                    audiometer.VirtualChannel1.Pulse.PulsePresentation = EnumConverter.PulseType2PulsePresentation(value);
 
 
                     if (audiometer.Running)
