@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZenveNo.UI;
 using Common = ZenveNo;
-using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 {

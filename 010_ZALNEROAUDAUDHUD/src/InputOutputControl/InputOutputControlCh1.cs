@@ -9,7 +9,6 @@ using ZALNERO.AUD.AUDLogic.TestLogic;
 
 using ZALNERO.AUD.SettingsData;
 using Common = ZenveNo;
-using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 {
