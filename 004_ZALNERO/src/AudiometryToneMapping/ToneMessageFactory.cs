@@ -30,13 +30,13 @@ internal static class ToneMessageFactory {
 			// A storeType other than AIR, UCL or MCL leaves Type at its initial value.
 			switch (storeType)
 			{
-				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.AIR:
+				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.AudibleIntensityReference:
 					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.AIR;
 					break;
-				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.UCL:
+				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.UserControlledLevel:
 					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.UCL;
 					break;
-				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.MCL:
+				case ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType.MostComfortableLevel:
 					tonePointStoredMessage.Type = AuditBaseCommunication.TonePointStoredMessage.CurveType.MCL;
 					break;
 			}

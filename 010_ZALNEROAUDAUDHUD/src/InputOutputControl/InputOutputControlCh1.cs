@@ -69,8 +69,8 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             // The available tags must be built before the current channels are applied, because
             // the channel-changed handlers look up existing labels. The protocol goes last so
             // hiding applies to the finished tags.
-            this.OnAvailableOutputsChanged(this.testLogic.AvailebelOutputs(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1));
-            this.OnAvailableInputsChanged(this.testLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1));
+            this.OnAvailableOutputsChanged(this.testLogic.AvailebelOutputs(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1));
+            this.OnAvailableInputsChanged(this.testLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1));
             this.OnOutputChannelChanged(this.testLogic.OutputChannel1);
             this.OnInputChannelChanged(this.testLogic.InputChannel1);
             this.OnCurrentProtocolChanged(this.testLogic.Protocol);

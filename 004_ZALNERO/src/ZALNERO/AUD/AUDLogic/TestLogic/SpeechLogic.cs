@@ -131,7 +131,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 if (audiometer != null) { audiometer.FreeFieldMode = value ? FreeFieldMode.Binaural : FreeFieldMode.Monaural; }
 
-                UpdateMaxIntensities(Channel.Stereo);
+                UpdateMaxIntensities(Channel.Multi);
             }
         }
 
@@ -185,8 +185,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (thCondition == value) { return; }
 
                 thCondition = value;
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
             }
         }
 
@@ -200,8 +200,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 speechMeasurmentType = value;
                 // Measurement type and sub type are both part of the speech data key, so the cache
                 // is read again after each change.
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
                 // This fires with the old sub type. For the tone types, the SubMeasurementType
                 // assignment below fires the event a second time.
                 if (SpeechMeasurementTypesChanged != null) { SpeechMeasurementTypesChanged(subMeasuretementType, speechMeasurmentType); }
@@ -244,8 +244,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     }
                 }
                 subMeasuretementType = value;
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
                 if (SpeechMeasurementTypesChanged != null) { SpeechMeasurementTypesChanged(subMeasuretementType, speechMeasurmentType); }
                 // Extended range is switched on automatically for UCL, or whenever the common
                 // settings ask for it. The IntensityChannel1 setter reads this flag.
@@ -352,19 +352,19 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 if (inputChannel1.IsWave())
                 {
-                    SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
+                    SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
                 }
                 else
                 {
-                    SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
+                    SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
                 }
                 if (inputChannel2.IsWave())
                 {
-                    SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
+                    SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
                 }
                 else
                 {
-                    SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>()
+                    SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>()
                     {
                         PresentationState.ExternaOnChannel1,
                         PresentationState.InternaOnChannel1,
@@ -374,8 +374,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 }
                 return;
             }
-            SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { presentationStateChannel1 });
-            SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>() { presentationStateChannel2 });
+            SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { presentationStateChannel1 });
+            SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>() { presentationStateChannel2 });
         }
 
         private void WaveLogicOnCurrentSpeechFragmentChanged(SpeechFragment speechFragment)
@@ -391,7 +391,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // that matches the new output.
             if (CurrentSpeechDataChanged != null)
             {
-                CurrentSpeechDataChanged(CurrentSpeechData(Channel.One));
+                CurrentSpeechDataChanged(CurrentSpeechData(Channel.Ch1));
             }
         }
 
@@ -402,10 +402,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             standard = StandardExstension.FromString(mainLogic.GetStandard(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech));
             filterMode = generalSettings.FilterMode.GetAsFilterType();
             DeterminAvailebelOutputs();
-            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.One]);
-            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Two]);
-            FireAvailebelInputChangedChannel1(availebelSignals[Channel.One][outputChannel1]);
-            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Two][outputChannel2]);
+            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.Ch1]);
+            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Ch2]);
+            FireAvailebelInputChangedChannel1(availebelSignals[Channel.Ch1][outputChannel1]);
+            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Ch2][outputChannel2]);
         }
 
         /// <summary>
@@ -468,35 +468,35 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             speechTableMode = protocol.SpeechSettings.SpeechTableMode;
             filterMode = mainLogic.GeneralSettings.FilterMode.GetAsFilterType();
             DeterminAvailebelOutputs();
-            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.One]);
-            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Two]);
+            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.Ch1]);
+            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Ch2]);
             // ContainsKey guards against the current output missing from the rebuilt lists.
-            FireAvailebelInputChangedChannel1(availebelSignals[Channel.One].ContainsKey(outputChannel1) ? availebelSignals[Channel.One][outputChannel1] : new List<InputChannel>());
-            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Two].ContainsKey(outputChannel2) ? availebelSignals[Channel.Two][outputChannel2] : new List<InputChannel>());
+            FireAvailebelInputChangedChannel1(availebelSignals[Channel.Ch1].ContainsKey(outputChannel1) ? availebelSignals[Channel.Ch1][outputChannel1] : new List<InputChannel>());
+            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Ch2].ContainsKey(outputChannel2) ? availebelSignals[Channel.Ch2][outputChannel2] : new List<InputChannel>());
 
-            if (AvailebelOutputs(Channel.One).Contains(protocol.SpeechSettings.OutputChannel1))
+            if (AvailebelOutputs(Channel.Ch1).Contains(protocol.SpeechSettings.OutputChannel1))
             {
                 OutputChannel1 = protocol.SpeechSettings.OutputChannel1;
             }
             else
             {
-                OutputChannel1 = AvailebelOutputs(Channel.One).Any() ? AvailebelOutputs(Channel.One).First() : default(OutputChannel);
+                OutputChannel1 = AvailebelOutputs(Channel.Ch1).Any() ? AvailebelOutputs(Channel.Ch1).First() : default(OutputChannel);
             }
-            if (AvailebelOutputs(Channel.Two).Contains(protocol.SpeechSettings.OutputChannel2))
+            if (AvailebelOutputs(Channel.Ch2).Contains(protocol.SpeechSettings.OutputChannel2))
             {
                 OutputChannel2 = protocol.SpeechSettings.OutputChannel2;
             }
             else
             {
-                OutputChannel2 = AvailebelOutputs(Channel.Two).Any() ? AvailebelOutputs(Channel.Two).First() : default(OutputChannel);
+                OutputChannel2 = AvailebelOutputs(Channel.Ch2).Any() ? AvailebelOutputs(Channel.Ch2).First() : default(OutputChannel);
             }
 
-            InputChannel1 = availebelSignals[Channel.One][outputChannel1].Contains(protocol.SpeechSettings.InputChannel1)
+            InputChannel1 = availebelSignals[Channel.Ch1][outputChannel1].Contains(protocol.SpeechSettings.InputChannel1)
                 ? protocol.SpeechSettings.InputChannel1
-                : availebelSignals[Channel.One][outputChannel1].FirstOrDefault();
-            InputChannel2 = availebelSignals[Channel.Two][outputChannel2].Contains(protocol.SpeechSettings.InputChannel2)
+                : availebelSignals[Channel.Ch1][outputChannel1].FirstOrDefault();
+            InputChannel2 = availebelSignals[Channel.Ch2][outputChannel2].Contains(protocol.SpeechSettings.InputChannel2)
                 ? protocol.SpeechSettings.InputChannel2
-                : availebelSignals[Channel.Two][outputChannel2].FirstOrDefault();
+                : availebelSignals[Channel.Ch2][outputChannel2].FirstOrDefault();
 
             SpeechMeasurementType = protocol.SpeechSettings.SpeechMeasurementTypes;
             SubMeasurementType = protocol.SpeechSettings.SpeechSubMeasurementTypes;
@@ -506,7 +506,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             PresentationStateChannel1 = protocol.SpeechSettings.PresentationStateChannel1;
             PulseType = protocol.SpeechSettings.PulseTypeChannel1;
             PresentationStateChannel2 = protocol.SpeechSettings.PresentationStateChannel2;
-            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.One));
+            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.Ch1));
 
             // Start intensities apply only while the test is inactive, so a running test keeps its
             // levels.
@@ -587,7 +587,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 								// Any BoneMasking value not handled above throws.
 								throw new ArgumentOutOfRangeException();
 						}
-						OutputChannel2 = (availebelOutputs[Channel.Two].Contains(masker)) ? masker : OutputChannel.None;
+						OutputChannel2 = (availebelOutputs[Channel.Ch2].Contains(masker)) ? masker : OutputChannel.None;
 					}
 					else { OutputChannel2 = value.GetOppesiteOutputChannel(); }
 				}
@@ -597,8 +597,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // The ear or conduction may have changed, so the cached speech data is resolved
                 // again.
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
 			}
 		}
 
@@ -704,7 +704,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // The maximum depends on the signal, so it is recalculated before the current
                 // intensity is applied again.
-                UpdateMaxIntensities(Channel.One);
+                UpdateMaxIntensities(Channel.Ch1);
                 UpdateIntensictyChannel1(this.intensictyChannel1);
 
                 if (audiometer != null && audiometer.Running) { audiometer.VirtualChannel1.Mute = false; }
@@ -718,7 +718,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     {
                         PresentationStateChannel1 = PresentationState.ExternaOnChannel1;
                         PulseType = PulseType.Continuous;
-                        SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
+                        SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
                         SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continuous });
                     }
                     else
@@ -726,7 +726,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // Leaving wave input clears the score. Wave points are scored word by word
                         // through AddWord.
                         ResetScore();
-                        SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
+                        SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
                         SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continuous, PulseType.MultiPulse , PulseType.SinglePulse});
                     }
 
@@ -736,7 +736,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     {
                         InputChannel2 = InputChannel.Noise;
                     }
-                    UpdateAvailebelInputSignal(Channel.Two);
+                    UpdateAvailebelInputSignal(Channel.Ch2);
                 }
                 input1WavFile = value.IsWave();
                 // Runs after input1WavFile is set. For wave inputs the presentation setter now
@@ -755,13 +755,13 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 case InputChannel.External:
                 case InputChannel.Internal:
                 case InputChannel.Tone:
-                    if (AvailebelPresentationStates(Channel.One).Contains(PresentationState.InternaOnChannel1))
+                    if (AvailebelPresentationStates(Channel.Ch1).Contains(PresentationState.InternaOnChannel1))
                     { 
                         this.PresentationStateChannel1 = PresentationState.InternaOnChannel1;
                     }
                     break;
                 default:
-                    if (AvailebelPresentationStates(Channel.One).Contains(PresentationState.ExternaOnChannel1))
+                    if (AvailebelPresentationStates(Channel.Ch1).Contains(PresentationState.ExternaOnChannel1))
                     {
                         this.PresentationStateChannel1 = PresentationState.ExternaOnChannel1;
                     }
@@ -792,11 +792,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     if (value.IsWave())
                     {
                         PresentationStateChannel2 = PresentationState.ExternaOnChannel2;
-                        SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
+                        SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
                     }
                     else
                     {
-                        SetAvailebelPresentationStates(Channel.Two,
+                        SetAvailebelPresentationStates(Channel.Ch2,
                             new List<PresentationState>()
                         {
                                 PresentationState.ExternaOnChannel1,
@@ -871,7 +871,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     value = value - (value % intensityStep) + intensityStep;
                 }
                 // A value below the minimum is raised to it without an event.
-                if (value < GetMinIntensity(Channel.One)) { value = GetMinIntensity(Channel.One); }
+                if (value < GetMinIntensity(Channel.Ch1)) { value = GetMinIntensity(Channel.Ch1); }
 
                 else if (value > maxIntensityChannel1)
                 {
@@ -885,7 +885,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         if (value > maxIntensityChannel1)
                         {
-                            FireIntensityTriesToExcisedMax(Channel.One);
+                            FireIntensityTriesToExcisedMax(Channel.Ch1);
                         }
                         return;
                     }
@@ -894,7 +894,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // Otherwise the value is clamped to the maximum and the attempt is
                         // reported.
                         value = maxIntensityChannel1;
-                        FireIntensityTriesToExcisedMax(Channel.One);
+                        FireIntensityTriesToExcisedMax(Channel.Ch1);
                     }
                 }
 
@@ -905,9 +905,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (syncronMode && outputChannel2 != OutputChannel.None)
                 {
                     var diff = value - intensictyChannel1;
-                    if (intensityChannel2 + diff < GetMinIntensity(Channel.Two))
+                    if (intensityChannel2 + diff < GetMinIntensity(Channel.Ch2))
                     {
-                        value = value - (diff - (GetMinIntensity(Channel.Two) - intensityChannel2));
+                        value = value - (diff - (GetMinIntensity(Channel.Ch2) - intensityChannel2));
                     }
                     else if (intensityChannel2 + diff > maxIntensityChannel2)
                     {
@@ -996,8 +996,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public override int GetMinIntensity(Channel channel)
         {
             // In EarLevel mode the lower limit on that channel is 0.
-            if (channel == Channel.One && LevelModeCh1 == LevelMode.EarLevel) { return 0; }
-            if (channel == Channel.Two && LevelModeCh2 == LevelMode.EarLevel) { return 0; }
+            if (channel == Channel.Ch1 && LevelModeCh1 == LevelMode.EarLevel) { return 0; }
+            if (channel == Channel.Ch2 && LevelModeCh2 == LevelMode.EarLevel) { return 0; }
             return base.GetMinIntensity(channel);
         }
 
@@ -1023,8 +1023,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         protected override void UpdateMaxIntensities(Channel channel)
         {
             #region Calcullate
-            if (channel == Channel.One || channel == Channel.Stereo) { CalculateMaxIntensityChannel1(); }
-            if (channel == Channel.Two || channel == Channel.Stereo) { CalculateMaxIntensityChannel2(); }
+            if (channel == Channel.Ch1 || channel == Channel.Multi) { CalculateMaxIntensityChannel1(); }
+            if (channel == Channel.Ch2 || channel == Channel.Multi) { CalculateMaxIntensityChannel2(); }
             #endregion
         }
 
@@ -1034,9 +1034,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // the list for the current output. An input not offered on the new output is replaced
             // by the first available one. An empty list leaves the input unchanged.
             outputChannel1 = value;
-            if (AvailebelSignals(Channel.One).Any() && !AvailebelSignals(Channel.One).Contains(inputChannel1))
+            if (AvailebelSignals(Channel.Ch1).Any() && !AvailebelSignals(Channel.Ch1).Contains(inputChannel1))
             {
-                InputChannel1 = AvailebelSignals(Channel.One).Any() ? AvailebelSignals(Channel.One).First() : InputChannel.None;
+                InputChannel1 = AvailebelSignals(Channel.Ch1).Any() ? AvailebelSignals(Channel.Ch1).First() : InputChannel.None;
             }
             if (audiometer != null && audiometer.Running)
             {
@@ -1048,7 +1048,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 UpdateFilter();
 
-                UpdateMaxIntensities(Channel.One);
+                UpdateMaxIntensities(Channel.Ch1);
                 UpdateIntensictyChannel1(this.IntensityChannel1);
 
                 this.audiometer.VirtualChannel1.Mute = false;
@@ -1058,7 +1058,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // reset the score.
             if ((int)protocol.CommonSettings.DefaultIntensityWhenChangingOutput != -1000) { this.IntensityChannel1 = this.protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt(); }
             FireOutputChangedChannel1(value);
-            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.One));
+            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.Ch1));
         }
 
 
@@ -1075,9 +1075,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Ch2StartIntensity instead of the default output intensity.
             bool dt = outputChannel2 == OutputChannel.None;
 			this.outputChannel2 = value;
-            if (AvailebelSignals(Channel.Two).Any() && !AvailebelSignals(Channel.Two).Contains(inputChannel2))
+            if (AvailebelSignals(Channel.Ch2).Any() && !AvailebelSignals(Channel.Ch2).Contains(inputChannel2))
             {
-                InputChannel2 = AvailebelSignals(Channel.Two).Any() ? AvailebelSignals(Channel.Two).First() : InputChannel.None;
+                InputChannel2 = AvailebelSignals(Channel.Ch2).Any() ? AvailebelSignals(Channel.Ch2).First() : InputChannel.None;
             }
             // On a stopped audiometer only the maximum is recalculated. The hardware output, level
             // mode and filter are not written.
@@ -1089,11 +1089,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 UpdateFilter2();
 
-				UpdateMaxIntensities(Channel.Two);
+				UpdateMaxIntensities(Channel.Ch2);
 				UpdateIntensictyChannel2(this.IntensityChannel2);
 				this.audiometer.VirtualChannel2.Mute = false;
 			}
-			else { UpdateMaxIntensities(Channel.Two); }
+			else { UpdateMaxIntensities(Channel.Ch2); }
 
             if (dt)
             {
@@ -1101,7 +1101,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
             else if ((int)protocol.CommonSettings.DefaultIntensityWhenChangingOutput != -1000) { this.IntensityChannel2 = this.protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt(); }
             FireOutputChangedChannel2(value);
-            FireAvailebelInputChangedChannel2(AvailebelSignals(Channel.Two));
+            FireAvailebelInputChangedChannel2(AvailebelSignals(Channel.Ch2));
         }
 
         /// <summary>
@@ -1166,7 +1166,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // calibration check.
             if (outputChannel == OutputChannel.None)
             {
-                return mainLogic.FeatureAvailability.BaseInputs(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech, AUDCommon.Enums.Channel.Two).OrderBy(x => x).ToList();
+                return mainLogic.FeatureAvailability.BaseInputs(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech, AUDCommon.Enums.Channel.Ch2).OrderBy(x => x).ToList();
             }
             var availebelInputs = new List<InputChannel>();
             // A supported signal is offered only if the transducer is calibrated for it at exactly
@@ -1309,7 +1309,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Filters and maximum levels are applied before base.Activate.
             UpdateFilter();
             UpdateFilter2();
-            UpdateMaxIntensities(Channel.Stereo);
+            UpdateMaxIntensities(Channel.Multi);
             base.Activate();
 
             // Removing before adding keeps a single subscription when Activate runs more than
@@ -1408,7 +1408,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
             if (CurrentSpeechDataChanged != null)
             {
-                CurrentSpeechDataChanged(CurrentSpeechData(Channel.One));
+                CurrentSpeechDataChanged(CurrentSpeechData(Channel.Ch1));
             }
             if (ScoreChanged != null)
             {
@@ -1437,7 +1437,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // Stores into the speech data matching the current key. Missing data is created and
             // added to the data set.
-            currentSpeechData = CurrentSpeechData(Channel.One) ?? CreateSpeechData(Channel.One);
+            currentSpeechData = CurrentSpeechData(Channel.Ch1) ?? CreateSpeechData(Channel.Ch1);
 
             CurrentSpeechPoint.Intensity = intensictyChannel1;
             // A masked intensity is kept only when channel 2 is masking and sound was detected on
@@ -1565,7 +1565,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // New data is keyed the way CurrentSpeechData looks it up: Stereo when binaural,
             // otherwise the ear of the given channel. It is added to the data set and subscribed
             // to.
-            var speechData = new SpeechData(Binaural ? EarSide.Both : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide(), this.outputChannel1.GetEarSide(), outputChannel2.GetEarSide(), GetCurrentCh2EarSide(), THCondition, outputChannel1.GetConductionType(), outputChannel2.GetConductionType(), SpeechMeasurementType, SubMeasurementType, false);
+            var speechData = new SpeechData(Binaural ? EarSide.Both : channel == Channel.Ch1 ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide(), this.outputChannel1.GetEarSide(), outputChannel2.GetEarSide(), GetCurrentCh2EarSide(), THCondition, outputChannel1.GetConductionType(), outputChannel2.GetConductionType(), SpeechMeasurementType, SubMeasurementType, false);
             switch (speechMeasurmentType)
             {
                 case SpeechMeasurementTypes.SRT_WRS_Tone:
@@ -1586,7 +1586,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     break;
              }
             // The PTA comes from the tone test for the channel's ear.
-            speechData.PTA_AC = mainLogic.SessionManager.CurrentSession.TestDataSet.ToneDataSet.GetPTA_AC_Value(channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide());
+            speechData.PTA_AC = mainLogic.SessionManager.CurrentSession.TestDataSet.ToneDataSet.GetPTA_AC_Value(channel == Channel.Ch1 ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide());
             speechDataSet.Add(speechData);
             speechData.SpeechDataChanged += OnSpeechDataChanged;
             return speechData;
@@ -1652,7 +1652,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // The key is the ear (Stereo when binaural), channel 1's conduction for both channels,
             // the sub type, the condition and the measurement type. The first match wins, and null
             // is returned when there is none yet.
-            return speechDataSet.FirstOrDefault(toneData => toneData.EarSide == (Binaural ? EarSide.Both : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide()) &&
+            return speechDataSet.FirstOrDefault(toneData => toneData.EarSide == (Binaural ? EarSide.Both : channel == Channel.Ch1 ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide()) &&
                                toneData.Conduction == outputChannel1.GetConductionType() &&
                                toneData.SubMeasurementType == subMeasuretementType &&
                                toneData.THCondition == thCondition &&

@@ -132,7 +132,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // A power change re-evaluates extended range for both channels, because with DdB275
             // availability depends on external power.
-            CheckExtendedRangeAvailebilety(Channel.Both);
+            CheckExtendedRangeAvailebilety(Channel.Multi);
         }
 
         private void OnPatientResponse(HardwarePatientResponse response)
@@ -284,9 +284,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 }
                 // An unavailable choice is replaced by the next available one from the feature
                 // base list, so the stored output can differ from the value assigned.
-                if (!AvailebelOutputs(Channel.Channel1).Contains(value))
+                if (!AvailebelOutputs(Channel.Ch1).Contains(value))
                 {
-                    value = NextValidOutput(value, Channel.Channel1);
+                    value = NextValidOutput(value, Channel.Ch1);
                 }
                 UpdateOutputChannel1(value);
 
@@ -318,9 +318,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     return;
                 }
-                if (!AvailebelOutputs(Channel.Channel2).Contains(value))
+                if (!AvailebelOutputs(Channel.Ch2).Contains(value))
                 {
-                    value = NextValidOutput(value, Channel.Channel2);
+                    value = NextValidOutput(value, Channel.Ch2);
                 }
                 UpdateOutputChannel2(value);
 
@@ -351,9 +351,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     return;
                 }
-                if (!AvailebelSignals(Channel.Channel1).Contains(value))
+                if (!AvailebelSignals(Channel.Ch1).Contains(value))
                 {
-                    value = NextValidInput(value, Channel.Channel1);
+                    value = NextValidInput(value, Channel.Ch1);
                     Trace.WriteLine(value + " manual select input");
                 }
 
@@ -371,9 +371,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 // Validation comes before the equality check here. An unavailable value that maps
                 // to the current input is therefore a no-op without events.
-                if (!AvailebelSignals(Channel.Channel2).Contains(value))
+                if (!AvailebelSignals(Channel.Ch2).Contains(value))
                 {
-                    value = NextValidInput(value, Channel.Channel2);
+                    value = NextValidInput(value, Channel.Ch2);
                 }
 
                 if (inputChannel2 == value)
@@ -490,7 +490,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     return;
                 }
                 // States outside the available list are ignored without an event.
-                if (!availebelPresnetationStates[Channel.Channel1].Contains(value))
+                if (!availebelPresnetationStates[Channel.Ch1].Contains(value))
                 {
                     return;
                 }
@@ -612,18 +612,18 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             get
             {
-                // The step is stored as an int; 1, 2 and 5 map back to Db05, Db1 and Db5, and any
-                // other value reads as Db05.
+                // The step is stored as an int; 1, 2 and 5 map back to One_dB, Two_dB and
+                // Five_dB, and any other value reads as One_dB.
                 switch (intensityStep)
                 {
                     case 1:
-                        return IntensitySteps.Db05;
+                        return IntensitySteps.One_dB;
                     case 2:
-                        return IntensitySteps.Db1;
+                        return IntensitySteps.Two_dB;
                     case 5:
-                        return IntensitySteps.Db5;
+                        return IntensitySteps.Five_dB;
                 }
-                return IntensitySteps.Db05;
+                return IntensitySteps.One_dB;
             }
             set
             {
@@ -765,7 +765,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     SetExtendedRangeChannel2(false);
                 }
 
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Both);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Multi);
 
                 if (ExtendedRangeChanged != null)
                 {
@@ -793,9 +793,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // Skipped only before the signal tables are built. Afterwards an output without
             // signals sets the input to (InputChannel)(-1) through the setter.
-            if (availebelSignals[Channel.Channel1].Any() && !AvailebelSignals(Channel.Channel1).Contains(inputChannel1))
+            if (availebelSignals[Channel.Ch1].Any() && !AvailebelSignals(Channel.Ch1).Contains(inputChannel1))
             {
-                InputChannel1 = AvailebelSignals(Channel.Channel1).Any() ? AvailebelSignals(Channel.Channel1).First() : (InputChannel)(-1);
+                InputChannel1 = AvailebelSignals(Channel.Ch1).Any() ? AvailebelSignals(Channel.Ch1).First() : (InputChannel)(-1);
             }
 
             // Hardware is reconfigured only while running, muted throughout; otherwise Activate
@@ -816,7 +816,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // Free field under the DIN standard uses dB SPL; everything else uses dB HL.
                 LevelModeCh1 = outputChannel1.IsFreeField() && standard == Standard.Din ? LevelMode.DB_SPL : LevelMode.Db_HL;
 
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Channel1);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch1);
 
                 UpdateIntensictyChannel1(IntensityChannel1);
 
@@ -837,7 +837,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             if (AvailebelInputsCangedChannel1 != null)
             {
-                AvailebelInputsCangedChannel1(AvailebelSignals(AUDCommon.Enums.Channel.Channel1));
+                AvailebelInputsCangedChannel1(AvailebelSignals(AUDCommon.Enums.Channel.Ch1));
             }
         }
 
@@ -850,9 +850,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // Here the test is whether this output offers any signal; with none, the current input
             // stays.
-            if (AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Any() && !AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Contains(inputChannel2))
+            if (AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Any() && !AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Contains(inputChannel2))
             {
-                InputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Any() ? AvailebelSignals(AUDCommon.Enums.Channel.Channel2).First() : (InputChannel)(-1);
+                InputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Any() ? AvailebelSignals(AUDCommon.Enums.Channel.Ch2).First() : (InputChannel)(-1);
             }
 
             if (audiometer != null && audiometer.Running)
@@ -868,7 +868,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 LevelModeCh2 = outputChannel2.IsFreeField() && standard == Standard.Din ? LevelMode.DB_SPL : LevelMode.Db_HL;
 
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Channel2);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch2);
 
                 UpdateIntensictyChannel2(IntensityChannel2);
 
@@ -877,7 +877,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             else
             {
                 // Unlike channel 1, the maximum is recomputed even when not running.
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Channel2);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch2);
             }
 
             if (wasNoSignal)
@@ -896,7 +896,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             if (AvailebelInputsCangedChannel2 != null)
             {
-                AvailebelInputsCangedChannel2(AvailebelSignals(AUDCommon.Enums.Channel.Channel2));
+                AvailebelInputsCangedChannel2(AvailebelSignals(AUDCommon.Enums.Channel.Ch2));
             }
         }
 
@@ -915,9 +915,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 value = (value - value % intensityStep) + intensityStep;
             }
 
-            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Channel1))
+            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Ch1))
             {
-                value = GetMinIntensity(AUDCommon.Enums.Channel.Channel1);
+                value = GetMinIntensity(AUDCommon.Enums.Channel.Ch1);
             }
             else if (value > maxIntensityChannel1)
             {
@@ -927,7 +927,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (!extendedRangeAvailebel && outputChannel1 != OutputChannel.No_Signal)
                 {
                     intensictyChannel1 = maxIntensityChannel1 - 50;
-                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel1);
+                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch1);
                 }
                 // Automatic switch to extended range. RestrictAutomaticallyExtendedRange blocks it
                 // for channel 1 only. Setting ExtendedRange calls UpdateMaxIntensities, so the
@@ -936,9 +936,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     intensictyChannel1 = maxIntensityChannel1 - 50;
 
-                    if (intensictyChannel1 < GetMinIntensity(AUDCommon.Enums.Channel.Channel1))
+                    if (intensictyChannel1 < GetMinIntensity(AUDCommon.Enums.Channel.Ch1))
                     {
-                        intensictyChannel1 = GetMinIntensity(AUDCommon.Enums.Channel.Channel1);
+                        intensictyChannel1 = GetMinIntensity(AUDCommon.Enums.Channel.Ch1);
                     }
                     if (audiometer != null)
                     {
@@ -952,7 +952,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         if (IntensityTriesToExcisedMax != null)
                         {
-                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel1);
+                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch1);
                         }
                     }
                 }
@@ -962,7 +962,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                     if (IntensityTriesToExcisedMax != null)
                     {
-                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel1);
+                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch1);
                     }
                 }
             }
@@ -1011,7 +1011,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 intensictyChannel1 = value;
 
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel1);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch1);
                 if (audiometer != null)
                 {
                     audiometer.VirtualChannel1.Level = intensictyChannel1;
@@ -1024,7 +1024,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     audiometer.VirtualChannel1.Level = intensictyChannel1;
                 }
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel1);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch1);
             }
 
 
@@ -1046,16 +1046,16 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 value = (value - value % intensityStep) + intensityStep;
             }
 
-            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Channel2))
+            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Ch2))
             {
-                value = GetMinIntensity(AUDCommon.Enums.Channel.Channel2);
+                value = GetMinIntensity(AUDCommon.Enums.Channel.Ch2);
             }
             else if (value > maxIntensityChannel2 && outputChannel2 != OutputChannel.No_Signal)
             {
                 if (!extendedRangeAvailebel)
                 {
                     intensityChannel2 = maxIntensityChannel2 - 50;
-                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel2);
+                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch2);
                 }
                 // Unlike channel 1, RestrictAutomaticallyExtendedRange is not consulted here.
                 if (!extendedRange && activateExtendedRangeAutomatically && extendedRangeAvailebel)
@@ -1069,9 +1069,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     }
                     intensityChannel2 = maxIntensityChannel2 - 50;
 
-                    if (intensityChannel2 < GetMinIntensity(AUDCommon.Enums.Channel.Channel2))
+                    if (intensityChannel2 < GetMinIntensity(AUDCommon.Enums.Channel.Ch2))
                     {
-                        intensityChannel2 = GetMinIntensity(AUDCommon.Enums.Channel.Channel2);
+                        intensityChannel2 = GetMinIntensity(AUDCommon.Enums.Channel.Ch2);
                     }
                     if (audiometer != null)
                     {
@@ -1085,7 +1085,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         if (IntensityTriesToExcisedMax != null)
                         {
-                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel2);
+                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch2);
                         }
                     }
                 }
@@ -1095,7 +1095,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                     if (IntensityTriesToExcisedMax != null)
                     {
-                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel2);
+                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch2);
                     }
                 }
             }
@@ -1135,7 +1135,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 intensityChannel2 = value;
 
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel2);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch2);
                 if (audiometer != null)
                 {
                     audiometer.VirtualChannel2.Level = value;
@@ -1149,7 +1149,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     audiometer.VirtualChannel2.Level = value;
                 }
 
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel2);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch2);
             }
 
             if (IntensityChannel2Changed != null)
@@ -1165,7 +1165,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// </summary>
         internal void SetPresentationStateChannel2(PresentationState value)
         {
-            if (!availebelPresnetationStates[Channel.Channel2].Contains(value))
+            if (!availebelPresnetationStates[Channel.Ch2].Contains(value))
             {
                 return;
             }
@@ -1243,19 +1243,19 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // First throws when channel 1's output offers no signal; channel 2 falls back to the
             // default value. alwaysExecute is passed because the device is not running yet.
-            if (!AvailebelSignals(AUDCommon.Enums.Channel.Channel1).Contains(inputChannel1))
+            if (!AvailebelSignals(AUDCommon.Enums.Channel.Ch1).Contains(inputChannel1))
             {
-                inputChannel1 = AvailebelSignals(AUDCommon.Enums.Channel.Channel1).First();
+                inputChannel1 = AvailebelSignals(AUDCommon.Enums.Channel.Ch1).First();
             }
             UpdateInputChannel1(inputChannel1, true);
 
-            if (!AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Contains(inputChannel2))
+            if (!AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Contains(inputChannel2))
             {
-                inputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Channel2).FirstOrDefault();
+                inputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Ch2).FirstOrDefault();
             }
             UpdateInputChannel2(inputChannel2, true);
 
-            UpdateMaxIntensities(AUDCommon.Enums.Channel.Both);
+            UpdateMaxIntensities(AUDCommon.Enums.Channel.Multi);
             UpdateIntensictyChannel1(intensictyChannel1);
             UpdateIntensictyChannel2(intensityChannel2);
 
@@ -1313,10 +1313,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             var output2 = new List<OutputChannel>();
 
             availebelSignals.Clear();
-            availebelSignals.Add(AUDCommon.Enums.Channel.Channel1, new Dictionary<OutputChannel, List<InputChannel>>());
-            availebelSignals.Add(AUDCommon.Enums.Channel.Channel2, new Dictionary<OutputChannel, List<InputChannel>>());
+            availebelSignals.Add(AUDCommon.Enums.Channel.Ch1, new Dictionary<OutputChannel, List<InputChannel>>());
+            availebelSignals.Add(AUDCommon.Enums.Channel.Ch2, new Dictionary<OutputChannel, List<InputChannel>>());
             // Channel 2 always offers No_Signal; channel 1 offers it only without an audiometer.
-            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Channel2));
+            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Ch2));
 
             output2.Add(OutputChannel.No_Signal);
 
@@ -1329,118 +1329,118 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     switch (item)
                     {
                         case OutputTransducer.SR50:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RA].Count > 0)
                             {
                                 output1.Add(OutputChannel.RA);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RA].Count > 0)
                             {
                                 output2.Add(OutputChannel.RA);
                             }
                             break;
                         case OutputTransducer.BC425_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.LA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.LA].Count > 0)
                             {
                                 output1.Add(OutputChannel.LA);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.LA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.LA].Count > 0)
                             {
                                 output2.Add(OutputChannel.LA);
                             }
                             break;
                         case OutputTransducer.EarPhone_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.LB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.LB].Count > 0)
                             {
                                 output1.Add(OutputChannel.LB);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.LB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.LB].Count > 0)
                             {
                                 output2.Add(OutputChannel.LB);
                             }
                             break;
                         case OutputTransducer.EarPhone_Right:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RB].Count > 0)
                             {
                                 output1.Add(OutputChannel.RB);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RB].Count > 0)
                             {
                                 output2.Add(OutputChannel.RB);
                             }
                             break;
                         case OutputTransducer.HDA280L:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Channel1));
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Channel2));
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Ch1));
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Ch2));
                             break;
                         case OutputTransducer.HDA280R:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RA_HDA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RA_HDA].Count > 0)
                             {
                                 output1.Add(OutputChannel.RA_HDA);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RA_HDA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RA_HDA].Count > 0)
                             {
                                 output2.Add(OutputChannel.RA_HDA);
                             }
                             break;
                         // The sweep free-field transducer adds FE and FB to channel 1 only.
                         case OutputTransducer.FF_Sweep:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FE, DeterminAvailebelSignals(OutputChannel.FE, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FE].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FE, DeterminAvailebelSignals(OutputChannel.FE, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FE].Count > 0)
                             {
                                 output1.Add(OutputChannel.FE);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FB, DeterminAvailebelSignals(OutputChannel.FB, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FB, DeterminAvailebelSignals(OutputChannel.FB, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FB].Count > 0)
                             {
                                 output1.Add(OutputChannel.FB);
                             }
                             break;
                         // Phone adds BC to channel 2 only.
                         case OutputTransducer.Phone:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.BC, DeterminAvailebelSignals(OutputChannel.BC, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.BC].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.BC, DeterminAvailebelSignals(OutputChannel.BC, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.BC].Count > 0)
                             {
                                 output2.Add(OutputChannel.BC);
                             }
                             break;
                         case OutputTransducer.FF_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FL].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FL].Count > 0)
                             {
                                 output1.Add(OutputChannel.FL);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.FL].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FL].Count > 0)
                             {
                                 output2.Add(OutputChannel.FL);
                             }
                             break;
                         case OutputTransducer.FF_Right:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FR].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FR].Count > 0)
                             {
                                 output1.Add(OutputChannel.FR);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.FR].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FR].Count > 0)
                             {
                                 output2.Add(OutputChannel.FR);
                             }
@@ -1448,8 +1448,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // An extended-high headset is offered under LA or RA when no plain one
                         // was. It switches signal lookups to the alternative headset.
                         case OutputTransducer.BC425_Left_Ext:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.LA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.LA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.LA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.LA))
                             {
                                 output1.Add(OutputChannel.LA);
                                 switchHeadsetToAlternativeHeadSet = true;
@@ -1457,8 +1457,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.LA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.LA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.LA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.LA))
                             {
                                 output2.Add(OutputChannel.LA);
                                 switchHeadsetToAlternativeHeadSet = true;
@@ -1467,8 +1467,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             }
                             break;
                         case OutputTransducer.BC425_Right_Ext:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.RA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.RA))
                             {
                                 output1.Add(OutputChannel.RA);
                                 switchHeadsetToAlternativeHeadSet = true;
@@ -1476,8 +1476,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.RA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.RA))
                             {
                                 output2.Add(OutputChannel.RA);
                                 switchHeadsetToAlternativeHeadSet = true;
@@ -1501,13 +1501,13 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
             else
             {
-                availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Channel1));
+                availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Ch1));
                 output1.Add(OutputChannel.No_Signal);
             }
 
             // Sorted by enum value; this order decides which output First picks as a fallback.
-            availebelOutputs.Add(AUDCommon.Enums.Channel.Channel1, output1.OrderBy(n => n).ToList());
-            availebelOutputs.Add(AUDCommon.Enums.Channel.Channel2, output2.OrderBy(n => n).ToList());
+            availebelOutputs.Add(AUDCommon.Enums.Channel.Ch1, output1.OrderBy(n => n).ToList());
+            availebelOutputs.Add(AUDCommon.Enums.Channel.Ch2, output2.OrderBy(n => n).ToList());
         }
 
 
@@ -1515,7 +1515,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public virtual IEnumerable<InputChannel> AvailebelSignals(AUDCommon.Enums.Channel channel)
         {
             OutputChannel tempOut;
-            if (channel == AUDCommon.Enums.Channel.Channel1)
+            if (channel == AUDCommon.Enums.Channel.Ch1)
             {
 
                 // With the alternative headset in use, an air output is looked up under an
@@ -1525,7 +1525,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     (outputChannel1 == OutputChannel.RA ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.RA_HDA : OutputChannel.RA_ExtendetHight) :
                     (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel1;
 
-                if (availebelSignals[AUDCommon.Enums.Channel.Channel1].ContainsKey(tempOut))
+                if (availebelSignals[AUDCommon.Enums.Channel.Ch1].ContainsKey(tempOut))
                 {
                     return availebelSignals[channel][tempOut];
                 }
@@ -1539,7 +1539,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel2;
 
 
-            if (!availebelSignals[AUDCommon.Enums.Channel.Channel2].ContainsKey(tempOut))
+            if (!availebelSignals[AUDCommon.Enums.Channel.Ch2].ContainsKey(tempOut))
             {
                 return new List<InputChannel>();
             }
@@ -1547,10 +1547,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Channel 2 offers wave signals only while channel 1 uses a wave signal.
             if (inputChannel1.IsWave())
             {
-                return availebelSignals[AUDCommon.Enums.Channel.Channel2][tempOut];
+                return availebelSignals[AUDCommon.Enums.Channel.Ch2][tempOut];
             }
 
-            return availebelSignals[AUDCommon.Enums.Channel.Channel2][tempOut].Where(n => !n.IsWave());
+            return availebelSignals[AUDCommon.Enums.Channel.Ch2][tempOut].Where(n => !n.IsWave());
         }
 
         protected virtual List<InputChannel> DeterminAvailebelSignals(OutputChannel outputChannel, AUDCommon.Enums.Channel channel)
@@ -1620,14 +1620,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                                                       List<PresentationState> presentationStates)
         {
             availebelPresnetationStates[channel] = presentationStates;
-            if (channel == AUDCommon.Enums.Channel.Channel1)
+            if (channel == AUDCommon.Enums.Channel.Ch1)
             {
                 if (AvailebelPresentationStatesChangedChannel1 != null)
                 {
                     AvailebelPresentationStatesChangedChannel1(presentationStates);
                 }
             }
-            if (channel == AUDCommon.Enums.Channel.Channel2)
+            if (channel == AUDCommon.Enums.Channel.Ch2)
             {
                 if (AvailebelPresentationStatesChangedChannel2 != null)
                 {
@@ -1638,11 +1638,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         protected void UpdateAvailebelInputSignal(AUDCommon.Enums.Channel channel)
         {
-            if (channel == AUDCommon.Enums.Channel.Channel1 && AvailebelInputsCangedChannel1 != null)
+            if (channel == AUDCommon.Enums.Channel.Ch1 && AvailebelInputsCangedChannel1 != null)
             {
                 AvailebelInputsCangedChannel1(AvailebelSignals(channel));
             }
-            if (channel == AUDCommon.Enums.Channel.Channel2 && AvailebelInputsCangedChannel2 != null)
+            if (channel == AUDCommon.Enums.Channel.Ch2 && AvailebelInputsCangedChannel2 != null)
             {
                 AvailebelInputsCangedChannel2(AvailebelSignals(channel));
             }
@@ -2056,7 +2056,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// <summary>
         /// Prefilled with both channel keys so lookups work before DeterminAvailebelOutputs runs.
         /// </summary>
-        protected readonly Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>> availebelSignals = new Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>>() { { AUDCommon.Enums.Channel.Channel1, new Dictionary<OutputChannel, List<InputChannel>>() }, { AUDCommon.Enums.Channel.Channel2 , new Dictionary<OutputChannel, List<InputChannel>>() } };
+        protected readonly Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>> availebelSignals = new Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>>() { { AUDCommon.Enums.Channel.Ch1, new Dictionary<OutputChannel, List<InputChannel>>() }, { AUDCommon.Enums.Channel.Ch2 , new Dictionary<OutputChannel, List<InputChannel>>() } };
         protected readonly MainLogic mainLogic;
 
         protected bool activateExtendedRangeAutomatically;
@@ -2068,7 +2068,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// <summary>
         /// Channel 1 allows only Continuous and Interrupted; channel 2 also Pulse and Warble.
         /// </summary>
-        protected Dictionary<AUDCommon.Enums.Channel, List<PresentationState>> availebelPresnetationStates = new Dictionary<AUDCommon.Enums.Channel, List<PresentationState>>() { { AUDCommon.Enums.Channel.Channel1, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted } }, { AUDCommon.Enums.Channel.Channel2, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted, PresentationState.Pulse, PresentationState.Warble } } };
+        protected Dictionary<AUDCommon.Enums.Channel, List<PresentationState>> availebelPresnetationStates = new Dictionary<AUDCommon.Enums.Channel, List<PresentationState>>() { { AUDCommon.Enums.Channel.Ch1, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted } }, { AUDCommon.Enums.Channel.Ch2, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted, PresentationState.Pulse, PresentationState.Warble } } };
         protected List<PulseType> availebelPulseTypes = new List<PulseType>() { PulseType.Continuous, PulseType.SinglePulse, PulseType.MultiPulse };
         protected bool extendedRange;
         protected bool extendedRangeAvailebel;

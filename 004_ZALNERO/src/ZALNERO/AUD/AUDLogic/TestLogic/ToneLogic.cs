@@ -118,14 +118,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // A protocol output not available on this device falls back to the first available
             // one, or Unspecified when there is none.
-            if (AvailebelOutputs(Channel.Channel1).Contains(protocol.ToneSettings.OutputChannel1))
+            if (AvailebelOutputs(Channel.Ch1).Contains(protocol.ToneSettings.OutputChannel1))
                 OutputChannel1 = protocol.ToneSettings.OutputChannel1;
             else
-                OutputChannel1 = AvailebelOutputs(Channel.Channel1).Any() ? AvailebelOutputs(Channel.Channel1).First() : OutputChannel.Unspecified;
-            if (AvailebelOutputs(Channel.Channel2).Contains(protocol.ToneSettings.OutputChannel2))
+                OutputChannel1 = AvailebelOutputs(Channel.Ch1).Any() ? AvailebelOutputs(Channel.Ch1).First() : OutputChannel.Unspecified;
+            if (AvailebelOutputs(Channel.Ch2).Contains(protocol.ToneSettings.OutputChannel2))
                 OutputChannel2 = protocol.ToneSettings.OutputChannel2;
             else
-                OutputChannel2 = AvailebelOutputs(Channel.Channel2).Any() ? AvailebelOutputs(Channel.Channel2).First() : OutputChannel.Unspecified;
+                OutputChannel2 = AvailebelOutputs(Channel.Ch2).Any() ? AvailebelOutputs(Channel.Ch2).First() : OutputChannel.Unspecified;
 
             InputChannel1 = protocol.ToneSettings.InputChannel1;
             InputChannel2 = protocol.ToneSettings.InputChannel2;
@@ -188,8 +188,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (frequency == value)
                     return;
 
-                int ch1Limit = MaxIntensityForFrequency(value, Channel.Channel1);
-                int ch2Limit = MaxIntensityForFrequency(value, Channel.Channel2);
+                int ch1Limit = MaxIntensityForFrequency(value, Channel.Ch1);
+                int ch2Limit = MaxIntensityForFrequency(value, Channel.Ch2);
 
                 // In synchronous mode the frequency change is refused, with nothing changed, when
                 // a channel is above its new limit and this two-channel condition holds.
@@ -388,8 +388,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             else
                 intensity = intensity - intensity % intensityStep + intensityStep;
             // Only channel 1 limits are applied, whichever channel the value is meant for.
-            if (intensity < GetMinIntensity(Channel.Channel1))
-                intensity = GetMinIntensity(Channel.Channel1);
+            if (intensity < GetMinIntensity(Channel.Ch1))
+                intensity = GetMinIntensity(Channel.Ch1);
             else if (intensity > maxIntensityChannel1)
                 intensity = maxIntensityChannel1;
             return (int)intensity;
@@ -464,8 +464,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 else
                     value = value - value % intensityStep + intensityStep;
 
-                if (value < GetMinIntensity(Channel.Channel1))
-                    value = GetMinIntensity(Channel.Channel1);
+                if (value < GetMinIntensity(Channel.Ch1))
+                    value = GetMinIntensity(Channel.Ch1);
                 else if (value > maxIntensityChannel1)
                 {
                     // Automatic extended range swallows the request. The range is switched on and
@@ -478,11 +478,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     {
                         ExtendedRange = true;
                         if (value > maxIntensityChannel1) // if after activating extendes range the intesty was still too hight, then print an message
-                            FireIntensityTriesToExcisedMax(Channel.Channel1);
+                            FireIntensityTriesToExcisedMax(Channel.Ch1);
                         return;
                     }
                     value = maxIntensityChannel1;
-                    FireIntensityTriesToExcisedMax(Channel.Channel1);
+                    FireIntensityTriesToExcisedMax(Channel.Ch1);
                 }
 
                 // In synchronous mode channel 2 follows channel 1 by the same delta. Channel 1 is
@@ -491,8 +491,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (sycronMode && outputChannel2 != OutputChannel.NoOutput)
                 {
                     int delta = value - intensictyChannel1;
-                    if (intensityChannel2 + delta < GetMinIntensity(Channel.Channel2))
-                        value = value - (delta - (GetMinIntensity(Channel.Channel2) - intensityChannel2));
+                    if (intensityChannel2 + delta < GetMinIntensity(Channel.Ch2))
+                        value = value - (delta - (GetMinIntensity(Channel.Ch2) - intensityChannel2));
                     else if (intensityChannel2 + delta > maxIntensityChannel2)
                         value = value - (delta - (maxIntensityChannel2 - intensityChannel2));
                     // The delta is recomputed after the limiting and before the base setter
@@ -517,8 +517,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 else
                     value = value - value % intensityStep + intensityStep;
 
-                if (value < GetMinIntensity(Channel.Channel2))
-                    value = GetMinIntensity(Channel.Channel2);
+                if (value < GetMinIntensity(Channel.Ch2))
+                    value = GetMinIntensity(Channel.Ch2);
                 else if (value > maxIntensityChannel2)
                 {
                     // Unlike channel 1, restrictAutomaticallyExtendedRange is not consulted, and
@@ -531,7 +531,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         return;
                     }
                     value = maxIntensityChannel2;
-                    FireIntensityTriesToExcisedMax(Channel.Channel2);
+                    FireIntensityTriesToExcisedMax(Channel.Ch2);
                 }
 
                 base.IntensityChannel2 = value;
@@ -591,7 +591,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             throw new ArgumentOutOfRangeException();
                     }
 
-                    OutputChannel2 = availebelOutputs[Channel.Channel2].Contains(boneMasking) ? boneMasking : OutputChannel.NoOutput;
+                    OutputChannel2 = availebelOutputs[Channel.Ch2].Contains(boneMasking) ? boneMasking : OutputChannel.NoOutput;
                 }
                 else
                     OutputChannel2 = value.GetOppesiteOutputChannel();                
@@ -606,13 +606,13 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // An unavailable output is replaced by the next valid one. High-frequency
                 // availability is recalculated with the output actually stored.
-                if (availebelOutputs[Channel.Channel2].Contains(value))
+                if (availebelOutputs[Channel.Ch2].Contains(value))
                 {
                     UpdateHighFrequencyAvailability(outputChannel1, value);
                     base.OutputChannel2 = value;
                 }
                 else
-                    base.OutputChannel2 = NextValidOutput(value, Channel.Channel2);
+                    base.OutputChannel2 = NextValidOutput(value, Channel.Ch2);
 
                 UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
             }
@@ -630,7 +630,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 base.InputChannel1 = value;
                 UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
 
-                UpdateMaxIntensities(Channel.Channel1);
+                UpdateMaxIntensities(Channel.Ch1);
                 UpdateIntensictyChannel1(intensictyChannel1);
                 if (audiometer != null && audiometer.Running)
                     audiometer.VirtualChannel1.Mute = false;
@@ -644,10 +644,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // An unavailable Ext request falls back to the first signal of the current output.
                 // If the list is empty, FirstOrDefault yields the enum's default value. Other
                 // unavailable requests are ignored.
-                if (!availebelSignals[Channel.Channel2][outputChannel2].Contains(value))
+                if (!availebelSignals[Channel.Ch2][outputChannel2].Contains(value))
                 {
                     if (value == InputChannel.Ext)
-                        value = availebelSignals[Channel.Channel2][outputChannel2].FirstOrDefault();
+                        value = availebelSignals[Channel.Ch2][outputChannel2].FirstOrDefault();
                     else
                         return;
                     if (value == InputChannel.NoInputChannel)
@@ -657,7 +657,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (audiometer != null && audiometer.Running)
                     audiometer.VirtualChannel2.Mute = true;
                 base.InputChannel2 = value;
-                UpdateMaxIntensities(Channel.Channel2);
+                UpdateMaxIntensities(Channel.Ch2);
                 UpdateIntensictyChannel2(intensityChannel2);
 
                 // A noise signal makes channel 2 a masker. The IsChannel2Masking override refuses
@@ -699,7 +699,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Up to 8000 Hz the floor is a fixed -10 dB. Above it the hardware minimum captured in
             // UpdateMaxIntensities is used. The current frequency field decides, not the frequency
             // being asked about.
-            return frequency <= 8000 ? -10 : (channel == Channel.Channel1 ? minLevelChannel1 : softHighFrequency);
+            return frequency <= 8000 ? -10 : (channel == Channel.Ch1 ? minLevelChannel1 : softHighFrequency);
         }
 
         public override void Activate()
@@ -726,7 +726,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // With no output, channel 2 base inputs are returned whatever the channel argument is.
             if (outputChannel == OutputChannel.NoOutput)
-                return mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, Channel.Channel2).ToList();
+                return mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, Channel.Ch2).ToList();
 
             foreach (var audiomterSignal in audiometer.SupportedSignals)
             {
@@ -777,7 +777,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Ext))
                             break;
                         // External input is never offered on channel 1.
-                        if (channel == Channel.Channel1)
+                        if (channel == Channel.Ch1)
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.ExternalInput, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
@@ -811,7 +811,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         protected override void UpdateMaxIntensities(Channel channel)
         {
-            if (channel.IsOneOf(Channel.Channel1, Channel.Multi))
+            if (channel.IsOneOf(Channel.Ch1, Channel.Multi))
             {
                 if (audiometer != null)
                     minLevelChannel1 = (int)audiometer.VirtualChannel1.HardwareChannel1.MinLevel;
@@ -830,7 +830,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         MaxIntensitiesChannel1 = new List<int> { AvailebelFrequencies.First(), AvailebelFrequencies.Last() }.Select(freq => new MaxLevelItem(audiometer.VirtualChannel1.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel1() != ExtendedRangeMode.NoExtendedRange ? 0 : 20), freq));
                 }
 
-                maxIntensityChannel1 = MaxIntensityForFrequency(frequency, Channel.Channel1);
+                maxIntensityChannel1 = MaxIntensityForFrequency(frequency, Channel.Ch1);
                 if (jumpStrategy != null)
                 {
                     // Jump limits follow the first and last entries of the max-level table.
@@ -838,7 +838,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     Frequency = Frequency; // update the frequency to make sure it's not out of bounds.
                 }
             }
-            if (channel.IsOneOf(Channel.Channel2, Channel.Multi))
+            if (channel.IsOneOf(Channel.Ch2, Channel.Multi))
             {
                 if (audiometer != null)
                     softHighFrequency = (int)audiometer.VirtualChannel2.HardwareChannel1.MinLevel;
@@ -857,7 +857,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         MaxIntensitiesChannel2 = new List<int> { 125, 8000, 16000 }.Select(freq => new MaxLevelItem(level, freq));
                     }
                 }
-                maxIntensityChannel2 = MaxIntensityForFrequency(frequency, Channel.Channel2);
+                maxIntensityChannel2 = MaxIntensityForFrequency(frequency, Channel.Ch2);
             }
         }
 
@@ -995,7 +995,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             MaxLevelItem item = null, lastItem = null;
 
-            foreach (MaxLevelItem lvlItem in channel == Channel.Channel1 ? MaxIntensitiesChannel1 : MaxIntensitiesChannel2)
+            foreach (MaxLevelItem lvlItem in channel == Channel.Ch1 ? MaxIntensitiesChannel1 : MaxIntensitiesChannel2)
             {
                 lastItem = item;
                 item = lvlItem;

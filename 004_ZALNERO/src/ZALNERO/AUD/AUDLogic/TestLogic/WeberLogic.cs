@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZALNERO.AUD.AUDCommon.Enums;
+using ZALNERO.AUD.AUDData;
+using ZALNERO.AUD.AUDData.DataSets;
 using ZALNERO.AUD.AUDLogic.Properties;
 using ZALNERO.AUD.SettingsData;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
@@ -33,7 +35,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             InputChannel2 = InputChannel.None;
 
             // An empty list leaves the right channel with no presentation states to choose from.
-            availebelPresnetationStates[Channel.Right] = new List<PresentationState>();
+            availebelPresnetationStates[Channel.Ch2] = new List<PresentationState>();
         }
 
         #region Overided properties
@@ -136,7 +138,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public override IEnumerable<OutputChannel> AvailebelOutputs( Channel channel )
         {
             // Every channel other than Left gets BIAP_3_40.
-            if ( channel == Channel.Left )
+            if ( channel == Channel.Ch1 )
                 yield return OutputChannel.BIAP_1_2_40;
             else
                 yield return OutputChannel.BIAP_3_40;
@@ -153,7 +155,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // Only Left yields a signal. Any other channel gets an empty sequence, so channel 2
             // has no selectable input.
-            if ( channel == Channel.Left )
+            if ( channel == Channel.Ch1 )
                 yield return InputChannel.Signal_1;
         }
 
@@ -166,6 +168,21 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// Stores current frequency in results, if 'jump' is false - current frequency stays.
         /// </summary>
         /// <param name="jump">A value indicating whether current frequency stays ot is changed after store.</param>
-        public void Store( bool jump ) {}
+        public void Store( bool jump )
+        {
+            // The point goes into the session's Weber curve, which is created on the first store.
+            // It is stored at the frequency it was heard at, before the jump.
+            WeberDataSet weberDataSet = mainLogic.SessionManager.CurrentSession.TestDataSet.WeberDataSet;
+            WeberData weberData = weberDataSet.FirstOrDefault();
+            if ( weberData == null )
+            {
+                weberData = new WeberData( false );
+                weberDataSet.Add( weberData );
+            }
+            weberData.AddThreshold( new WeberPoint( (int)Frequency, IntensityChannel1, ThresholdStatus.Heard, InputChannel1.GetAsInputType() ) );
+
+            if ( jump )
+                Frequency = jumpStrategy.GetStoreFrequency( frequency );
+        }
     }
 }
