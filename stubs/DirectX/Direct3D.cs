@@ -11,18 +11,15 @@ namespace Microsoft.DirectX.Direct3D
 {
     public enum PrimitiveType
     {
-        PointList = 1,
         LineList = 2,
         LineStrip = 3,
         TriangleList = 4,
-        TriangleStrip = 5,
-        TriangleFan = 6
+        TriangleStrip = 5
     }
 
     [Flags]
     public enum VertexFormats
     {
-        None = 0,
         Position = 0x002,
         Diffuse = 0x040
     }
@@ -61,9 +58,7 @@ namespace Microsoft.DirectX.Direct3D
 
     public enum DeviceType
     {
-        Hardware = 1,
-        Reference = 2,
-        Software = 3
+        Hardware = 1
     }
 
     [Flags]
@@ -77,9 +72,7 @@ namespace Microsoft.DirectX.Direct3D
     [Flags]
     public enum ClearFlags
     {
-        Target = 1,
-        ZBuffer = 2,
-        Stencil = 4
+        Target = 1
     }
 
     public enum BackBufferType
@@ -89,38 +82,30 @@ namespace Microsoft.DirectX.Direct3D
 
     public enum SwapEffect
     {
-        Discard = 1,
-        Flip = 2,
-        Copy = 3
+        Discard = 1
     }
 
     [Flags]
     public enum Usage
     {
         None = 0,
-        WriteOnly = 0x08,
-        Dynamic = 0x200
+        WriteOnly = 0x08
     }
 
     public enum Pool
     {
-        Default = 0,
-        Managed = 1,
-        SystemMemory = 2
+        Managed = 1
     }
 
     [Flags]
     public enum LockFlags
     {
-        None = 0,
-        Discard = 0x2000,
-        NoOverwrite = 0x1000
+        None = 0
     }
 
     [Flags]
     public enum SpriteFlags
     {
-        None = 0,
         AlphaBlend = 0x10,
         SortTexture = 0x100
     }
@@ -128,8 +113,6 @@ namespace Microsoft.DirectX.Direct3D
     [Flags]
     public enum DrawTextFormat
     {
-        Top = 0x0,
-        Left = 0x0,
         Center = 0x1,
         Right = 0x2,
         VerticalCenter = 0x4,
@@ -139,17 +122,13 @@ namespace Microsoft.DirectX.Direct3D
 
     public enum Blend
     {
-        Zero = 1,
-        One = 2,
         SourceAlpha = 5,
         InvSourceAlpha = 6
     }
 
     public enum Cull
     {
-        None = 1,
-        Clockwise = 2,
-        CounterClockwise = 3
+        None = 1
     }
 
     public class GraphicsException : DirectXException
@@ -193,9 +172,6 @@ namespace Microsoft.DirectX.Direct3D
     {
         public bool Windowed;
         public SwapEffect SwapEffect;
-        public int BackBufferWidth;
-        public int BackBufferHeight;
-        public bool EnableAutoDepthStencil;
     }
 
     public class RenderStates
@@ -207,7 +183,6 @@ namespace Microsoft.DirectX.Direct3D
         public Cull CullMode;
         public bool Lighting;
         public bool ZBufferEnable;
-        public bool MultiSampleAntiAlias;
     }
 
     public class Transforms
