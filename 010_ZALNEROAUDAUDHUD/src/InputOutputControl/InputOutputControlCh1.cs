@@ -45,7 +45,7 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             onlyShowOnMouseOver = true;
             // -1 is not a named InputChannel value, so it marks "no input selected yet" until the
             // first valid change arrives.
-            currentInputChannel = unchecked((InputChannel)-1);
+            currentInputChannel = unchecked((InputChannel)(-1));
             // The transparent back color set in the designer needs SupportsTransparentBackColor.
             // Double buffering is turned on to reduce flicker during repaint.
             this.SetStyle(
@@ -69,8 +69,8 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             // The available tags must be built before the current channels are applied, because
             // the channel-changed handlers look up existing labels. The protocol goes last so
             // hiding applies to the finished tags.
-            this.OnAvailableOutputsChanged(this.testLogic.AvailebelOutputs(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1));
-            this.OnAvailableInputsChanged(this.testLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1));
+            this.OnAvailableOutputsChanged(this.testLogic.AvailebelOutputs(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1));
+            this.OnAvailableInputsChanged(this.testLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1));
             this.OnOutputChannelChanged(this.testLogic.OutputChannel1);
             this.OnInputChannelChanged(this.testLogic.InputChannel1);
             this.OnCurrentProtocolChanged(this.testLogic.Protocol);
@@ -135,7 +135,7 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             }
             // Clears the old highlight. Its text follows the current visibility, so a deselected
             // tag disappears if the labels are hidden.
-            if (currentInputChannel != unchecked((InputChannel)-1) && inputLabels.ContainsKey(currentInputChannel))
+            if (currentInputChannel != unchecked((InputChannel)(-1)) && inputLabels.ContainsKey(currentInputChannel))
             {
                 inputLabels[currentInputChannel].BackColor = Color.Transparent;
                 inputLabels[currentInputChannel].ForeColor = labelsVisible
