@@ -161,7 +161,7 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             {
                 throw new ArgumentException(outputChannel + "is not available outputChannel");
             }
-            if (this.currentOutputChannel != OutputChannel.None &&
+            if (this.currentOutputChannel != OutputChannel.Undefined &&
                 outputLabels.ContainsKey(this.currentOutputChannel))
             {
                 outputLabels[this.currentOutputChannel].BackColor = Color.Transparent;

@@ -290,8 +290,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // These inputs are defaults used before any protocol is applied.
             // OnCurrentProtocolChanged below replaces them when the protocol's inputs are
             // available.
-            inputChannel1 = InputChannel.External;
-            inputChannel2 = InputChannel.Internal;
+            inputChannel1 = InputChannel.CD1;
+            inputChannel2 = InputChannel.Mic1;
             CurrentProtocolChanged += OnCurrentProtocolChanged;
             speechDataSet = mainLogic.SessionManager.CurrentSession.TestDataSet.SpeechDataSet;
             // Removal events update the cached speech data references.
@@ -545,9 +545,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // When switching into HDA200_Ipsi, Bone_Fp or Bone_RightMasking, the output in use
                 // before is kept in devOutputChannel. Moving between these three leaves it
                 // untouched.
-                if (value == OutputChannel.HDA200_Ipsi || value == OutputChannel.Bone_Fp || value == OutputChannel.Bone_RightMasking)
+                if (value == OutputChannel.HF_HLS_Sockets || value == OutputChannel.Bone || value == OutputChannel.Insert_Mask)
                 {
-                    if (this.outputChannel1 != OutputChannel.HDA200_Ipsi && this.outputChannel1 != OutputChannel.Bone_Fp && this.outputChannel1 != OutputChannel.Bone_RightMasking)
+                    if (this.outputChannel1 != OutputChannel.HF_HLS_Sockets && this.outputChannel1 != OutputChannel.Bone && this.outputChannel1 != OutputChannel.Insert_Mask)
                     {
                         this.devOutputChannel = this.outputChannel1;
                     }
@@ -558,7 +558,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 				// When Ch2OppositeCh1Output is on and channel 2 is in use, channel 2 follows
 				// channel 1. base.OutputChannel1 is set first in both branches, so outputChannel1
 				// already holds the new value for the bone check.
-				if (this.outputChannel2 == OutputChannel.None || !this.protocol.CommonSettings.Ch2OppositeCh1Output)
+				if (this.outputChannel2 == OutputChannel.Off || !this.protocol.CommonSettings.Ch2OppositeCh1Output)
 				{
 					base.OutputChannel1 = value;
 				}
@@ -574,20 +574,20 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 						OutputChannel masker;
 						switch (protocol.CommonSettings.BoneMaskingOutput)
 						{
-                            case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Headphone:
-								masker = OutputChannel.Headphone;
+                            case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Both:
+								masker = OutputChannel.AudiometricHeadPhones;
 								break;
-							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.LeftRightBone:
+							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Ipsilateral:
                                 masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Bone_Left : OutputChannel.Bone_Right;
 								break;
-							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.LeftRightHeadphone:
-                                masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Headphone_Left : OutputChannel.Headphone_Right;
+							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Contralateral:
+                                masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Left : OutputChannel.Right;
 								break;
 							default:
 								// Any BoneMasking value not handled above throws.
 								throw new ArgumentOutOfRangeException();
 						}
-						OutputChannel2 = (availebelOutputs[Channel.Ch2].Contains(masker)) ? masker : OutputChannel.None;
+						OutputChannel2 = (availebelOutputs[Channel.Ch2].Contains(masker)) ? masker : OutputChannel.Off;
 					}
 					else { OutputChannel2 = value.GetOppesiteOutputChannel(); }
 				}
@@ -630,32 +630,32 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     switch (inputChannel1)
                     {
-                        case InputChannel.SpeechWave:
-                        case InputChannel.SpeechWaveLeft:
+                        case InputChannel.Wavefile:
+                        case InputChannel.Wavefile2:
                             InputChannel1 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-    ? InputChannel.SpeechWaveLeft
-    : InputChannel.SpeechWaveRight;
+    ? InputChannel.Wavefile2
+    : InputChannel.Wavefile1;
                             break;
-                        case InputChannel.SpeechWaveRight:
+                        case InputChannel.Wavefile1:
                             InputChannel1 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveRight
-                                : InputChannel.SpeechWaveLeft;
+                                ? InputChannel.Wavefile1
+                                : InputChannel.Wavefile2;
                             break;
                     }
                     // Same mapping for channel 2. InputChannel2 rejects a wave input unless
                     // channel 1 is a wave input.
                     switch (inputChannel2)
                     {
-                        case InputChannel.SpeechWave:
-                        case InputChannel.SpeechWaveLeft:
+                        case InputChannel.Wavefile:
+                        case InputChannel.Wavefile2:
                             InputChannel2 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-    ? InputChannel.SpeechWaveLeft
-    : InputChannel.SpeechWaveRight;
+    ? InputChannel.Wavefile2
+    : InputChannel.Wavefile1;
                             break;
-                        case InputChannel.SpeechWaveRight:
+                        case InputChannel.Wavefile1:
                             InputChannel2 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveRight
-                                : InputChannel.SpeechWaveLeft;
+                                ? InputChannel.Wavefile1
+                                : InputChannel.Wavefile2;
                             break;
                     }
                 }
@@ -682,16 +682,16 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     switch (value)
                     {
-                        case InputChannel.SpeechWave:
-                        case InputChannel.SpeechWaveLeft:
+                        case InputChannel.Wavefile:
+                        case InputChannel.Wavefile2:
                             value = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveLeft
-                                : InputChannel.SpeechWaveRight;
+                                ? InputChannel.Wavefile2
+                                : InputChannel.Wavefile1;
                             break;
-                        case InputChannel.SpeechWaveRight:
+                        case InputChannel.Wavefile1:
                             value = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveRight
-                                : InputChannel.SpeechWaveLeft;
+                                ? InputChannel.Wavefile1
+                                : InputChannel.Wavefile2;
                             break;
                     }
                 }
@@ -734,7 +734,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     // Noise.
                     if (!value.IsWave() && inputChannel2.IsWave())
                     {
-                        InputChannel2 = InputChannel.Noise;
+                        InputChannel2 = InputChannel.WN;
                     }
                     UpdateAvailebelInputSignal(Channel.Ch2);
                 }
@@ -752,8 +752,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // available list.
             switch (this.InputChannel1)
             {
-                case InputChannel.External:
-                case InputChannel.Internal:
+                case InputChannel.CD1:
+                case InputChannel.Mic1:
                 case InputChannel.Tone:
                     if (AvailebelPresentationStates(Channel.Ch1).Contains(PresentationState.InternaOnChannel1))
                     { 
@@ -902,7 +902,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // shortened so that channel 2 stays within its range. Example: channel 1 at 50,
                 // channel 2 at 10, channel 2 minimum 0, request 30. The diff is -20, which would
                 // take channel 2 to -10, so channel 1 becomes 40 and channel 2 becomes 0.
-                if (syncronMode && outputChannel2 != OutputChannel.None)
+                if (syncronMode && outputChannel2 != OutputChannel.Off)
                 {
                     var diff = value - intensictyChannel1;
                     if (intensityChannel2 + diff < GetMinIntensity(Channel.Ch2))
@@ -1036,7 +1036,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             outputChannel1 = value;
             if (AvailebelSignals(Channel.Ch1).Any() && !AvailebelSignals(Channel.Ch1).Contains(inputChannel1))
             {
-                InputChannel1 = AvailebelSignals(Channel.Ch1).Any() ? AvailebelSignals(Channel.Ch1).First() : InputChannel.None;
+                InputChannel1 = AvailebelSignals(Channel.Ch1).Any() ? AvailebelSignals(Channel.Ch1).First() : InputChannel.Undefined;
             }
             if (audiometer != null && audiometer.Running)
             {
@@ -1044,7 +1044,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 this.audiometer.VirtualChannel1.HardwareChannel1.Output = value.GetAsOutputTransducer(this.GetSwitchHeadsetToAlternativeHeadSet() ? GetAlternativeHighFrequencyHeadset() : OutputTransducer.Diffuse);
                 // EarLevel is used only for free-field outputs under ISO8253. Every other case
                 // uses TLLevel.
-                this.LevelModeCh1 = this.outputChannel1.IsFreeField() && this.standard == Standard.ISO8253 ? LevelMode.EarLevel : LevelMode.TLLevel;
+                this.LevelModeCh1 = this.outputChannel1.IsFreeField() && this.standard == Standard.Ice ? LevelMode.EarLevel : LevelMode.TLLevel;
 
                 UpdateFilter();
 
@@ -1073,11 +1073,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 		protected override void UpdateOutputChannel2(OutputChannel value) {
             // Records whether channel 2 was off. Turning it on from None starts at
             // Ch2StartIntensity instead of the default output intensity.
-            bool dt = outputChannel2 == OutputChannel.None;
+            bool dt = outputChannel2 == OutputChannel.Off;
 			this.outputChannel2 = value;
             if (AvailebelSignals(Channel.Ch2).Any() && !AvailebelSignals(Channel.Ch2).Contains(inputChannel2))
             {
-                InputChannel2 = AvailebelSignals(Channel.Ch2).Any() ? AvailebelSignals(Channel.Ch2).First() : InputChannel.None;
+                InputChannel2 = AvailebelSignals(Channel.Ch2).Any() ? AvailebelSignals(Channel.Ch2).First() : InputChannel.Undefined;
             }
             // On a stopped audiometer only the maximum is recalculated. The hardware output, level
             // mode and filter are not written.
@@ -1085,7 +1085,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                 audiometer.VirtualChannel2.Mute = true;
                                 this.audiometer.VirtualChannel2.HardwareChannel1.Output = value.GetAsOutputTransducer(this.GetSwitchHeadsetToAlternativeHeadSet() ? GetAlternativeHighFrequencyHeadset() : OutputTransducer.Diffuse);
-					this.LevelModeCh2 = this.outputChannel2.IsFreeField() && this.standard == Standard.ISO8253 ? LevelMode.EarLevel : LevelMode.TLLevel;
+					this.LevelModeCh2 = this.outputChannel2.IsFreeField() && this.standard == Standard.Ice ? LevelMode.EarLevel : LevelMode.TLLevel;
 
                 UpdateFilter2();
 
@@ -1164,7 +1164,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             if (audiometer == null) { return new List<InputChannel>(); }
             // With no output, the base inputs of channel 2 are returned sorted, without any
             // calibration check.
-            if (outputChannel == OutputChannel.None)
+            if (outputChannel == OutputChannel.Off)
             {
                 return mainLogic.FeatureAvailability.BaseInputs(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech, AUDCommon.Enums.Channel.Ch2).OrderBy(x => x).ToList();
             }
@@ -1197,7 +1197,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                                     {
                                         availebelFrequencies = new List<int>();
                                     }
-                                    if (availebelFrequencies.Count() == 1 || outputChannel== OutputChannel.None) { availebelInputs.Add(InputChannel.SpeechNoise); }
+                                    if (availebelFrequencies.Count() == 1 || outputChannel== OutputChannel.Off) { availebelInputs.Add(InputChannel.SN); }
                                 }
                             }
                         }
@@ -1212,7 +1212,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies2 = new List<int>();
                         }
-                        if (availebelFrequencies2.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.Noise); }
+                        if (availebelFrequencies2.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.WN); }
                         break;
                     case ZenveNo.GeneralHardware.Audiometer.SignalType.ExternalSignalIpsilateral:
                         IEnumerable<int> availebelFrequencies5;
@@ -1224,7 +1224,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies5 = new List<int>();
                         }
-                        if (availebelFrequencies5.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.ExternalSignalIpsi); }
+                        if (availebelFrequencies5.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.CD2); }
                         break;
                     case SignalType.ExternalSignalContralateral:
                         IEnumerable<int> availebelFrequencies6;
@@ -1236,7 +1236,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies6 = new List<int>();
                         }
-                        if (availebelFrequencies6.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.ExternalSignalContra); }
+                        if (availebelFrequencies6.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Mic2); }
                         break;
                     case ZenveNo.GeneralHardware.Audiometer.SignalType.ExternalPulseSwitch:
                         IEnumerable<int> availebelFrequencies4;
@@ -1248,7 +1248,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies4 = new List<int>();
                         }
-                        if (availebelFrequencies4.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.External); }
+                        if (availebelFrequencies4.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.CD1); }
                         break;
                     case ZenveNo.GeneralHardware.Audiometer.SignalType.InternalPulseSwitch:
                         IEnumerable<int> availebelFrequencies13;
@@ -1260,7 +1260,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies13 = new List<int>();
                         }
-                        if (availebelFrequencies13.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.Internal); }
+                        if (availebelFrequencies13.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Mic1); }
                         break;
                     case SignalType.SpeechWaveRight:
                         IEnumerable<int> availebelFrequencies9;
@@ -1272,7 +1272,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies9 = new List<int>();
                         }
-                        if (availebelFrequencies9.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.SpeechWaveRight); }
+                        if (availebelFrequencies9.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Wavefile1); }
                         break;
                     case SignalType.SpeechWaveLeft:
                         IEnumerable<int> availebelFrequencies10;
@@ -1284,7 +1284,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies10 = new List<int>();
                         }
-                        if (availebelFrequencies10.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.SpeechWaveLeft); }
+                        if (availebelFrequencies10.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Wavefile2); }
                         break;
 
                     default:
@@ -1681,7 +1681,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // A channel 2 set to None uses 120.
             var newValue = 120;
-            if (outputChannel2 != OutputChannel.None)
+            if (outputChannel2 != OutputChannel.Off)
             {
                 newValue = audiometer == null ? 120 : (int)audiometer.VirtualChannel2.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel2() != ZenveNo.GeneralHardware.Audiometer.ExtendedRangeMode.NoExtendedRange ? 0 : 20);
             }

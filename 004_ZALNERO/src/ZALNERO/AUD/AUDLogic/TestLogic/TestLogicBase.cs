@@ -294,7 +294,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // protocol asks for it, channel 1 is not bone and channel 2 is active. The other
                 // is whenever one channel is air and the other bone. The two setters can call each
                 // other; the equality checks at their top end the chain once both agree.
-                if ((!outputChannel1.IsBone() && outputChannel2 != OutputChannel.No_Signal && protocol.CommonSettings.Ch2OppositeCh1Output) ||
+                if ((!outputChannel1.IsBone() && outputChannel2 != OutputChannel.Off && protocol.CommonSettings.Ch2OppositeCh1Output) ||
                     (outputChannel1.GetConductionType() == ConductionTypes.Air &&
                      outputChannel2.GetConductionType() == ConductionTypes.Bone) ||
                     (outputChannel1.GetConductionType() == ConductionTypes.Bone &&
@@ -328,10 +328,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // RA or LA on one channel with RB or LB on the other moves channel 1 to the
                 // opposite of channel 2.
-                if ((outputChannel1 == OutputChannel.RA || outputChannel1 == OutputChannel.LA) &&
-                    (outputChannel2 == OutputChannel.RB || outputChannel2 == OutputChannel.LB) ||
-                    (outputChannel1 == OutputChannel.RB || outputChannel1 == OutputChannel.LB) &&
-                    (outputChannel2 == OutputChannel.RA || outputChannel2 == OutputChannel.LA))
+                if ((outputChannel1 == OutputChannel.Right || outputChannel1 == OutputChannel.Left) &&
+                    (outputChannel2 == OutputChannel.Bone_Right || outputChannel2 == OutputChannel.Bone_Left) ||
+                    (outputChannel1 == OutputChannel.Bone_Right || outputChannel1 == OutputChannel.Bone_Left) &&
+                    (outputChannel2 == OutputChannel.Right || outputChannel2 == OutputChannel.Left))
                 {
                     OutputChannel1 = outputChannel2.GetOppesiteOutputChannel();
                 }
@@ -722,7 +722,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         SetExtendedRangeChannel1(true);
                     }
-                    if (outputChannel2 != OutputChannel.No_Signal)
+                    if (outputChannel2 != OutputChannel.Off)
                     {
                         if (intensityChannel2 >= maxIntensityChannel2 - 50)
                         {
@@ -814,7 +814,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 }
 
                 // Free field under the DIN standard uses dB SPL; everything else uses dB HL.
-                LevelModeCh1 = outputChannel1.IsFreeField() && standard == Standard.Din ? LevelMode.DB_SPL : LevelMode.Db_HL;
+                LevelModeCh1 = outputChannel1.IsFreeField() && standard == Standard.Ansi ? LevelMode.DB_SPL : LevelMode.Db_HL;
 
                 UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch1);
 
@@ -845,7 +845,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // Captured before assignment. Turning channel 2 on from No_Signal starts at
             // Ch2StartIntensity, which takes precedence over the default-on-output-change setting.
-            bool wasNoSignal = outputChannel2 == OutputChannel.No_Signal;
+            bool wasNoSignal = outputChannel2 == OutputChannel.Off;
             outputChannel2 = value;
 
             // Here the test is whether this output offers any signal; with none, the current input
@@ -866,7 +866,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     switchControlInterface.SetSwitch(ArmstongSwitch.AR1, outputChannel1.IsFreeField() || outputChannel2.IsFreeField());
                 }
 
-                LevelModeCh2 = outputChannel2.IsFreeField() && standard == Standard.Din ? LevelMode.DB_SPL : LevelMode.Db_HL;
+                LevelModeCh2 = outputChannel2.IsFreeField() && standard == Standard.Ansi ? LevelMode.DB_SPL : LevelMode.Db_HL;
 
                 UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch2);
 
@@ -924,7 +924,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // Parking at maxIntensityChannel1 - 50 puts a Cut-mode channel inside the band
                 // where CheckExtendedRangeAvailebilety reports extended range as available. The
                 // automatic switch below can then act in the same call.
-                if (!extendedRangeAvailebel && outputChannel1 != OutputChannel.No_Signal)
+                if (!extendedRangeAvailebel && outputChannel1 != OutputChannel.Off)
                 {
                     intensictyChannel1 = maxIntensityChannel1 - 50;
                     CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch1);
@@ -1050,7 +1050,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 value = GetMinIntensity(AUDCommon.Enums.Channel.Ch2);
             }
-            else if (value > maxIntensityChannel2 && outputChannel2 != OutputChannel.No_Signal)
+            else if (value > maxIntensityChannel2 && outputChannel2 != OutputChannel.Off)
             {
                 if (!extendedRangeAvailebel)
                 {
@@ -1063,7 +1063,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     // This branch is reached only with an active output, so the request is
                     // replaced by the stored intensity. The step that switches extended range on
                     // therefore keeps the stored level instead of moving to the request.
-                    if (outputChannel2 != OutputChannel.No_Signal)
+                    if (outputChannel2 != OutputChannel.Off)
                     {
                         value = intensityChannel2;
                     }
@@ -1316,9 +1316,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             availebelSignals.Add(AUDCommon.Enums.Channel.Ch1, new Dictionary<OutputChannel, List<InputChannel>>());
             availebelSignals.Add(AUDCommon.Enums.Channel.Ch2, new Dictionary<OutputChannel, List<InputChannel>>());
             // Channel 2 always offers No_Signal; channel 1 offers it only without an audiometer.
-            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Ch2));
+            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Off, DeterminAvailebelSignals(OutputChannel.Off, AUDCommon.Enums.Channel.Ch2));
 
-            output2.Add(OutputChannel.No_Signal);
+            output2.Add(OutputChannel.Off);
 
             if (audiometer != null)
             {
@@ -1329,157 +1329,157 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     switch (item)
                     {
                         case OutputTransducer.SR50:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Right, DeterminAvailebelSignals(OutputChannel.Right, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Right].Count > 0)
                             {
-                                output1.Add(OutputChannel.RA);
+                                output1.Add(OutputChannel.Right);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Right, DeterminAvailebelSignals(OutputChannel.Right, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Right].Count > 0)
                             {
-                                output2.Add(OutputChannel.RA);
+                                output2.Add(OutputChannel.Right);
                             }
                             break;
                         case OutputTransducer.BC425_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.LA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Left, DeterminAvailebelSignals(OutputChannel.Left, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Left].Count > 0)
                             {
-                                output1.Add(OutputChannel.LA);
+                                output1.Add(OutputChannel.Left);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.LA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Left, DeterminAvailebelSignals(OutputChannel.Left, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Left].Count > 0)
                             {
-                                output2.Add(OutputChannel.LA);
+                                output2.Add(OutputChannel.Left);
                             }
                             break;
                         case OutputTransducer.EarPhone_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.LB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Bone_Left, DeterminAvailebelSignals(OutputChannel.Bone_Left, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Bone_Left].Count > 0)
                             {
-                                output1.Add(OutputChannel.LB);
+                                output1.Add(OutputChannel.Bone_Left);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.LB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Bone_Left, DeterminAvailebelSignals(OutputChannel.Bone_Left, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Bone_Left].Count > 0)
                             {
-                                output2.Add(OutputChannel.LB);
+                                output2.Add(OutputChannel.Bone_Left);
                             }
                             break;
                         case OutputTransducer.EarPhone_Right:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Bone_Right, DeterminAvailebelSignals(OutputChannel.Bone_Right, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Bone_Right].Count > 0)
                             {
-                                output1.Add(OutputChannel.RB);
+                                output1.Add(OutputChannel.Bone_Right);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Bone_Right, DeterminAvailebelSignals(OutputChannel.Bone_Right, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Bone_Right].Count > 0)
                             {
-                                output2.Add(OutputChannel.RB);
+                                output2.Add(OutputChannel.Bone_Right);
                             }
                             break;
                         case OutputTransducer.HDA280L:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Ch1));
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Ch2));
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfLeft, DeterminAvailebelSignals(OutputChannel.HfLeft, AUDCommon.Enums.Channel.Ch1));
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfLeft, DeterminAvailebelSignals(OutputChannel.HfLeft, AUDCommon.Enums.Channel.Ch2));
                             break;
                         case OutputTransducer.HDA280R:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RA_HDA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfRight, DeterminAvailebelSignals(OutputChannel.HfRight, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.HfRight].Count > 0)
                             {
-                                output1.Add(OutputChannel.RA_HDA);
+                                output1.Add(OutputChannel.HfRight);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RA_HDA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfRight, DeterminAvailebelSignals(OutputChannel.HfRight, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.HfRight].Count > 0)
                             {
-                                output2.Add(OutputChannel.RA_HDA);
+                                output2.Add(OutputChannel.HfRight);
                             }
                             break;
                         // The sweep free-field transducer adds FE and FB to channel 1 only.
                         case OutputTransducer.FF_Sweep:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FE, DeterminAvailebelSignals(OutputChannel.FE, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FE].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF, DeterminAvailebelSignals(OutputChannel.FF, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF].Count > 0)
                             {
-                                output1.Add(OutputChannel.FE);
+                                output1.Add(OutputChannel.FF);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FB, DeterminAvailebelSignals(OutputChannel.FB, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF1L, DeterminAvailebelSignals(OutputChannel.FF1L, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF1L].Count > 0)
                             {
-                                output1.Add(OutputChannel.FB);
+                                output1.Add(OutputChannel.FF1L);
                             }
                             break;
                         // Phone adds BC to channel 2 only.
                         case OutputTransducer.Phone:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.BC, DeterminAvailebelSignals(OutputChannel.BC, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.BC].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Both, DeterminAvailebelSignals(OutputChannel.Both, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Both].Count > 0)
                             {
-                                output2.Add(OutputChannel.BC);
+                                output2.Add(OutputChannel.Both);
                             }
                             break;
                         case OutputTransducer.FF_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FL].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF2, DeterminAvailebelSignals(OutputChannel.FF2, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF2].Count > 0)
                             {
-                                output1.Add(OutputChannel.FL);
+                                output1.Add(OutputChannel.FF2);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FL].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FF2, DeterminAvailebelSignals(OutputChannel.FF2, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FF2].Count > 0)
                             {
-                                output2.Add(OutputChannel.FL);
+                                output2.Add(OutputChannel.FF2);
                             }
                             break;
                         case OutputTransducer.FF_Right:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FR].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF1, DeterminAvailebelSignals(OutputChannel.FF1, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF1].Count > 0)
                             {
-                                output1.Add(OutputChannel.FR);
+                                output1.Add(OutputChannel.FF1);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FR].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FF1, DeterminAvailebelSignals(OutputChannel.FF1, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FF1].Count > 0)
                             {
-                                output2.Add(OutputChannel.FR);
+                                output2.Add(OutputChannel.FF1);
                             }
                             break;
                         // An extended-high headset is offered under LA or RA when no plain one
                         // was. It switches signal lookups to the alternative headset.
                         case OutputTransducer.BC425_Left_Ext:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.LA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.LA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfHlsLeft, DeterminAvailebelSignals(OutputChannel.HfHlsLeft, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.HfHlsLeft].Count > 0 && !output1.Contains(OutputChannel.Left))
                             {
-                                output1.Add(OutputChannel.LA);
+                                output1.Add(OutputChannel.Left);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.LA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.LA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfHlsLeft, DeterminAvailebelSignals(OutputChannel.HfHlsLeft, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.HfHlsLeft].Count > 0 && !output2.Contains(OutputChannel.Left))
                             {
-                                output2.Add(OutputChannel.LA);
+                                output2.Add(OutputChannel.Left);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
                             break;
                         case OutputTransducer.BC425_Right_Ext:
-                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Ch1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.RA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.RA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfHlsRight, DeterminAvailebelSignals(OutputChannel.HfHlsRight, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.HfHlsRight].Count > 0 && !output1.Contains(OutputChannel.Right))
                             {
-                                output1.Add(OutputChannel.RA);
+                                output1.Add(OutputChannel.Right);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Ch2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.RA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.RA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfHlsRight, DeterminAvailebelSignals(OutputChannel.HfHlsRight, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.HfHlsRight].Count > 0 && !output2.Contains(OutputChannel.Right))
                             {
-                                output2.Add(OutputChannel.RA);
+                                output2.Add(OutputChannel.Right);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
@@ -1501,8 +1501,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
             else
             {
-                availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Ch1));
-                output1.Add(OutputChannel.No_Signal);
+                availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Off, DeterminAvailebelSignals(OutputChannel.Off, AUDCommon.Enums.Channel.Ch1));
+                output1.Add(OutputChannel.Off);
             }
 
             // Sorted by enum value; this order decides which output First picks as a fallback.
@@ -1522,8 +1522,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // alternative key. RA maps to RA_HDA or RA_ExtendetHight, any other air output to
                 // the LA variant, depending on whether the alternative is HDA280R.
                 tempOut = switchHeadsetToAlternativeHeadSet && outputChannel1.GetConductionType() == ConductionTypes.Air ? 
-                    (outputChannel1 == OutputChannel.RA ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.RA_HDA : OutputChannel.RA_ExtendetHight) :
-                    (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel1;
+                    (outputChannel1 == OutputChannel.Right ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfRight : OutputChannel.HfHlsRight) :
+                    (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfLeft : OutputChannel.HfHlsLeft)) : outputChannel1;
 
                 if (availebelSignals[AUDCommon.Enums.Channel.Ch1].ContainsKey(tempOut))
                 {
@@ -1535,8 +1535,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
 
             tempOut = switchHeadsetToAlternativeHeadSet && outputChannel2.GetConductionType() == ConductionTypes.Air ? 
-                (outputChannel2 == OutputChannel.RA ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.RA_HDA : OutputChannel.RA_ExtendetHight) :
-                (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel2;
+                (outputChannel2 == OutputChannel.Right ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfRight : OutputChannel.HfHlsRight) :
+                (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfLeft : OutputChannel.HfHlsLeft)) : outputChannel2;
 
 
             if (!availebelSignals[AUDCommon.Enums.Channel.Ch2].ContainsKey(tempOut))
@@ -1568,20 +1568,20 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // With channel 2 off, the first increase turns it on instead of raising a level. A
             // bone output on channel 1 selects the masking side from the protocol; an air output
             // selects the opposite output. Channel 2 then starts at Ch2StartIntensity.
-            if (outputChannel2 == OutputChannel.No_Signal)
+            if (outputChannel2 == OutputChannel.Off)
             {
                 if (outputChannel1.IsBone())
                 {
                     switch (protocol.CommonSettings.BoneMaskingOutput)
                     {
                         case BoneMasking.Ipsilateral:
-                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.LB : OutputChannel.RB;
+                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.Bone_Left : OutputChannel.Bone_Right;
                             break;
                         case BoneMasking.Contralateral:
-                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.LA : OutputChannel.RA;
+                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.Left : OutputChannel.Right;
                             break;
                         case BoneMasking.Both:
-                            OutputChannel2 = OutputChannel.BC;
+                            OutputChannel2 = OutputChannel.Both;
                             break;
                     }
                 }
@@ -1604,7 +1604,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public virtual void DecreaseIntensityChannel2()
         {
             // With channel 2 off, decreasing does nothing.
-            if (outputChannel2 == OutputChannel.No_Signal)
+            if (outputChannel2 == OutputChannel.Off)
             {
                 return;
             }
@@ -1662,7 +1662,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 available = true;
             }
 
-            else if (outputChannel2 != OutputChannel.No_Signal && GetExtendedRangeModeChannel2() == ExtendedRangeMode.Cut && intensityChannel2 >= maxIntensityChannel2 - 50 - (extendedRange ? 20 : 0))
+            else if (outputChannel2 != OutputChannel.Off && GetExtendedRangeModeChannel2() == ExtendedRangeMode.Cut && intensityChannel2 >= maxIntensityChannel2 - 50 - (extendedRange ? 20 : 0))
             {
                 available = true;
             }
@@ -1718,7 +1718,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 audiometer.VirtualChannel1.ExtendedRange = false;
                 SetExtendedRangeChannel1(false);
             }
-            if (outputChannel2 != OutputChannel.No_Signal)
+            if (outputChannel2 != OutputChannel.Off)
             {
                 if (intensityChannel2 >= maxIntensityChannel2 - 50 - (extendedRange ? 20 : 0) && extendedChannel2Activ == false)
                 {
@@ -2077,7 +2077,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         protected IGeneralHardware hardware;
         protected readonly IMessageBoard messageBoard;
         protected InputChannel inputChannel1;
-        protected InputChannel inputChannel2 = AUDCommon.Enums.InputChannel.Wave;
+        protected InputChannel inputChannel2 = AUDCommon.Enums.InputChannel.Wavefile;
         protected int intensictyChannel1;
         protected int intensityChannel2;
         protected int intensityStep;
@@ -2090,8 +2090,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         protected int maxIntensityChannel2;
         protected int minIntensity = -10;
         private readonly MonitorLogic monitorLogic;
-        protected OutputChannel outputChannel1 = OutputChannel.RA;
-        protected OutputChannel outputChannel2 = OutputChannel.No_Signal;
+        protected OutputChannel outputChannel1 = OutputChannel.Right;
+        protected OutputChannel outputChannel2 = OutputChannel.Off;
         AUDCommon.Enums.PatientResponse patientResponse;
         protected PresentationState presentationStateChannel1;
         protected PresentationState presentationStateChannel2;

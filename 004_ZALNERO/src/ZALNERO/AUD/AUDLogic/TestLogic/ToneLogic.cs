@@ -96,7 +96,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
                 SoundChangedChannel2 += ToneLogicSoundChangedChannel2;
             }
-            standard = Standard.ISO;
+            standard = Standard.Ice;
         }
 
         protected override void GeneralSettingsOnSettingsSaved(GeneralSettings generalSettings)
@@ -121,11 +121,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             if (AvailebelOutputs(Channel.Ch1).Contains(protocol.ToneSettings.OutputChannel1))
                 OutputChannel1 = protocol.ToneSettings.OutputChannel1;
             else
-                OutputChannel1 = AvailebelOutputs(Channel.Ch1).Any() ? AvailebelOutputs(Channel.Ch1).First() : OutputChannel.Unspecified;
+                OutputChannel1 = AvailebelOutputs(Channel.Ch1).Any() ? AvailebelOutputs(Channel.Ch1).First() : OutputChannel.Undefined;
             if (AvailebelOutputs(Channel.Ch2).Contains(protocol.ToneSettings.OutputChannel2))
                 OutputChannel2 = protocol.ToneSettings.OutputChannel2;
             else
-                OutputChannel2 = AvailebelOutputs(Channel.Ch2).Any() ? AvailebelOutputs(Channel.Ch2).First() : OutputChannel.Unspecified;
+                OutputChannel2 = AvailebelOutputs(Channel.Ch2).Any() ? AvailebelOutputs(Channel.Ch2).First() : OutputChannel.Undefined;
 
             InputChannel1 = protocol.ToneSettings.InputChannel1;
             InputChannel2 = protocol.ToneSettings.InputChannel2;
@@ -210,7 +210,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         audiometer.VirtualChannel1.Mute = true;
                         audiometer.VirtualChannel1.Level = ch1Limit;
                     }
-                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.NoOutput)
+                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.Off)
                     {
                         audiometer.VirtualChannel2.Mute = true;
                         audiometer.VirtualChannel2.Level = ch2Limit;
@@ -221,7 +221,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                     if (intensictyChannel1 > ch1Limit)
                         audiometer.VirtualChannel1.Mute = false;
-                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.NoOutput)
+                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.Off)
                         audiometer.VirtualChannel2.Mute = false;
                 }
 
@@ -234,7 +234,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (protocol.CommonSettings.DefaultIntensityWhenChangingFrequencyCh2 != Int32.MinValue)
                     IntensityChannel2 = protocol.CommonSettings.DefaultIntensityWhenChangingFrequencyCh2;
 
-                if (sycronMode && outputChannel2 != OutputChannel.NoOutput)
+                if (sycronMode && outputChannel2 != OutputChannel.Off)
                 {
                     // The overshoot is the larger excess of either channel over its limit. Channel
                     // 1 is lowered by that or by soft6kHz, whichever is larger, and its setter
@@ -267,7 +267,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // The protocol may switch masking back to normal on each frequency change.
                 if (protocol.ToneSettings.SwitchOffMaskingAtFrequencyChanged)
-                    PresentationStateChannel2 = PresentationState.AsNormal;
+                    PresentationStateChannel2 = PresentationState.Continuous;
             }
         }
 
@@ -338,14 +338,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             if (jump)
                 Frequency = jumpStrategy.GetStoreFrequency(frequency);
             if (protocol.ToneSettings.SwitchOffMaskingAtStore && IsChannel2Masking
-                && PresentationStateChannel2 == PresentationState.PresentedAlternately)
-                PresentationStateChannel2 = PresentationState.AsNormal;
+                && PresentationStateChannel2 == PresentationState.Alternate)
+                PresentationStateChannel2 = PresentationState.Continuous;
         }
 
         public void StoreChannel2(bool jump)
         {
             // Nothing is stored from channel 2 while it masks or has no output.
-            if (IsChannel2Masking || outputChannel2 == OutputChannel.NoOutput)
+            if (IsChannel2Masking || outputChannel2 == OutputChannel.Off)
                 return;
             storeQtoneChannel2(ThresholdStatus.Heard);
             if (jump)
@@ -363,7 +363,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         }
         public void NotHeardChannel2(bool jump)
         {
-            if (IsChannel2Masking || outputChannel2 == OutputChannel.NoOutput)
+            if (IsChannel2Masking || outputChannel2 == OutputChannel.Off)
                 return;
             storeQtoneChannel2(ThresholdStatus.NotHeard);
             if (jump)
@@ -488,7 +488,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // In synchronous mode channel 2 follows channel 1 by the same delta. Channel 1 is
                 // held back so channel 2 stays within its own limits. Example: ch1 50 to 60 (delta
                 // 10), ch2 95 with max 100, gives ch1 55 and ch2 100.
-                if (sycronMode && outputChannel2 != OutputChannel.NoOutput)
+                if (sycronMode && outputChannel2 != OutputChannel.Off)
                 {
                     int delta = value - intensictyChannel1;
                     if (intensityChannel2 + delta < GetMinIntensity(Channel.Ch2))
@@ -546,8 +546,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // devOutputChannel keeps the output in use before entering the TP54 group. Moving
                 // between TP54 variants does not overwrite it.
-                if (value == OutputChannel.TP54AC90 || value == OutputChannel.TP54AL || value == OutputChannel.TP54AR)
-                    if (outputChannel1 != OutputChannel.TP54AC90 && outputChannel1 != OutputChannel.TP54AL && outputChannel1 != OutputChannel.TP54AR)
+                if (value == OutputChannel.Insert_Mask || value == OutputChannel.InsertLeft || value == OutputChannel.InsertRight)
+                    if (outputChannel1 != OutputChannel.Insert_Mask && outputChannel1 != OutputChannel.InsertLeft && outputChannel1 != OutputChannel.InsertRight)
                         devOutputChannel = outputChannel1;
 
                 // Go to 1kHz if needed.
@@ -556,7 +556,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // Channel 2 follows channel 1 only when it has an output and the protocol asks for
                 // the opposite output. Otherwise only channel 1 changes.
-                if (outputChannel2 == OutputChannel.NoOutput || !protocol.CommonSettings.Ch2OppositeCh1Output)
+                if (outputChannel2 == OutputChannel.Off || !protocol.CommonSettings.Ch2OppositeCh1Output)
                 {
                     base.OutputChannel1 = value;
                     UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
@@ -576,14 +576,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         case BoneMasking.Ipsilateral:
                             boneMasking = OutputChannel.Left;
                             break;
-                        case BoneMasking.NoiseOppositeEar:
-                            boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.HDA200R : OutputChannel.HDA200L;
+                        case BoneMasking.Both:
+                            boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.HfRight : OutputChannel.HfLeft;
                             break;
-                        case BoneMasking.ToneOppositeEar:
+                        case BoneMasking.Contralateral:
                             boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.Right : OutputChannel.Left;
                             break;
                         case BoneMasking.NoMasking:
-                            boneMasking = OutputChannel.NoOutput;
+                            boneMasking = OutputChannel.Off;
                             break;
                         default:
                             // Unknown BoneMasking values throw instead of leaving channel 2
@@ -591,7 +591,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             throw new ArgumentOutOfRangeException();
                     }
 
-                    OutputChannel2 = availebelOutputs[Channel.Ch2].Contains(boneMasking) ? boneMasking : OutputChannel.NoOutput;
+                    OutputChannel2 = availebelOutputs[Channel.Ch2].Contains(boneMasking) ? boneMasking : OutputChannel.Off;
                 }
                 else
                     OutputChannel2 = value.GetOppesiteOutputChannel();                
@@ -646,11 +646,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // unavailable requests are ignored.
                 if (!availebelSignals[Channel.Ch2][outputChannel2].Contains(value))
                 {
-                    if (value == InputChannel.Ext)
+                    if (value == InputChannel.Undefined)
                         value = availebelSignals[Channel.Ch2][outputChannel2].FirstOrDefault();
                     else
                         return;
-                    if (value == InputChannel.NoInputChannel)
+                    if (value == InputChannel.Undefined)
                         return;
                 }
 
@@ -725,7 +725,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 return reult;
 
             // With no output, channel 2 base inputs are returned whatever the channel argument is.
-            if (outputChannel == OutputChannel.NoOutput)
+            if (outputChannel == OutputChannel.Off)
                 return mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, Channel.Ch2).ToList();
 
             foreach (var audiomterSignal in audiometer.SupportedSignals)
@@ -742,7 +742,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // For HDA200 all high frequencies must be calibrated. For other outputs
                         // every available frequency must be calibrated, except that bone outputs
                         // may miss one.
-                        if (outputChannel == OutputChannel.HDA200L || outputChannel == OutputChannel.HDA200R)
+                        if (outputChannel == OutputChannel.HfLeft || outputChannel == OutputChannel.HfRight)
                         {
                             if (!multiFrequencies.Except(frequcies).Any())
                                 reult.Add(InputChannel.Tone);
@@ -751,44 +751,44 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             reult.Add(InputChannel.Tone);
                         break;
                     case SignalType.WarbleTone:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Warble))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Wable_tone))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.WarbleTone, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.Warble);
+                            reult.Add(InputChannel.Wable_tone);
                         break;
                     case SignalType.FrequencyModulatedTone:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.FM))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Undefined))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.FrequencyModulatedTone, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.FM);
+                            reult.Add(InputChannel.Undefined);
                         break;
                     case SignalType.NarrowBandNoise:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.NBN))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.NB))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.NarrowBandNoise, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.NBN);
+                            reult.Add(InputChannel.NB);
                         break;
                     case SignalType.ExternalInput:
                         if (!mainLogic.FeatureAvailability.FeatureSupported(FeatureType.ExternalInput))
                             break;
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Ext))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Undefined))
                             break;
                         // External input is never offered on channel 1.
                         if (channel == Channel.Ch1)
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.ExternalInput, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.Ext);
+                            reult.Add(InputChannel.Undefined);
                         break;
                     case SignalType.CalibrationSweepSignal:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Sweep))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Undefined))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.CalibrationSweepSignal, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.Sweep);
+                            reult.Add(InputChannel.Undefined);
                         break;
                     default:
                         // Defined signal types without a case are skipped. Only undefined values
@@ -1040,8 +1040,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Masking presented alternately is switched back to normal after a store when the
             // protocol asks for it.
             if (protocol.ToneSettings.SwitchOffMaskingAtStore && IsChannel2Masking
-                && PresentationStateChannel2 == PresentationState.PresentedAlternately)
-                PresentationStateChannel2 = PresentationState.AsNormal;
+                && PresentationStateChannel2 == PresentationState.Alternate)
+                PresentationStateChannel2 = PresentationState.Continuous;
         }
 
 
@@ -1086,7 +1086,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     zw = false;
 
                 // High frequencies also need channel 2 to be air conduction or off.
-                highFrequencyAvailebel = highFrequencyAvailebel && (rightOutput.GetConductionType() == ConductionTypes.Air || rightOutput == OutputChannel.NoOutput);
+                highFrequencyAvailebel = highFrequencyAvailebel && (rightOutput.GetConductionType() == ConductionTypes.Air || rightOutput == OutputChannel.Off);
             }
 
             // The frequency is pulled down to 8000 Hz before the frequency list is rebuilt, so it

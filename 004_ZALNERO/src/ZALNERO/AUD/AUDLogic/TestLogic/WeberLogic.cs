@@ -29,10 +29,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Fixed routing: channel 1 uses BIAP_1_2_40 with Signal_1, and channel 2 uses
             // BIAP_3_40 with no input. This matches what AvailebelOutputs and AvailebelSignals
             // return.
-            OutputChannel1 = OutputChannel.BIAP_1_2_40;
-            OutputChannel2 = OutputChannel.BIAP_3_40;
-            InputChannel1 = InputChannel.Signal_1;
-            InputChannel2 = InputChannel.None;
+            OutputChannel1 = OutputChannel.Bone;
+            OutputChannel2 = OutputChannel.Off;
+            InputChannel1 = InputChannel.Tone;
+            InputChannel2 = InputChannel.Undefined;
 
             // An empty list leaves the right channel with no presentation states to choose from.
             availebelPresnetationStates[Channel.Ch2] = new List<PresentationState>();
@@ -139,9 +139,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // Every channel other than Left gets BIAP_3_40.
             if ( channel == Channel.Ch1 )
-                yield return OutputChannel.BIAP_1_2_40;
+                yield return OutputChannel.Bone;
             else
-                yield return OutputChannel.BIAP_3_40;
+                yield return OutputChannel.Off;
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Only Left yields a signal. Any other channel gets an empty sequence, so channel 2
             // has no selectable input.
             if ( channel == Channel.Ch1 )
-                yield return InputChannel.Signal_1;
+                yield return InputChannel.Tone;
         }
 
         /// <summary>
