@@ -172,7 +172,7 @@ namespace AudiometerDriver {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 // NONE is listed as a supported output, so callers can offer an unrouted choice.
-                yield return Common.GeneralHardware.Audiometer.OutputTransducer.NONE;
+                yield return Common.GeneralHardware.Audiometer.OutputTransducer.None;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HP_1;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HP_2;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HPO_1;

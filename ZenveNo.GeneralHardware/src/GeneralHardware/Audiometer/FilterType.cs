@@ -3,16 +3,16 @@ namespace ZenveNo.GeneralHardware.Audiometer
     public enum FilterType
     {
         Undefined = 0,
-        FFEquiv = 1,
-        FreeField = 2,
-        Hearingloss = 3,
-        Linear = 4,
-        NonLinear = 5,
-        Standard = 6,
-        Unweighted = 7,
-        FlatLinear = 8,
-        FlatNonLinear = 9,
-        AboveHFLimitLinear = 10,
-        AboveHFLimitNonLinear = 11,
+        AboveHFLimitLinear = 1,
+        AboveHFLimitNonLinear = 2,
+        FFEquiv = 3,
+        FlatLinear = 4,
+        FlatNonLinear = 5,
+        FreeField = 6,
+        Hearingloss = 7,
+        Linear = 8,
+        NonLinear = 9,
+        Standard = 10,
+        Unweighted = 11,
     }
 }

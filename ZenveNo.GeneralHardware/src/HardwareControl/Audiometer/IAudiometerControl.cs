@@ -17,6 +17,7 @@ namespace ZenveNo.HardwareControl.Audiometer
         IVuMeter NewVuMeter();
         void SetSynchronousToneSwitch(bool toneSwitch, params int[] indexes);
         IAudiometerInput[] AnalogInputs { get; }
+        IEnumerable<OutputTransducer> SupportedOutputs { get; }
         IEnumerable<TransducerType> SupportedTypes { get; }
         int CountSupportedFreeField(TransducerType transducerType);
         bool GetSupportsFilter(TransducerType transducerType, ZenveNo.GeneralHardware.Audiometer.SignalType signalType, FilterType filterType);

@@ -8,5 +8,6 @@ namespace ZenveNo.HardwareControl.Hardware
         double AttenuatorLevel { get; set; }
         double CalibrationLevel { get; set; }
         bool ExtentedRange { get; set; }
+        void SetHardwareCalibration(short channel, double calibrationLevel, short value);
     }
 }
