@@ -28,8 +28,8 @@ namespace ZenveNo.XmlTools
         public static XmlDocument CreateDocument(string rootName, string type, string version)
         {
             XmlDocument document = CreateDocument(rootName);
-            document.DocumentElement.SetAttribute("type", type);
-            document.DocumentElement.SetAttribute("version", version);
+            document.DocumentElement.SetAttribute(XmlAttribute_Pieces.TypeAttribute, type);
+            document.DocumentElement.SetAttribute(XmlAttribute_Pieces.VersionAttribute, version);
             return document;
         }
 
