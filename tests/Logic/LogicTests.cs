@@ -1,0 +1,109 @@
+using AuditBaseCommunication;
+using ZALNERO.AUD.AUDCommon.Enums;
+using ZALNERO.AUD.AUDLogic;
+using ZALNERO.AUD.AUDLogic.TestLogic;
+using ZALNERO.AUD.SettingsData;
+using ZenveNo.AudiogramSuiteAndModuleInterface;
+using Xunit;
+
+namespace Tests.Logic
+{
+    /// <summary>
+    /// The test logic as the program builds it (Program.cs), behind the licence check: the
+    /// audiometer is the tests' own.
+    /// </summary>
+    public class LogicTests
+    {
+        private class ProtocolManager : IProtocolManager
+        {
+            public Protocol CurrentProtocol { get; set; } = new Protocol();
+            public event CurrentProtocolChangedDelegate CurrentProtocolChanged { add { } remove { } }
+        }
+
+        private readonly IAuditBaseCommunicator communicator = new AuditBaseCommunicatorFactory().Create();
+        private readonly TestHardware hardware = new TestHardware();
+        private readonly ProtocolManager protocolManager = new ProtocolManager();
+        private readonly ILogicFacade logic;
+
+        public LogicTests()
+        {
+            logic = new MainLogic(communicator.MessageBoard, hardware, protocolManager, new SessionManager(), new GeneralSettings());
+        }
+
+        /// <summary>
+        /// Reads the next message that is not a cursor move, parameter by parameter.
+        /// </summary>
+        private int[] ReadStoredMessage(params int[] parameters)
+        {
+            var processor = communicator.MessageProcessor;
+            int type;
+            while ((type = processor.ProcessMessage(0)) == 1)
+                processor.ProcessMessage(19);
+
+            var values = new int[parameters.Length + 1];
+            values[0] = type;
+            for (int i = 0; i < parameters.Length; i++)
+                values[i + 1] = processor.ProcessMessage(parameters[i]);
+            return values;
+        }
+
+        [Fact]
+        public void StoredTonePointIsPostedForTheHost()
+        {
+            var tone = logic.ToneTestLogic;
+            tone.Activate();
+            tone.OutputChannel1 = OutputChannel.Right;
+            tone.IntensityChannel1 = 40;
+            int frequency = (int)tone.Frequency;
+
+            tone.Store(false);
+
+            // type, frequency, intensity, side (Right = 0), status (Heard = 0), done
+            Assert.Equal(new[] { 2, frequency, 40, 0, 0, 0 }, ReadStoredMessage(20, 21, 23, 28, 29));
+            Assert.Equal(40, hardware.Audiometer.Channel1.Level);
+        }
+
+        [Fact]
+        public void StoredSpeechPointCarriesTheWordScore()
+        {
+            var speech = logic.SpeechTestLogic;
+            speech.Activate();
+            speech.AddWordScore(3);
+            speech.AddWordScore(3);
+            speech.AddWordScore(0);
+            // Two of three words right: 6 of 9 points, truncated.
+            Assert.Equal(66, speech.Score);
+
+            speech.Store(true, ThresholdStatus.Heard);
+
+            Assert.Equal(new[] { 3, speech.IntensityChannel1, 66, 0 }, ReadStoredMessage(31, 33, 39));
+            Assert.Equal(0, speech.Score);
+        }
+
+        [Fact]
+        public void IntensityFollowsTheStepAndTheLimits()
+        {
+            var tone = logic.ToneTestLogic;
+            tone.IntensityStep = IntensitySteps.Five_dB;
+            Assert.Equal(IntensitySteps.Five_dB, tone.IntensityStep);
+
+            tone.IntensityChannel1 = 12;
+            Assert.Equal(10, tone.IntensityChannel1);
+            tone.IncreaseIntensityChannel1();
+            Assert.Equal(15, tone.IntensityChannel1);
+
+            tone.IntensityChannel1 = -40;
+            Assert.Equal(tone.GetMinIntensity(Channel.Ch1), tone.IntensityChannel1);
+        }
+
+        [Fact]
+        public void WeberStoreGoesIntoTheSessionsWeberCurve()
+        {
+            var weber = logic.WeberTestLogic;
+            weber.Store(false);
+
+            var curve = ((MainLogic)logic).SessionManager.CurrentSession.TestDataSet.WeberDataSet[0];
+            Assert.NotNull(curve.FindThreshold((int)weber.Frequency));
+        }
+    }
+}
