@@ -6,6 +6,7 @@ using SpectralSmoothing;
 using HitRemProcessing;
 using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.Hardware;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 using ZenveNo.HardwareControl.HitRem;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.SignalPath;

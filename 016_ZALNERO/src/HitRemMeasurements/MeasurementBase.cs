@@ -10,6 +10,7 @@ using ZenveNo.CommonTools.CollectionTools;
 using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HardwareControl.Hardware;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using HitReference;
 using MeasureInputControls;

@@ -5,6 +5,7 @@ using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.StandardCommunication;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 using ZALNERO.Thor.Common.HardwareControl;
 
 namespace Measurement.Core

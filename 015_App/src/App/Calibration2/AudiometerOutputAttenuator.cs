@@ -6,6 +6,7 @@ using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.GeneralHardware.HardwareCalibration;
 using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
+using OutputTransducer = ZenveNo.HardwareControl.Hardware.OutputTransducer;
 
 namespace App.Calibration2
 {

@@ -7,6 +7,8 @@ using ZenveNo.HardwareControl.Hardware;
 using System;
 using System.Runtime.CompilerServices;
 using App.Measurement;
+using OutputTransducer = ZenveNo.HardwareControl.Hardware.OutputTransducer;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace App.Calibration.Talkback
 {
