@@ -1,0 +1,4 @@
+namespace ZenveNo.HardwareControl.HitRem
+{
+    public delegate void ComplexFftMeasurementDelegate(double[] output, double[] input, double[] outputMinusInput);
+}
