@@ -15,30 +15,6 @@ namespace Tests.HitRem
     /// </summary>
     public class SimulatedHitRemTests
     {
-        private class StartSlot : IMeasurementLogic
-        {
-            public IMeasurement ActiveMeasurement { get; private set; }
-
-            public bool RequestStart(IMeasurement measurement)
-            {
-                if (ActiveMeasurement != null && ActiveMeasurement != measurement)
-                    return false;
-                ActiveMeasurement = measurement;
-                return true;
-            }
-
-            public bool RequestStart(IMonitorActivity activity)
-            {
-                return true;
-            }
-
-            public void StopMeasurement(IMeasurement measurement)
-            {
-                if (ActiveMeasurement == measurement)
-                    ActiveMeasurement = null;
-            }
-        }
-
         private static T Create<T>(StartSlot slot = null)
         {
             return new SimulatedLogic(slot ?? new StartSlot()).CreateMeasurement<T>();
