@@ -1,6 +1,7 @@
 using ZenveNo.GeneralHardware;
 using ZenveNo.GeneralHardware.Audiometer;
 using ZenveNo.GeneralHardware.HardwareCalibration;
+using MeasurementType = ZenveNo.GeneralHardware.HitRem.MeasurementType;
 using ZenveNo.HardwareControl;
 using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.Hardware;
