@@ -217,7 +217,7 @@ namespace AuxiliarySignal
             {
                 // The damped gain goes to the first gain argument for pink noise and to the second
                 // for white noise.
-                case SignalType.PINK_NOISE:
+                case SignalType.PinkNoise:
                     waveFileControl.SetIndividualGain(normalisedInputDamping, waveFileControl.Gain);
                     break;
                 case SignalType.WhiteNoise:
@@ -259,7 +259,7 @@ namespace AuxiliarySignal
                     outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.Silence;
                     break;
 
-                case SignalType.PINK_NOISE:
+                case SignalType.PinkNoise:
                     outputChannel.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.PinkNoise;
                     break;
 

@@ -139,7 +139,7 @@ namespace Measurements.Calibration
 			// Defaults are a pink signal at 1000 Hz, measuring with NormalizingMic against Mic2.
 			this.referenceTransducer = ZenveNo.GeneralHardware.HitRem.InputTransducer.Mic2;
 			this.measuringTransducer = ZenveNo.GeneralHardware.HitRem.InputTransducer.NormalizingMic;
-            this.signalType = ZenveNo.GeneralHardware.HitRem.SignalType.PINK_NOISE;
+            this.signalType = ZenveNo.GeneralHardware.HitRem.SignalType.PinkNoise;
 			this.frequency = 1000;
 		}
 

@@ -25,7 +25,7 @@ namespace ZenveNo.GeneralHardware.HitRem
         Noise = 132,
         NoiseStatic = 13,
         NotinLIst = 14,
-        PINK_NOISE = 147,
+        PinkNoise = 158,
         PortablePinkNoise = 15,
         Pulse = 16,
         PureToneOut = 150,
