@@ -1,12 +1,15 @@
 using ZenveNo.GeneralHardware;
 using ZenveNo.GeneralHardware.Audiometer;
 using ZenveNo.GeneralHardware.HardwareCalibration;
+using MeasurementType = ZenveNo.GeneralHardware.HitRem.MeasurementType;
 using ZenveNo.HardwareControl;
 using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.Hardware;
 using System;
 using System.Runtime.CompilerServices;
 using App.Measurement;
+using OutputTransducer = ZenveNo.HardwareControl.Hardware.OutputTransducer;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace App.Calibration.Output
 {
