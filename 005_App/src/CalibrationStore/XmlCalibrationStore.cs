@@ -104,7 +104,7 @@ namespace CalibrationStore
 
       switch(signal)
       {
-        case SignalType.PureTone:
+        case SignalType.Tone:
         case SignalType.Chirp:
         case SignalType.Swept:
           path = GetTransducerPath(type, output) + "/" +
@@ -305,7 +305,7 @@ namespace CalibrationStore
         calibration = XmlHelper.AddElement(transducerElement, "calibration");
         switch(signal)
         {
-          case SignalType.PureTone:
+          case SignalType.Tone:
           case SignalType.Swept:
             calibration.SetAttribute("signaltype", StringTable.GetString(570));
             calibration.SetAttribute("filtertype", "");
@@ -322,7 +322,7 @@ namespace CalibrationStore
             break;
           case SignalType.NarrowBandNoise:
           case SignalType.HighPassNoise:
-          case SignalType.Warble:
+          case SignalType.WarbleTone:
           case SignalType.Babble:
           case SignalType.ABLSpeech:
           case SignalType.InverseABLSpeech:
@@ -703,7 +703,7 @@ namespace CalibrationStore
       path = string.Format("value/frequency[\"{0}\"]", signalName);
       switch(signal)
       {
-        case SignalType.PureTone:
+        case SignalType.Tone:
         case SignalType.Chirp:
         case SignalType.Swept:
           if(frequency != 0)
@@ -714,7 +714,7 @@ namespace CalibrationStore
         case SignalType.WhiteNoise:
         case SignalType.NarrowBandNoise:
         case SignalType.HighPassNoise:
-        case SignalType.Warble:
+        case SignalType.WarbleTone:
         case SignalType.Babble:
         case SignalType.ABLSpeech:
         case SignalType.InverseABLSpeech:
@@ -864,7 +864,7 @@ namespace CalibrationStore
     {
       switch(signal)
       {
-        case SignalType.PureTone:
+        case SignalType.Tone:
         case SignalType.Swept:
           return StringTable.GetString(570);
         case SignalType.Speech:
@@ -874,7 +874,7 @@ namespace CalibrationStore
           return StringTable.GetString(590);
         case SignalType.NarrowBandNoise:
         case SignalType.HighPassNoise:
-        case SignalType.Warble:
+        case SignalType.WarbleTone:
         case SignalType.Babble:
         case SignalType.ABLSpeech:
         case SignalType.InverseABLSpeech:

@@ -224,12 +224,12 @@ namespace AudiometerDriver {
             case Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER5c:
             case Common.GeneralHardware.Audiometer.Calibration.TransducerType.S14:
                 switch(signalType) {
-                case Common.GeneralHardware.Audiometer.SignalType.Warble:
-                case Common.GeneralHardware.Audiometer.SignalType.Sweep:
+                case Common.GeneralHardware.Audiometer.SignalType.WarbleTone:
+                case Common.GeneralHardware.Audiometer.SignalType.Swept:
                     // For Warble and Sweep only the low filter applies.
                     return filterType == Common.HardwareControl.Audiometer.FilterType.Low;
-                case Common.GeneralHardware.Audiometer.SignalType.FM:
-                case Common.GeneralHardware.Audiometer.SignalType.SSN:
+                case Common.GeneralHardware.Audiometer.SignalType.FrequencyModulatedTone:
+                case Common.GeneralHardware.Audiometer.SignalType.SpeechNoise:
                 case Common.GeneralHardware.Audiometer.SignalType.SAM:
                     // For FM, SSN and SAM any filter is allowed. Any other signal type falls
                     // through and returns false.

@@ -142,7 +142,7 @@ namespace Audiometry.Calibration
                 {
                     case SignalType.Ipsi:
                     case SignalType.Contra:
-                    case SignalType.Warble:
+                    case SignalType.WarbleTone:
                         if (frequency != 0)
                             nodeSearch += String.Format("[@frequency='{0}']", frequency);
                         break;
@@ -301,7 +301,7 @@ namespace Audiometry.Calibration
                 case "Ipsi":
                     return SignalType.Ipsi;
                 case "Warble":
-                    return SignalType.Warble;
+                    return SignalType.WarbleTone;
                 case "Contra":
                     return SignalType.Contra;
                 case "Continuous_Low":
