@@ -132,7 +132,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // A power change re-evaluates extended range for both channels, because with DdB275
             // availability depends on external power.
-            CheckExtendedRangeAvailebilety(Channel.Both);
+            CheckExtendedRangeAvailebilety(Channel.Multi);
         }
 
         private void OnPatientResponse(HardwarePatientResponse response)
@@ -284,9 +284,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 }
                 // An unavailable choice is replaced by the next available one from the feature
                 // base list, so the stored output can differ from the value assigned.
-                if (!AvailebelOutputs(Channel.Channel1).Contains(value))
+                if (!AvailebelOutputs(Channel.Ch1).Contains(value))
                 {
-                    value = NextValidOutput(value, Channel.Channel1);
+                    value = NextValidOutput(value, Channel.Ch1);
                 }
                 UpdateOutputChannel1(value);
 
@@ -294,7 +294,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // protocol asks for it, channel 1 is not bone and channel 2 is active. The other
                 // is whenever one channel is air and the other bone. The two setters can call each
                 // other; the equality checks at their top end the chain once both agree.
-                if ((!outputChannel1.IsBone() && outputChannel2 != OutputChannel.No_Signal && protocol.CommonSettings.Ch2OppositeCh1Output) ||
+                if ((!outputChannel1.IsBone() && outputChannel2 != OutputChannel.Off && protocol.CommonSettings.Ch2OppositeCh1Output) ||
                     (outputChannel1.GetConductionType() == ConductionTypes.Air &&
                      outputChannel2.GetConductionType() == ConductionTypes.Bone) ||
                     (outputChannel1.GetConductionType() == ConductionTypes.Bone &&
@@ -318,9 +318,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     return;
                 }
-                if (!AvailebelOutputs(Channel.Channel2).Contains(value))
+                if (!AvailebelOutputs(Channel.Ch2).Contains(value))
                 {
-                    value = NextValidOutput(value, Channel.Channel2);
+                    value = NextValidOutput(value, Channel.Ch2);
                 }
                 UpdateOutputChannel2(value);
 
@@ -328,10 +328,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // RA or LA on one channel with RB or LB on the other moves channel 1 to the
                 // opposite of channel 2.
-                if ((outputChannel1 == OutputChannel.RA || outputChannel1 == OutputChannel.LA) &&
-                    (outputChannel2 == OutputChannel.RB || outputChannel2 == OutputChannel.LB) ||
-                    (outputChannel1 == OutputChannel.RB || outputChannel1 == OutputChannel.LB) &&
-                    (outputChannel2 == OutputChannel.RA || outputChannel2 == OutputChannel.LA))
+                if ((outputChannel1 == OutputChannel.Right || outputChannel1 == OutputChannel.Left) &&
+                    (outputChannel2 == OutputChannel.Bone_Right || outputChannel2 == OutputChannel.Bone_Left) ||
+                    (outputChannel1 == OutputChannel.Bone_Right || outputChannel1 == OutputChannel.Bone_Left) &&
+                    (outputChannel2 == OutputChannel.Right || outputChannel2 == OutputChannel.Left))
                 {
                     OutputChannel1 = outputChannel2.GetOppesiteOutputChannel();
                 }
@@ -351,9 +351,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     return;
                 }
-                if (!AvailebelSignals(Channel.Channel1).Contains(value))
+                if (!AvailebelSignals(Channel.Ch1).Contains(value))
                 {
-                    value = NextValidInput(value, Channel.Channel1);
+                    value = NextValidInput(value, Channel.Ch1);
                     Trace.WriteLine(value + " manual select input");
                 }
 
@@ -371,9 +371,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 // Validation comes before the equality check here. An unavailable value that maps
                 // to the current input is therefore a no-op without events.
-                if (!AvailebelSignals(Channel.Channel2).Contains(value))
+                if (!AvailebelSignals(Channel.Ch2).Contains(value))
                 {
-                    value = NextValidInput(value, Channel.Channel2);
+                    value = NextValidInput(value, Channel.Ch2);
                 }
 
                 if (inputChannel2 == value)
@@ -490,7 +490,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     return;
                 }
                 // States outside the available list are ignored without an event.
-                if (!availebelPresnetationStates[Channel.Channel1].Contains(value))
+                if (!availebelPresnetationStates[Channel.Ch1].Contains(value))
                 {
                     return;
                 }
@@ -588,7 +588,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             singlePulseLength = offtime;
                         }
                     }
-                    audiometer.VirtualChannel1.Pulse.PulsePresentation = value.PulseType2PulsePresentation();
+                    audiometer.VirtualChannel1.Pulse.PulsePresentation = EnumConverter.PulseType2PulsePresentation(value);
 
 
                     if (audiometer.Running)
@@ -612,18 +612,18 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             get
             {
-                // The step is stored as an int; 1, 2 and 5 map back to Db05, Db1 and Db5, and any
-                // other value reads as Db05.
+                // The step is stored as an int; 1, 2 and 5 map back to One_dB, Two_dB and
+                // Five_dB, and any other value reads as One_dB.
                 switch (intensityStep)
                 {
                     case 1:
-                        return IntensitySteps.Db05;
+                        return IntensitySteps.One_dB;
                     case 2:
-                        return IntensitySteps.Db1;
+                        return IntensitySteps.Two_dB;
                     case 5:
-                        return IntensitySteps.Db5;
+                        return IntensitySteps.Five_dB;
                 }
-                return IntensitySteps.Db05;
+                return IntensitySteps.One_dB;
             }
             set
             {
@@ -722,7 +722,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         SetExtendedRangeChannel1(true);
                     }
-                    if (outputChannel2 != OutputChannel.No_Signal)
+                    if (outputChannel2 != OutputChannel.Off)
                     {
                         if (intensityChannel2 >= maxIntensityChannel2 - 50)
                         {
@@ -765,7 +765,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     SetExtendedRangeChannel2(false);
                 }
 
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Both);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Multi);
 
                 if (ExtendedRangeChanged != null)
                 {
@@ -793,9 +793,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // Skipped only before the signal tables are built. Afterwards an output without
             // signals sets the input to (InputChannel)(-1) through the setter.
-            if (availebelSignals[Channel.Channel1].Any() && !AvailebelSignals(Channel.Channel1).Contains(inputChannel1))
+            if (availebelSignals[Channel.Ch1].Any() && !AvailebelSignals(Channel.Ch1).Contains(inputChannel1))
             {
-                InputChannel1 = AvailebelSignals(Channel.Channel1).Any() ? AvailebelSignals(Channel.Channel1).First() : (InputChannel)(-1);
+                InputChannel1 = AvailebelSignals(Channel.Ch1).Any() ? AvailebelSignals(Channel.Ch1).First() : (InputChannel)(-1);
             }
 
             // Hardware is reconfigured only while running, muted throughout; otherwise Activate
@@ -814,9 +814,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 }
 
                 // Free field under the DIN standard uses dB SPL; everything else uses dB HL.
-                LevelModeCh1 = outputChannel1.IsFreeField() && standard == Standard.Din ? LevelMode.DB_SPL : LevelMode.Db_HL;
+                LevelModeCh1 = outputChannel1.IsFreeField() && standard == Standard.Ansi ? LevelMode.DB_SPL : LevelMode.Db_HL;
 
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Channel1);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch1);
 
                 UpdateIntensictyChannel1(IntensityChannel1);
 
@@ -837,7 +837,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             if (AvailebelInputsCangedChannel1 != null)
             {
-                AvailebelInputsCangedChannel1(AvailebelSignals(AUDCommon.Enums.Channel.Channel1));
+                AvailebelInputsCangedChannel1(AvailebelSignals(AUDCommon.Enums.Channel.Ch1));
             }
         }
 
@@ -845,14 +845,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // Captured before assignment. Turning channel 2 on from No_Signal starts at
             // Ch2StartIntensity, which takes precedence over the default-on-output-change setting.
-            bool wasNoSignal = outputChannel2 == OutputChannel.No_Signal;
+            bool wasNoSignal = outputChannel2 == OutputChannel.Off;
             outputChannel2 = value;
 
             // Here the test is whether this output offers any signal; with none, the current input
             // stays.
-            if (AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Any() && !AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Contains(inputChannel2))
+            if (AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Any() && !AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Contains(inputChannel2))
             {
-                InputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Any() ? AvailebelSignals(AUDCommon.Enums.Channel.Channel2).First() : (InputChannel)(-1);
+                InputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Any() ? AvailebelSignals(AUDCommon.Enums.Channel.Ch2).First() : (InputChannel)(-1);
             }
 
             if (audiometer != null && audiometer.Running)
@@ -866,9 +866,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     switchControlInterface.SetSwitch(ArmstongSwitch.AR1, outputChannel1.IsFreeField() || outputChannel2.IsFreeField());
                 }
 
-                LevelModeCh2 = outputChannel2.IsFreeField() && standard == Standard.Din ? LevelMode.DB_SPL : LevelMode.Db_HL;
+                LevelModeCh2 = outputChannel2.IsFreeField() && standard == Standard.Ansi ? LevelMode.DB_SPL : LevelMode.Db_HL;
 
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Channel2);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch2);
 
                 UpdateIntensictyChannel2(IntensityChannel2);
 
@@ -877,7 +877,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             else
             {
                 // Unlike channel 1, the maximum is recomputed even when not running.
-                UpdateMaxIntensities(AUDCommon.Enums.Channel.Channel2);
+                UpdateMaxIntensities(AUDCommon.Enums.Channel.Ch2);
             }
 
             if (wasNoSignal)
@@ -896,7 +896,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             if (AvailebelInputsCangedChannel2 != null)
             {
-                AvailebelInputsCangedChannel2(AvailebelSignals(AUDCommon.Enums.Channel.Channel2));
+                AvailebelInputsCangedChannel2(AvailebelSignals(AUDCommon.Enums.Channel.Ch2));
             }
         }
 
@@ -915,19 +915,19 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 value = (value - value % intensityStep) + intensityStep;
             }
 
-            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Channel1))
+            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Ch1))
             {
-                value = GetMinIntensity(AUDCommon.Enums.Channel.Channel1);
+                value = GetMinIntensity(AUDCommon.Enums.Channel.Ch1);
             }
             else if (value > maxIntensityChannel1)
             {
                 // Parking at maxIntensityChannel1 - 50 puts a Cut-mode channel inside the band
                 // where CheckExtendedRangeAvailebilety reports extended range as available. The
                 // automatic switch below can then act in the same call.
-                if (!extendedRangeAvailebel && outputChannel1 != OutputChannel.No_Signal)
+                if (!extendedRangeAvailebel && outputChannel1 != OutputChannel.Off)
                 {
                     intensictyChannel1 = maxIntensityChannel1 - 50;
-                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel1);
+                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch1);
                 }
                 // Automatic switch to extended range. RestrictAutomaticallyExtendedRange blocks it
                 // for channel 1 only. Setting ExtendedRange calls UpdateMaxIntensities, so the
@@ -936,9 +936,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     intensictyChannel1 = maxIntensityChannel1 - 50;
 
-                    if (intensictyChannel1 < GetMinIntensity(AUDCommon.Enums.Channel.Channel1))
+                    if (intensictyChannel1 < GetMinIntensity(AUDCommon.Enums.Channel.Ch1))
                     {
-                        intensictyChannel1 = GetMinIntensity(AUDCommon.Enums.Channel.Channel1);
+                        intensictyChannel1 = GetMinIntensity(AUDCommon.Enums.Channel.Ch1);
                     }
                     if (audiometer != null)
                     {
@@ -952,7 +952,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         if (IntensityTriesToExcisedMax != null)
                         {
-                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel1);
+                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch1);
                         }
                     }
                 }
@@ -962,7 +962,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                     if (IntensityTriesToExcisedMax != null)
                     {
-                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel1);
+                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch1);
                     }
                 }
             }
@@ -1011,7 +1011,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 intensictyChannel1 = value;
 
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel1);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch1);
                 if (audiometer != null)
                 {
                     audiometer.VirtualChannel1.Level = intensictyChannel1;
@@ -1024,7 +1024,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     audiometer.VirtualChannel1.Level = intensictyChannel1;
                 }
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel1);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch1);
             }
 
 
@@ -1046,16 +1046,16 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 value = (value - value % intensityStep) + intensityStep;
             }
 
-            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Channel2))
+            if (value < GetMinIntensity(AUDCommon.Enums.Channel.Ch2))
             {
-                value = GetMinIntensity(AUDCommon.Enums.Channel.Channel2);
+                value = GetMinIntensity(AUDCommon.Enums.Channel.Ch2);
             }
-            else if (value > maxIntensityChannel2 && outputChannel2 != OutputChannel.No_Signal)
+            else if (value > maxIntensityChannel2 && outputChannel2 != OutputChannel.Off)
             {
                 if (!extendedRangeAvailebel)
                 {
                     intensityChannel2 = maxIntensityChannel2 - 50;
-                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel2);
+                    CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch2);
                 }
                 // Unlike channel 1, RestrictAutomaticallyExtendedRange is not consulted here.
                 if (!extendedRange && activateExtendedRangeAutomatically && extendedRangeAvailebel)
@@ -1063,15 +1063,15 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     // This branch is reached only with an active output, so the request is
                     // replaced by the stored intensity. The step that switches extended range on
                     // therefore keeps the stored level instead of moving to the request.
-                    if (outputChannel2 != OutputChannel.No_Signal)
+                    if (outputChannel2 != OutputChannel.Off)
                     {
                         value = intensityChannel2;
                     }
                     intensityChannel2 = maxIntensityChannel2 - 50;
 
-                    if (intensityChannel2 < GetMinIntensity(AUDCommon.Enums.Channel.Channel2))
+                    if (intensityChannel2 < GetMinIntensity(AUDCommon.Enums.Channel.Ch2))
                     {
-                        intensityChannel2 = GetMinIntensity(AUDCommon.Enums.Channel.Channel2);
+                        intensityChannel2 = GetMinIntensity(AUDCommon.Enums.Channel.Ch2);
                     }
                     if (audiometer != null)
                     {
@@ -1085,7 +1085,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         if (IntensityTriesToExcisedMax != null)
                         {
-                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel2);
+                            IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch2);
                         }
                     }
                 }
@@ -1095,7 +1095,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                     if (IntensityTriesToExcisedMax != null)
                     {
-                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Channel2);
+                        IntensityTriesToExcisedMax(AUDCommon.Enums.Channel.Ch2);
                     }
                 }
             }
@@ -1135,7 +1135,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 intensityChannel2 = value;
 
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel2);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch2);
                 if (audiometer != null)
                 {
                     audiometer.VirtualChannel2.Level = value;
@@ -1149,7 +1149,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     audiometer.VirtualChannel2.Level = value;
                 }
 
-                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Channel2);
+                CheckExtendedRangeAvailebilety(AUDCommon.Enums.Channel.Ch2);
             }
 
             if (IntensityChannel2Changed != null)
@@ -1165,7 +1165,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// </summary>
         internal void SetPresentationStateChannel2(PresentationState value)
         {
-            if (!availebelPresnetationStates[Channel.Channel2].Contains(value))
+            if (!availebelPresnetationStates[Channel.Ch2].Contains(value))
             {
                 return;
             }
@@ -1243,19 +1243,19 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // First throws when channel 1's output offers no signal; channel 2 falls back to the
             // default value. alwaysExecute is passed because the device is not running yet.
-            if (!AvailebelSignals(AUDCommon.Enums.Channel.Channel1).Contains(inputChannel1))
+            if (!AvailebelSignals(AUDCommon.Enums.Channel.Ch1).Contains(inputChannel1))
             {
-                inputChannel1 = AvailebelSignals(AUDCommon.Enums.Channel.Channel1).First();
+                inputChannel1 = AvailebelSignals(AUDCommon.Enums.Channel.Ch1).First();
             }
             UpdateInputChannel1(inputChannel1, true);
 
-            if (!AvailebelSignals(AUDCommon.Enums.Channel.Channel2).Contains(inputChannel2))
+            if (!AvailebelSignals(AUDCommon.Enums.Channel.Ch2).Contains(inputChannel2))
             {
-                inputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Channel2).FirstOrDefault();
+                inputChannel2 = AvailebelSignals(AUDCommon.Enums.Channel.Ch2).FirstOrDefault();
             }
             UpdateInputChannel2(inputChannel2, true);
 
-            UpdateMaxIntensities(AUDCommon.Enums.Channel.Both);
+            UpdateMaxIntensities(AUDCommon.Enums.Channel.Multi);
             UpdateIntensictyChannel1(intensictyChannel1);
             UpdateIntensictyChannel2(intensityChannel2);
 
@@ -1313,12 +1313,12 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             var output2 = new List<OutputChannel>();
 
             availebelSignals.Clear();
-            availebelSignals.Add(AUDCommon.Enums.Channel.Channel1, new Dictionary<OutputChannel, List<InputChannel>>());
-            availebelSignals.Add(AUDCommon.Enums.Channel.Channel2, new Dictionary<OutputChannel, List<InputChannel>>());
+            availebelSignals.Add(AUDCommon.Enums.Channel.Ch1, new Dictionary<OutputChannel, List<InputChannel>>());
+            availebelSignals.Add(AUDCommon.Enums.Channel.Ch2, new Dictionary<OutputChannel, List<InputChannel>>());
             // Channel 2 always offers No_Signal; channel 1 offers it only without an audiometer.
-            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Channel2));
+            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Off, DeterminAvailebelSignals(OutputChannel.Off, AUDCommon.Enums.Channel.Ch2));
 
-            output2.Add(OutputChannel.No_Signal);
+            output2.Add(OutputChannel.Off);
 
             if (audiometer != null)
             {
@@ -1329,157 +1329,157 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     switch (item)
                     {
                         case OutputTransducer.SR50:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Right, DeterminAvailebelSignals(OutputChannel.Right, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Right].Count > 0)
                             {
-                                output1.Add(OutputChannel.RA);
+                                output1.Add(OutputChannel.Right);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RA, DeterminAvailebelSignals(OutputChannel.RA, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Right, DeterminAvailebelSignals(OutputChannel.Right, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Right].Count > 0)
                             {
-                                output2.Add(OutputChannel.RA);
+                                output2.Add(OutputChannel.Right);
                             }
                             break;
                         case OutputTransducer.BC425_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.LA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Left, DeterminAvailebelSignals(OutputChannel.Left, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Left].Count > 0)
                             {
-                                output1.Add(OutputChannel.LA);
+                                output1.Add(OutputChannel.Left);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LA, DeterminAvailebelSignals(OutputChannel.LA, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.LA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Left, DeterminAvailebelSignals(OutputChannel.Left, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Left].Count > 0)
                             {
-                                output2.Add(OutputChannel.LA);
+                                output2.Add(OutputChannel.Left);
                             }
                             break;
                         case OutputTransducer.EarPhone_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.LB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Bone_Left, DeterminAvailebelSignals(OutputChannel.Bone_Left, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Bone_Left].Count > 0)
                             {
-                                output1.Add(OutputChannel.LB);
+                                output1.Add(OutputChannel.Bone_Left);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LB, DeterminAvailebelSignals(OutputChannel.LB, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.LB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Bone_Left, DeterminAvailebelSignals(OutputChannel.Bone_Left, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Bone_Left].Count > 0)
                             {
-                                output2.Add(OutputChannel.LB);
+                                output2.Add(OutputChannel.Bone_Left);
                             }
                             break;
                         case OutputTransducer.EarPhone_Right:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Bone_Right, DeterminAvailebelSignals(OutputChannel.Bone_Right, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.Bone_Right].Count > 0)
                             {
-                                output1.Add(OutputChannel.RB);
+                                output1.Add(OutputChannel.Bone_Right);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RB, DeterminAvailebelSignals(OutputChannel.RB, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Bone_Right, DeterminAvailebelSignals(OutputChannel.Bone_Right, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Bone_Right].Count > 0)
                             {
-                                output2.Add(OutputChannel.RB);
+                                output2.Add(OutputChannel.Bone_Right);
                             }
                             break;
                         case OutputTransducer.HDA280L:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Channel1));
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LA_HDA, DeterminAvailebelSignals(OutputChannel.LA_HDA, AUDCommon.Enums.Channel.Channel2));
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfLeft, DeterminAvailebelSignals(OutputChannel.HfLeft, AUDCommon.Enums.Channel.Ch1));
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfLeft, DeterminAvailebelSignals(OutputChannel.HfLeft, AUDCommon.Enums.Channel.Ch2));
                             break;
                         case OutputTransducer.HDA280R:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RA_HDA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfRight, DeterminAvailebelSignals(OutputChannel.HfRight, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.HfRight].Count > 0)
                             {
-                                output1.Add(OutputChannel.RA_HDA);
+                                output1.Add(OutputChannel.HfRight);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RA_HDA, DeterminAvailebelSignals(OutputChannel.RA_HDA, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RA_HDA].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfRight, DeterminAvailebelSignals(OutputChannel.HfRight, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.HfRight].Count > 0)
                             {
-                                output2.Add(OutputChannel.RA_HDA);
+                                output2.Add(OutputChannel.HfRight);
                             }
                             break;
                         // The sweep free-field transducer adds FE and FB to channel 1 only.
                         case OutputTransducer.FF_Sweep:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FE, DeterminAvailebelSignals(OutputChannel.FE, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FE].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF, DeterminAvailebelSignals(OutputChannel.FF, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF].Count > 0)
                             {
-                                output1.Add(OutputChannel.FE);
+                                output1.Add(OutputChannel.FF);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FB, DeterminAvailebelSignals(OutputChannel.FB, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FB].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF1L, DeterminAvailebelSignals(OutputChannel.FF1L, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF1L].Count > 0)
                             {
-                                output1.Add(OutputChannel.FB);
+                                output1.Add(OutputChannel.FF1L);
                             }
                             break;
                         // Phone adds BC to channel 2 only.
                         case OutputTransducer.Phone:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.BC, DeterminAvailebelSignals(OutputChannel.BC, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.BC].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.Both, DeterminAvailebelSignals(OutputChannel.Both, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.Both].Count > 0)
                             {
-                                output2.Add(OutputChannel.BC);
+                                output2.Add(OutputChannel.Both);
                             }
                             break;
                         case OutputTransducer.FF_Left:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FL].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF2, DeterminAvailebelSignals(OutputChannel.FF2, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF2].Count > 0)
                             {
-                                output1.Add(OutputChannel.FL);
+                                output1.Add(OutputChannel.FF2);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.FL, DeterminAvailebelSignals(OutputChannel.FL, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.FL].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FF2, DeterminAvailebelSignals(OutputChannel.FF2, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FF2].Count > 0)
                             {
-                                output2.Add(OutputChannel.FL);
+                                output2.Add(OutputChannel.FF2);
                             }
                             break;
                         case OutputTransducer.FF_Right:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.FR].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.FF1, DeterminAvailebelSignals(OutputChannel.FF1, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.FF1].Count > 0)
                             {
-                                output1.Add(OutputChannel.FR);
+                                output1.Add(OutputChannel.FF1);
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.FR, DeterminAvailebelSignals(OutputChannel.FR, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.FR].Count > 0)
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.FF1, DeterminAvailebelSignals(OutputChannel.FF1, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.FF1].Count > 0)
                             {
-                                output2.Add(OutputChannel.FR);
+                                output2.Add(OutputChannel.FF1);
                             }
                             break;
                         // An extended-high headset is offered under LA or RA when no plain one
                         // was. It switches signal lookups to the alternative headset.
                         case OutputTransducer.BC425_Left_Ext:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.LA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.LA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfHlsLeft, DeterminAvailebelSignals(OutputChannel.HfHlsLeft, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.HfHlsLeft].Count > 0 && !output1.Contains(OutputChannel.Left))
                             {
-                                output1.Add(OutputChannel.LA);
+                                output1.Add(OutputChannel.Left);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.LA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.LA_ExtendetHight, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.LA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.LA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfHlsLeft, DeterminAvailebelSignals(OutputChannel.HfHlsLeft, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.HfHlsLeft].Count > 0 && !output2.Contains(OutputChannel.Left))
                             {
-                                output2.Add(OutputChannel.LA);
+                                output2.Add(OutputChannel.Left);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
                             break;
                         case OutputTransducer.BC425_Right_Ext:
-                            availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Channel1));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel1][OutputChannel.RA_ExtendetHight].Count > 0 && !output1.Contains(OutputChannel.RA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.HfHlsRight, DeterminAvailebelSignals(OutputChannel.HfHlsRight, AUDCommon.Enums.Channel.Ch1));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch1][OutputChannel.HfHlsRight].Count > 0 && !output1.Contains(OutputChannel.Right))
                             {
-                                output1.Add(OutputChannel.RA);
+                                output1.Add(OutputChannel.Right);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
                             }
 
-                            availebelSignals[AUDCommon.Enums.Channel.Channel2].Add(OutputChannel.RA_ExtendetHight, DeterminAvailebelSignals(OutputChannel.RA_ExtendetHight, AUDCommon.Enums.Channel.Channel2));
-                            if (availebelSignals[AUDCommon.Enums.Channel.Channel2][OutputChannel.RA_ExtendetHight].Count > 0 && !output2.Contains(OutputChannel.RA))
+                            availebelSignals[AUDCommon.Enums.Channel.Ch2].Add(OutputChannel.HfHlsRight, DeterminAvailebelSignals(OutputChannel.HfHlsRight, AUDCommon.Enums.Channel.Ch2));
+                            if (availebelSignals[AUDCommon.Enums.Channel.Ch2][OutputChannel.HfHlsRight].Count > 0 && !output2.Contains(OutputChannel.Right))
                             {
-                                output2.Add(OutputChannel.RA);
+                                output2.Add(OutputChannel.Right);
                                 switchHeadsetToAlternativeHeadSet = true;
                                 alwaysUseAlternativeHeadset = true;
                                 alternativHighFrequencyHeadset = OutputTransducer.BC425_Right_Ext;
@@ -1501,13 +1501,13 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
             else
             {
-                availebelSignals[AUDCommon.Enums.Channel.Channel1].Add(OutputChannel.No_Signal, DeterminAvailebelSignals(OutputChannel.No_Signal, AUDCommon.Enums.Channel.Channel1));
-                output1.Add(OutputChannel.No_Signal);
+                availebelSignals[AUDCommon.Enums.Channel.Ch1].Add(OutputChannel.Off, DeterminAvailebelSignals(OutputChannel.Off, AUDCommon.Enums.Channel.Ch1));
+                output1.Add(OutputChannel.Off);
             }
 
             // Sorted by enum value; this order decides which output First picks as a fallback.
-            availebelOutputs.Add(AUDCommon.Enums.Channel.Channel1, output1.OrderBy(n => n).ToList());
-            availebelOutputs.Add(AUDCommon.Enums.Channel.Channel2, output2.OrderBy(n => n).ToList());
+            availebelOutputs.Add(AUDCommon.Enums.Channel.Ch1, output1.OrderBy(n => n).ToList());
+            availebelOutputs.Add(AUDCommon.Enums.Channel.Ch2, output2.OrderBy(n => n).ToList());
         }
 
 
@@ -1515,17 +1515,17 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public virtual IEnumerable<InputChannel> AvailebelSignals(AUDCommon.Enums.Channel channel)
         {
             OutputChannel tempOut;
-            if (channel == AUDCommon.Enums.Channel.Channel1)
+            if (channel == AUDCommon.Enums.Channel.Ch1)
             {
 
                 // With the alternative headset in use, an air output is looked up under an
                 // alternative key. RA maps to RA_HDA or RA_ExtendetHight, any other air output to
                 // the LA variant, depending on whether the alternative is HDA280R.
                 tempOut = switchHeadsetToAlternativeHeadSet && outputChannel1.GetConductionType() == ConductionTypes.Air ? 
-                    (outputChannel1 == OutputChannel.RA ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.RA_HDA : OutputChannel.RA_ExtendetHight) :
-                    (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel1;
+                    (outputChannel1 == OutputChannel.Right ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfRight : OutputChannel.HfHlsRight) :
+                    (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfLeft : OutputChannel.HfHlsLeft)) : outputChannel1;
 
-                if (availebelSignals[AUDCommon.Enums.Channel.Channel1].ContainsKey(tempOut))
+                if (availebelSignals[AUDCommon.Enums.Channel.Ch1].ContainsKey(tempOut))
                 {
                     return availebelSignals[channel][tempOut];
                 }
@@ -1535,11 +1535,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
 
             tempOut = switchHeadsetToAlternativeHeadSet && outputChannel2.GetConductionType() == ConductionTypes.Air ? 
-                (outputChannel2 == OutputChannel.RA ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.RA_HDA : OutputChannel.RA_ExtendetHight) :
-                (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.LA_HDA : OutputChannel.LA_ExtendetHight)) : outputChannel2;
+                (outputChannel2 == OutputChannel.Right ? (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfRight : OutputChannel.HfHlsRight) :
+                (alternativHighFrequencyHeadset == OutputTransducer.HDA280R ? OutputChannel.HfLeft : OutputChannel.HfHlsLeft)) : outputChannel2;
 
 
-            if (!availebelSignals[AUDCommon.Enums.Channel.Channel2].ContainsKey(tempOut))
+            if (!availebelSignals[AUDCommon.Enums.Channel.Ch2].ContainsKey(tempOut))
             {
                 return new List<InputChannel>();
             }
@@ -1547,10 +1547,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Channel 2 offers wave signals only while channel 1 uses a wave signal.
             if (inputChannel1.IsWave())
             {
-                return availebelSignals[AUDCommon.Enums.Channel.Channel2][tempOut];
+                return availebelSignals[AUDCommon.Enums.Channel.Ch2][tempOut];
             }
 
-            return availebelSignals[AUDCommon.Enums.Channel.Channel2][tempOut].Where(n => !n.IsWave());
+            return availebelSignals[AUDCommon.Enums.Channel.Ch2][tempOut].Where(n => !n.IsWave());
         }
 
         protected virtual List<InputChannel> DeterminAvailebelSignals(OutputChannel outputChannel, AUDCommon.Enums.Channel channel)
@@ -1568,20 +1568,20 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // With channel 2 off, the first increase turns it on instead of raising a level. A
             // bone output on channel 1 selects the masking side from the protocol; an air output
             // selects the opposite output. Channel 2 then starts at Ch2StartIntensity.
-            if (outputChannel2 == OutputChannel.No_Signal)
+            if (outputChannel2 == OutputChannel.Off)
             {
                 if (outputChannel1.IsBone())
                 {
                     switch (protocol.CommonSettings.BoneMaskingOutput)
                     {
                         case BoneMasking.Ipsilateral:
-                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.LB : OutputChannel.RB;
+                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.Bone_Left : OutputChannel.Bone_Right;
                             break;
                         case BoneMasking.Contralateral:
-                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.LA : OutputChannel.RA;
+                            OutputChannel2 = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.Left : OutputChannel.Right;
                             break;
                         case BoneMasking.Both:
-                            OutputChannel2 = OutputChannel.BC;
+                            OutputChannel2 = OutputChannel.Both;
                             break;
                     }
                 }
@@ -1604,7 +1604,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public virtual void DecreaseIntensityChannel2()
         {
             // With channel 2 off, decreasing does nothing.
-            if (outputChannel2 == OutputChannel.No_Signal)
+            if (outputChannel2 == OutputChannel.Off)
             {
                 return;
             }
@@ -1620,14 +1620,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                                                       List<PresentationState> presentationStates)
         {
             availebelPresnetationStates[channel] = presentationStates;
-            if (channel == AUDCommon.Enums.Channel.Channel1)
+            if (channel == AUDCommon.Enums.Channel.Ch1)
             {
                 if (AvailebelPresentationStatesChangedChannel1 != null)
                 {
                     AvailebelPresentationStatesChangedChannel1(presentationStates);
                 }
             }
-            if (channel == AUDCommon.Enums.Channel.Channel2)
+            if (channel == AUDCommon.Enums.Channel.Ch2)
             {
                 if (AvailebelPresentationStatesChangedChannel2 != null)
                 {
@@ -1638,11 +1638,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         protected void UpdateAvailebelInputSignal(AUDCommon.Enums.Channel channel)
         {
-            if (channel == AUDCommon.Enums.Channel.Channel1 && AvailebelInputsCangedChannel1 != null)
+            if (channel == AUDCommon.Enums.Channel.Ch1 && AvailebelInputsCangedChannel1 != null)
             {
                 AvailebelInputsCangedChannel1(AvailebelSignals(channel));
             }
-            if (channel == AUDCommon.Enums.Channel.Channel2 && AvailebelInputsCangedChannel2 != null)
+            if (channel == AUDCommon.Enums.Channel.Ch2 && AvailebelInputsCangedChannel2 != null)
             {
                 AvailebelInputsCangedChannel2(AvailebelSignals(channel));
             }
@@ -1662,7 +1662,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 available = true;
             }
 
-            else if (outputChannel2 != OutputChannel.No_Signal && GetExtendedRangeModeChannel2() == ExtendedRangeMode.Cut && intensityChannel2 >= maxIntensityChannel2 - 50 - (extendedRange ? 20 : 0))
+            else if (outputChannel2 != OutputChannel.Off && GetExtendedRangeModeChannel2() == ExtendedRangeMode.Cut && intensityChannel2 >= maxIntensityChannel2 - 50 - (extendedRange ? 20 : 0))
             {
                 available = true;
             }
@@ -1718,7 +1718,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 audiometer.VirtualChannel1.ExtendedRange = false;
                 SetExtendedRangeChannel1(false);
             }
-            if (outputChannel2 != OutputChannel.No_Signal)
+            if (outputChannel2 != OutputChannel.Off)
             {
                 if (intensityChannel2 >= maxIntensityChannel2 - 50 - (extendedRange ? 20 : 0) && extendedChannel2Activ == false)
                 {
@@ -2056,7 +2056,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// <summary>
         /// Prefilled with both channel keys so lookups work before DeterminAvailebelOutputs runs.
         /// </summary>
-        protected readonly Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>> availebelSignals = new Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>>() { { AUDCommon.Enums.Channel.Channel1, new Dictionary<OutputChannel, List<InputChannel>>() }, { AUDCommon.Enums.Channel.Channel2 , new Dictionary<OutputChannel, List<InputChannel>>() } };
+        protected readonly Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>> availebelSignals = new Dictionary<AUDCommon.Enums.Channel, Dictionary<OutputChannel, List<InputChannel>>>() { { AUDCommon.Enums.Channel.Ch1, new Dictionary<OutputChannel, List<InputChannel>>() }, { AUDCommon.Enums.Channel.Ch2 , new Dictionary<OutputChannel, List<InputChannel>>() } };
         protected readonly MainLogic mainLogic;
 
         protected bool activateExtendedRangeAutomatically;
@@ -2068,7 +2068,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// <summary>
         /// Channel 1 allows only Continuous and Interrupted; channel 2 also Pulse and Warble.
         /// </summary>
-        protected Dictionary<AUDCommon.Enums.Channel, List<PresentationState>> availebelPresnetationStates = new Dictionary<AUDCommon.Enums.Channel, List<PresentationState>>() { { AUDCommon.Enums.Channel.Channel1, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted } }, { AUDCommon.Enums.Channel.Channel2, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted, PresentationState.Pulse, PresentationState.Warble } } };
+        protected Dictionary<AUDCommon.Enums.Channel, List<PresentationState>> availebelPresnetationStates = new Dictionary<AUDCommon.Enums.Channel, List<PresentationState>>() { { AUDCommon.Enums.Channel.Ch1, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted } }, { AUDCommon.Enums.Channel.Ch2, new List<PresentationState>() { PresentationState.Continuous, PresentationState.Interrupted, PresentationState.Pulse, PresentationState.Warble } } };
         protected List<PulseType> availebelPulseTypes = new List<PulseType>() { PulseType.Continuous, PulseType.SinglePulse, PulseType.MultiPulse };
         protected bool extendedRange;
         protected bool extendedRangeAvailebel;
@@ -2077,7 +2077,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         protected IGeneralHardware hardware;
         protected readonly IMessageBoard messageBoard;
         protected InputChannel inputChannel1;
-        protected InputChannel inputChannel2 = AUDCommon.Enums.InputChannel.Wave;
+        protected InputChannel inputChannel2 = AUDCommon.Enums.InputChannel.Wavefile;
         protected int intensictyChannel1;
         protected int intensityChannel2;
         protected int intensityStep;
@@ -2090,8 +2090,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         protected int maxIntensityChannel2;
         protected int minIntensity = -10;
         private readonly MonitorLogic monitorLogic;
-        protected OutputChannel outputChannel1 = OutputChannel.RA;
-        protected OutputChannel outputChannel2 = OutputChannel.No_Signal;
+        protected OutputChannel outputChannel1 = OutputChannel.Right;
+        protected OutputChannel outputChannel2 = OutputChannel.Off;
         AUDCommon.Enums.PatientResponse patientResponse;
         protected PresentationState presentationStateChannel1;
         protected PresentationState presentationStateChannel2;

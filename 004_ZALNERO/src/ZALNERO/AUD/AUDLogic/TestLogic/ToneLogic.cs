@@ -96,7 +96,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
                 SoundChangedChannel2 += ToneLogicSoundChangedChannel2;
             }
-            standard = Standard.ISO;
+            standard = Standard.Ice;
         }
 
         protected override void GeneralSettingsOnSettingsSaved(GeneralSettings generalSettings)
@@ -118,14 +118,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
             // A protocol output not available on this device falls back to the first available
             // one, or Unspecified when there is none.
-            if (AvailebelOutputs(Channel.Channel1).Contains(protocol.ToneSettings.OutputChannel1))
+            if (AvailebelOutputs(Channel.Ch1).Contains(protocol.ToneSettings.OutputChannel1))
                 OutputChannel1 = protocol.ToneSettings.OutputChannel1;
             else
-                OutputChannel1 = AvailebelOutputs(Channel.Channel1).Any() ? AvailebelOutputs(Channel.Channel1).First() : OutputChannel.Unspecified;
-            if (AvailebelOutputs(Channel.Channel2).Contains(protocol.ToneSettings.OutputChannel2))
+                OutputChannel1 = AvailebelOutputs(Channel.Ch1).Any() ? AvailebelOutputs(Channel.Ch1).First() : OutputChannel.Undefined;
+            if (AvailebelOutputs(Channel.Ch2).Contains(protocol.ToneSettings.OutputChannel2))
                 OutputChannel2 = protocol.ToneSettings.OutputChannel2;
             else
-                OutputChannel2 = AvailebelOutputs(Channel.Channel2).Any() ? AvailebelOutputs(Channel.Channel2).First() : OutputChannel.Unspecified;
+                OutputChannel2 = AvailebelOutputs(Channel.Ch2).Any() ? AvailebelOutputs(Channel.Ch2).First() : OutputChannel.Undefined;
 
             InputChannel1 = protocol.ToneSettings.InputChannel1;
             InputChannel2 = protocol.ToneSettings.InputChannel2;
@@ -188,8 +188,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (frequency == value)
                     return;
 
-                int ch1Limit = MaxIntensityForFrequency(value, Channel.Channel1);
-                int ch2Limit = MaxIntensityForFrequency(value, Channel.Channel2);
+                int ch1Limit = MaxIntensityForFrequency(value, Channel.Ch1);
+                int ch2Limit = MaxIntensityForFrequency(value, Channel.Ch2);
 
                 // In synchronous mode the frequency change is refused, with nothing changed, when
                 // a channel is above its new limit and this two-channel condition holds.
@@ -210,7 +210,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         audiometer.VirtualChannel1.Mute = true;
                         audiometer.VirtualChannel1.Level = ch1Limit;
                     }
-                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.NoOutput)
+                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.Off)
                     {
                         audiometer.VirtualChannel2.Mute = true;
                         audiometer.VirtualChannel2.Level = ch2Limit;
@@ -221,7 +221,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                     if (intensictyChannel1 > ch1Limit)
                         audiometer.VirtualChannel1.Mute = false;
-                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.NoOutput)
+                    if (intensityChannel2 > ch2Limit && outputChannel2 != OutputChannel.Off)
                         audiometer.VirtualChannel2.Mute = false;
                 }
 
@@ -234,7 +234,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (protocol.CommonSettings.DefaultIntensityWhenChangingFrequencyCh2 != Int32.MinValue)
                     IntensityChannel2 = protocol.CommonSettings.DefaultIntensityWhenChangingFrequencyCh2;
 
-                if (sycronMode && outputChannel2 != OutputChannel.NoOutput)
+                if (sycronMode && outputChannel2 != OutputChannel.Off)
                 {
                     // The overshoot is the larger excess of either channel over its limit. Channel
                     // 1 is lowered by that or by soft6kHz, whichever is larger, and its setter
@@ -267,7 +267,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // The protocol may switch masking back to normal on each frequency change.
                 if (protocol.ToneSettings.SwitchOffMaskingAtFrequencyChanged)
-                    PresentationStateChannel2 = PresentationState.AsNormal;
+                    PresentationStateChannel2 = PresentationState.Continuous;
             }
         }
 
@@ -338,14 +338,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             if (jump)
                 Frequency = jumpStrategy.GetStoreFrequency(frequency);
             if (protocol.ToneSettings.SwitchOffMaskingAtStore && IsChannel2Masking
-                && PresentationStateChannel2 == PresentationState.PresentedAlternately)
-                PresentationStateChannel2 = PresentationState.AsNormal;
+                && PresentationStateChannel2 == PresentationState.Alternate)
+                PresentationStateChannel2 = PresentationState.Continuous;
         }
 
         public void StoreChannel2(bool jump)
         {
             // Nothing is stored from channel 2 while it masks or has no output.
-            if (IsChannel2Masking || outputChannel2 == OutputChannel.NoOutput)
+            if (IsChannel2Masking || outputChannel2 == OutputChannel.Off)
                 return;
             storeQtoneChannel2(ThresholdStatus.Heard);
             if (jump)
@@ -363,7 +363,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         }
         public void NotHeardChannel2(bool jump)
         {
-            if (IsChannel2Masking || outputChannel2 == OutputChannel.NoOutput)
+            if (IsChannel2Masking || outputChannel2 == OutputChannel.Off)
                 return;
             storeQtoneChannel2(ThresholdStatus.NotHeard);
             if (jump)
@@ -388,8 +388,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             else
                 intensity = intensity - intensity % intensityStep + intensityStep;
             // Only channel 1 limits are applied, whichever channel the value is meant for.
-            if (intensity < GetMinIntensity(Channel.Channel1))
-                intensity = GetMinIntensity(Channel.Channel1);
+            if (intensity < GetMinIntensity(Channel.Ch1))
+                intensity = GetMinIntensity(Channel.Ch1);
             else if (intensity > maxIntensityChannel1)
                 intensity = maxIntensityChannel1;
             return (int)intensity;
@@ -464,8 +464,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 else
                     value = value - value % intensityStep + intensityStep;
 
-                if (value < GetMinIntensity(Channel.Channel1))
-                    value = GetMinIntensity(Channel.Channel1);
+                if (value < GetMinIntensity(Channel.Ch1))
+                    value = GetMinIntensity(Channel.Ch1);
                 else if (value > maxIntensityChannel1)
                 {
                     // Automatic extended range swallows the request. The range is switched on and
@@ -478,21 +478,21 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     {
                         ExtendedRange = true;
                         if (value > maxIntensityChannel1) // if after activating extendes range the intesty was still too hight, then print an message
-                            FireIntensityTriesToExcisedMax(Channel.Channel1);
+                            FireIntensityTriesToExcisedMax(Channel.Ch1);
                         return;
                     }
                     value = maxIntensityChannel1;
-                    FireIntensityTriesToExcisedMax(Channel.Channel1);
+                    FireIntensityTriesToExcisedMax(Channel.Ch1);
                 }
 
                 // In synchronous mode channel 2 follows channel 1 by the same delta. Channel 1 is
                 // held back so channel 2 stays within its own limits. Example: ch1 50 to 60 (delta
                 // 10), ch2 95 with max 100, gives ch1 55 and ch2 100.
-                if (sycronMode && outputChannel2 != OutputChannel.NoOutput)
+                if (sycronMode && outputChannel2 != OutputChannel.Off)
                 {
                     int delta = value - intensictyChannel1;
-                    if (intensityChannel2 + delta < GetMinIntensity(Channel.Channel2))
-                        value = value - (delta - (GetMinIntensity(Channel.Channel2) - intensityChannel2));
+                    if (intensityChannel2 + delta < GetMinIntensity(Channel.Ch2))
+                        value = value - (delta - (GetMinIntensity(Channel.Ch2) - intensityChannel2));
                     else if (intensityChannel2 + delta > maxIntensityChannel2)
                         value = value - (delta - (maxIntensityChannel2 - intensityChannel2));
                     // The delta is recomputed after the limiting and before the base setter
@@ -517,8 +517,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 else
                     value = value - value % intensityStep + intensityStep;
 
-                if (value < GetMinIntensity(Channel.Channel2))
-                    value = GetMinIntensity(Channel.Channel2);
+                if (value < GetMinIntensity(Channel.Ch2))
+                    value = GetMinIntensity(Channel.Ch2);
                 else if (value > maxIntensityChannel2)
                 {
                     // Unlike channel 1, restrictAutomaticallyExtendedRange is not consulted, and
@@ -531,7 +531,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         return;
                     }
                     value = maxIntensityChannel2;
-                    FireIntensityTriesToExcisedMax(Channel.Channel2);
+                    FireIntensityTriesToExcisedMax(Channel.Ch2);
                 }
 
                 base.IntensityChannel2 = value;
@@ -546,8 +546,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // devOutputChannel keeps the output in use before entering the TP54 group. Moving
                 // between TP54 variants does not overwrite it.
-                if (value == OutputChannel.TP54AC90 || value == OutputChannel.TP54AL || value == OutputChannel.TP54AR)
-                    if (outputChannel1 != OutputChannel.TP54AC90 && outputChannel1 != OutputChannel.TP54AL && outputChannel1 != OutputChannel.TP54AR)
+                if (value == OutputChannel.Insert_Mask || value == OutputChannel.InsertLeft || value == OutputChannel.InsertRight)
+                    if (outputChannel1 != OutputChannel.Insert_Mask && outputChannel1 != OutputChannel.InsertLeft && outputChannel1 != OutputChannel.InsertRight)
                         devOutputChannel = outputChannel1;
 
                 // Go to 1kHz if needed.
@@ -556,7 +556,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // Channel 2 follows channel 1 only when it has an output and the protocol asks for
                 // the opposite output. Otherwise only channel 1 changes.
-                if (outputChannel2 == OutputChannel.NoOutput || !protocol.CommonSettings.Ch2OppositeCh1Output)
+                if (outputChannel2 == OutputChannel.Off || !protocol.CommonSettings.Ch2OppositeCh1Output)
                 {
                     base.OutputChannel1 = value;
                     UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
@@ -576,14 +576,14 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         case BoneMasking.Ipsilateral:
                             boneMasking = OutputChannel.Left;
                             break;
-                        case BoneMasking.NoiseOppositeEar:
-                            boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.HDA200R : OutputChannel.HDA200L;
+                        case BoneMasking.Both:
+                            boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.HfRight : OutputChannel.HfLeft;
                             break;
-                        case BoneMasking.ToneOppositeEar:
+                        case BoneMasking.Contralateral:
                             boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.Right : OutputChannel.Left;
                             break;
                         case BoneMasking.NoMasking:
-                            boneMasking = OutputChannel.NoOutput;
+                            boneMasking = OutputChannel.Off;
                             break;
                         default:
                             // Unknown BoneMasking values throw instead of leaving channel 2
@@ -591,7 +591,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             throw new ArgumentOutOfRangeException();
                     }
 
-                    OutputChannel2 = availebelOutputs[Channel.Channel2].Contains(boneMasking) ? boneMasking : OutputChannel.NoOutput;
+                    OutputChannel2 = availebelOutputs[Channel.Ch2].Contains(boneMasking) ? boneMasking : OutputChannel.Off;
                 }
                 else
                     OutputChannel2 = value.GetOppesiteOutputChannel();                
@@ -606,13 +606,13 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // An unavailable output is replaced by the next valid one. High-frequency
                 // availability is recalculated with the output actually stored.
-                if (availebelOutputs[Channel.Channel2].Contains(value))
+                if (availebelOutputs[Channel.Ch2].Contains(value))
                 {
                     UpdateHighFrequencyAvailability(outputChannel1, value);
                     base.OutputChannel2 = value;
                 }
                 else
-                    base.OutputChannel2 = NextValidOutput(value, Channel.Channel2);
+                    base.OutputChannel2 = NextValidOutput(value, Channel.Ch2);
 
                 UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
             }
@@ -630,7 +630,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 base.InputChannel1 = value;
                 UpdateHighFrequencyAvailability(outputChannel1, outputChannel2);
 
-                UpdateMaxIntensities(Channel.Channel1);
+                UpdateMaxIntensities(Channel.Ch1);
                 UpdateIntensictyChannel1(intensictyChannel1);
                 if (audiometer != null && audiometer.Running)
                     audiometer.VirtualChannel1.Mute = false;
@@ -644,20 +644,20 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // An unavailable Ext request falls back to the first signal of the current output.
                 // If the list is empty, FirstOrDefault yields the enum's default value. Other
                 // unavailable requests are ignored.
-                if (!availebelSignals[Channel.Channel2][outputChannel2].Contains(value))
+                if (!availebelSignals[Channel.Ch2][outputChannel2].Contains(value))
                 {
-                    if (value == InputChannel.Ext)
-                        value = availebelSignals[Channel.Channel2][outputChannel2].FirstOrDefault();
+                    if (value == InputChannel.Undefined)
+                        value = availebelSignals[Channel.Ch2][outputChannel2].FirstOrDefault();
                     else
                         return;
-                    if (value == InputChannel.NoInputChannel)
+                    if (value == InputChannel.Undefined)
                         return;
                 }
 
                 if (audiometer != null && audiometer.Running)
                     audiometer.VirtualChannel2.Mute = true;
                 base.InputChannel2 = value;
-                UpdateMaxIntensities(Channel.Channel2);
+                UpdateMaxIntensities(Channel.Ch2);
                 UpdateIntensictyChannel2(intensityChannel2);
 
                 // A noise signal makes channel 2 a masker. The IsChannel2Masking override refuses
@@ -699,7 +699,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Up to 8000 Hz the floor is a fixed -10 dB. Above it the hardware minimum captured in
             // UpdateMaxIntensities is used. The current frequency field decides, not the frequency
             // being asked about.
-            return frequency <= 8000 ? -10 : (channel == Channel.Channel1 ? minLevelChannel1 : softHighFrequency);
+            return frequency <= 8000 ? -10 : (channel == Channel.Ch1 ? minLevelChannel1 : softHighFrequency);
         }
 
         public override void Activate()
@@ -725,8 +725,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 return reult;
 
             // With no output, channel 2 base inputs are returned whatever the channel argument is.
-            if (outputChannel == OutputChannel.NoOutput)
-                return mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, Channel.Channel2).ToList();
+            if (outputChannel == OutputChannel.Off)
+                return mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, Channel.Ch2).ToList();
 
             foreach (var audiomterSignal in audiometer.SupportedSignals)
             {
@@ -742,7 +742,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // For HDA200 all high frequencies must be calibrated. For other outputs
                         // every available frequency must be calibrated, except that bone outputs
                         // may miss one.
-                        if (outputChannel == OutputChannel.HDA200L || outputChannel == OutputChannel.HDA200R)
+                        if (outputChannel == OutputChannel.HfLeft || outputChannel == OutputChannel.HfRight)
                         {
                             if (!multiFrequencies.Except(frequcies).Any())
                                 reult.Add(InputChannel.Tone);
@@ -751,44 +751,44 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                             reult.Add(InputChannel.Tone);
                         break;
                     case SignalType.WarbleTone:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Warble))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Wable_tone))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.WarbleTone, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.Warble);
+                            reult.Add(InputChannel.Wable_tone);
                         break;
                     case SignalType.FrequencyModulatedTone:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.FM))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Undefined))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.FrequencyModulatedTone, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.FM);
+                            reult.Add(InputChannel.Undefined);
                         break;
                     case SignalType.NarrowBandNoise:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.NBN))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.NB))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.NarrowBandNoise, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.NBN);
+                            reult.Add(InputChannel.NB);
                         break;
                     case SignalType.ExternalInput:
                         if (!mainLogic.FeatureAvailability.FeatureSupported(FeatureType.ExternalInput))
                             break;
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Ext))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Undefined))
                             break;
                         // External input is never offered on channel 1.
-                        if (channel == Channel.Channel1)
+                        if (channel == Channel.Ch1)
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.ExternalInput, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.Ext);
+                            reult.Add(InputChannel.Undefined);
                         break;
                     case SignalType.CalibrationSweepSignal:
-                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Sweep))
+                        if (!mainLogic.FeatureAvailability.BaseInputs(TestType.Tone, channel).Contains(InputChannel.Undefined))
                             break;
                         frequcies = audiometer.GetCalibratedFrequencies(outputChannel.GetAsOutputTransducer(), SignalType.CalibrationSweepSignal, audiometer.VirtualChannel1.FilterType);
                         if (frequcies.Count() != 0)
-                            reult.Add(InputChannel.Sweep);
+                            reult.Add(InputChannel.Undefined);
                         break;
                     default:
                         // Defined signal types without a case are skipped. Only undefined values
@@ -811,7 +811,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         protected override void UpdateMaxIntensities(Channel channel)
         {
-            if (channel.IsOneOf(Channel.Channel1, Channel.Multi))
+            if (channel.IsOneOf(Channel.Ch1, Channel.Multi))
             {
                 if (audiometer != null)
                     minLevelChannel1 = (int)audiometer.VirtualChannel1.HardwareChannel1.MinLevel;
@@ -830,7 +830,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         MaxIntensitiesChannel1 = new List<int> { AvailebelFrequencies.First(), AvailebelFrequencies.Last() }.Select(freq => new MaxLevelItem(audiometer.VirtualChannel1.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel1() != ExtendedRangeMode.NoExtendedRange ? 0 : 20), freq));
                 }
 
-                maxIntensityChannel1 = MaxIntensityForFrequency(frequency, Channel.Channel1);
+                maxIntensityChannel1 = MaxIntensityForFrequency(frequency, Channel.Ch1);
                 if (jumpStrategy != null)
                 {
                     // Jump limits follow the first and last entries of the max-level table.
@@ -838,7 +838,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     Frequency = Frequency; // update the frequency to make sure it's not out of bounds.
                 }
             }
-            if (channel.IsOneOf(Channel.Channel2, Channel.Multi))
+            if (channel.IsOneOf(Channel.Ch2, Channel.Multi))
             {
                 if (audiometer != null)
                     softHighFrequency = (int)audiometer.VirtualChannel2.HardwareChannel1.MinLevel;
@@ -857,7 +857,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         MaxIntensitiesChannel2 = new List<int> { 125, 8000, 16000 }.Select(freq => new MaxLevelItem(level, freq));
                     }
                 }
-                maxIntensityChannel2 = MaxIntensityForFrequency(frequency, Channel.Channel2);
+                maxIntensityChannel2 = MaxIntensityForFrequency(frequency, Channel.Ch2);
             }
         }
 
@@ -986,7 +986,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             UpdateMaxIntensities(Channel.Multi);
             // A new jump strategy is built from the final frequency list and bounded by the
             // max-level table, which can be narrower.
-            jumpStrategy = ProtocolsIntializer.GetJumpStrategy(protocol.ToneSettings.JumpStrategy, AvailebelFrequencies);
+            jumpStrategy = JumpStrategyFactory.CreateJumpStrategy(protocol.ToneSettings.JumpStrategy, AvailebelFrequencies);
             jumpStrategy.HighFrequencyState = hFAvailebel ? highFrequencyState : HighFrequencyState.Normal;
             jumpStrategy.SetMinMaxFrequency((int)MaxIntensitiesChannel1.First().Frequency, (int)MaxIntensitiesChannel1.Last().Frequency);
         }
@@ -995,7 +995,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             MaxLevelItem item = null, lastItem = null;
 
-            foreach (MaxLevelItem lvlItem in channel == Channel.Channel1 ? MaxIntensitiesChannel1 : MaxIntensitiesChannel2)
+            foreach (MaxLevelItem lvlItem in channel == Channel.Ch1 ? MaxIntensitiesChannel1 : MaxIntensitiesChannel2)
             {
                 lastItem = item;
                 item = lvlItem;
@@ -1040,8 +1040,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Masking presented alternately is switched back to normal after a store when the
             // protocol asks for it.
             if (protocol.ToneSettings.SwitchOffMaskingAtStore && IsChannel2Masking
-                && PresentationStateChannel2 == PresentationState.PresentedAlternately)
-                PresentationStateChannel2 = PresentationState.AsNormal;
+                && PresentationStateChannel2 == PresentationState.Alternate)
+                PresentationStateChannel2 = PresentationState.Continuous;
         }
 
 
@@ -1086,7 +1086,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     zw = false;
 
                 // High frequencies also need channel 2 to be air conduction or off.
-                highFrequencyAvailebel = highFrequencyAvailebel && (rightOutput.GetConductionType() == ConductionTypes.Air || rightOutput == OutputChannel.NoOutput);
+                highFrequencyAvailebel = highFrequencyAvailebel && (rightOutput.GetConductionType() == ConductionTypes.Air || rightOutput == OutputChannel.Off);
             }
 
             // The frequency is pulled down to 8000 Hz before the frequency list is rebuilt, so it
