@@ -18,6 +18,7 @@ using ZALNERO.AUD.AUDLogic.TestLogic;
 using ZALNERO.AUD.SettingsData;
 using AuditBaseCommunication;
 using ZALNERO.ABControlPanel.Keyboard;
+using Common = ZenveNo;
 
 namespace ZALNERO.ABControlPanel
 {

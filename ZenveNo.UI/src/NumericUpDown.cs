@@ -12,6 +12,7 @@ namespace ZenveNo.UI
 
         public NumericUpDown()
         {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             BorderStyle = BorderStyle.FixedSingle;
         }
 
