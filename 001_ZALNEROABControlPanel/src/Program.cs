@@ -76,6 +76,10 @@ namespace ZALNERO.ABControlPanel
             var globalKeyboardListener = new KeyMessageFilter();
             Application.AddMessageFilter(globalKeyboardListener);
 
+            // The data folder and its AUD folder must exist before the configuration and the protocol
+            // are written into them.
+            System.IO.Directory.CreateDirectory(FilePaths.ApplicationDataPath + @"\AUD");
+
             var applicationConfiguration = new
                 Configuration.ApplicationConfiguration(new XDocumentFileAccess(FilePaths.ApplicationConfigurationFilename));
             applicationConfiguration.Load();

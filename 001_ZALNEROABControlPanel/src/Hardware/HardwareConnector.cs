@@ -65,7 +65,7 @@ namespace ZALNERO.ABControlPanel.Hardware
         /// </summary>
         void BackgroundWorkerOnDoWork(object sender, DoWorkEventArgs doWorkEventArgs)
         {
-            if (!hardware.Connect(0))
+            if (!TryConnect())
             {
                 if (WaitingForHardware != null)
                 {
@@ -79,8 +79,24 @@ namespace ZALNERO.ABControlPanel.Hardware
                         doWorkEventArgs.Cancel = true;
                         break;
                     }
-                    hardware.Connect(0);
+                    TryConnect();
                 }
+            }
+        }
+
+        /// <summary>
+        /// A connect that throws (no device answering) counts as not connected, so the worker keeps
+        /// waiting for the hardware instead of ending without either event.
+        /// </summary>
+        bool TryConnect()
+        {
+            try
+            {
+                return hardware.Connect(0);
+            }
+            catch (Exception)
+            {
+                return false;
             }
         }
     }

@@ -1,5 +1,6 @@
 using ZenveNo.GeneralHardware;
 using ZALNERO.Magnum.Hardware;
+using MagnumHardware = ZALNERO.Magnum.Hardware.MagnumHardware;
 using ZALNERO.Thor.Common.Hardware;
 
 namespace ZALNERO.ABControlPanel.Hardware
@@ -27,7 +28,7 @@ namespace ZALNERO.ABControlPanel.Hardware
         /// </summary>
         public IGeneralHardware SimulatedHardware 
         {
-            get { return Common.SimulatedHardware.SimulatedHardwareFactory.CreateHardware(); }
+            get { return MagnumHardware.HardwareFactory.CreateSimulatedHardware(); }
         }
     }
 }

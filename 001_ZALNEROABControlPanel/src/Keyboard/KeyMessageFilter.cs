@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace ZALNERO.ABControlPanel.Keyboard
 {
-	class KeyMessageFilter : IKeyMessageFilter
+	class KeyMessageFilter : IKeyMessageFilter, IMessageFilter
 	{
 		private const int WmKeyDown = 0x0100;
 		private const int WmKeyUp = 0x0101;

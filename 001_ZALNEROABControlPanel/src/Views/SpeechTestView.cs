@@ -303,7 +303,7 @@ namespace ZALNERO.ABControlPanel.Views
         {
             if (SelectedInputCalibrationLevelChanged != null)
             {
-                SelectedInputCalibrationLevelChanged(this, new SelectedInputCalibrationLevelChanged { Level = numericUpDownSelectedInputCalibrationLevel.Value });
+                SelectedInputCalibrationLevelChanged(this, new SelectedInputCalibrationLevelChanged { Level = (double)numericUpDownSelectedInputCalibrationLevel.Value });
             }
         }
 
@@ -374,7 +374,7 @@ namespace ZALNERO.ABControlPanel.Views
                     this,
                     new TalkBackLevelChangedEventArgs
                     {
-                        Level = numericUpDownTalkBack.Value
+                        Level = (int)numericUpDownTalkBack.Value
                     });
             }
         }
@@ -387,7 +387,7 @@ namespace ZALNERO.ABControlPanel.Views
                     this,
                     new TalkBackLevelChangedEventArgs
                     {
-                        Level = numericUpDownMonitor.Value
+                        Level = (int)numericUpDownMonitor.Value
                     });
             }
         }

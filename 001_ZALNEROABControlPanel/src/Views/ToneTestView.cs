@@ -59,7 +59,7 @@ namespace ZALNERO.ABControlPanel.Views
 		{
 			if (TalkbackLevelChanged != null)
 			{
-				TalkbackLevelChanged(this, new TalkBackLevelChangedEventArgs { Level = this.numericUpDownTalkBack.Value });
+				TalkbackLevelChanged(this, new TalkBackLevelChangedEventArgs { Level = (int)this.numericUpDownTalkBack.Value });
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace ZALNERO.ABControlPanel.Views
 		{
 			if (MonitorLevelChanged != null)
 			{
-				MonitorLevelChanged(this, new TalkBackLevelChangedEventArgs { Level = this.numericUpDownMonitor.Value });
+				MonitorLevelChanged(this, new TalkBackLevelChangedEventArgs { Level = (int)this.numericUpDownMonitor.Value });
 			}
 		}
 
@@ -310,7 +310,7 @@ namespace ZALNERO.ABControlPanel.Views
         /// it runs, so code after the call must not rely on its effect. BeginInvoke needs the
         /// control's handle to exist.
         /// </summary>
-        public static void BeginInvokeIfRequired(Control control, Action action)
+        public static void BeginInvokeIfRequired(this Control control, Action action)
         {
             if (control.InvokeRequired)
             {

@@ -59,7 +59,7 @@ namespace ZALNERO.ABControlPanel.Views
             // Nothing is raised while no one has subscribed.
             if(TalkbackLevelChanged != null)
             {
-                var talkbackLevelChangedEventArgs = new TalkBackLevelChangedEventArgs {Level = numericUpDownTalkBack.Value};
+                var talkbackLevelChangedEventArgs = new TalkBackLevelChangedEventArgs {Level = (int)numericUpDownTalkBack.Value};
                 TalkbackLevelChanged(this, talkbackLevelChangedEventArgs );
             }
         }
@@ -68,7 +68,7 @@ namespace ZALNERO.ABControlPanel.Views
             if (MonitorLevelChanged != null)
             {
                 // The monitor level reuses the talk-back argument type.
-                var talkbackLevelChangedEventArgs = new TalkBackLevelChangedEventArgs { Level = numericUpDownMonitor.Value };
+                var talkbackLevelChangedEventArgs = new TalkBackLevelChangedEventArgs { Level = (int)numericUpDownMonitor.Value };
                 MonitorLevelChanged(this, talkbackLevelChangedEventArgs);
             }
         }
