@@ -172,7 +172,7 @@ namespace AudiometerDriver {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 // NONE is listed as a supported output, so callers can offer an unrouted choice.
-                yield return Common.GeneralHardware.Audiometer.OutputTransducer.NONE;
+                yield return Common.GeneralHardware.Audiometer.OutputTransducer.None;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HP_1;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HP_2;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HPO_1;
@@ -191,8 +191,8 @@ namespace AudiometerDriver {
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.HDA200;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.TDH39;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.Telephonics;
-                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3a;
-                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3c;
+                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3A;
+                yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3C;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER3t;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER5c;
                 yield return Common.GeneralHardware.Audiometer.Calibration.TransducerType.B71;

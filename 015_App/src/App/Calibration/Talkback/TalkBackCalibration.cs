@@ -1,12 +1,15 @@
 using ZenveNo.GeneralHardware;
 using ZenveNo.GeneralHardware.Audiometer;
 using ZenveNo.GeneralHardware.HardwareCalibration;
+using MeasurementType = ZenveNo.GeneralHardware.HitRem.MeasurementType;
 using ZenveNo.HardwareControl;
 using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.Hardware;
 using System;
 using System.Runtime.CompilerServices;
 using App.Measurement;
+using OutputTransducer = ZenveNo.HardwareControl.Hardware.OutputTransducer;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace App.Calibration.Talkback
 {
@@ -121,7 +124,7 @@ namespace App.Calibration.Talkback
       base.Start();
       for (int index = 0; index < this.outputControl.NumberOfOutputChannels; ++index)
       {
-        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.Normal;
+        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.ToneSwitch;
         this.audiometerControl[index].ToneSwitch.Mute = false;
         this.audiometerControl[index].ToneSwitch.ToneSwitch = true;
         // All channels are unmuted but held at attenuator level 120 with no transducer, so tone
@@ -149,7 +152,7 @@ namespace App.Calibration.Talkback
       base.Stop();
       for (int index = 0; index < this.outputControl.NumberOfOutputChannels; ++index)
       {
-        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.Normal;
+        this.audiometerControl[index].ToneSwitch.Mode = ToneSwitchMode.ToneSwitch;
         this.audiometerControl[index].ToneSwitch.Mute = true;
         this.audiometerControl[index].ToneSwitch.ToneSwitch = false;
         this.outputControl[index].Signal.Frequency = 1000;
