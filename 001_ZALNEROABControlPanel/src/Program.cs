@@ -18,6 +18,7 @@ using ZALNERO.AUD.AUDLogic.TestLogic;
 using ZALNERO.AUD.SettingsData;
 using AuditBaseCommunication;
 using ZALNERO.ABControlPanel.Keyboard;
+using Common = ZenveNo;
 
 namespace ZALNERO.ABControlPanel
 {
@@ -74,6 +75,10 @@ namespace ZALNERO.ABControlPanel
             // control has focus.
             var globalKeyboardListener = new KeyMessageFilter();
             Application.AddMessageFilter(globalKeyboardListener);
+
+            // The data folder and its AUD folder must exist before the configuration and the protocol
+            // are written into them.
+            System.IO.Directory.CreateDirectory(FilePaths.ApplicationDataPath + @"\AUD");
 
             var applicationConfiguration = new
                 Configuration.ApplicationConfiguration(new XDocumentFileAccess(FilePaths.ApplicationConfigurationFilename));
