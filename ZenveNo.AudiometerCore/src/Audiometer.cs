@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using ZenveNo.AudiometerCore.Calibration;
 using ZenveNo.GeneralHardware;
 using ZenveNo.GeneralHardware.Audiometer;
@@ -26,11 +27,13 @@ namespace ZenveNo.AudiometerCore
         private const int AudiometerMeasurementId = 0x00070001;
         private static readonly SignalType[] GeneratorSignals =
         {
-            SignalType.PureTone, SignalType.Warble, SignalType.NarrowBandNoise, SignalType.WhiteNoise, SignalType.SpeechNoise
+            SignalType.Tone, SignalType.WarbleTone, SignalType.NarrowBandNoise, SignalType.WhiteNoise, SignalType.SpeechNoise
         };
         private readonly IMeasurementLogic measurementLogic;
         private readonly IAudiometerControl audiometerControl;
         private readonly IInputControl inputControl;
+        private readonly IOutputControl outputControl;
+        private readonly ManualResetEvent waveEnded = new ManualResetEvent(true);
         private readonly VirtualChannel[] channels;
         private readonly Dictionary<SignalType, double> inputCalibration = new Dictionary<SignalType, double>();
         private FreeFieldMode freeFieldMode = FreeFieldMode.NoFreeField;
@@ -43,7 +46,7 @@ namespace ZenveNo.AudiometerCore
             Reader = reader;
             Standard = standard;
             audiometerControl = hardwareControl.GetControlInterface<IAudiometerControl>();
-            IOutputControl outputControl = hardwareControl.GetControlInterface<IOutputControl>();
+            outputControl = hardwareControl.GetControlInterface<IOutputControl>();
             inputControl = hardwareControl.GetControlInterface<IInputControl>();
             channels = new[]
             {
@@ -258,6 +261,44 @@ namespace ZenveNo.AudiometerCore
                 foreach (VirtualChannel channel in channels)
                     channel.SetWarbleFrequency(value);
             }
+        }
+
+        /// <summary>
+        /// Feeds the wave data (a RIFF file: its data chunk) to the hardware's wave-file player,
+        /// which presents it on the channels whose signal is a wave file; returns when all of it has
+        /// been requested or StopWave ends it.
+        /// </summary>
+        public void PlayWave(byte[] waveData)
+        {
+            IWaveFileControl player = outputControl.WaveFile;
+            int position = GetDataOffset(waveData);
+            waveEnded.Reset();
+            player.RequestSound = buffer =>
+            {
+                int count = Math.Max(0, Math.Min(buffer.Length, waveData.Length - position));
+                Array.Copy(waveData, position, buffer, 0, count);
+                Array.Clear(buffer, count, buffer.Length - count);
+                position += count;
+                if (count < buffer.Length)
+                    waveEnded.Set();
+            };
+            player.Start();
+            waveEnded.WaitOne();
+            player.Stop();
+            player.WaitForEnd();
+        }
+
+        public void StopWave()
+        {
+            waveEnded.Set();
+        }
+
+        private static int GetDataOffset(byte[] wave)
+        {
+            for (int i = 12; i + 8 <= wave.Length; i += 8 + BitConverter.ToInt32(wave, i + 4))
+                if (wave[i] == 'd' && wave[i + 1] == 'a' && wave[i + 2] == 't' && wave[i + 3] == 'a')
+                    return i + 8;
+            return Math.Min(44, wave.Length);
         }
 
         /// <summary>

@@ -33,6 +33,15 @@ namespace ZenveNo.AudiometerCore
             get { return 100.0; }
         }
 
+        /// <summary>
+        /// Whether channel 1 (index 0) or 2 (index 1) is heard on the monitor.
+        /// </summary>
+        public bool this[int channel]
+        {
+            get { return control[channel]; }
+            set { control[channel] = value; }
+        }
+
         public bool SoundOn
         {
             get { return soundOn; }

@@ -14,7 +14,6 @@ namespace ZenveNo.AudiometerCore
         {
             switch (signal)
             {
-                case SignalType.PureTone:
                 case SignalType.Tone:
                 case SignalType.PureToneContinuous:
                 case SignalType.PULSE:
@@ -23,9 +22,7 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.InternalPulseSwitch:
                 case SignalType.ExternalPulseSwitch:
                     return HardwareSignalType.Sine;
-                case SignalType.Warble:
                 case SignalType.WarbleTone:
-                case SignalType.FM:
                 case SignalType.FrequencyModulatedTone:
                     return HardwareSignalType.WarbledSine;
                 case SignalType.NarrowBandNoise:
@@ -35,7 +32,6 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.Noise:
                     return HardwareSignalType.WhiteNoise;
                 case SignalType.SpeechNoise:
-                case SignalType.SSN:
                     return HardwareSignalType.SSN;
                 case SignalType.Speech:
                 case SignalType.CD1:

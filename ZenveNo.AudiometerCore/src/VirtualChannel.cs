@@ -29,7 +29,7 @@ namespace ZenveNo.AudiometerCore
         private readonly IOutput output;
         private readonly HardwareChannel hardwareChannel;
         private readonly AudiometerPulse pulse;
-        private SignalType signalType = SignalType.PureTone;
+        private SignalType signalType = SignalType.Tone;
         private FilterType filterType = FilterType.Standard;
         private LevelMode levelMode = LevelMode.Db_HL;
         private int frequency = 1000;

@@ -24,7 +24,7 @@ namespace ZenveNo.AudiometerCore.Calibration
         public bool IsTransducerLinearized(TransducerType type)
         {
             IAudiometerControl control = hardwareControl.GetControlInterface<IAudiometerControl>();
-            return control != null && control.GetSupportsFilter(type, SignalType.PureTone, FilterType.FreeField);
+            return control != null && control.GetSupportsFilter(type, SignalType.Tone, FilterType.FreeField);
         }
     }
 }

@@ -26,18 +26,16 @@ namespace ZenveNo.AudiometerCore.Calibration
         {
             switch (signal)
             {
-                case SignalType.Tone:
                 case SignalType.PULSE:
                 case SignalType.PULSED_PT:
                 case SignalType.PULSED_PT_PAIR:
                 case SignalType.PureToneContinuous:
                 case SignalType.InternalPulseSwitch:
                 case SignalType.ExternalPulseSwitch:
-                    return SignalType.PureTone;
+                    return SignalType.Tone;
                 case SignalType.WarbleTone:
-                case SignalType.FM:
                 case SignalType.FrequencyModulatedTone:
-                    return SignalType.Warble;
+                    return SignalType.WarbleTone;
                 default:
                     return signal;
             }
