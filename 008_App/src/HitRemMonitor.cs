@@ -188,7 +188,7 @@ internal class HitRemMonitor : ControlBase, IHitRemMonitor
                 mMonitorInput.Input.Input = input;
             }
             mSignalControl.InputChannel = mInputs[mMonitorInputIndex];
-            mSignalControl.SignalType = SignalType.Monitor;
+            mSignalControl.SignalType = SignalType.Multitone;
             // Addresses the monitor input by its bit; it gets 0 here and 12000 when the monitor is
             // turned off.
             CommandBus.SetConfigValue(CommandCode.InputMonitorLevel,
@@ -206,7 +206,7 @@ internal class HitRemMonitor : ControlBase, IHitRemMonitor
             CommandBus.SetConfigValue(CommandCode.SignalLevel, 12000);
             CommandBus.SetConfigValue(CommandCode.SignalOutputMask, 0);
 
-            mSignalControl.SignalType = SignalType.Tone;
+            mSignalControl.SignalType = SignalType.Sine;
             CommandBus.SetConfigValue(CommandCode.InputMonitorLevel,
                 1 << (mMonitorInputIndex), 12000);
         }

@@ -34,10 +34,10 @@ namespace LicenseSupport
 		static LicenseValidator()
 		{
 			string detail=typeof(NotImplementedException).Name.Substring(0, 3);
-			char[] array=ResourceStrings.o8mDkbsoDm(604).ToCharArray();
+			char[] array=ResourceStrings.GetString(604).ToCharArray();
 			Array.Reverse(array);
 			string reversedString=new string(array);
-			detail=typeof(ILicense).Namespace+ResourceStrings.o8mDkbsoDm(624)+detail+reversedString+typeof(Exception).Name;
+			detail=typeof(ILicense).Namespace+ResourceStrings.GetString(624)+detail+reversedString+typeof(Exception).Name;
 			licenseException=typeof(ILicense).Assembly.CreateInstance(detail);
 		}
 
@@ -49,7 +49,7 @@ namespace LicenseSupport
 			licenseModule=null;
 			legacyLicenseModule=null;
 			checkFeatureMethod=null;
-			testKey=typeof(ILicense).GetMethod(ResourceStrings.o8mDkbsoDm(630)).Name;
+			testKey=typeof(ILicense).GetMethod(ResourceStrings.GetString(630))?.Name;
 		}
 		internal void LoadLicenseData(ZenveNo.StandardCommunication.IStandardCommunication port)
 		{
@@ -61,7 +61,7 @@ namespace LicenseSupport
 			moduleKeys.Clear();
 			string hardwareTypeId=port.HardwareTypeId;
 
-			string moduleIdPrefix=ResourceStrings.o8mDkbsoDm(654);
+			string moduleIdPrefix=ResourceStrings.GetString(654);
 			int prefixIndex=hardwareTypeId.IndexOf(moduleIdPrefix, StringComparison.Ordinal);
 			int moduleId=0;
 			// The text 4 characters past the prefix is parsed as hex. Only LegacyModuleId uses
@@ -92,7 +92,7 @@ namespace LicenseSupport
 				
 				foreach(Type type in types)
 				{
-					if(type.GUID.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture)==ResourceStrings.o8mDkbsoDm(666))
+					if(type.GUID.ToString().ToUpper(System.Globalization.CultureInfo.InvariantCulture)==ResourceStrings.GetString(666))
 					{
 						// class constructor, requires a long.
 						ConstructorInfo constructor=type.GetConstructor(new Type[] { typeof(long) });
@@ -166,7 +166,7 @@ namespace LicenseSupport
 				if((bool)checkKeyMethod.Invoke(licenseModule, new Object[] { testKey }))  checkFeatureMethod=null;
 				else
 				{
-					Guid legacyGuid=new Guid(ResourceStrings.o8mDkbsoDm(742));
+					Guid legacyGuid=new Guid(ResourceStrings.GetString(742));
 					foreach(Type type in licenseAssembly.GetTypes())
 					{
 						if(type.GUID==legacyGuid)
@@ -346,7 +346,7 @@ namespace LicenseSupport
 					if(BitConverter.ToInt32(response.GetBuffer(), 0)<ushort.MaxValue) return;
 				}
 			}
-			throw new ZenveNo.StandardCommunication.GeneralErrorException(ResourceStrings.o8mDkbsoDm(108));
+			throw new ZenveNo.StandardCommunication.GeneralErrorException(ResourceStrings.GetString(108));
 		}
 		private Boolean TrySendModule(System.IO.Stream module)
 		{
@@ -423,7 +423,7 @@ namespace LicenseSupport
 		{
 			// Only the matching dependency is served from resources; returning null leaves other
 			// names to normal resolution.
-			if(args.Name.StartsWith(ResourceStrings.o8mDkbsoDm(818)))
+			if(args.Name.StartsWith(ResourceStrings.GetString(818)))
 			{
 				ICompressor compressor=CompressorFactory.GetCompressor(CompressionMethod.Fast);
 				System.IO.MemoryStream packedData=new System.IO.MemoryStream(ZALNERO.Thor.Common.HardwareControl.Properties.Resources.pEXgej86J9());

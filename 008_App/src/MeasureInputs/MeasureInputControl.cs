@@ -63,7 +63,9 @@ namespace MeasureInputs
 
             // The curve's raw stream is sent as the payload with its full length, after the mask
             // parameter.
-            Stream data = curve.WriteRawStream();
+            Stream data = new MemoryStream();
+            curve.WriteRawStream( data );
+            data.Position = 0;
             CommandBus.GetCommandInterface().SendCommand( WriteCalibrationCommand, ref inParams, data,
                 ( int )data.Length );
         }

@@ -11,6 +11,15 @@ namespace ReferenceControls
 	/// </summary>
 	internal class ReferenceControl : MeasureInputs.MeasureInputControl, IReferenceControl, IMeasureInputControl
 	{
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public ReferenceControl(V54FG8wNwamVGZk2Ey.ControlHost host, Measurement.Core.MeasurementBase measurement) : base(host)
+		{
+			this.measurement = measurement;
+			this.referenceMethod = ReferenceMethod.None;
+			// A flat table: no correction at any frequency.
+			this.defaultLinearization = new double[] { 0.0 };
+		}
+
 		/// <summary>
 		/// Commands go out in a fixed order: linearization, then substitution (only if set), then
 		/// routing, then level. Each data block travels with the same command and is told apart by

@@ -20,6 +20,7 @@ namespace ZenveNo.StandardCommunication
         void SendCommand(ushort command, ref Parameters parameters, Stream response);
         void SendCommand(ushort command, ref Parameters parameters, Stream data, int count);
         void SetEventReceiver(ushort eventId, NewEventDelegate receiver);
+        void SetEventReceiver(ushort eventId, NewRealtimeEventDelegate receiver);
         void SendDummyEventResponses(ushort eventId);
         UnknownEventDelegate UnknownEvent { get; set; }
         event SurpriseRemovedDelegate SurpriseRemoved;

@@ -14,6 +14,7 @@ namespace ZenveNo.StandardCommunication
 
         private readonly string hardwareTypeId;
         private readonly Dictionary<ushort, NewEventDelegate> eventReceivers = new Dictionary<ushort, NewEventDelegate>();
+        private readonly Dictionary<ushort, NewRealtimeEventDelegate> realtimeReceivers = new Dictionary<ushort, NewRealtimeEventDelegate>();
         private readonly Dictionary<ushort, byte[]> lastRequests = new Dictionary<ushort, byte[]>();
         private readonly byte[] storage = new byte[StorageBytes];
         private readonly Dictionary<int, int> storageLengths = new Dictionary<int, int>();
@@ -109,7 +110,7 @@ namespace ZenveNo.StandardCommunication
         /// the reply: a 16-bit status (0 = done), two spare bytes and the command's data from
         /// offset 4. Count -1 means the stream receives data; otherwise count bytes are taken from it.
         /// </summary>
-        public void SendCommand(ushort command, ref Parameters parameters, Stream data, int count)
+        public virtual void SendCommand(ushort command, ref Parameters parameters, Stream data, int count)
         {
             if (!connected)
                 throw new DeviceNotFoundException();
@@ -197,6 +198,28 @@ namespace ZenveNo.StandardCommunication
         public void SetEventReceiver(ushort eventId, NewEventDelegate receiver)
         {
             eventReceivers[eventId] = receiver;
+        }
+
+        public void SetEventReceiver(ushort eventId, NewRealtimeEventDelegate receiver)
+        {
+            realtimeReceivers[eventId] = receiver;
+        }
+
+        /// <summary>
+        /// Raises a device event that asks for data (e.g. a stimulus request); the receiver's
+        /// answer is written to the stream. Returns false when no receiver takes the event.
+        /// </summary>
+        public bool RaiseRealtimeEvent(ushort eventId, Stream answer, params byte[] eventData)
+        {
+            Parameters parameters = new Parameters();
+            foreach (byte b in eventData)
+                parameters.Write(b);
+            parameters.Position = 0;
+            NewRealtimeEventDelegate receiver;
+            if (!realtimeReceivers.TryGetValue(eventId, out receiver) || receiver == null)
+                return false;
+            receiver(eventId, ref parameters, answer, eventData.Length);
+            return true;
         }
 
         public void SendDummyEventResponses(ushort eventId)

@@ -70,6 +70,10 @@ namespace ZenveNo.StandardCommunication
         {
         }
 
+        public void SetEventReceiver(ushort eventId, NewRealtimeEventDelegate receiver)
+        {
+        }
+
         public void SendDummyEventResponses(ushort eventId)
         {
         }

@@ -38,6 +38,20 @@ namespace App.Outputs
         private readonly OutputChannel[] outputChannels;
         private readonly SignalControl[] signalControls;
       
+        /// <summary>
+        /// Five outputs, each with its own signal generator.
+        /// </summary>
+        public OutputController(ControlHost host, OutputTransducerController transducers) : base(host)
+        {
+            outputChannels = new OutputChannel[5];
+            signalControls = new SignalControl[outputChannels.Length];
+            for (int i = 0; i < outputChannels.Length; i++)
+            {
+                outputChannels[i] = new OutputChannel(host, this, i, transducers);
+                signalControls[i] = (SignalControl)outputChannels[i].Signal;
+            }
+        }
+
         #region IOutputControl Interface
 
         public IOutput this[int channel] 
@@ -78,7 +92,7 @@ namespace App.Outputs
         {
             // Order: signal control is set up on the command bus first, then the bias command is
             // sent, then each channel connects.
-            SignalControl.Initialize(CommandBus);
+            SignalControl.ResetOutputs(CommandBus);
             CommandBus.SendCommand(CommandCode.SetBias, (short)31, 0, 12000, 12000, 12000, 12000, 12000);
 
  			foreach (OutputChannel channel in outputChannels)

@@ -16,6 +16,11 @@ namespace App.Sound
         private RequestSoundDelegate requestSoundDelegate;
         private byte[] soundBuffer = new byte[0x1000];
 
+        public WaveFileController(ControlHost host, DacController dacController) : base(host)
+        {
+            this.dacController = dacController;
+        }
+
         public double Gain
         {
             get

@@ -52,12 +52,52 @@ namespace Hardware.DacControl
         private System.Collections.Generic.SortedList<string, int> calibrationUseCounts = new SortedList<string, int>();
         private event Action<IHardwareControl> hardwareConnectionEstablished = delegate { };
 
+        /// <summary>
+        /// Builds the controls of the device on one command bus. Without a communication the
+        /// device is simulated.
+        /// </summary>
+        internal DacController(IStandardCommunication comm, int productId, string product)
+            : base(new V54FG8wNwamVGZk2Ey.ControlHost(comm ?? new SimulatedCommunication(product)))
+        {
+            communication = CommandBus.Mv5prRPwg();
+            primaryTimeout = 512;
+            secondaryTimeout = 4;
+            spectrumValues = new double[5];
+            license = new LicenseValidator();
+            loggerManager = new LoggerManager(ZALNERO.Thor.Common.HardwareControl.Properties.Resources.ResourceManager, this);
+            audiometerKeyboard = new AudiometerKeyboard(CommandBus);
+            signalControl = new OutputTransducerController(CommandBus, productId);
+            outputControl = new OutputController(CommandBus, signalControl);
+            inputControl = new InputController(this, CommandBus);
+            audiometerControl = new AudiometerController(this, CommandBus, outputControl);
+            waveFileControl = new App.Sound.WaveFileController(CommandBus, this);
+            rmsMeterControl = new RmsMeterControl(CommandBus);
+            measurementControl = new MeasurementControl(this);
+            dataStorage = new DataStorage(CommandBus);
+            ledControl = new LedControl(CommandBus);
+            dockedControl = new DockedControl(CommandBus);
+            hitRemMonitor = new HitRemMonitor(CommandBus, inputControl, outputControl);
+
+            // Connected in this order; this control comes last, so the connection is reported
+            // once every part is ready.
+            CommandBus.Add(signalControl);
+            CommandBus.Add(outputControl);
+            CommandBus.Add(inputControl);
+            CommandBus.Add(audiometerControl);
+            CommandBus.Add((ControlBase)waveFileControl);
+            CommandBus.Add(rmsMeterControl);
+            CommandBus.Add(hitRemMonitor);
+            CommandBus.Add(audiometerKeyboard);
+            CommandBus.Add(ledControl);
+            CommandBus.Add(this);
+        }
+
         static DacController()
         {
             var location = typeof(DacController).Assembly.Location;
-            // If there is no backslash, LastIndexOf gives -1 and the directory becomes empty.
-            // "C:\\App\\x.dll" gives "C:\\App\\", keeping the trailing separator.
-            int lastSeparator = location.LastIndexOf('\\');
+            // If there is no separator, LastIndexOf gives -1 and the directory becomes empty.
+            // "/opt/App/x.dll" gives "/opt/App/", keeping the trailing separator.
+            int lastSeparator = location.LastIndexOf(Path.DirectorySeparatorChar);
             assemblyDirectory = location.Substring(0, lastSeparator + 1);
         }
 
@@ -126,7 +166,7 @@ namespace Hardware.DacControl
             CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1204);
             CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1205);
             // Uses the communication field, not the one returned by the command bus.
-            license.ej5SVar9kV(communication); // select the module that holds the license register, update the license control about it
+            license.LoadLicenseData(communication); // select the module that holds the license register, update the license control about it
             CommandBus.lJ1wkGcur(CommandCode.RmsLevel, new ZenveNo.StandardCommunication.NewEventDelegate(OnRmsValuesReceived));
         }
 

@@ -71,6 +71,18 @@ namespace Measurement.Core
 
 		protected abstract void SetupMeasurement();
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected MeasurementBase(Hardware.DacControl.DacController hardware, MeasuringType measuringType)
+			: base(hardware.CommandBus)
+		{
+			this.HardwareField = hardware;
+			this.MeasuringTypeField = measuringType;
+			this.ReferenceControlField = new ReferenceControls.ReferenceControl(hardware.CommandBus, this);
+			this.MeasureInputField = new MeasureInputs.MeasureInputControl(hardware.CommandBus);
+			this.BatterySimulatorField = Battery.Default;
+			this.MeasurementCountField = 1;
+		}
+
 		/// <inheritdoc />
 		public IReferenceControl ReferenceControl
 		{
@@ -332,7 +344,7 @@ namespace Measurement.Core
 			}
 			if (!this.CalibrationModeField && !this.HardwareField.RegisterCalibrationUse())
 			{
-				this.HardwareField.GetLicense().cOMSibshwK(new long[2] { 12544L, 12546L });
+				this.HardwareField.GetLicense().VerifyModules(new long[2] { 12544L, 12546L });
 			}
 			// The code is cleared before any status event of this run can set it, so a code left
 			// from an earlier run is not reported.
@@ -490,7 +502,7 @@ namespace Measurement.Core
 			this.HardwareField.ReplaceOutputFlags(ChannelFlags.MeasurementMask, ChannelFlags.None);
 			if (CommandBus.YlTyfIA1d())
 			{
-				SignalControls.SignalControl.XeTSrc3Myq(CommandBus);
+				SignalControls.SignalControl.ResetOutputs(CommandBus);
 				CommandBus.yX4KHnbAk(CommandCode.SetMeasuringType, MeasuringType.None);
 			}
 			this.IsMeasuringField = false;
@@ -521,7 +533,7 @@ namespace Measurement.Core
 			if (this.BatteryMeasurementField != null)
 			{
 				// The current is divided by 1000 before it is reported, so 1500 becomes 1.5.
-				this.BatteryMeasurementField((double)frequency, (double)current / 1000.0);
+				this.BatteryMeasurementField(frequency, (double)current / 1000.0);
 			}
 		}
 

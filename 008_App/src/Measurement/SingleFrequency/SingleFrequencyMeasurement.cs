@@ -65,7 +65,7 @@ namespace Measurement.SingleFrequency
 			parameters.Read<float>();
 			if (this.NewMeasurement != null)
 			{
-				this.NewMeasurement((double)num, num2, num3);
+				this.NewMeasurement(num, num2, num3);
 			}
 			this.ReportSignalMeasurement(parameters.Read<float>());
 		}

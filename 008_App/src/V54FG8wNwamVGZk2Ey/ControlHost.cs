@@ -1,0 +1,215 @@
+using System.Collections.Generic;
+using ZenveNo.StandardCommunication;
+
+namespace V54FG8wNwamVGZk2Ey
+{
+    /// <summary>
+    /// The command bus of the Thor controls: the communication they share, the controls it
+    /// connects, the commands they send and the device events they receive.
+    /// </summary>
+    internal class ControlHost
+    {
+        private IStandardCommunication communication;
+        private readonly List<ControlBase> controls = new List<ControlBase>();
+        private readonly Dictionary<ushort, NewEventDelegate> eventReceivers = new Dictionary<ushort, NewEventDelegate>();
+        private int lastStatus;
+
+        internal ControlHost(IStandardCommunication communication)
+        {
+            this.communication = communication;
+        }
+
+        #region communication
+        internal IStandardCommunication Mv5prRPwg()
+        {
+            return communication;
+        }
+
+        internal IStandardCommunication GetCommunication()
+        {
+            return Mv5prRPwg();
+        }
+
+        internal IStandardCommunication GetConnection()
+        {
+            return Mv5prRPwg();
+        }
+
+        internal IStandardCommunication GetCommandInterface()
+        {
+            return Mv5prRPwg();
+        }
+
+        /// <summary>
+        /// Switches to another communication; the event receivers move with it.
+        /// </summary>
+        internal void Mc9HoisKO(IStandardCommunication newCommunication)
+        {
+            communication = newCommunication;
+            foreach (KeyValuePair<ushort, NewEventDelegate> receiver in eventReceivers)
+                communication.SetEventReceiver(receiver.Key, receiver.Value);
+        }
+
+        /// <summary>
+        /// Whether the device is there to receive commands.
+        /// </summary>
+        internal bool YlTyfIA1d()
+        {
+            return communication != null && communication.Connected;
+        }
+
+        /// <summary>
+        /// Status of the last command reply: 0 when the device completed it.
+        /// </summary>
+        internal int wT24LhmDa()
+        {
+            return lastStatus;
+        }
+        #endregion
+
+        #region controls
+        /// <summary>
+        /// The controls that connect and disconnect with the device, in the order they were added.
+        /// </summary>
+        internal IEnumerable<ControlBase> X7eN54FG8
+        {
+            get { return controls.ToArray(); }
+        }
+
+        internal void Add(ControlBase control)
+        {
+            controls.Add(control);
+        }
+        #endregion
+
+        #region commands
+        /// <summary>
+        /// Sends a command with the parameters given; the reply replaces them.
+        /// </summary>
+        internal void N3osQiomk(CommandCode command, ref Parameters parameters)
+        {
+            communication.SendCommand((ushort)command, ref parameters);
+            lastStatus = parameters.ReadInt16();
+            parameters.Position = 0;
+        }
+
+        internal void SendParameters(CommandCode command, ref Parameters parameters)
+        {
+            N3osQiomk(command, ref parameters);
+        }
+
+        internal void SendCommand(CommandCode command, ref Parameters parameters)
+        {
+            N3osQiomk(command, ref parameters);
+        }
+
+        internal void WriteProURI(CommandCode command, ref Parameters parameters)
+        {
+            N3osQiomk(command, ref parameters);
+        }
+
+        /// <summary>
+        /// Sends a command whose parameters are the values given, each as a 16-bit value.
+        /// </summary>
+        internal void yX4KHnbAk(CommandCode command, params object[] values)
+        {
+            Parameters parameters = new Parameters();
+            parameters.WriteInt16Values(values);
+            N3osQiomk(command, ref parameters);
+        }
+
+        internal void SendCommand(CommandCode command, params object[] values)
+        {
+            yX4KHnbAk(command, values);
+        }
+
+        internal void SendValues(CommandCode command, object[] values)
+        {
+            yX4KHnbAk(command, values);
+        }
+
+        internal void Send(CommandCode command, object[] values)
+        {
+            yX4KHnbAk(command, values);
+        }
+
+        internal void WriteProURI(CommandCode command, object[] values)
+        {
+            yX4KHnbAk(command, values);
+        }
+
+        internal void SetConfigValue(CommandCode command, params object[] values)
+        {
+            yX4KHnbAk(command, values);
+        }
+        #endregion
+
+        #region events
+        /// <summary>
+        /// Hands the device event to the receiver; a later receiver of the same event replaces it.
+        /// </summary>
+        internal void lJ1wkGcur(CommandCode eventCode, NewEventDelegate receiver)
+        {
+            eventReceivers[(ushort)eventCode] = receiver;
+            communication.SetEventReceiver((ushort)eventCode, receiver);
+        }
+
+        internal void RegisterEvent(CommandCode eventCode, NewEventDelegate receiver)
+        {
+            lJ1wkGcur(eventCode, receiver);
+        }
+
+        internal void RegisterEventHandler(CommandCode eventCode, NewEventDelegate receiver)
+        {
+            lJ1wkGcur(eventCode, receiver);
+        }
+
+        internal void AddEventHandler(CommandCode eventCode, NewEventDelegate receiver)
+        {
+            lJ1wkGcur(eventCode, receiver);
+        }
+
+        internal void AddResponseHandler(CommandCode eventCode, NewEventDelegate receiver)
+        {
+            lJ1wkGcur(eventCode, receiver);
+        }
+
+        internal void SetEventReceiver(CommandCode eventCode, NewEventDelegate receiver)
+        {
+            lJ1wkGcur(eventCode, receiver);
+        }
+
+        internal void FdpxUfdNf(CommandCode eventCode)
+        {
+            eventReceivers.Remove((ushort)eventCode);
+            if (communication != null)
+                communication.SetEventReceiver((ushort)eventCode, (NewEventDelegate)null);
+        }
+
+        internal void UnregisterEvent(CommandCode eventCode)
+        {
+            FdpxUfdNf(eventCode);
+        }
+
+        internal void UnregisterEventHandler(CommandCode eventCode)
+        {
+            FdpxUfdNf(eventCode);
+        }
+
+        internal void RemoveEvent(CommandCode eventCode)
+        {
+            FdpxUfdNf(eventCode);
+        }
+
+        internal void RemoveResponseHandler(CommandCode eventCode)
+        {
+            FdpxUfdNf(eventCode);
+        }
+
+        internal void DeleteEvents(CommandCode eventCode)
+        {
+            FdpxUfdNf(eventCode);
+        }
+        #endregion
+    }
+}
