@@ -269,94 +269,94 @@ namespace ZALNERO.AUD.AUDCommon.Enums
 		/// <returns></returns>
 		public static CommandIds GetAsCommandId(this OutputChannel outputChannel, Channel channel)
 		{
-            // Any channel other than CHANNEL_1 gets the second-channel code. Outputs not listed,
+            // Any channel other than Ch1 gets the second-channel code. Outputs not listed,
             // such as FF1L, Bone, HfRight and HfLeft, return CommandIds.Undefined rather than
             // throwing.
             switch (outputChannel) 
 			{
 				case OutputChannel.Right:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
 					    return CommandIds.OutputChannel1Right;
                 else
                     return CommandIds.OutputChannel2Right;
 
 				case OutputChannel.Left:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
 					    return CommandIds.OutputChannel1Left;
                 else
 					    return CommandIds.OutputChannel2Left;
 
 				case OutputChannel.Bone_Right:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
 					   return CommandIds.OutputChannel1BoneRight;
                     else
 					   return CommandIds.OutputChannel2BoneRight;
 
 				case OutputChannel.Bone_Left:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
     					return CommandIds.OutputChannel1BoneLeft;
                     else
 					    return CommandIds.OutputChannel2BoneLeft;
 
 				case OutputChannel.FF1:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
     					return CommandIds.OutputChannel1FF1;
                     else
 					    return CommandIds.OutputChannel2FF1;
 
 				case OutputChannel.FF2:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
 					    return CommandIds.OutputChannel1FF2;
                     else
                         return CommandIds.OutputChannel2FF2;
 
 				case OutputChannel.InsertRight:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
     					return CommandIds.OutputChannel1InsertRight;
                     else
 					    return CommandIds.OutputChannel2InsertRight;
 
 				case OutputChannel.InsertLeft:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
     					return CommandIds.OutputChannel1InsertLeft;
                     else
 					    return CommandIds.OutputChannel2InsertLeft;
 
-				// Insert_Mask and Off have a code only for the second channel; on CHANNEL_1 they
+				// Insert_Mask and Off have a code only for the second channel; on Ch1 they
 				// give Undefined.
 				case OutputChannel.Insert_Mask:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
 					    return CommandIds.Undefined;
                     else
                         return CommandIds.OutputChannel2InsertMask;
 				case OutputChannel.Off:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
     					return CommandIds.Undefined;
                     else
 					    return CommandIds.OutputChannel2Off;
 
 				case OutputChannel.Both:
                     // So válido e tratado para o Canal 1
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
                         return CommandIds.OutputChannel1Both;
                     else
                         return CommandIds.Undefined;
 
 				case OutputChannel.FF:
                     // So válido e tratado para o Canal 1
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
         				return CommandIds.OutputChannel1FF;
                     else
                         return CommandIds.Undefined;
 
 				case OutputChannel.HfHlsRight:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
     					return CommandIds.OutputChannel1HfHlsRight;
                     else
 					    return CommandIds.OutputChannel2HfHlsRight;
 
 				case OutputChannel.HfHlsLeft:
-                    if (channel == Channel.CHANNEL_1)
+                    if (channel == Channel.Ch1)
 					    return CommandIds.OutputChannel1HfHlsLeft;
                     else
 					    return CommandIds.OutputChannel2HfHlsLeft;

@@ -38,6 +38,14 @@ namespace ZALNERO.AUD.AUDCommon.Properties
             }
         }
 
+        public static string ArgumentExceptionMessage
+        {
+            get
+            {
+                return ResourceManager.GetString("ArgumentExceptionMessage", resourceCulture);
+            }
+        }
+
         public static System.Drawing.Bitmap _20db_33x33
         {
             get

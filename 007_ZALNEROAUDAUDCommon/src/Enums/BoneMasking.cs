@@ -1,0 +1,10 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum BoneMasking
+    {
+        NoMasking,
+        Ipsilateral,
+        Contralateral,
+        Both
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum FilterMode
+    {
+        Linear,
+        FF_Equiv,
+        Non_Linear
+    }
+}

@@ -1,0 +1,23 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum InputChannel
+    {
+        Undefined,
+        Tone,
+        Wable_tone,
+        NB,
+        WN,
+        TEN_Noise,
+        Mic1,
+        Mic2,
+        CD1,
+        CD2,
+        SN,
+        Wavefile,
+        Wavefile1,
+        Wavefile2,
+        KnasterNoise,
+        Mic3,
+        PediatricNoise
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum MaskingChannelInput
+    {
+        Tone,
+        WarbleTone,
+        NB
+    }
+}

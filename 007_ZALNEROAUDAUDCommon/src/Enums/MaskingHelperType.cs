@@ -1,0 +1,9 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum MaskingHelperType
+    {
+        Off,
+        Help,
+        Automatic
+    }
+}

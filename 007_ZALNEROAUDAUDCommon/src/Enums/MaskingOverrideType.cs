@@ -1,0 +1,10 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum MaskingOverrideType
+    {
+        Na,
+        Off,
+        Help,
+        Auto
+    }
+}

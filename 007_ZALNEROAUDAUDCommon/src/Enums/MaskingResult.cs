@@ -1,0 +1,9 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum MaskingResult
+    {
+        No,
+        Yes,
+        Maybe
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum MaskingStatusColor
+    {
+        Transparent,
+        Green,
+        Yellow,
+        Amber,
+        AmberHigh,
+        Purple,
+        Gray
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum TinnitusFunctionIndexLine
+    {
+        L1,
+        L2,
+        L3,
+        L4
+    }
+}

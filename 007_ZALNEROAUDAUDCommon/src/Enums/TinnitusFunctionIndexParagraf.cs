@@ -1,0 +1,14 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum TinnitusFunctionIndexParagraf
+    {
+        I,
+        SC,
+        C,
+        SL,
+        A,
+        R,
+        Q,
+        E
+    }
+}

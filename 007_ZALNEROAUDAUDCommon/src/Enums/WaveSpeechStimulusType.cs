@@ -1,0 +1,12 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum WaveSpeechStimulusType
+    {
+        Unknown,
+        SingleSyllabicWord,
+        MultiSyllabicWord,
+        SingleSyllabicNumber,
+        MultiSyllabicNumber,
+        Sentence
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum WaveSpeechSyllabicTypes
+    {
+        Single,
+        Multi
+    }
+}

@@ -1,0 +1,10 @@
+namespace ZALNERO.AUD.AUDCommon.Enums
+{
+    public enum WaveSpeechType
+    {
+        Numbers,
+        Words,
+        Sentences,
+        Unsynch
+    }
+}
