@@ -1,0 +1,56 @@
+namespace ZenveNo.GeneralHardware.HitRem
+{
+    /// <summary>
+    /// Stimulus of a HitRem measurement. It is passed to the hardware SignalType by value, so the members
+    /// both enums have carry the hardware's values.
+    /// </summary>
+    public enum SignalType
+    {
+        None = 100,
+        AXIS_X_MICROPHONE = 1,
+        AXIS_Y_MICROPHONE = 2,
+        BinaurYN0 = 3,
+        CHANNEL1 = 4,
+        CHANNEL2 = 5,
+        Chirp = 104,
+        Eprom = 6,
+        Equipment = 7,
+        External = 109,
+        GeneratedSine = 8,
+        Harmonic = 9,
+        HostDriver = 10,
+        LEFT_MICROPHONE = 11,
+        Left = 12,
+        NarrowBandNoise = 131,
+        Noise = 132,
+        NoiseStatic = 13,
+        NotinLIst = 14,
+        PINK_NOISE = 147,
+        PortablePinkNoise = 15,
+        Pulse = 16,
+        PureToneOut = 150,
+        RIGHT_MICROPHONE = 17,
+        Random = 18,
+        Right = 19,
+        Sine = 157,
+        SineSweep = 20,
+        Sweep = 170,
+        Sweep2 = 21,
+        TFTBroadBand3 = 22,
+        TFTCorrections = 23,
+        TFTFrequencyCDRb = 24,
+        TFTFrequencyHFC40 = 25,
+        TFTGainChecker = 26,
+        Test = 27,
+        Tone = 172,
+        Warble = 178,
+        WaveFile = 180,
+        WhiteNoise = 184,
+        ReferenceNoise = 28,
+        Tone1000Hz = 29,
+        Tone250Hz = 30,
+        Music = 31,
+        Speech = 165,
+        PinkNoisePower = 32,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum Syllabic
+    {
+        Undefined = -1,
+        SingleSyllabic,
+        MultiSyllabic,
+    }
+}
