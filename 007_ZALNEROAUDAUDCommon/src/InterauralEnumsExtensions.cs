@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using ZALNERO.AUD.AUDCommon.Properties;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
-using ZALNERO.AUD.AUDCommon.Structs;
 using ZenveNo.CommonTools;
 
 namespace ZALNERO.AUD.AUDCommon

@@ -1,0 +1,10 @@
+namespace ZenveNo.AudiogramSuiteAndModuleInterface
+{
+    public enum LineTypes
+    {
+        Undefined,
+        Solid,
+        Dotted,
+        Dashed,
+    }
+}
