@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using ZALNERO.AUD.AUDCommon;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZALNERO.AUD.AUDCommon.FileSystem;
 using ZALNERO.AUD.AUDCommon.SpeechWaveData;
