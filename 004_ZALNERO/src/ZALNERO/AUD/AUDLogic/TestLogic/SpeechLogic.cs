@@ -10,6 +10,7 @@ using ZALNERO.AUD.AUDCommon.SpeechWaveData;
 using ZALNERO.AUD.AUDData;
 using ZALNERO.AUD.AUDData.DataSets;
 using ZALNERO.AUD.AUDLogic.CommonLogic;
+using ZALNERO.AUD.AUDLogic.FeatureStrategies;
 using ZALNERO.AUD.SettingsData;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.GeneralHardware;

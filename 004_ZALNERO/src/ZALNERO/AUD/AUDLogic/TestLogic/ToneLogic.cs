@@ -6,6 +6,7 @@ using ZALNERO.AUD.AUDCommon;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZALNERO.AUD.AUDData;
 using ZALNERO.AUD.AUDData.DataSets;
+using ZALNERO.AUD.AUDLogic.FeatureStrategies;
 using ZALNERO.AUD.AUDLogic.JumpStrategyBase;
 using ZALNERO.AUD.SettingsData;
 using AuditBaseCommunication;
@@ -13,6 +14,7 @@ using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.GeneralHardware.Audiometer;
 using ZenveNo.GeneralSuiteAndModuleInterface;
 using ZenveNo.GeneralHardware;
+using ZenveNo.Logic.Tools;
 using ExtendedRangeMode = ZenveNo.GeneralHardware.Audiometer.ExtendedRangeMode;
 using FilterType = ZenveNo.GeneralHardware.Audiometer.FilterType;
 using SignalType = ZenveNo.GeneralHardware.Audiometer.SignalType;
@@ -1074,7 +1076,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     // above 8000 Hz, so this branch is not reached.
                     highFrequencyAvailebel = GetAlternativeHighFrequencyHeadset() != OutputTransducer.Unknown &&
                                  audiometer.GetCalibratedFrequencies(GetAlternativeHighFrequencyHeadset(),
-                                                                     inputChannel1.GetAsSignalType(),
+                                                                     inputChannel1.GetAsSignalType(leftOutput.GetEarSide()),
                                                                      FilterType.Undefined).Any(a => a > 8000);
                     // zw records that high frequencies come from the alternative headset, not from
                     // the selected output. That removes 12500 Hz from the HF frequency set and
