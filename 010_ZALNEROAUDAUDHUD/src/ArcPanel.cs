@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using ZenveNo.UI;
+using Panel = System.Windows.Forms.Panel;
 
 namespace ZALNERO.AUD.AUDHUD
 {

@@ -12,6 +12,7 @@ using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.GeneralHardware.Audiometer;
 using ZenveNo.GeneralSuiteAndModuleInterface;
 using ZenveNo.UI;
+using PatientResponse = ZALNERO.AUD.AUDCommon.Enums.PatientResponse;
 
 namespace ZALNERO.AUD.AUDHUD
 {

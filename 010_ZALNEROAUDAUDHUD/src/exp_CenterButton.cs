@@ -382,6 +382,17 @@ namespace ZALNERO.AUD.AUDHUD
     {
         Tone,
         HLS,
-        MassachusettsState
+        MassachusettsState,
+        Mix,
+        Relative,
+        Weber,
+        SpeechMode1,
+        SpeechMode2,
+        QuickSin,
+        MHA,
+        Knaster,
+        MLD,
+        SISI,
+        Admin
     }
 }
