@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using ZALNERO.AUD.AUDCommon.Enums;
+using ZALNERO.AUD.AUDLogic.FeatureStrategies;
 using ZALNERO.AUD.AUDLogic.TestLogic;
 using ZALNERO.AUD.SettingsData;
 using ZenveNo.UI;
