@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using ZenveNo.License;
+using Enumerators = ZenveNo.License.Enumerators;
 using ZenveNo.Compress;
 using aCkqBvSxDw6QKWvqhO8;
 
