@@ -14,6 +14,8 @@ namespace ZenveNo.UI
         {
             FlatStyle = FlatStyle.Flat;
             FlatAppearance.BorderColor = Colors.Shadow;
+            BackColor = Color.FromArgb(40, Color.White);
+            ForeColor = Color.White;
         }
 
         public Color ImageTransparentColor { get; set; }

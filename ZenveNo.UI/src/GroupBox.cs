@@ -19,6 +19,8 @@ namespace ZenveNo.UI
         public GroupBox()
         {
             SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+            BackColor = Color.Transparent;
+            ForeColor = Color.White;
         }
 
         [DefaultValue(Wrap.None)]

@@ -41,6 +41,8 @@ namespace ZenveNo.UI
         public Label()
         {
             SetStyle(ControlStyles.SupportsTransparentBackColor | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
+            BackColor = Color.Transparent;
+            ForeColor = Color.White;
         }
 
         [DefaultValue(PaintTypes.Text)]

@@ -256,7 +256,7 @@ namespace ZALNERO.ABControlPanel.Views
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
-            this.ClientSize = new System.Drawing.Size(560, 350);
+            this.ClientSize = new System.Drawing.Size(560, 360);
             this.Controls.Add(this.preferencesUserControl);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "PreferencesDialogView";
