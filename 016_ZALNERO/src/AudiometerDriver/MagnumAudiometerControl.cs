@@ -172,7 +172,7 @@ namespace AudiometerDriver {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 // NONE is listed as a supported output, so callers can offer an unrouted choice.
-                yield return Common.GeneralHardware.Audiometer.OutputTransducer.NONE;
+                yield return Common.GeneralHardware.Audiometer.OutputTransducer.None;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HP_1;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HP_2;
                 yield return Common.GeneralHardware.Audiometer.OutputTransducer.HPO_1;
@@ -224,12 +224,12 @@ namespace AudiometerDriver {
             case Common.GeneralHardware.Audiometer.Calibration.TransducerType.ER5c:
             case Common.GeneralHardware.Audiometer.Calibration.TransducerType.S14:
                 switch(signalType) {
-                case Common.GeneralHardware.Audiometer.SignalType.Warble:
-                case Common.GeneralHardware.Audiometer.SignalType.Sweep:
+                case Common.GeneralHardware.Audiometer.SignalType.WarbleTone:
+                case Common.GeneralHardware.Audiometer.SignalType.Swept:
                     // For Warble and Sweep only the low filter applies.
                     return filterType == Common.HardwareControl.Audiometer.FilterType.Low;
-                case Common.GeneralHardware.Audiometer.SignalType.FM:
-                case Common.GeneralHardware.Audiometer.SignalType.SSN:
+                case Common.GeneralHardware.Audiometer.SignalType.FrequencyModulatedTone:
+                case Common.GeneralHardware.Audiometer.SignalType.SpeechNoise:
                 case Common.GeneralHardware.Audiometer.SignalType.SAM:
                     // For FM, SSN and SAM any filter is allowed. Any other signal type falls
                     // through and returns false.

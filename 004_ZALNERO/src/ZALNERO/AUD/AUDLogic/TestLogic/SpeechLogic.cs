@@ -10,6 +10,7 @@ using ZALNERO.AUD.AUDCommon.SpeechWaveData;
 using ZALNERO.AUD.AUDData;
 using ZALNERO.AUD.AUDData.DataSets;
 using ZALNERO.AUD.AUDLogic.CommonLogic;
+using ZALNERO.AUD.AUDLogic.FeatureStrategies;
 using ZALNERO.AUD.SettingsData;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.GeneralHardware;
@@ -18,6 +19,7 @@ using ZenveNo.GeneralSuiteAndModuleInterface;
 using AuditBaseCommunication;
 using SpeechPoints;
 using SpeechStoreType = ZALNERO.ABControlPanel.Extensions.ProtocolExtensions.SpeechStoreType;
+using Common = ZenveNo;
 
 namespace ZALNERO.AUD.AUDLogic.TestLogic
 {
@@ -130,7 +132,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 if (audiometer != null) { audiometer.FreeFieldMode = value ? FreeFieldMode.Binaural : FreeFieldMode.Monaural; }
 
-                UpdateMaxIntensities(Channel.Stereo);
+                UpdateMaxIntensities(Channel.Multi);
             }
         }
 
@@ -184,8 +186,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 if (thCondition == value) { return; }
 
                 thCondition = value;
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
             }
         }
 
@@ -199,8 +201,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 speechMeasurmentType = value;
                 // Measurement type and sub type are both part of the speech data key, so the cache
                 // is read again after each change.
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
                 // This fires with the old sub type. For the tone types, the SubMeasurementType
                 // assignment below fires the event a second time.
                 if (SpeechMeasurementTypesChanged != null) { SpeechMeasurementTypesChanged(subMeasuretementType, speechMeasurmentType); }
@@ -243,8 +245,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     }
                 }
                 subMeasuretementType = value;
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
                 if (SpeechMeasurementTypesChanged != null) { SpeechMeasurementTypesChanged(subMeasuretementType, speechMeasurmentType); }
                 // Extended range is switched on automatically for UCL, or whenever the common
                 // settings ask for it. The IntensityChannel1 setter reads this flag.
@@ -289,8 +291,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // These inputs are defaults used before any protocol is applied.
             // OnCurrentProtocolChanged below replaces them when the protocol's inputs are
             // available.
-            inputChannel1 = InputChannel.External;
-            inputChannel2 = InputChannel.Internal;
+            inputChannel1 = InputChannel.CD1;
+            inputChannel2 = InputChannel.Mic1;
             CurrentProtocolChanged += OnCurrentProtocolChanged;
             speechDataSet = mainLogic.SessionManager.CurrentSession.TestDataSet.SpeechDataSet;
             // Removal events update the cached speech data references.
@@ -351,19 +353,19 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 if (inputChannel1.IsWave())
                 {
-                    SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
+                    SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
                 }
                 else
                 {
-                    SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
+                    SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
                 }
                 if (inputChannel2.IsWave())
                 {
-                    SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
+                    SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
                 }
                 else
                 {
-                    SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>()
+                    SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>()
                     {
                         PresentationState.ExternaOnChannel1,
                         PresentationState.InternaOnChannel1,
@@ -373,8 +375,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 }
                 return;
             }
-            SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { presentationStateChannel1 });
-            SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>() { presentationStateChannel2 });
+            SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { presentationStateChannel1 });
+            SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>() { presentationStateChannel2 });
         }
 
         private void WaveLogicOnCurrentSpeechFragmentChanged(SpeechFragment speechFragment)
@@ -390,7 +392,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // that matches the new output.
             if (CurrentSpeechDataChanged != null)
             {
-                CurrentSpeechDataChanged(CurrentSpeechData(Channel.One));
+                CurrentSpeechDataChanged(CurrentSpeechData(Channel.Ch1));
             }
         }
 
@@ -401,10 +403,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             standard = StandardExstension.FromString(mainLogic.GetStandard(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech));
             filterMode = generalSettings.FilterMode.GetAsFilterType();
             DeterminAvailebelOutputs();
-            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.One]);
-            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Two]);
-            FireAvailebelInputChangedChannel1(availebelSignals[Channel.One][outputChannel1]);
-            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Two][outputChannel2]);
+            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.Ch1]);
+            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Ch2]);
+            FireAvailebelInputChangedChannel1(availebelSignals[Channel.Ch1][outputChannel1]);
+            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Ch2][outputChannel2]);
         }
 
         /// <summary>
@@ -467,35 +469,35 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             speechTableMode = protocol.SpeechSettings.SpeechTableMode;
             filterMode = mainLogic.GeneralSettings.FilterMode.GetAsFilterType();
             DeterminAvailebelOutputs();
-            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.One]);
-            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Two]);
+            FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.Ch1]);
+            FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Ch2]);
             // ContainsKey guards against the current output missing from the rebuilt lists.
-            FireAvailebelInputChangedChannel1(availebelSignals[Channel.One].ContainsKey(outputChannel1) ? availebelSignals[Channel.One][outputChannel1] : new List<InputChannel>());
-            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Two].ContainsKey(outputChannel2) ? availebelSignals[Channel.Two][outputChannel2] : new List<InputChannel>());
+            FireAvailebelInputChangedChannel1(availebelSignals[Channel.Ch1].ContainsKey(outputChannel1) ? availebelSignals[Channel.Ch1][outputChannel1] : new List<InputChannel>());
+            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Ch2].ContainsKey(outputChannel2) ? availebelSignals[Channel.Ch2][outputChannel2] : new List<InputChannel>());
 
-            if (AvailebelOutputs(Channel.One).Contains(protocol.SpeechSettings.OutputChannel1))
+            if (AvailebelOutputs(Channel.Ch1).Contains(protocol.SpeechSettings.OutputChannel1))
             {
                 OutputChannel1 = protocol.SpeechSettings.OutputChannel1;
             }
             else
             {
-                OutputChannel1 = AvailebelOutputs(Channel.One).Any() ? AvailebelOutputs(Channel.One).First() : default(OutputChannel);
+                OutputChannel1 = AvailebelOutputs(Channel.Ch1).Any() ? AvailebelOutputs(Channel.Ch1).First() : default(OutputChannel);
             }
-            if (AvailebelOutputs(Channel.Two).Contains(protocol.SpeechSettings.OutputChannel2))
+            if (AvailebelOutputs(Channel.Ch2).Contains(protocol.SpeechSettings.OutputChannel2))
             {
                 OutputChannel2 = protocol.SpeechSettings.OutputChannel2;
             }
             else
             {
-                OutputChannel2 = AvailebelOutputs(Channel.Two).Any() ? AvailebelOutputs(Channel.Two).First() : default(OutputChannel);
+                OutputChannel2 = AvailebelOutputs(Channel.Ch2).Any() ? AvailebelOutputs(Channel.Ch2).First() : default(OutputChannel);
             }
 
-            InputChannel1 = availebelSignals[Channel.One][outputChannel1].Contains(protocol.SpeechSettings.InputChannel1)
+            InputChannel1 = availebelSignals[Channel.Ch1][outputChannel1].Contains(protocol.SpeechSettings.InputChannel1)
                 ? protocol.SpeechSettings.InputChannel1
-                : availebelSignals[Channel.One][outputChannel1].FirstOrDefault();
-            InputChannel2 = availebelSignals[Channel.Two][outputChannel2].Contains(protocol.SpeechSettings.InputChannel2)
+                : availebelSignals[Channel.Ch1][outputChannel1].FirstOrDefault();
+            InputChannel2 = availebelSignals[Channel.Ch2][outputChannel2].Contains(protocol.SpeechSettings.InputChannel2)
                 ? protocol.SpeechSettings.InputChannel2
-                : availebelSignals[Channel.Two][outputChannel2].FirstOrDefault();
+                : availebelSignals[Channel.Ch2][outputChannel2].FirstOrDefault();
 
             SpeechMeasurementType = protocol.SpeechSettings.SpeechMeasurementTypes;
             SubMeasurementType = protocol.SpeechSettings.SpeechSubMeasurementTypes;
@@ -505,7 +507,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             PresentationStateChannel1 = protocol.SpeechSettings.PresentationStateChannel1;
             PulseType = protocol.SpeechSettings.PulseTypeChannel1;
             PresentationStateChannel2 = protocol.SpeechSettings.PresentationStateChannel2;
-            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.One));
+            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.Ch1));
 
             // Start intensities apply only while the test is inactive, so a running test keeps its
             // levels.
@@ -533,9 +535,6 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         #region Overrided Properties
 
-        private int maxIntensityChannel1;
-        private int maxIntensityChannel2;
-
         #region Output Channels
         public override OutputChannel OutputChannel1
         {
@@ -547,9 +546,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // When switching into HDA200_Ipsi, Bone_Fp or Bone_RightMasking, the output in use
                 // before is kept in devOutputChannel. Moving between these three leaves it
                 // untouched.
-                if (value == OutputChannel.HDA200_Ipsi || value == OutputChannel.Bone_Fp || value == OutputChannel.Bone_RightMasking)
+                if (value == OutputChannel.HF_HLS_Sockets || value == OutputChannel.Bone || value == OutputChannel.Insert_Mask)
                 {
-                    if (this.outputChannel1 != OutputChannel.HDA200_Ipsi && this.outputChannel1 != OutputChannel.Bone_Fp && this.outputChannel1 != OutputChannel.Bone_RightMasking)
+                    if (this.outputChannel1 != OutputChannel.HF_HLS_Sockets && this.outputChannel1 != OutputChannel.Bone && this.outputChannel1 != OutputChannel.Insert_Mask)
                     {
                         this.devOutputChannel = this.outputChannel1;
                     }
@@ -560,7 +559,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 				// When Ch2OppositeCh1Output is on and channel 2 is in use, channel 2 follows
 				// channel 1. base.OutputChannel1 is set first in both branches, so outputChannel1
 				// already holds the new value for the bone check.
-				if (this.outputChannel2 == OutputChannel.None || !this.protocol.CommonSettings.Ch2OppositeCh1Output)
+				if (this.outputChannel2 == OutputChannel.Off || !this.protocol.CommonSettings.Ch2OppositeCh1Output)
 				{
 					base.OutputChannel1 = value;
 				}
@@ -576,20 +575,20 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 						OutputChannel masker;
 						switch (protocol.CommonSettings.BoneMaskingOutput)
 						{
-                            case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Headphone:
-								masker = OutputChannel.Headphone;
+                            case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Both:
+								masker = OutputChannel.AudiometricHeadPhones;
 								break;
-							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.LeftRightBone:
+							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Ipsilateral:
                                 masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Bone_Left : OutputChannel.Bone_Right;
 								break;
-							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.LeftRightHeadphone:
-                                masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Headphone_Left : OutputChannel.Headphone_Right;
+							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Contralateral:
+                                masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Left : OutputChannel.Right;
 								break;
 							default:
 								// Any BoneMasking value not handled above throws.
 								throw new ArgumentOutOfRangeException();
 						}
-						OutputChannel2 = (availebelOutputs[Channel.Two].Contains(masker)) ? masker : OutputChannel.None;
+						OutputChannel2 = (availebelOutputs[Channel.Ch2].Contains(masker)) ? masker : OutputChannel.Off;
 					}
 					else { OutputChannel2 = value.GetOppesiteOutputChannel(); }
 				}
@@ -599,8 +598,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // The ear or conduction may have changed, so the cached speech data is resolved
                 // again.
-                currentSpeechData = CurrentSpeechData(Channel.One);
-                currentSpeechData2 = CurrentSpeechData(Channel.Two);
+                currentSpeechData = CurrentSpeechData(Channel.Ch1);
+                currentSpeechData2 = CurrentSpeechData(Channel.Ch2);
 			}
 		}
 
@@ -632,32 +631,32 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     switch (inputChannel1)
                     {
-                        case InputChannel.SpeechWave:
-                        case InputChannel.SpeechWaveLeft:
+                        case InputChannel.Wavefile:
+                        case InputChannel.Wavefile2:
                             InputChannel1 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-    ? InputChannel.SpeechWaveLeft
-    : InputChannel.SpeechWaveRight;
+    ? InputChannel.Wavefile2
+    : InputChannel.Wavefile1;
                             break;
-                        case InputChannel.SpeechWaveRight:
+                        case InputChannel.Wavefile1:
                             InputChannel1 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveRight
-                                : InputChannel.SpeechWaveLeft;
+                                ? InputChannel.Wavefile1
+                                : InputChannel.Wavefile2;
                             break;
                     }
                     // Same mapping for channel 2. InputChannel2 rejects a wave input unless
                     // channel 1 is a wave input.
                     switch (inputChannel2)
                     {
-                        case InputChannel.SpeechWave:
-                        case InputChannel.SpeechWaveLeft:
+                        case InputChannel.Wavefile:
+                        case InputChannel.Wavefile2:
                             InputChannel2 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-    ? InputChannel.SpeechWaveLeft
-    : InputChannel.SpeechWaveRight;
+    ? InputChannel.Wavefile2
+    : InputChannel.Wavefile1;
                             break;
-                        case InputChannel.SpeechWaveRight:
+                        case InputChannel.Wavefile1:
                             InputChannel2 = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveRight
-                                : InputChannel.SpeechWaveLeft;
+                                ? InputChannel.Wavefile1
+                                : InputChannel.Wavefile2;
                             break;
                     }
                 }
@@ -684,16 +683,16 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                     switch (value)
                     {
-                        case InputChannel.SpeechWave:
-                        case InputChannel.SpeechWaveLeft:
+                        case InputChannel.Wavefile:
+                        case InputChannel.Wavefile2:
                             value = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveLeft
-                                : InputChannel.SpeechWaveRight;
+                                ? InputChannel.Wavefile2
+                                : InputChannel.Wavefile1;
                             break;
-                        case InputChannel.SpeechWaveRight:
+                        case InputChannel.Wavefile1:
                             value = waveLogic.CurrentSpeechFragment.PrimaryChannel == EarSide.Right
-                                ? InputChannel.SpeechWaveRight
-                                : InputChannel.SpeechWaveLeft;
+                                ? InputChannel.Wavefile1
+                                : InputChannel.Wavefile2;
                             break;
                     }
                 }
@@ -706,7 +705,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                 // The maximum depends on the signal, so it is recalculated before the current
                 // intensity is applied again.
-                UpdateMaxIntensities(Channel.One);
+                UpdateMaxIntensities(Channel.Ch1);
                 UpdateIntensictyChannel1(this.intensictyChannel1);
 
                 if (audiometer != null && audiometer.Running) { audiometer.VirtualChannel1.Mute = false; }
@@ -720,7 +719,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     {
                         PresentationStateChannel1 = PresentationState.ExternaOnChannel1;
                         PulseType = PulseType.Continuous;
-                        SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
+                        SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1 });
                         SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continuous });
                     }
                     else
@@ -728,7 +727,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // Leaving wave input clears the score. Wave points are scored word by word
                         // through AddWord.
                         ResetScore();
-                        SetAvailebelPresentationStates(Channel.One, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
+                        SetAvailebelPresentationStates(Channel.Ch1, new List<PresentationState>() { PresentationState.ExternaOnChannel1, PresentationState.InternaOnChannel1 });
                         SetAvailebelPulsTypes(new List<PulseType>() { PulseType.Continuous, PulseType.MultiPulse , PulseType.SinglePulse});
                     }
 
@@ -736,9 +735,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     // Noise.
                     if (!value.IsWave() && inputChannel2.IsWave())
                     {
-                        InputChannel2 = InputChannel.Noise;
+                        InputChannel2 = InputChannel.WN;
                     }
-                    UpdateAvailebelInputSignal(Channel.Two);
+                    UpdateAvailebelInputSignal(Channel.Ch2);
                 }
                 input1WavFile = value.IsWave();
                 // Runs after input1WavFile is set. For wave inputs the presentation setter now
@@ -754,16 +753,16 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // available list.
             switch (this.InputChannel1)
             {
-                case InputChannel.External:
-                case InputChannel.Internal:
+                case InputChannel.CD1:
+                case InputChannel.Mic1:
                 case InputChannel.Tone:
-                    if (AvailebelPresentationStates(Channel.One).Contains(PresentationState.InternaOnChannel1))
+                    if (AvailebelPresentationStates(Channel.Ch1).Contains(PresentationState.InternaOnChannel1))
                     { 
                         this.PresentationStateChannel1 = PresentationState.InternaOnChannel1;
                     }
                     break;
                 default:
-                    if (AvailebelPresentationStates(Channel.One).Contains(PresentationState.ExternaOnChannel1))
+                    if (AvailebelPresentationStates(Channel.Ch1).Contains(PresentationState.ExternaOnChannel1))
                     {
                         this.PresentationStateChannel1 = PresentationState.ExternaOnChannel1;
                     }
@@ -794,11 +793,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     if (value.IsWave())
                     {
                         PresentationStateChannel2 = PresentationState.ExternaOnChannel2;
-                        SetAvailebelPresentationStates(Channel.Two, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
+                        SetAvailebelPresentationStates(Channel.Ch2, new List<PresentationState>() { PresentationState.ExternaOnChannel2 });
                     }
                     else
                     {
-                        SetAvailebelPresentationStates(Channel.Two,
+                        SetAvailebelPresentationStates(Channel.Ch2,
                             new List<PresentationState>()
                         {
                                 PresentationState.ExternaOnChannel1,
@@ -873,7 +872,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     value = value - (value % intensityStep) + intensityStep;
                 }
                 // A value below the minimum is raised to it without an event.
-                if (value < GetMinIntensity(Channel.One)) { value = GetMinIntensity(Channel.One); }
+                if (value < GetMinIntensity(Channel.Ch1)) { value = GetMinIntensity(Channel.Ch1); }
 
                 else if (value > maxIntensityChannel1)
                 {
@@ -887,7 +886,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
                         if (value > maxIntensityChannel1)
                         {
-                            FireIntensityTriesToExcisedMax(Channel.One);
+                            FireIntensityTriesToExcisedMax(Channel.Ch1);
                         }
                         return;
                     }
@@ -896,7 +895,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         // Otherwise the value is clamped to the maximum and the attempt is
                         // reported.
                         value = maxIntensityChannel1;
-                        FireIntensityTriesToExcisedMax(Channel.One);
+                        FireIntensityTriesToExcisedMax(Channel.Ch1);
                     }
                 }
 
@@ -904,12 +903,12 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 // shortened so that channel 2 stays within its range. Example: channel 1 at 50,
                 // channel 2 at 10, channel 2 minimum 0, request 30. The diff is -20, which would
                 // take channel 2 to -10, so channel 1 becomes 40 and channel 2 becomes 0.
-                if (syncronMode && outputChannel2 != OutputChannel.None)
+                if (syncronMode && outputChannel2 != OutputChannel.Off)
                 {
                     var diff = value - intensictyChannel1;
-                    if (intensityChannel2 + diff < GetMinIntensity(Channel.Two))
+                    if (intensityChannel2 + diff < GetMinIntensity(Channel.Ch2))
                     {
-                        value = value - (diff - (GetMinIntensity(Channel.Two) - intensityChannel2));
+                        value = value - (diff - (GetMinIntensity(Channel.Ch2) - intensityChannel2));
                     }
                     else if (intensityChannel2 + diff > maxIntensityChannel2)
                     {
@@ -998,8 +997,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public override int GetMinIntensity(Channel channel)
         {
             // In EarLevel mode the lower limit on that channel is 0.
-            if (channel == Channel.One && LevelModeCh1 == LevelMode.EarLevel) { return 0; }
-            if (channel == Channel.Two && LevelModeCh2 == LevelMode.EarLevel) { return 0; }
+            if (channel == Channel.Ch1 && LevelModeCh1 == LevelMode.EarLevel) { return 0; }
+            if (channel == Channel.Ch2 && LevelModeCh2 == LevelMode.EarLevel) { return 0; }
             return base.GetMinIntensity(channel);
         }
 
@@ -1025,8 +1024,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         protected override void UpdateMaxIntensities(Channel channel)
         {
             #region Calcullate
-            if (channel == Channel.One || channel == Channel.Stereo) { CalculateMaxIntensityChannel1(); }
-            if (channel == Channel.Two || channel == Channel.Stereo) { CalculateMaxIntensityChannel2(); }
+            if (channel == Channel.Ch1 || channel == Channel.Multi) { CalculateMaxIntensityChannel1(); }
+            if (channel == Channel.Ch2 || channel == Channel.Multi) { CalculateMaxIntensityChannel2(); }
             #endregion
         }
 
@@ -1036,9 +1035,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // the list for the current output. An input not offered on the new output is replaced
             // by the first available one. An empty list leaves the input unchanged.
             outputChannel1 = value;
-            if (AvailebelSignals(Channel.One).Any() && !AvailebelSignals(Channel.One).Contains(inputChannel1))
+            if (AvailebelSignals(Channel.Ch1).Any() && !AvailebelSignals(Channel.Ch1).Contains(inputChannel1))
             {
-                InputChannel1 = AvailebelSignals(Channel.One).Any() ? AvailebelSignals(Channel.One).First() : InputChannel.None;
+                InputChannel1 = AvailebelSignals(Channel.Ch1).Any() ? AvailebelSignals(Channel.Ch1).First() : InputChannel.Undefined;
             }
             if (audiometer != null && audiometer.Running)
             {
@@ -1046,11 +1045,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 this.audiometer.VirtualChannel1.HardwareChannel1.Output = value.GetAsOutputTransducer(this.GetSwitchHeadsetToAlternativeHeadSet() ? GetAlternativeHighFrequencyHeadset() : OutputTransducer.Diffuse);
                 // EarLevel is used only for free-field outputs under ISO8253. Every other case
                 // uses TLLevel.
-                this.LevelModeCh1 = this.outputChannel1.IsFreeField() && this.standard == Standard.ISO8253 ? LevelMode.EarLevel : LevelMode.TLLevel;
+                this.LevelModeCh1 = this.outputChannel1.IsFreeField() && this.standard == Standard.Ice ? LevelMode.EarLevel : LevelMode.TLLevel;
 
                 UpdateFilter();
 
-                UpdateMaxIntensities(Channel.One);
+                UpdateMaxIntensities(Channel.Ch1);
                 UpdateIntensictyChannel1(this.IntensityChannel1);
 
                 this.audiometer.VirtualChannel1.Mute = false;
@@ -1060,7 +1059,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // reset the score.
             if ((int)protocol.CommonSettings.DefaultIntensityWhenChangingOutput != -1000) { this.IntensityChannel1 = this.protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt(); }
             FireOutputChangedChannel1(value);
-            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.One));
+            FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.Ch1));
         }
 
 
@@ -1075,11 +1074,11 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 		protected override void UpdateOutputChannel2(OutputChannel value) {
             // Records whether channel 2 was off. Turning it on from None starts at
             // Ch2StartIntensity instead of the default output intensity.
-            bool dt = outputChannel2 == OutputChannel.None;
+            bool dt = outputChannel2 == OutputChannel.Off;
 			this.outputChannel2 = value;
-            if (AvailebelSignals(Channel.Two).Any() && !AvailebelSignals(Channel.Two).Contains(inputChannel2))
+            if (AvailebelSignals(Channel.Ch2).Any() && !AvailebelSignals(Channel.Ch2).Contains(inputChannel2))
             {
-                InputChannel2 = AvailebelSignals(Channel.Two).Any() ? AvailebelSignals(Channel.Two).First() : InputChannel.None;
+                InputChannel2 = AvailebelSignals(Channel.Ch2).Any() ? AvailebelSignals(Channel.Ch2).First() : InputChannel.Undefined;
             }
             // On a stopped audiometer only the maximum is recalculated. The hardware output, level
             // mode and filter are not written.
@@ -1087,15 +1086,15 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 {
                 audiometer.VirtualChannel2.Mute = true;
                                 this.audiometer.VirtualChannel2.HardwareChannel1.Output = value.GetAsOutputTransducer(this.GetSwitchHeadsetToAlternativeHeadSet() ? GetAlternativeHighFrequencyHeadset() : OutputTransducer.Diffuse);
-					this.LevelModeCh2 = this.outputChannel2.IsFreeField() && this.standard == Standard.ISO8253 ? LevelMode.EarLevel : LevelMode.TLLevel;
+					this.LevelModeCh2 = this.outputChannel2.IsFreeField() && this.standard == Standard.Ice ? LevelMode.EarLevel : LevelMode.TLLevel;
 
                 UpdateFilter2();
 
-				UpdateMaxIntensities(Channel.Two);
+				UpdateMaxIntensities(Channel.Ch2);
 				UpdateIntensictyChannel2(this.IntensityChannel2);
 				this.audiometer.VirtualChannel2.Mute = false;
 			}
-			else { UpdateMaxIntensities(Channel.Two); }
+			else { UpdateMaxIntensities(Channel.Ch2); }
 
             if (dt)
             {
@@ -1103,7 +1102,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
             else if ((int)protocol.CommonSettings.DefaultIntensityWhenChangingOutput != -1000) { this.IntensityChannel2 = this.protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt(); }
             FireOutputChangedChannel2(value);
-            FireAvailebelInputChangedChannel2(AvailebelSignals(Channel.Two));
+            FireAvailebelInputChangedChannel2(AvailebelSignals(Channel.Ch2));
         }
 
         /// <summary>
@@ -1166,9 +1165,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             if (audiometer == null) { return new List<InputChannel>(); }
             // With no output, the base inputs of channel 2 are returned sorted, without any
             // calibration check.
-            if (outputChannel == OutputChannel.None)
+            if (outputChannel == OutputChannel.Off)
             {
-                return mainLogic.FeatureAvailability.BaseInputs(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech, AUDCommon.Enums.Channel.Two).OrderBy(x => x).ToList();
+                return mainLogic.FeatureAvailability.BaseInputs(ZenveNo.AudiogramSuiteAndModuleInterface.TestType.Speech, AUDCommon.Enums.Channel.Ch2).OrderBy(x => x).ToList();
             }
             var availebelInputs = new List<InputChannel>();
             // A supported signal is offered only if the transducer is calibrated for it at exactly
@@ -1199,7 +1198,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                                     {
                                         availebelFrequencies = new List<int>();
                                     }
-                                    if (availebelFrequencies.Count() == 1 || outputChannel== OutputChannel.None) { availebelInputs.Add(InputChannel.SpeechNoise); }
+                                    if (availebelFrequencies.Count() == 1 || outputChannel== OutputChannel.Off) { availebelInputs.Add(InputChannel.SN); }
                                 }
                             }
                         }
@@ -1214,7 +1213,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies2 = new List<int>();
                         }
-                        if (availebelFrequencies2.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.Noise); }
+                        if (availebelFrequencies2.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.WN); }
                         break;
                     case ZenveNo.GeneralHardware.Audiometer.SignalType.ExternalSignalIpsilateral:
                         IEnumerable<int> availebelFrequencies5;
@@ -1226,7 +1225,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies5 = new List<int>();
                         }
-                        if (availebelFrequencies5.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.ExternalSignalIpsi); }
+                        if (availebelFrequencies5.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.CD2); }
                         break;
                     case SignalType.ExternalSignalContralateral:
                         IEnumerable<int> availebelFrequencies6;
@@ -1238,7 +1237,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies6 = new List<int>();
                         }
-                        if (availebelFrequencies6.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.ExternalSignalContra); }
+                        if (availebelFrequencies6.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Mic2); }
                         break;
                     case ZenveNo.GeneralHardware.Audiometer.SignalType.ExternalPulseSwitch:
                         IEnumerable<int> availebelFrequencies4;
@@ -1250,7 +1249,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies4 = new List<int>();
                         }
-                        if (availebelFrequencies4.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.External); }
+                        if (availebelFrequencies4.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.CD1); }
                         break;
                     case ZenveNo.GeneralHardware.Audiometer.SignalType.InternalPulseSwitch:
                         IEnumerable<int> availebelFrequencies13;
@@ -1262,7 +1261,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies13 = new List<int>();
                         }
-                        if (availebelFrequencies13.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.Internal); }
+                        if (availebelFrequencies13.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Mic1); }
                         break;
                     case SignalType.SpeechWaveRight:
                         IEnumerable<int> availebelFrequencies9;
@@ -1274,7 +1273,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies9 = new List<int>();
                         }
-                        if (availebelFrequencies9.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.SpeechWaveRight); }
+                        if (availebelFrequencies9.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Wavefile1); }
                         break;
                     case SignalType.SpeechWaveLeft:
                         IEnumerable<int> availebelFrequencies10;
@@ -1286,7 +1285,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                         {
                             availebelFrequencies10 = new List<int>();
                         }
-                        if (availebelFrequencies10.Count() == 1 || outputChannel == OutputChannel.None) { availebelInputs.Add(InputChannel.SpeechWaveLeft); }
+                        if (availebelFrequencies10.Count() == 1 || outputChannel == OutputChannel.Off) { availebelInputs.Add(InputChannel.Wavefile2); }
                         break;
 
                     default:
@@ -1311,7 +1310,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // Filters and maximum levels are applied before base.Activate.
             UpdateFilter();
             UpdateFilter2();
-            UpdateMaxIntensities(Channel.Stereo);
+            UpdateMaxIntensities(Channel.Multi);
             base.Activate();
 
             // Removing before adding keeps a single subscription when Activate runs more than
@@ -1410,7 +1409,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             }
             if (CurrentSpeechDataChanged != null)
             {
-                CurrentSpeechDataChanged(CurrentSpeechData(Channel.One));
+                CurrentSpeechDataChanged(CurrentSpeechData(Channel.Ch1));
             }
             if (ScoreChanged != null)
             {
@@ -1439,7 +1438,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // Stores into the speech data matching the current key. Missing data is created and
             // added to the data set.
-            currentSpeechData = CurrentSpeechData(Channel.One) ?? CreateSpeechData(Channel.One);
+            currentSpeechData = CurrentSpeechData(Channel.Ch1) ?? CreateSpeechData(Channel.Ch1);
 
             CurrentSpeechPoint.Intensity = intensictyChannel1;
             // A masked intensity is kept only when channel 2 is masking and sound was detected on
@@ -1567,7 +1566,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // New data is keyed the way CurrentSpeechData looks it up: Stereo when binaural,
             // otherwise the ear of the given channel. It is added to the data set and subscribed
             // to.
-            var speechData = new SpeechData(Binaural ? EarSide.Both : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide(), this.outputChannel1.GetEarSide(), outputChannel2.GetEarSide(), GetCurrentCh2EarSide(), THCondition, outputChannel1.GetConductionType(), outputChannel2.GetConductionType(), SpeechMeasurementType, SubMeasurementType, false);
+            var speechData = new SpeechData(Binaural ? EarSide.Both : channel == Channel.Ch1 ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide(), this.outputChannel1.GetEarSide(), outputChannel2.GetEarSide(), GetCurrentCh2EarSide(), THCondition, outputChannel1.GetConductionType(), outputChannel2.GetConductionType(), SpeechMeasurementType, SubMeasurementType, false);
             switch (speechMeasurmentType)
             {
                 case SpeechMeasurementTypes.SRT_WRS_Tone:
@@ -1588,7 +1587,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     break;
              }
             // The PTA comes from the tone test for the channel's ear.
-            speechData.PTA_AC = mainLogic.SessionManager.CurrentSession.TestDataSet.ToneDataSet.GetPTA_AC_Value(channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide());
+            speechData.PTA_AC = mainLogic.SessionManager.CurrentSession.TestDataSet.ToneDataSet.GetPTA_AC_Value(channel == Channel.Ch1 ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide());
             speechDataSet.Add(speechData);
             speechData.SpeechDataChanged += OnSpeechDataChanged;
             return speechData;
@@ -1654,7 +1653,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             // The key is the ear (Stereo when binaural), channel 1's conduction for both channels,
             // the sub type, the condition and the measurement type. The first match wins, and null
             // is returned when there is none yet.
-            return speechDataSet.FirstOrDefault(toneData => toneData.EarSide == (Binaural ? EarSide.Both : channel == Channel.One ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide()) &&
+            return speechDataSet.FirstOrDefault(toneData => toneData.EarSide == (Binaural ? EarSide.Both : channel == Channel.Ch1 ? outputChannel1.GetEarSide() : outputChannel2.GetEarSide()) &&
                                toneData.Conduction == outputChannel1.GetConductionType() &&
                                toneData.SubMeasurementType == subMeasuretementType &&
                                toneData.THCondition == thCondition &&
@@ -1683,7 +1682,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         {
             // A channel 2 set to None uses 120.
             var newValue = 120;
-            if (outputChannel2 != OutputChannel.None)
+            if (outputChannel2 != OutputChannel.Off)
             {
                 newValue = audiometer == null ? 120 : (int)audiometer.VirtualChannel2.HardwareChannel1.MaxLevel - (extendedRange || GetExtendedRangeModeChannel2() != ZenveNo.GeneralHardware.Audiometer.ExtendedRangeMode.NoExtendedRange ? 0 : 20);
             }
