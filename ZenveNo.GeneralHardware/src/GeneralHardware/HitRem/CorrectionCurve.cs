@@ -120,6 +120,17 @@ namespace ZenveNo.GeneralHardware.HitRem
             writer.Flush();
         }
 
+        /// <summary>Scales every point by a factor.</summary>
+        public static CorrectionCurve operator *(double factor, CorrectionCurve curve)
+        {
+            var scaled = new CorrectionCurve();
+            for (int i = 0; i < Size; i++)
+            {
+                scaled.scaledValues[i] = factor * curve.scaledValues[i];
+            }
+            return scaled;
+        }
+
         /// <summary>Adds the dB values point by point.</summary>
         public static CorrectionCurve operator +(CorrectionCurve a, CorrectionCurve b)
         {

@@ -22,5 +22,9 @@ namespace ZenveNo.GeneralHardware.HitRem
         Sound,
         SplAutoCal,
         Ear,
+        RealEarUnoccludedAcuCoup,
+        Coupler2Cc,
+        Coupler2CcSubstitution,
+        FirmwareCorrected,
     }
 }
