@@ -14,13 +14,13 @@ namespace ZenveNo.CommonTools.InterfaceTools
                 interfaces[typeof(T)] = implementation;
         }
 
-        /// <summary>The implementation set for T, or null.</summary>
-        public T GetInterface<T>() where T : class
+        /// <summary>The implementation set for T, or default(T).</summary>
+        public T GetInterface<T>()
         {
             object implementation;
             lock (interfaces)
                 interfaces.TryGetValue(typeof(T), out implementation);
-            return implementation as T;
+            return implementation is T ? (T)implementation : default(T);
         }
     }
 }
