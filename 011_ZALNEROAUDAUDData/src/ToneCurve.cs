@@ -1,4 +1,3 @@
-using ZALNERO.AUD.AUDSettings;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 

@@ -1,0 +1,8 @@
+namespace ZALNERO.AUD.SettingsData
+{
+    public enum JumpStrategy
+    {
+        Linear,
+        Directional
+    }
+}

@@ -1,0 +1,8 @@
+namespace ZALNERO.AUD.SettingsData
+{
+    public enum RegionCode
+    {
+        NonChina,
+        China
+    }
+}

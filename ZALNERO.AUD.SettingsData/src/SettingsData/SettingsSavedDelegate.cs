@@ -1,0 +1,4 @@
+namespace ZALNERO.AUD.SettingsData
+{
+    public delegate void SettingsSavedDelegate(GeneralSettings generalSettings);
+}
