@@ -410,9 +410,9 @@ internal class BufferedSignalSource : IFilter2
         powerLevel = value;
         if (generator is SilenceGenerator)
             if (powerLevel == 0)
-                generator.GetSource().fOvhLP9Bru();
+                generator.GetSource().SendModeConfiguration();
             else
-                generator.GetSource().UobhbK75Jn();
+                generator.GetSource().SendConfiguration();
     }
 
 }

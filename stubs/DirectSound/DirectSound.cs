@@ -254,7 +254,16 @@ namespace Microsoft.DirectX.DirectSound
         public SecondaryBuffer(BufferDescription description, Device device)
             : base(description.Format, description.BufferBytes)
         {
+            Device = device;
+            LastCreated = this;
         }
+
+        /// <summary>
+        /// The playback buffer made last, as a look at what the sound device plays.
+        /// </summary>
+        public static SecondaryBuffer LastCreated { get; private set; }
+
+        public Device Device { get; private set; }
 
         public void Play(int priority, BufferPlayFlags flags)
         {
