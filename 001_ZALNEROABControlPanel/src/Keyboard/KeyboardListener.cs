@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZenveNo.GeneralHardware.Auxiliary;
 using CommonTools;
 using FormsKeys = System.Windows.Forms.Keys;
+using Common = ZenveNo;
 
 namespace ZALNERO.ABControlPanel.Keyboard
 {
