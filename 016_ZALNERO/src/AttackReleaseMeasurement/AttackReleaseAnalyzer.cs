@@ -17,6 +17,8 @@ using InputDevices;
 using ToneBursts;
 using ExponentialAverage;
 using MeasurementControls;
+using IAttackReleaseMeasurement = ZenveNo.HardwareControl.HitRem.IAttackReleaseMeasurement;
+using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
 
 namespace AttackReleaseMeasurement {
 

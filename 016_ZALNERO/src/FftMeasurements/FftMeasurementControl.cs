@@ -14,6 +14,7 @@ using FilterBank;
 using MathNet.Numerics.Transformations;
 using System.Linq;
 using MathNet.SignalProcessing.Windowing;
+using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
 
 namespace FftMeasurements
 {

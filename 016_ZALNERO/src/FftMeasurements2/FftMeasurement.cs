@@ -22,6 +22,7 @@ namespace FftMeasurements2
 	using HitRemProcessing;
 	using MeasureInputControls;
 	using SpectralSmoothing;
+	using IFftMultiInputsMeasurement = ZenveNo.HardwareControl.HitRem.IFftMultiInputsMeasurement;
 
 	internal class FftMeasurement : MeasurementBase, IFftMultiInputsMeasurement
 	{

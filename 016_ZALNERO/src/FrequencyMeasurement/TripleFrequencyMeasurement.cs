@@ -9,6 +9,7 @@ namespace FrequencyMeasurement
 	using ZenveNo.HardwareControl.HitRem;
 	using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 	using MeasurementControls;
+	using ITripleFrequencyMeasurement = ZenveNo.HardwareControl.HitRem.ITripleFrequencyMeasurement;
 
 	/// <summary>
 	/// Plays the tone at three frequencies in turn, waiting for each to settle, and reports the

@@ -325,7 +325,7 @@ namespace HitReference
         /// </summary>
         internal bool TryFeed(double[] data, bool newValue)
         {
-            if (this._ReferenceErrorCode != ErrorCode.Successful)
+            if (this._ReferenceErrorCode != ErrorCode.Success)
                 return false;
             return this._ReferenceControl.Validate(data, newValue);
         }
@@ -336,7 +336,7 @@ namespace HitReference
         /// </summary>
         internal ErrorCode GetErrorCode()
         {
-            if (this._ReferenceErrorCode == ErrorCode.Successful)
+            if (this._ReferenceErrorCode == ErrorCode.Success)
                 return this._ReferenceControl.LastError();
             return this._ReferenceErrorCode;
         }
@@ -347,7 +347,7 @@ namespace HitReference
         /// </summary>
         internal void Begin()
         {
-            _ReferenceErrorCode = ErrorCode.Successful;
+            _ReferenceErrorCode = ErrorCode.Success;
             this._ReferenceControlDevice.ClippingDetected += ReferenceControlOnExceedLevelOccurred;
             this._ReferenceControl.Start();
         }

@@ -24,6 +24,7 @@ using Measurement;
 using VolumeControl2;
 using Tones;
 using InputDevices;
+using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
 
 namespace HitRemMeasurements
 {

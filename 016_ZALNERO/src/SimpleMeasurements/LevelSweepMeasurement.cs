@@ -10,6 +10,7 @@ using ZenveNo.HardwareControl.HitRem;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using SettlingMeasurement;
 using Sampling;
+using IInputOutputMeasurement = ZenveNo.HardwareControl.HitRem.IInputOutputMeasurement;
 
 namespace SimpleMeasurements
 {

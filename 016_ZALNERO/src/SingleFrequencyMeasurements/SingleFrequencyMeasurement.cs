@@ -5,6 +5,7 @@ using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.StandardCommunication;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
+using ISingleFrequencyMeasurement = ZenveNo.HardwareControl.HitRem.ISingleFrequencyMeasurement;
 
 namespace SingleFrequencyMeasurements
 {

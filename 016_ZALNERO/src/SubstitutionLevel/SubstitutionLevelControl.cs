@@ -37,7 +37,7 @@ namespace SubstitutionLevel
 
         public ErrorCode GetNoError()
         {
-            return ErrorCode.Successful;
+            return ErrorCode.Success;
         }
 
         public override byte[] Samples()

@@ -5,7 +5,7 @@ namespace ZenveNo.HardwareControl.Hardware
     {
         double Gain { get; set; }
         void SetIndividualGain(double left, double right);
-        RequestSoundDelegate RequestSound { get; set; }
+        RequestSoundDelegate RequestSound { set; }
         void Start();
         void Stop();
         void Pause();

@@ -137,7 +137,7 @@ namespace App.Measurement.Settling
 			MinimumLevelValue = Math.Pow( 10, MinimumLevelValue / 10 );
 			MaximumLevelValue = Reference + GetToleranceDb() - 144;
 			MaximumLevelValue = Math.Pow( 10, MaximumLevelValue / 10 );
-			WarmUpFilterError = ErrorCode.NoError;
+			WarmUpFilterError = ErrorCode.Success;
 		}
 
 		public MagnumOutputChannel Output

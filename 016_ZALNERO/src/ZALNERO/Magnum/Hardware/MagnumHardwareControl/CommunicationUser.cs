@@ -1,6 +1,4 @@
 using ZenveNo.StandardCommunication;
-using ZenveNo.StandardCommunication.Structures;
-using ZenveNo.HardwareInterfaces;
 using System.Runtime.CompilerServices;
 
 namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl

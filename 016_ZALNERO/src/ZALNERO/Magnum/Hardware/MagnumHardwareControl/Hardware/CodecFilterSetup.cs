@@ -1,5 +1,4 @@
 using CodecFilters;
-using ZenveNo.CommunicationTools;
 using ZenveNo.GeneralHardware;
 using ZenveNo.HardwareControl;
 using ZenveNo.StandardCommunication;
