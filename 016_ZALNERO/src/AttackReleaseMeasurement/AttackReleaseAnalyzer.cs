@@ -223,7 +223,7 @@ namespace AttackReleaseMeasurement {
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected internal override void DoAnalysis() {
             bool successfullAnalysis = false;
-            MagnumSignalControl signalControl = ReferenceHardware.Calibration().GetSignalControl();
+            MagnumSignalControl signalControl = ReferenceHardware.GetOutput().GetSignalControl();
             int frequencyAbsolute = signalControl.Frequency;
             measuredAverager.Correction(ReferenceHardware.GetCorrectionCurve());
             measuredAverager.ChangeFrequency(frequencyAbsolute);
@@ -251,7 +251,7 @@ namespace AttackReleaseMeasurement {
                 double startLevel = DoTriggerResult();
                 if (Double.IsNaN(startLevel))
                     return;
-                double Phon = ReferenceHardware.Calibration().GetCalibrationLevel();
+                double Phon = ReferenceHardware.GetOutput().CalibrationLevel;
                 // Attenuation for the high level is derived from the calibration level; a negative
                 // result means the generator cannot reach the requested level and the measurement
                 // ends with an error.
@@ -283,7 +283,7 @@ namespace AttackReleaseMeasurement {
                 // of that block; TestStart is the starting position of the first cycle.
                 int TheStart = stimulusStart % measuredSamples.Length;
                 int TestStart = measuredSamples.Length - TheStart;
-                ReferenceHardware.Calibration().SetAttenuation(AdjLowDB, 1);
+                ReferenceHardware.GetOutput().SendAttenuator(AdjLowDB, 1);
                 burstGenerator.ConfigureBurst(amplitudeRatio, preStimulusSamples,
                     halfCycleSamples, cycleSamples, 2 * stimulusStart + TestStart, MeasurementCount);
 
@@ -338,14 +338,14 @@ namespace AttackReleaseMeasurement {
                         ReferenceRmsCalibration.Process(measuredSamples, null);
                     if (MeasureRmsCalibration != null)
                         MeasureRmsCalibration.Process(referenceSamples, null);
-                    MeasurementUtilities.ProcessCalibrations(
+                    RmsMeter.UpdateRmsMeterPair(
                         ReferenceRmsCalibration,
                         MeasureRmsCalibration);
                     // The level returned to the caller is the settled measuring-channel level used
                     // as the trigger reference.
                     level = PrimaryAverager.ComputeAverage(measuredSamples);
                     SecondaryAverager.ComputeAverage(referenceSamples);
-                    if (ReferenceHardware.IsLevelSettled(measuredSamples, settled))
+                    if (ReferenceHardware.TryFeed(measuredSamples, settled))
                         break;
                     if (CheckMeasuredLevels(measuredSamples, new double[][] { referenceSamples }))
                         return Double.NaN;
@@ -436,7 +436,7 @@ namespace AttackReleaseMeasurement {
                         ReferenceRmsCalibration.Process(measuredSamples, null);
                     if (MeasureRmsCalibration != null)
                         MeasureRmsCalibration.Process(referenceSamples, null);
-                    MeasurementUtilities.ProcessCalibrations(
+                    RmsMeter.UpdateRmsMeterPair(
                         ReferenceRmsCalibration,
                         MeasureRmsCalibration);
                     measuredAverager.ComputeAverage(measuredSamples);

@@ -21,8 +21,8 @@ namespace BandPassNoiseGenerators
                     // band.
                     var coefficientsBp1 = NarrowbandNoiseFilters.BandPass2ndOrderCoeffients(value, 1);
                     var coefficientsBp2 = NarrowbandNoiseFilters.BandPass2ndOrderCoeffients(value, 2);
-                    bandpass1Filter = new SimpleIirFilter(coefficientsBp1);
-                    bandpass2Filter = new SimpleIirFilter(coefficientsBp2);
+                    bandpass1Filter = new BiquadFilter(coefficientsBp1);
+                    bandpass2Filter = new BiquadFilter(coefficientsBp2);
                     gain = NarrowbandNoiseFilters.BandPass2ndOrderGain(value);
                 }
             }

@@ -30,7 +30,7 @@ namespace BrownNoise
 			// value are matched to each other.
 			pinkingFilters = new IFilter[] {
 				new BiquadFilter(new double[] { 1, -0.8793422258342292, 0, 1, 1, 0 }),
-				new SimpleIirFilter(new double[] { 1, -1.959707033815582, 0.9605029194397622, 1, -2, 1 })
+				new BiquadFilter(new double[] { 1, -1.959707033815582, 0.9605029194397622, 1, -2, 1 })
 			};
 			power = 0.08868821385417947;
 

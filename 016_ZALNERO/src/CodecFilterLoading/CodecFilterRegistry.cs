@@ -7,6 +7,7 @@ using ZenveNo.GeneralHardware.Audiometer.Calibration;
 using ZenveNo.XmlTools;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Hardware;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Properties;
+using GainFilters;
 
 namespace CodecFilterLoading
 {

@@ -15,6 +15,7 @@ using MathNet.Numerics.Transformations;
 using System.Linq;
 using MathNet.SignalProcessing.Windowing;
 using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace FftMeasurements
 {
@@ -218,7 +219,7 @@ namespace FftMeasurements
                             ReferenceRmsCalibration.Process(input, null);
 
                         MeasureRmsCalibration.Process(output, referenceBuffer);
-                        MeasurementUtilities.ApplyCalibration(ReferenceRmsCalibration, MeasureRmsCalibration);
+                        RmsMeter.UpdateRmsMeterPair(ReferenceRmsCalibration, MeasureRmsCalibration);
 
                         // The averager gets a copy, so the spectrum below is computed from the
                         // unchanged input.
@@ -226,9 +227,9 @@ namespace FftMeasurements
 
                         PrimaryAverager.ComputeAverage(ucln);
 
-                        bool overload = ReferenceHardware.CheckOverload(ucln, overloaded);
+                        bool overload = ReferenceHardware.TryFeed(ucln, overloaded);
 
-                        if (IsResultAccepted(overload))
+                        if (BackgroundNoiseFinished(overload))
                         {
                             double[] spectrumInput, spectrumOutput;
                             ComputePowerSpectra(input, output, out spectrumInput, out spectrumOutput);

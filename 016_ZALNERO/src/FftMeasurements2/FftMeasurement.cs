@@ -169,7 +169,7 @@ namespace FftMeasurements2
 		protected override void SetupMeasurement()
 		{
 			// measured inputs
-			if (isRefInputMeasurementEnabled)
+			if (IsMeasurementEnabled())
 			{
 				IInput inp2 = inputControls[2].Input;
 				firstTargetInputData = inp2 != null ? new ExponentialPowerAverager(inp2.Index) : null;
@@ -255,17 +255,17 @@ namespace FftMeasurements2
 							.Process(inputRawDataList[inputIdx], averageList[inputIdx - 1]);
 
 					if(inputRawDataList.Length>1)
-						MeasurementUtilities.SynchronizeAveragers(measuredOutputDataControlList);
+						RmsMeter.UpdateRmsMeters(measuredOutputDataControlList);
 
 					// The clone keeps the raw reference samples intact while the primary averager
 					// changes the copy in place.
 					double[] refInputFunction = (double[])inputRawDataList[0].Clone();
 
 					PrimaryAverager.ComputeAverage(refInputFunction);
-					bool refInputReady = ReferenceHardware.CheckReferenceInput(refInputFunction, callNewData);
+					bool refInputReady = ReferenceHardware.TryFeed(refInputFunction, callNewData);
 
 					double[][] measuredFunctionList = new double[inputRawDataList.Length][];
-					if (isRefInputReady(refInputReady))
+					if (BackgroundNoiseFinished(refInputReady))
 					{
 						// Step 1/(n+1) gives a running arithmetic mean until n reaches the target,
 						// then a fixed exponential weight; e.g. target 4 ends with 0.2 per new

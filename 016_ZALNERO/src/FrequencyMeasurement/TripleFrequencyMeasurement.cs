@@ -100,13 +100,13 @@ namespace FrequencyMeasurement
 
 							if (this.ReferenceRmsCalibration != null)
 							{
-								this.ReferenceRmsCalibration.Update(channel1Data, null);
+								this.ReferenceRmsCalibration.Process(channel1Data, null);
 							}
 							if (this.MeasureRmsCalibration != null)
 							{
-								this.MeasureRmsCalibration.Update(channel2Data, null);
+								this.MeasureRmsCalibration.Process(channel2Data, null);
 							}
-							MeasurementUtilities.Refresh(this.ReferenceRmsCalibration, this.MeasureRmsCalibration);
+							this.RmsMeter.UpdateRmsMeterPair(this.ReferenceRmsCalibration, this.MeasureRmsCalibration);
 
 							this.PrimaryAverager.ComputeAverage(channel1Data);
 							this.SecondaryAverager.ComputeAverage(channel2Data);
@@ -118,10 +118,10 @@ namespace FrequencyMeasurement
 
 							if (this.CheckMeasuredLevels(channel1Data, new[] { channel2Data })) return;
 
-							bool isSettled = this.ReferenceHardware.CheckSettled(channel1Data, phaseInversion);
+							bool isSettled = this.ReferenceHardware.TryFeed(channel1Data, phaseInversion);
 							// Leaving the inner loop here moves on to the next frequency;
 							// otherwise the loop keeps reading the same frequency.
-							if (this.IsSettleComplete(isSettled)) break;
+							if (this.BackgroundNoiseFinished(isSettled)) break;
 
 							this.DataProcessor.DelayToLessenCPU();
 						}

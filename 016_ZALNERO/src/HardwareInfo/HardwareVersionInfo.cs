@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ZenveNo.GeneralHardware.Auxiliary;
 using ZenveNo.StandardCommunication;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
+using ZenveNo.HardwareControl;
 
 
 namespace HardwareInfo

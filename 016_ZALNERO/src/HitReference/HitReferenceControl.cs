@@ -414,16 +414,16 @@ namespace HitReference
                     return new SettlingMeasurement2(
                         this._Hardware, 
                         this._ExchangeManagement);
-                case ReferenceMethod.RealEarUnoccludedAcuCoup:
+                case ReferenceMethod.RmsSubstitution:
                     return new SubstitutionLevelControl(
                         this._Hardware,
                         this._ExchangeManagement, 
                         this._ReferenceGenerator.GetSignalControl());
-                case ReferenceMethod.Coupler2Cc:
+                case ReferenceMethod.CalibratedMicrophone:
                     return new SettlingControl(
                         this._Hardware,
                         this._ReferenceGenerator.GetSignalControl());
-                case ReferenceMethod.Coupler2CcSubstitution:
+                case ReferenceMethod.CalibratedTrueRms:
                     return new TimedSettleMeasurementImpl(this._ManualReferenceValue);
                 default:
                     throw new ArgumentException("Invalid value: " + this._ReferenceMethod);

@@ -25,6 +25,7 @@ using VolumeControl2;
 using Tones;
 using InputDevices;
 using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace HitRemMeasurements
 {
@@ -255,7 +256,7 @@ namespace HitRemMeasurements
                 ReferenceHardware.AverageMethod = PrimaryAverager;
                 MeasureInput.AverageMethod = SecondaryAverager;
 
-                var stimulus = ReferenceHardware.GetOutput().GetStimulus();
+                var stimulus = ReferenceHardware.GetOutput().GetSignalControl();
                 // Only a warble stimulus passes its warble frequency to the averagers; every other
                 // signal type passes 0.
                 var warbleFreq = stimulus.SignalType == SignalType.Warble ? stimulus.WarbleFrequency : 0;
@@ -298,7 +299,7 @@ namespace HitRemMeasurements
                 if (stimulus.SignalType == SignalType.None || stimulus.SignalType == SignalType.Waveform)
                 {
                     _waveFileControl.Start();
-                    ReferenceHardware.GetOutput().GetStimulus().RefreshHardwareState();
+                    ReferenceHardware.GetOutput().GetSignalControl().RefreshHardwareState();
                 }
                 SetRmsMeterCalibration();
                 LevelValidator.SetMaxLevels(MeasureInput.GetMaxLevel());
@@ -405,7 +406,7 @@ namespace HitRemMeasurements
 
             if (ReferenceHardware.GetOutput() != null)
             {
-                ReferenceHardware.GetOutput().GetStimulus().FrequencyChanged -= ChangeFrequency;
+                ReferenceHardware.GetOutput().GetSignalControl().FrequencyChanged -= ChangeFrequency;
             }
 
             _waveFileControl.Stop();
@@ -564,7 +565,7 @@ namespace HitRemMeasurements
 
             // Substitution data is published before EndWithError, so subscribers receive the
             // reference data before the end-of-measurement callback.
-            if (NewReferenceData != null && ReferenceHardware.ReferenceMethod == ReferenceMethod.Substitution)
+            if (NewReferenceData != null && ReferenceHardware.ReferenceMethod == ReferenceMethod.RmsSubstitution)
             {
                 NewReferenceData(ReferenceHardware.SubstitutionData);
             }

@@ -16,7 +16,7 @@ namespace IirNoiseGenerators
         {
             // The first three values are the denominator coefficients and 1, 2, 1 is the
             // numerator, a second-order low-pass.
-            lowPassFilter = new SimpleIirFilter(new double[] { 1, -1.799096409484668, 0.8175124033847581,
+            lowPassFilter = new BiquadFilter(new double[] { 1, -1.799096409484668, 0.8175124033847581,
                                                              1, 2, 1 });
         }
 

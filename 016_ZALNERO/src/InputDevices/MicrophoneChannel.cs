@@ -6,6 +6,7 @@ using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Audiometer;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Hardware;
 using VolumeControl2;
+using ZenveNo.HardwareControl;
 
 namespace InputDevices
 {

@@ -10,6 +10,7 @@ using ZenveNo.License.Enumerators;
 using ZenveNo.Logic.Tools.IO;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Properties;
+using ZenveNo.HardwareControl;
 
 
 namespace Licensing

@@ -12,6 +12,12 @@ using SimpleMeasurements;
 using SingleFrequencyMeasurements;
 using SweepOctaveMeasurements;
 using TimeDelayMeasurements;
+using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
+using IInputOutputMeasurement = ZenveNo.HardwareControl.HitRem.IInputOutputMeasurement;
+using ISingleFrequencyMeasurement = ZenveNo.HardwareControl.HitRem.ISingleFrequencyMeasurement;
+using IFftMultiInputsMeasurement = ZenveNo.HardwareControl.HitRem.IFftMultiInputsMeasurement;
+using IAttackReleaseMeasurement = ZenveNo.HardwareControl.HitRem.IAttackReleaseMeasurement;
+using ITripleFrequencyMeasurement = ZenveNo.HardwareControl.HitRem.ITripleFrequencyMeasurement;
 
 namespace MeasurementControls
 {

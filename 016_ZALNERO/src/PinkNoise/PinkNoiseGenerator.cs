@@ -32,8 +32,8 @@ namespace PinkNoise
 			// The filters keep their state between calls, so the noise stays continuous from one
 			// buffer to the next.
 			pinkingFilters = new IFilter[] {
-				new SimpleIirFilter(new double[] { 1, 0.144615229619846, 0.04439745846700668, 1, 2, 1 }),
-				new SimpleIirFilter(new double[] { 1, 0.2008236659270589, 0.4503294490185849, 1, 2, 1 })
+				new BiquadFilter(new double[] { 1, 0.144615229619846, 0.04439745846700668, 1, 2, 1 }),
+				new BiquadFilter(new double[] { 1, 0.2008236659270589, 0.4503294490185849, 1, 2, 1 })
 			};
 
 			// Scale factor passed to the white-noise source before filtering.

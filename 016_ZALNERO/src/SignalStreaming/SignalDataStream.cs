@@ -71,14 +71,14 @@ namespace SignalStreaming
             {
                 if (_dataReadThroughEvent != null)
                 {
-                    MagnumSignalControl signalControl = bufferMic.GetGenerator().getFgParameters();
+                    MagnumSignalControl signalControl = bufferMic.GetGenerator().GetSource();
                     if (signalControl != null)
                     {
                         // Mic data is sent first, then reference, each tagged with its generator's
                         // signal type.
                         _dataReadThroughEvent(signalControl.SignalType, _dbRef);
                     }
-                    signalControl = bufferRef.GetGenerator().getFgParameters();
+                    signalControl = bufferRef.GetGenerator().GetSource();
                     if (signalControl != null)
                     {
                         _dataReadThroughEvent(signalControl.SignalType, (double[])data.Clone());

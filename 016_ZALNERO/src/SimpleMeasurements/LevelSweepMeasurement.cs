@@ -11,6 +11,7 @@ using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using SettlingMeasurement;
 using Sampling;
 using IInputOutputMeasurement = ZenveNo.HardwareControl.HitRem.IInputOutputMeasurement;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace SimpleMeasurements
 {
@@ -83,7 +84,7 @@ namespace SimpleMeasurements
                     PrimaryAverager.ComputeAverage(input);
                     SecondaryAverager.Accumulate();
 
-                    if (ReferenceHardware.CheckOverload(input, overloaded)) break;
+                    if (ReferenceHardware.TryFeed(input, overloaded)) break;
                 }
             }
 
@@ -108,7 +109,7 @@ namespace SimpleMeasurements
 
             sampler.AverageMethod = PrimaryAverager;
 
-            sampler.ChangeFrequency(ReferenceHardware.GetOutput().GetSignal().Frequency);
+            sampler.ChangeFrequency(ReferenceHardware.GetOutput().GetSignalControl().Frequency);
 
             ClearInputState(ReferenceHardware);
             ClearInputState(MeasureInput);
@@ -149,7 +150,7 @@ namespace SimpleMeasurements
                             double refLevel = SecondaryAverager.ComputeAverage(output);
 
                             bool valid = sampler.Validate(input, overloaded);
-                            if (IsResultAccepted(valid))
+                            if (BackgroundNoiseFinished(valid))
                             {
                                 if (NewMeasurement != null)
                                     NewMeasurement(level, refLevel);
@@ -187,7 +188,7 @@ namespace SimpleMeasurements
         /// </summary>
         IAverager CreateAverager()
         {
-            switch (ReferenceHardware.GetOutput().GetSignal().SignalType)
+            switch (ReferenceHardware.GetOutput().GetSignalControl().SignalType)
             {
                 case SignalType.WhiteNoise:
                 case SignalType.PinkNoise:

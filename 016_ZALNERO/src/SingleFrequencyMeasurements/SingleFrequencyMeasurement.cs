@@ -35,7 +35,7 @@ namespace SingleFrequencyMeasurements
 
         protected override internal void DoAnalysis()
         {
-            var events = new[] { DataReadySignal, StopSignal };
+            var events = new WaitHandle[] { DataReadySignal, StopSignal };
 
             while (true)
             {
@@ -55,20 +55,20 @@ namespace SingleFrequencyMeasurements
                 if (!IsRunning)
                     return;
 
-                int frequency = ReferenceHardware.GetCurrentSettings().Signal.Frequency;
+                int frequency = ReferenceHardware.GetOutput().Signal.Frequency;
 
                 if (ReferenceRmsCalibration != null)
                     ReferenceRmsCalibration.Process(result, null);
                 if (MeasureRmsCalibration != null)
                     MeasureRmsCalibration.Process(referenceSignal, null);
-                MeasurementUtilities.SendMeasurementGeneratorFinishedEvent(ReferenceRmsCalibration, MeasureRmsCalibration);
+                RmsMeter.UpdateRmsMeterPair(ReferenceRmsCalibration, MeasureRmsCalibration);
 
                 double inputLevel = PrimaryAverager.ComputeAverage(result);
                 double reference = SecondaryAverager.ComputeAverage(referenceSignal);
 
                 // A result is reported and the cycle advanced only when CheckNewCalibration
                 // accepts this block; otherwise the loop measures again.
-                if (ReferenceHardware.CheckNewCalibration(
+                if (ReferenceHardware.TryFeed(
                     result,
                     currentState))
                 {

@@ -66,7 +66,7 @@ namespace SweepOctaveMeasurements
         {
             // The generator starts at the raw start frequency. DoAnalysis then moves it to the
             // nearest octave-grid frequency.
-            ReferenceHardware.GetCurrentSettings().Signal.Frequency = startFrequency;
+            ReferenceHardware.GetOutput().Signal.Frequency = startFrequency;
         }
 
         protected override void MeasurementEnded()
@@ -76,7 +76,7 @@ namespace SweepOctaveMeasurements
 
         protected override internal void DoAnalysis()
         {
-            var events = new[] { DataReadySignal, StopSignal };
+            var events = new WaitHandle[] { DataReadySignal, StopSignal };
             // The resolution enum value is used directly as the fractional-octave number when
             // looking up the grid.
             int octaveIn = (int)resolution;
@@ -91,7 +91,7 @@ namespace SweepOctaveMeasurements
                 for (int freqId = firstIndex; freqId <= lastIndex && IsRunning; freqId += step)
                 {
                     int frequency = octaveFrequencies[freqId];
-                    ReferenceHardware.GetCurrentSettings().Signal.Frequency = frequency;
+                    ReferenceHardware.GetOutput().Signal.Frequency = frequency;
                     var initReady = false;
                     // The sweep stays on this frequency until one block is accepted, so a
                     // frequency is never skipped because of bad data.
@@ -115,7 +115,7 @@ namespace SweepOctaveMeasurements
                                 ReferenceRmsCalibration.Process(result, null);
                             if (MeasureRmsCalibration != null)
                                 MeasureRmsCalibration.Process(reference, null);
-                            MeasurementUtilities.SendMeasurementGeneratorFinishedEvent(ReferenceRmsCalibration, MeasureRmsCalibration);
+                            RmsMeter.UpdateRmsMeterPair(ReferenceRmsCalibration, MeasureRmsCalibration);
 
                             double inputLevel = PrimaryAverager.ComputeAverage(result);
                             double refLvl = SecondaryAverager.ComputeAverage(reference);
@@ -125,11 +125,11 @@ namespace SweepOctaveMeasurements
                             if (CheckMeasuredLevels(result, new[] { reference }))
                                 return;
 
-                            bool clippingDetected = ReferenceHardware.CheckNewCalibration(
+                            bool clippingDetected = ReferenceHardware.TryFeed(
                                 result,
                                 currentState);
 
-                            if (IsCalibrationAccepted(clippingDetected))
+                            if (BackgroundNoiseFinished(clippingDetected))
                             {
                                 if (NewMeasurement != null)
                                     NewMeasurement(frequency, inputLevel, refLvl);

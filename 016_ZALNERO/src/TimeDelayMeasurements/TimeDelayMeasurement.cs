@@ -137,12 +137,12 @@ namespace TimeDelayMeasurements
 						if(ReferenceRmsCalibration != null)
 							ReferenceRmsCalibration.Process(rawOutData, null);
 						MeasureRmsCalibration.Process(rawInData, outputShape);
-						MeasurementUtilities.SynchronizeAveragerPair(ReferenceRmsCalibration, MeasureRmsCalibration);
+						RmsMeter.UpdateRmsMeterPair(ReferenceRmsCalibration, MeasureRmsCalibration);
 
 						double[] refInputFunction = (double[])rawOutData.Clone();
 
 						PrimaryAverager.ComputeAverage(refInputFunction);
-						bool refInputReady = ReferenceHardware.CheckReferenceInput(refInputFunction, callNewData);
+						bool refInputReady = ReferenceHardware.TryFeed(refInputFunction, callNewData);
 
 						if (refInputReady)
 						{

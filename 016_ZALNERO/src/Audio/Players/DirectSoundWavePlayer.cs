@@ -219,7 +219,7 @@ namespace Audio.Players
             }
             if (this.captureHost != null)
             {
-                this.captureHost.AttachPlaybackBuffer(description, this.playbackBuffer);
+                this.captureHost.SetPlaybackBuffer(description, this.playbackBuffer);
             }
             // The first two blocks are preloaded from the stream before the thread starts.
             this.playbackBuffer.Write(0, this.sourceStream, DirectSoundWavePlayer.BlockSize, LockFlag.None);

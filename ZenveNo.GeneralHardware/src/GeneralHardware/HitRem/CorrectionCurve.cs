@@ -130,5 +130,16 @@ namespace ZenveNo.GeneralHardware.HitRem
             }
             return sum;
         }
+
+        /// <summary>Scales the power factors point by point.</summary>
+        public static CorrectionCurve operator *(double factor, CorrectionCurve curve)
+        {
+            var product = new CorrectionCurve();
+            for (int i = 0; i < Size; i++)
+            {
+                product.scaledValues[i] = factor * curve.scaledValues[i];
+            }
+            return product;
+        }
     }
 }

@@ -264,7 +264,7 @@ namespace App.Hardware.InputMonitoring
 				else ACKCaptured = true;
 			}
 
-			LevelCommand.ReadSByte();
+			LevelCommand.Read<sbyte>();
 		}
 
 		#endregion

@@ -150,7 +150,7 @@ namespace App.Hardware.SignalControl
                     return;
                 highFrequencyMode = value;
 
-                byte pin = (byte)(channel == 0 ? MonitorPins.Output1 : MonitorPins.Output2);
+                byte pin = (byte)(channel == 0 ? MonitorPins.Hp1 : MonitorPins.Hp2);
                 Parameters parameters = default(Parameters);
                 // Entering high-frequency mode places the pin byte at offset 1, and leaving it
                 // places the pin byte at offset 0. In both cases offset 2 holds 255.

@@ -111,7 +111,7 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.Audiometer
                 collection.AddFilter(hsl);
             }
 
-            if ((filter & MHAFilter.AcseptedTypes) != 0)
+            if (((int)filter & MHAFilter.AcseptedTypes) != 0)
             {
                 collection.AddFilter(new MHAFilter(filter));
             }
