@@ -111,7 +111,7 @@ namespace FftMeasurements
 
         private static bool IsSupportedSignal(IOutput output)
         {
-            return output.Signal.SignalType == SignalType.UniformWhiteNoise || output.Signal.SignalType == SignalType.UniformPinkNoise;
+            return output.Signal.SignalType == SignalType.WhiteNoise || output.Signal.SignalType == SignalType.PinkNoise;
         }
 
         static FftMeasurementControl()

@@ -296,7 +296,7 @@ namespace HitRemMeasurements
                 }
 
                 // background level measurement
-                if (stimulus.SignalType == SignalType.None || stimulus.SignalType == SignalType.Waveform)
+                if (stimulus.SignalType == SignalType.None || stimulus.SignalType == SignalType.WaveFile)
                 {
                     _waveFileControl.Start();
                     ReferenceHardware.GetOutput().GetSignalControl().RefreshHardwareState();
