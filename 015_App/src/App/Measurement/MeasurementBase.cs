@@ -2,6 +2,7 @@ namespace App.Measurement {
   using System.Threading;
   using ZenveNo.GeneralHardware;
   using ZenveNo.GeneralHardware.HardwareCalibration;
+  using MeasurementType = ZenveNo.GeneralHardware.HitRem.MeasurementType;
 
   /// <summary>
   ///   Base measurement

@@ -7,6 +7,7 @@ using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.HardwareControl;
+using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
 
 namespace Calibration.AttenuatorChannels
 {

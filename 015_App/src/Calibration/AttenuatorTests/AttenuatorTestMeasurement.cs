@@ -11,6 +11,7 @@ using ZenveNo.HardwareControl;
 using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.HardwareControl.HitRem;
+using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
 
 namespace Calibration.AttenuatorTests
 {

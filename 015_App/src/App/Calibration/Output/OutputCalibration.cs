@@ -7,6 +7,7 @@ using ZenveNo.HardwareControl.Hardware;
 using System;
 using System.Runtime.CompilerServices;
 using App.Measurement;
+using MeasurementType = ZenveNo.GeneralHardware.HitRem.MeasurementType;
 
 namespace App.Calibration.Output
 {
