@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZALNERO.AUD.AUDLogic;
+using ZALNERO.AUD.AUDLogic.FeatureStrategies;
 using ZALNERO.AUD.AUDLogic.TestLogic;
 
 using ZALNERO.AUD.SettingsData;
@@ -161,7 +162,7 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
             {
                 throw new ArgumentException(outputChannel + "is not available outputChannel");
             }
-            if (this.currentOutputChannel != OutputChannel.None &&
+            if (this.currentOutputChannel != OutputChannel.Undefined &&
                 outputLabels.ContainsKey(this.currentOutputChannel))
             {
                 outputLabels[this.currentOutputChannel].BackColor = Color.Transparent;

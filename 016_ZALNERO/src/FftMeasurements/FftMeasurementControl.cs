@@ -6,6 +6,7 @@ using SpectralSmoothing;
 using HitRemProcessing;
 using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.Hardware;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 using ZenveNo.HardwareControl.HitRem;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.SignalPath;
@@ -15,7 +16,6 @@ using MathNet.Numerics.Transformations;
 using System.Linq;
 using MathNet.SignalProcessing.Windowing;
 using IFftMeasurement = ZenveNo.HardwareControl.HitRem.IFftMeasurement;
-using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace FftMeasurements
 {
@@ -111,7 +111,7 @@ namespace FftMeasurements
 
         private static bool IsSupportedSignal(IOutput output)
         {
-            return output.Signal.SignalType == SignalType.WhiteNoise || output.Signal.SignalType == SignalType.PinkNoise;
+            return output.Signal.SignalType == SignalType.UniformWhiteNoise || output.Signal.SignalType == SignalType.UniformPinkNoise;
         }
 
         static FftMeasurementControl()

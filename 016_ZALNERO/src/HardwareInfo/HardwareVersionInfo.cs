@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using ZenveNo.GeneralHardware.Auxiliary;
+using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.StandardCommunication;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
-using ZenveNo.HardwareControl;
 
 
 namespace HardwareInfo

@@ -414,16 +414,16 @@ namespace HitReference
                     return new SettlingMeasurement2(
                         this._Hardware, 
                         this._ExchangeManagement);
-                case ReferenceMethod.RmsSubstitution:
+                case ReferenceMethod.RealEarUnoccludedAcuCoup:
                     return new SubstitutionLevelControl(
                         this._Hardware,
                         this._ExchangeManagement, 
                         this._ReferenceGenerator.GetSignalControl());
-                case ReferenceMethod.CalibratedMicrophone:
+                case ReferenceMethod.Coupler2Cc:
                     return new SettlingControl(
                         this._Hardware,
                         this._ReferenceGenerator.GetSignalControl());
-                case ReferenceMethod.CalibratedTrueRms:
+                case ReferenceMethod.Coupler2CcSubstitution:
                     return new TimedSettleMeasurementImpl(this._ManualReferenceValue);
                 default:
                     throw new ArgumentException("Invalid value: " + this._ReferenceMethod);

@@ -10,6 +10,7 @@ using ZenveNo.CommonTools.CollectionTools;
 using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.HardwareControl.Hardware;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using HitReference;
 using MeasureInputControls;
@@ -25,7 +26,6 @@ using VolumeControl2;
 using Tones;
 using InputDevices;
 using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
-using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace HitRemMeasurements
 {
@@ -296,7 +296,7 @@ namespace HitRemMeasurements
                 }
 
                 // background level measurement
-                if (stimulus.SignalType == SignalType.None || stimulus.SignalType == SignalType.WaveFile)
+                if (stimulus.SignalType == SignalType.None || stimulus.SignalType == SignalType.Waveform)
                 {
                     _waveFileControl.Start();
                     ReferenceHardware.GetOutput().GetSignalControl().RefreshHardwareState();

@@ -10,7 +10,6 @@ using ZenveNo.License.Enumerators;
 using ZenveNo.Logic.Tools.IO;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Properties;
-using ZenveNo.HardwareControl;
 
 
 namespace Licensing

@@ -6,12 +6,12 @@ using HitRemMeasurements;
 using HitRemProcessing;
 using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HardwareControl.Hardware;
+using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 using ZenveNo.HardwareControl.HitRem;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using SettlingMeasurement;
 using Sampling;
 using IInputOutputMeasurement = ZenveNo.HardwareControl.HitRem.IInputOutputMeasurement;
-using SignalType = ZenveNo.HardwareControl.Hardware.SignalType;
 
 namespace SimpleMeasurements
 {
