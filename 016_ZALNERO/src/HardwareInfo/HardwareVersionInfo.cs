@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZenveNo.GeneralHardware.Auxiliary;
+using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.StandardCommunication;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 
