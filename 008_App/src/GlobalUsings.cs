@@ -7,7 +7,6 @@ global using RAJ0HOlNqjDAI8DmFV;
 global using aCkqBvSxDw6QKWvqhO8;
 global using ZALNERO.Thor.Common.HardwareControl;
 global using ZALNERO.Thor.Common.HardwareControl.Audiometer;
-global using Enumerators = ZenveNo.License.Enumerators;
 global using SwitchState = Audiometry.Control.AudiometerController.SwitchState;
 global using IMeasurement = ZenveNo.HardwareControl.HitRem.IMeasurement;
 global using IRmsMeasurement = ZenveNo.HardwareControl.HitRem.IRmsMeasurement;
