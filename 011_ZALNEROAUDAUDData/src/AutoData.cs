@@ -105,6 +105,16 @@ namespace ZALNERO.AUD.AUDData
         }
 
 
+
+        /// <summary>
+        /// A copy that can be edited, whatever this instance's read-only state.
+        /// </summary>
+        public new AutoData CloneAsWriteable()
+        {
+            AutoData newData = (AutoData)Clone();
+            newData.readOnly = false;
+            return newData;
+        }
     }
 
     /// <summary>

@@ -225,5 +225,20 @@ namespace ZALNERO.AUD.AUDData
             return pData;
         }
         #endregion
+
+        /// <summary>
+        /// A copy that can be edited, whatever this instance's read-only state.
+        /// </summary>
+        public MLDData CloneAsWriteable()
+        {
+            MLDData newData = (MLDData)Clone();
+            newData.readOnly = false;
+            return newData;
+        }
+
+        public void ResetEvent()
+        {
+            DataChanged = null;
+        }
     }
 }

@@ -307,7 +307,7 @@ namespace ZALNERO.AUD.AUDData
             // Tracks whose Total is the int.MinValue marker are not saved.
             foreach (var qt in this.Tracks.Where(qt => !qt.Total.Equals(int.MinValue)))
             {
-                qt.SaveQuickSin(xmlTransducerNodeEx, xmlQuickSinData);
+                qt.SaveXml(xmlTransducerNodeEx, xmlQuickSinData);
             }
         }
 
@@ -328,7 +328,7 @@ namespace ZALNERO.AUD.AUDData
                                                 "ⳞⱏⱓⱛⱛⱏⱧ").InnerText
                         );
 
-                    quickSinTrack.LoadQuickSin(m2_Node as XmlElement);
+                    quickSinTrack.LoadXml(m2_Node as XmlElement);
 
                     // Tracks are appended without checking for a duplicate name.
                     this.tracks.Add(quickSinTrack);
@@ -399,5 +399,11 @@ namespace ZALNERO.AUD.AUDData
                 (this.tracks != null ? this.tracks.GetHashCode() : 0);
         }
         #endregion IEquitable Members
+
+        public void ResetEvent()
+        {
+            QuickSinTrackAdded = null;
+            SnrChanged = null;
+        }
     }
 }

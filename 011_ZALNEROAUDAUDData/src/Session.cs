@@ -5,6 +5,7 @@ using ZenveNo.XmlTools;
 using System.Xml;
 using System.Drawing;
 using SELDAVEX.Common.DatabaseInterface;
+using Common = ZenveNo;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZALNERO.AUD.AUDCommon;
 using GeneralSuiteAndModuleInterface = ZenveNo.GeneralSuiteAndModuleInterface;

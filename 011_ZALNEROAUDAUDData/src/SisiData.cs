@@ -132,5 +132,15 @@ namespace ZALNERO.AUD.AUDData
             return writablePartition;
         }
         #endregion
+
+        /// <summary>
+        /// A copy that can be edited, whatever this instance's read-only state.
+        /// </summary>
+        public SisiData CloneAsWriteable()
+        {
+            SisiData newData = (SisiData)Clone();
+            newData.readOnly = false;
+            return newData;
+        }
     }
 }

@@ -775,5 +775,24 @@ namespace ZALNERO.AUD.AUDData
         #endregion
 
 
+
+        /// <summary>
+        /// A copy that can be edited, whatever this instance's read-only state.
+        /// </summary>
+        public SpeechData CloneAsWriteable()
+        {
+            SpeechData newData = (SpeechData)Clone();
+            newData.readOnly = false;
+            return newData;
+        }
+
+        /// <summary>
+        /// Drops every subscriber of this speech data's events.
+        /// </summary>
+        public void ResetEvents()
+        {
+            SpeechDataChanged = null;
+            SrtChanged = null;
+        }
     }
 }

@@ -146,13 +146,13 @@ namespace ZALNERO.AUD.AUDData
             // The setters here copy the given set into the existing instance rather than replacing
             // the field. The subscription made in the constructor therefore stays attached, and
             // the caller's object is not shared.
-            set { tinnitusData.RestoreData(value); }
+            set { tinnitusData.SetData(value); }
         }
 
         public ToneDecayData ToneDecayData
         {
             get { return toneDecayData; }
-            set { toneDecayData.CopyAllData(value); }
+            set { toneDecayData.UpdatePropertiesFrom(value); }
         }
         /// <summary>
         /// 测试数据集
@@ -298,7 +298,7 @@ namespace ZALNERO.AUD.AUDData
         /// <param name="recordedElement"></param>
         public void LoadToneData(XmlElement recordedElement)
         {
-            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath))
+            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath + "/*"))
             {
                 this.ToneDataSet.Add(new ToneData((System.Xml.XmlElement)xn,true));
             }
@@ -311,8 +311,8 @@ namespace ZALNERO.AUD.AUDData
         public void SaveToneData(XmlDocument xmlDoc)
         {
             // Items are added directly under the TonePTA element, as siblings of the Records
-            // element, not inside it. The loaders select items by AudXml.ItemPath relative to the
-            // element they receive.
+            // element, not inside it. Each SaveData writes its own element inside the item, and the
+            // loaders take that element (AudXml.ItemPath + "/*") relative to the element they receive.
             XmlElement recordedsElement = XmlHelper.AddElement(XmlHelper.AddElement(xmlDoc.DocumentElement, AudXml.TestResult), AudXml.TonePTA);
             XmlHelper.AddElement(recordedsElement, AudXml.Records);
             foreach (ToneData td in toneDataSet)
@@ -390,7 +390,7 @@ namespace ZALNERO.AUD.AUDData
         /// <param name="recordedElement"></param>
         public void LoadMLDData(XmlElement recordedElement)
         {
-            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath))
+            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath + "/*"))
             {
                 MLDData mldData = new MLDData(true);
                 mldData.LoadData((XmlElement)xn);
@@ -522,7 +522,7 @@ namespace ZALNERO.AUD.AUDData
         /// <param name="recordedElement"></param>
         public void LoadSpeechData(XmlElement recordedElement)
         {
-            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath))
+            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath + "/*"))
             {
                 // Enum.Parse throws ArgumentException for a name that is not in the enum. One bad
                 // item therefore stops the loop, and items already added stay in the set.
@@ -648,7 +648,7 @@ namespace ZALNERO.AUD.AUDData
         /// <param name="recordedElement"></param>
         public void LoadSISIData(XmlElement recordedElement)
         {
-            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath))
+            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath + "/*"))
             {
                 SisiData sisiData = new SisiData(false);
                 sisiData.LoadData((XmlElement)xn);
@@ -677,7 +677,7 @@ namespace ZALNERO.AUD.AUDData
         /// <param name="recordedElement"></param>
         public void LoadWeberData(XmlElement recordedElement)
         {
-            XmlNodeList xnl = XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath);
+            XmlNodeList xnl = XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath + "/*");
             if (xnl.Count == 0)
             {
                 return;
@@ -778,14 +778,12 @@ namespace ZALNERO.AUD.AUDData
         /// <param name="recordedElement"></param>
         public void LoadQuickSinData(XmlElement recordedElement)
         {
-            // This uses AudXml.itemPath, a separate member from the AudXml.ItemPath used by the
-            // other loaders.
-            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.itemPath))
+            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath))
             {
                 // Each item must carry an ear side node, which is parsed before the rest of the
                 // entry is loaded.
                 QuickSinData qd = new QuickSinData((EarSide)Enum.Parse(typeof(EarSide), XmlHelper.SelectSingleNode((XmlElement)xn, AudXml.earsideNodeName).InnerText), true);
-                qd.Load((XmlElement)xn);
+                qd.LoadQuickSin((XmlElement)xn);
                 this.QuickSinDataList.Add(qd);
             }
         }
@@ -807,14 +805,14 @@ namespace ZALNERO.AUD.AUDData
             {
                 if (qd.HasData)
                 {
-                    qd.Save(recordedElement, rElement);
+                    qd.SaveQuickSin(recordedElement, rElement);
                 }
             }
         }
 
         public void LoadHughsonWestlakeAndBekesy(XmlElement recordedElement)
         {
-            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath))
+            foreach (XmlNode xn in XmlHelper.SelectNodes(recordedElement, AudXml.ItemPath + "/*"))
             {
                 // Both automatic methods are stored as the same item type. IsBekesy decides which
                 // set each item joins, so one element can feed both sets.
@@ -894,9 +892,9 @@ namespace ZALNERO.AUD.AUDData
         {
             TinnitusDataSet tds = new TinnitusDataSet();
             // Only the first ItemPath element is read. The result is copied in through the setter,
-            // which calls RestoreData.
+            // which calls SetData.
             XmlElement itemPath = XmlHelper.SelectSingleNode(xmlElement, AudXml.ItemPath);
-            tds.LoadData(itemPath);
+            tds.ReadXml(itemPath);
             this.TinnitusData = tds;
         }
 
@@ -907,7 +905,7 @@ namespace ZALNERO.AUD.AUDData
             // All tinnitus data goes into one item element. LoadTinnitusData reads back the first
             // item element only.
             XmlElement recordedElement = XmlHelper.AddElement(recordsElement, AudXml.ItemPath);
-            this.TinnitusData.SaveData(recordedElement);
+            this.TinnitusData.WriteXml(recordedElement);
         }
 
         /// <summary>
@@ -957,10 +955,10 @@ namespace ZALNERO.AUD.AUDData
             {
                 retVal.ToneDecayData.AddToneDacayPoint(point, point.Frequency);
             }
-            // The setter calls RestoreData on the copy's existing tinnitus set, and CopyAllData
+            // The setter calls SetData on the copy's existing tinnitus set, and MergeData
             // then copies this instance's data into it.
             retVal.TinnitusData = new TinnitusDataSet();
-            retVal.TinnitusData.CopyAllData(this.tinnitusData);
+            retVal.TinnitusData.MergeData(this.tinnitusData);
             return retVal;
         }
 
@@ -974,7 +972,7 @@ namespace ZALNERO.AUD.AUDData
             ToneDataSet tds = new ToneDataSet();
             foreach (ToneData td in this.ToneDataSet)
             {
-                tds.Add(td.CloneAsWriteble());
+                tds.Add(td.CloneAsWriteable());
             }
             retVal.toneDataSet.RestoreData(tds);
             retVal.speechDataSet = new SpeechDataSet();
@@ -1019,7 +1017,7 @@ namespace ZALNERO.AUD.AUDData
                 retVal.ToneDecayData.AddToneDacayPoint(point, point.Frequency);
             }
             retVal.TinnitusData = new TinnitusDataSet();
-            retVal.TinnitusData.CopyAllData(this.tinnitusData);
+            retVal.TinnitusData.MergeData(this.tinnitusData);
             return retVal;
         }
 

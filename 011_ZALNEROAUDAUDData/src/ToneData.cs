@@ -421,6 +421,16 @@ namespace ZALNERO.AUD.AUDData
         }
 
         /// <summary>
+        /// A copy that can be edited, whatever this instance's read-only state.
+        /// </summary>
+        public ToneData CloneAsWriteable()
+        {
+            ToneData newData = (ToneData)Clone();
+            newData.readOnly = false;
+            return newData;
+        }
+
+        /// <summary>
         /// Keeps only points that have an unmasked threshold and clears their masked values.
         /// Masked-only frequencies are left out entirely, so the copy can hold fewer points than
         /// the original.

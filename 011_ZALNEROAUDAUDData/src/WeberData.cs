@@ -202,5 +202,20 @@ namespace ZALNERO.AUD.AUDData
         /// collection of weber points that define weber curve
         /// </summary>
         private List<WeberPoint> weberData;
+
+        /// <summary>
+        /// A copy that can be edited, whatever this instance's read-only state.
+        /// </summary>
+        public WeberData CloneAsWriteable()
+        {
+            WeberData newData = (WeberData)Clone();
+            newData.readOnly = false;
+            return newData;
+        }
+
+        public void ClearEventHandlers()
+        {
+            WeberDataChanged = null;
+        }
     }
 }

@@ -36,7 +36,7 @@ namespace ZALNERO.AUD.AUDData.DataSets
         /// Every curve change is forwarded as a plain DataSetChanged. The change type and point are
         /// not passed on.
         /// </summary>
-        private void OnWeberDataChanged(WeberData data, WeberDataChangeType changeType, WeberPoint point)
+        private void OnWeberDataChanged(object data, WeberDataChangeType changeType, WeberPoint point)
         {
             if (dataSetChanged != null)
             {

@@ -55,12 +55,12 @@ namespace ZenveNo.XmlTools
 
         #region Elements
 
-        public static XmlElement AddElement(XmlNode parent, string name)
+        public static XmlElement AddElement(this XmlNode parent, string name)
         {
             return (XmlElement)parent.AppendChild(GetDocument(parent).CreateElement(name));
         }
 
-        public static XmlElement AddElement(XmlNode parent, string name, string value)
+        public static XmlElement AddElement(this XmlNode parent, string name, string value)
         {
             XmlElement element = AddElement(parent, name);
             element.InnerText = value;

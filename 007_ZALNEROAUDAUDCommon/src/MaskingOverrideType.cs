@@ -1,4 +1,4 @@
-namespace ZALNERO.AUD.AUDCommon.Enums
+namespace ZALNERO.AUD.AUDCommon
 {
     public enum MaskingOverrideType
     {

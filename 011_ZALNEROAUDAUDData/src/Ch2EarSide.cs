@@ -1,0 +1,9 @@
+namespace ZALNERO.AUD.AUDData
+{
+    public enum Ch2EarSide
+    {
+        None,
+        Left,
+        Right
+    }
+}

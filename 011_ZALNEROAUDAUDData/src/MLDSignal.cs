@@ -1,0 +1,9 @@
+namespace ZALNERO.AUD.AUDData
+{
+    public enum MLDSignal
+    {
+        S0,
+        SPi,
+        NPi
+    }
+}

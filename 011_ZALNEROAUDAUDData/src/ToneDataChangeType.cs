@@ -1,0 +1,10 @@
+namespace ZALNERO.AUD.AUDData
+{
+    public enum ToneDataChangeType
+    {
+        Added,
+        Changed,
+        Removed,
+        Earside
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZALNERO.AUD.AUDData
+{
+    public enum TransducerTypes
+    {
+        None
+    }
+}

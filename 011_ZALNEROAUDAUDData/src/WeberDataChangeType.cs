@@ -1,0 +1,9 @@
+namespace ZALNERO.AUD.AUDData
+{
+    public enum WeberDataChangeType
+    {
+        Added,
+        Changed,
+        Removed
+    }
+}
