@@ -222,19 +222,35 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
                     WaitingForScore = true;
                 }
                 scoreReceived.Reset();
-                // A score, a pause or a stop ends the wait; only a score moves on.
-                while (!scoreReceived.WaitOne(100))
-                {
-                    if (playBackState != PlayBackState.Playing) break;
-                }
+                // The tester has SecondsWaitForAnswar seconds to score the word; a pause or a stop
+                // ends the wait early. A word paused before its score is played again on Play.
+                Wait(speechLogic.Protocol.WaveSpeechSettings.SecondsWaitForAnswar, true);
                 lock (sync)
                 {
                     if (playBackState == PlayBackState.Stopped) return;
-                    if (!WaitingForScore) fragmentIndex++;
+                    if (playBackState == PlayBackState.Playing || !WaitingForScore) fragmentIndex++;
                     WaitingForScore = false;
                 }
+                Wait(speechLogic.Protocol.WaveSpeechSettings.SecondsBeforePlayingNextWord, false);
             }
             Stop();
+        }
+
+        /// <summary>
+        /// Waits the given seconds while the track plays; with forScore a score also ends the wait.
+        /// </summary>
+        private void Wait(int seconds, bool forScore)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (playBackState == PlayBackState.Playing && DateTime.Now < end)
+            {
+                if (forScore)
+                {
+                    if (scoreReceived.WaitOne(100)) return;
+                }
+                else
+                    Thread.Sleep(100);
+            }
         }
 
         /// <summary>
