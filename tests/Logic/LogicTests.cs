@@ -4,6 +4,7 @@ using ZALNERO.AUD.AUDLogic;
 using ZALNERO.AUD.AUDLogic.TestLogic;
 using ZALNERO.AUD.SettingsData;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
+using System.Threading;
 using Xunit;
 
 namespace Tests.Logic
@@ -94,6 +95,36 @@ namespace Tests.Logic
 
             tone.IntensityChannel1 = -40;
             Assert.Equal(tone.GetMinIntensity(Channel.Ch1), tone.IntensityChannel1);
+        }
+
+        private class SpeechCdFolder : ZALNERO.AUD.AUDCommon.IFileSystem
+        {
+            public string RootPath { get { return @"cds\"; } }
+            public string[] GetDirectories(string path) { return new[] { @"cds\CD1" }; }
+            public byte[] GetFile(string path)
+            {
+                return path.EndsWith("parameter.txt")
+                    ? System.Text.Encoding.UTF8.GetBytes("<parameters><maxLevel waveFileCalibrationLevel=\"10\"/><track name=\"L1\" type=\"Words\" syllabicType=\"Single\"><w word=\"a\" filename=\"a.wav\"/><w word=\"b\" filename=\"b.wav\"/></track></parameters>")
+                    : System.Text.Encoding.UTF8.GetBytes(path);
+            }
+            public string BrowseForFile(string path) { return null; }
+        }
+
+        [Fact]
+        public void WaveListPlaysEachFragmentAfterTheScoreOfTheOneBefore()
+        {
+            var speech = logic.SpeechTestLogic;
+            speech.Protocol.WaveSpeechSettings.SecondsBeforePlayingNextWord = 0;
+            var wave = new ZALNERO.AUD.AUDLogic.CommonLogic.SpeechWaveLogic(speech, new SpeechCdFolder(), hardware.Audiometer);
+
+            wave.Play();
+            Assert.True(SpinWait.SpinUntil(() => wave.WaitingForScore, 2000));
+            Assert.Equal(1, hardware.Audiometer.PlayedWaves.Count);
+            speech.AddWordScore(3);
+
+            Assert.True(SpinWait.SpinUntil(() => wave.PlayBackState == PlayBackState.Stopped || hardware.Audiometer.PlayedWaves.Count == 2, 2000));
+            Assert.Equal(@"cds\CD1\b.wav", System.Text.Encoding.UTF8.GetString(hardware.Audiometer.PlayedWaves[1]));
+            wave.Stop();
         }
 
         [Fact]
