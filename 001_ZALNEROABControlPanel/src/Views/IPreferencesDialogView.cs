@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZALNERO.AUD.AUDCommon.Enums;
+using ZALNERO.AUD.SettingsData;
 using ZALNERO.ABControlPanel.Extensions;
 
 namespace ZALNERO.ABControlPanel.Views

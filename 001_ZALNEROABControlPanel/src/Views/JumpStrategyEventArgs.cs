@@ -1,5 +1,6 @@
 using System;
 using ZALNERO.AUD.AUDCommon.Enums;
+using ZALNERO.AUD.SettingsData;
 
 namespace ZALNERO.ABControlPanel.Views
 {

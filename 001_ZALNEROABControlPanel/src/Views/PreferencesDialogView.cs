@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using ZALNERO.ABControlPanel.Configuration;
 using ZALNERO.ABControlPanel.Extensions;
 using ZALNERO.AUD.AUDCommon.Enums;
+using ZALNERO.AUD.SettingsData;
 
 namespace ZALNERO.ABControlPanel.Views
 {
