@@ -36,6 +36,7 @@ using ZenveNo.License.Enumerators;
 using ZenveNo.StandardCommunication;
 using ZenveNo.StandardCommunication.Tools;
 using ZenveNo.UsbCommunication;
+using UsbDevices;
 using ZALNERO.Magnum.Hardware.MagnumHardware.Auxilary;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 using ZALNERO.Magnum.Hardware.MagnumHardwareControl.Auxiliary;
@@ -127,7 +128,7 @@ namespace HardwareDriver
             else
                 hitRemLogic = (IMainHitRemLogic)new MainHitRemLogic((IHardwareControl)hardwareControl, (IMeasurementLogic)this, (ILocalSettings)LocalSettingsFile.Instance)
                 {
-                    HardwareSettings = (IHardwareSettings)new HitRemSettings()
+                    HardwareSettings = (IHardwareSettings)new App.HitRem.HitRemSettings()
                 };
             IStandardCorrection ISC1 = (IStandardCorrection)new ReducedMaxStandard(ReducedMaxStandard.ReducedMaxStandard3VNoBone);
             IStandardCorrection ISC2 = (IStandardCorrection)new ReducedMaxStandard(ReducedMaxStandard.ReducedMaxStandard3VBoneStrongAmp);
@@ -158,7 +159,7 @@ namespace HardwareDriver
             freeFieldSetup = new FreeFieldSetup();
             cf = new CalibrationFeatures(hardwareControl);
             calibrationValues = new CalibrationValues(hardwareControl, (ICalibrationStandard)ffStandard, (ICalibrationSetup)freeFieldSetup, cf);
-            calibrationManager = new CalibrationManager(hardwareControl, hitRemLogic, (ICalibrationValues)calibrationValues, (ICalibrationStandard)ffStandard, calibrationConditions);
+            calibrationManager = new CalibrationManager(hardwareControl, hitRemLogic, calibrationValues, ffStandard, calibrationConditions);
             measurementFactory = new AudMeasurementFactory((IMeasurementLogic)this, hardwareControl, interfaceProvider, (ICalibrationReader)calibrationValues, (ICalibrationValues)calibrationValues, standard, (ICustomStandard)ffStandard, (IHardwareCalibration)calibrationManager.GetHardwareNode(), cf, new FeatureTable());
             calibrationProvider = new CalibrationProvider(this, hardwareControl, calibrationManager.GetHardwareNode());
             license = hardwareControl.GetControlInterface<ILicense>();
@@ -225,6 +226,7 @@ namespace HardwareDriver
                 // control starts, so it does not start with a stale active measurement.
                 if (runningMeasurement != null)
                     StopMeasurement(runningMeasurement);
+                hitRemLogic.Connect();
                 try
                 {
                     ((HardwareControl)hardwareControl).Start();
