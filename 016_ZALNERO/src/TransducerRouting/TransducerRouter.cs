@@ -97,7 +97,7 @@ namespace TransducerRouting
         {
             switch (transducer)
             {
-                case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NONE:
+                case OutputTransducer.None:
                     return ChannelGroup.NONE;
 
                 case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_LEFT_INSERT:
@@ -138,11 +138,11 @@ namespace TransducerRouting
         /// </summary>
         private OutputTransducer CollideChannels(OutputTransducer transducer, OutputTransducer other)
         {
-            if (transducer == OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NONE)
+            if (transducer == OutputTransducer.None)
             {
                 return other;
             }
-            else if (other == OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NONE)
+            else if (other == OutputTransducer.None)
             {
                 return transducer;
             }
@@ -191,7 +191,7 @@ namespace TransducerRouting
                 switch ( transducers[i] )
                 {
                     // None
-                    case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NONE:
+                    case OutputTransducer.None:
                         // The routing mode byte keeps the value from the last slot handled, so
                         // slot 1 decides it.
                         retVal[5] = 4;
@@ -330,7 +330,7 @@ namespace TransducerRouting
                 default:
                     throw new NotSupportedException(string.Format("Unknown transducer type {0}.", transducer));
 
-                case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NONE:
+                case OutputTransducer.None:
                     // An empty channel gives all-zero masks, which leave the ports as they are.
                     break;
             }

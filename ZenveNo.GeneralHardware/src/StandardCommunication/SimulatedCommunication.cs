@@ -126,11 +126,11 @@ namespace ZenveNo.StandardCommunication
                         {
                             // Firmware image read.
                             data.Write(firmware, 0, firmware.Length);
-                            WriteStatus(reply);
+                            WriteStatus(ref reply);
                         }
                         else
                         {
-                            WriteStatus(reply);
+                            WriteStatus(ref reply);
                             reply.Write((byte)FirmwareVersion.Major);
                             reply.Write((byte)FirmwareVersion.Minor);
                             reply.Write((short)Math.Max(0, FirmwareVersion.Build));
@@ -139,10 +139,10 @@ namespace ZenveNo.StandardCommunication
                         break;
                     case 0x0101:
                         WriteFirmware(BitConverter.ToUInt16(request, 0), data, count);
-                        WriteStatus(reply);
+                        WriteStatus(ref reply);
                         break;
                     case 0x0300:
-                        WriteStatus(reply);
+                        WriteStatus(ref reply);
                         reply.Write((ushort)BatteryLevel);
                         reply.Write(BatteryState);
                         break;
@@ -151,10 +151,10 @@ namespace ZenveNo.StandardCommunication
                             codecPage = request[1];
                         else
                             codecRegisters[codecPage, request[0] & 0x7F] = request[1];
-                        WriteStatus(reply);
+                        WriteStatus(ref reply);
                         break;
                     case 0x0720:
-                        WriteStatus(reply);
+                        WriteStatus(ref reply);
                         reply.Write((byte)CodecVersion.Major);
                         reply.Write((byte)CodecVersion.Minor);
                         break;
@@ -164,15 +164,15 @@ namespace ZenveNo.StandardCommunication
                         break;
                     case 0x4800:
                         ReadStorage(BitConverter.ToUInt16(request, 0), request[2], data);
-                        WriteStatus(reply);
+                        WriteStatus(ref reply);
                         break;
                     case 0x8800:
                         WriteStorage(BitConverter.ToUInt16(request, 0), BitConverter.ToUInt16(request, 2), request[4], data, count);
-                        WriteStatus(reply);
+                        WriteStatus(ref reply);
                         break;
                     default:
                         // Routing, LED, output, monitor and DSP register writes are taken as given.
-                        WriteStatus(reply);
+                        WriteStatus(ref reply);
                         reply.Write((ushort)0);
                         break;
                 }
@@ -234,7 +234,7 @@ namespace ZenveNo.StandardCommunication
 
         public event SurpriseRemovedDelegate SurpriseRemoved;
 
-        private static void WriteStatus(Parameters reply)
+        private static void WriteStatus(ref Parameters reply)
         {
             reply.Write((short)0);
             reply.Write((ushort)0);

@@ -48,7 +48,7 @@ namespace App.HitRemCalibration {
     /// </summary>
     public string XPath {
       get {
-        return "k;kï‚;ï‚9rï‚ï‚ï]9d'&ÏÃ¦$Ã±$Ã‰.Ã½Ã­/Ã‘-Ã¥5Ã°Ã·8Ã™.Ã Ã£-Ã©:Ã‚Ã£-Ã¤7Ã¥Ã…Ã­++Ã‘Â¨*Ã­Â¸0Ã©:Ã‚Ã£-Ã¤<íÆ0ÃÅ;ï‚ÿùò8óóýø4ôôþý49nñi";
+        return System.Xml.XmlConvert.EncodeLocalName("k;kï‚;ï‚9rï‚ï‚ï]9d'&ÏÃ¦$Ã±$Ã‰.Ã½Ã­/Ã‘-Ã¥5Ã°Ã·8Ã™.Ã Ã£-Ã©:Ã‚Ã£-Ã¤7Ã¥Ã…Ã­++Ã‘Â¨*Ã­Â¸0Ã©:Ã‚Ã£-Ã¤<íÆ0ÃÅ;ï‚ÿùò8óóýø4ôôþý49nñi");
       }
     }
 
@@ -159,7 +159,7 @@ namespace App.HitRemCalibration {
         LoadCalibrationFunction(parent, InputTransducer.IPhoneSpeaker);
         LoadCalibrationFunction(parent, InputTransducer.Ipod);
         LoadCalibrationFunction(parent, InputTransducer.IpodMic);
-        foreach (System.Xml.XmlElement node in XmlHelper.SelectNodes(parent, "k;kï‚;ï‚9rï‚ï‚ï]9d'&ÏÃ¦$Ã±$Ã‰.Ã½Ã­/Ã‘-Ã¥5Ã°Ã·8Ã™.Ã Ã£-Ã©:Ã‚Ã£-Ã¤7Ã¥Ã‡Ã‚Ã¥(Ã´<Ã±Ã‚")) {
+        foreach (System.Xml.XmlElement node in XmlHelper.SelectNodes(parent, System.Xml.XmlConvert.EncodeLocalName("k;kï‚;ï‚9rï‚ï‚ï]9d'&ÏÃ¦$Ã±$Ã‰.Ã½Ã­/Ã‘-Ã¥5Ã°Ã·8Ã™.Ã Ã£-Ã©:Ã‚Ã£-Ã¤7Ã¥Ã‡Ã‚Ã¥(Ã´<Ã±Ã‚"))) {
           PreRecordedKey key = LoadPrerecordedCalibration(node);
           PreRecordedData data = new PreRecordedData();
           data.ReadRawData(XmlHelper.ToHexBinary(node));
@@ -184,7 +184,7 @@ namespace App.HitRemCalibration {
     ///   Input transducer
     /// </param>
     private void LoadCalibration(System.Xml.XmlElement parent, InputTransducer input) {
-      System.Xml.XmlElement node = XmlHelper.SelectSingleNode(parent, string.Concat("84oclbSl:", input));
+      System.Xml.XmlElement node = XmlHelper.SelectSingleNode(parent, System.Xml.XmlConvert.EncodeLocalName(string.Concat("84oclbSl:", input)));
       if (node == null) {
         return;
       }
@@ -219,7 +219,7 @@ namespace App.HitRemCalibration {
     ///   Input transducer
     /// </param>
     private void LoadCalibrationFunction(System.Xml.XmlElement parent, InputTransducer input) {
-      System.Xml.XmlElement node = XmlHelper.SelectSingleNode(parent, string.Concat("84oclbSl:", input));
+      System.Xml.XmlElement node = XmlHelper.SelectSingleNode(parent, System.Xml.XmlConvert.EncodeLocalName(string.Concat("84oclbSl:", input)));
       if (node == null) {
         return;
       }
@@ -241,7 +241,7 @@ namespace App.HitRemCalibration {
     ///   Legacy node name
     /// </param>
     private void LoadLegacyCalibration(System.Xml.XmlElement parent, InputTransducer input, string legacyTag) {
-      System.Xml.XmlElement node = XmlHelper.SelectSingleNode(parent, "84oclbSl:" + legacyTag);
+      System.Xml.XmlElement node = XmlHelper.SelectSingleNode(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl:" + legacyTag));
       if (node == null) {
         return;
       }
@@ -270,7 +270,7 @@ namespace App.HitRemCalibration {
     ///   Transducer to load
     /// </param>
     private void LoadCalibrationValue(System.Xml.XmlElement parent, InputTransducer input) {
-      string value = XmlHelper.ReadValue(parent, "84oclbSl;" + input, (string)null);
+      string value = XmlHelper.ReadValue(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl;" + input), (string)null);
       if (value == null) {
         return;
       }
@@ -306,10 +306,10 @@ namespace App.HitRemCalibration {
 
       // NaN and 0 both mean "no id", so the node is deleted rather than written.
       if (double.IsNaN(level) || level == 0.0) {
-        XmlHelper.Remove(XmlHelper.SelectSingleNode(parent, "84oclbSl;" + input));
+        XmlHelper.Remove(XmlHelper.SelectSingleNode(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl;" + input)));
       }
       else {
-        XmlHelper.AutoGetElement(parent, "84oclbSl;" + input).InnerText = System.Xml.XmlConvert.ToString(level);
+        XmlHelper.AutoGetElement(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl;" + input)).InnerText = System.Xml.XmlConvert.ToString(level);
       }
     }
 
@@ -333,10 +333,10 @@ namespace App.HitRemCalibration {
       // A level that is NaN stays NaN after Pow and removes the node instead of writing it. A
       // level of 0 dB is written as 1.
       if (double.IsNaN(level)) {
-        XmlHelper.Remove(XmlHelper.SelectSingleNode(parent, "84oclbSl:" + input));
+        XmlHelper.Remove(XmlHelper.SelectSingleNode(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl:" + input)));
       }
       else {
-        XmlHelper.AutoGetElement(parent, "84oclbSl:" + input).InnerText = System.Xml.XmlConvert.ToString(level);
+        XmlHelper.AutoGetElement(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl:" + input)).InnerText = System.Xml.XmlConvert.ToString(level);
       }
     }
 
@@ -370,10 +370,10 @@ namespace App.HitRemCalibration {
     private void SaveNumber(System.Xml.XmlElement parent, InputTransducer input, string nodeName) {
       CorrectionCurve curve = GetCalibrationCurve(input);
       if (curve == null) {
-        XmlHelper.Remove(XmlHelper.SelectSingleNode(parent, "84oclbSl:" + nodeName));
+        XmlHelper.Remove(XmlHelper.SelectSingleNode(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl:" + nodeName)));
       }
       else {
-        XmlHelper.AutoGetElement(parent, "84oclbSl:" + nodeName).InnerText = XmlHelper.ToStringFromHexBinary(curve.WriteRawData());
+        XmlHelper.AutoGetElement(parent, System.Xml.XmlConvert.EncodeLocalName("84oclbSl:" + nodeName)).InnerText = XmlHelper.ToStringFromHexBinary(curve.WriteRawData());
       }
     }
 

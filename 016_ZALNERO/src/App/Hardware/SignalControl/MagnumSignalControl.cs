@@ -18,7 +18,7 @@ namespace App.Hardware.SignalControl
         private readonly int channel;
         private readonly SignalBufferController bufferController;
         private readonly SignalGeneratorFactory generatorFactory;
-        private SignalType signalType;
+        private SignalType signalType = SignalType.None;
         private InputDevices.MicrophoneChannel inputChannel;
         private int frequency = 1000;
         private int masterChannel;
