@@ -209,6 +209,11 @@ namespace Microsoft.DirectX.DirectSound
             get { return data; }
         }
 
+        public int BytesLength
+        {
+            get { return data.Length; }
+        }
+
         public bool Running
         {
             get { return clock.IsRunning; }
