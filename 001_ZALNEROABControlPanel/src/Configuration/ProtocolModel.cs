@@ -157,15 +157,15 @@ namespace ZALNERO.ABControlPanel.Configuration
                 currentProtocol.ProtocolName = "AuditBase";
                 CurrentProtocol.Market = RegionCode.NonChina;
                 currentProtocol.ToneSettings.WarbleFrequency = 5;
-                currentProtocol.CommonSettings.DefaultIntensityWhenChangingOutput = IntensityLevels.Db30;
+                currentProtocol.CommonSettings.DefaultIntensityWhenChangingOutput = IntensityLevels.Thirty;
                 currentProtocol.WaveSpeechSettings.SecondsBeforePlayingNextWord = 2;
                 currentProtocol.WaveSpeechSettings.SecondsWaitForAnswar = 5;
                 currentProtocol.WaveSpeechSettings.WaveSpeechRunningMode = WaveSpeechRunningMode.PcMode;
                 currentProtocol.SpeechSettings.NumberOfWords = 1000;
                 currentProtocol.SpeechSettings.StopWhenNumberOfWordsIsReached = false;
-                currentProtocol.SpeechSettings.InputChannel1 = InputChannel.Cd1;
+                currentProtocol.SpeechSettings.InputChannel1 = InputChannel.CD1;
                 currentProtocol.SpeechSettings.PulseTypeChannel1 = Common.AudiogramSuiteAndModuleInterface.PulseType.Continuous;
-                currentProtocol.SpeechSettings.PresentationStateChannel1 = PresentationState.OnOff;
+                currentProtocol.SpeechSettings.PresentationStateChannel1 = PresentationState.Interrupted;
                 currentProtocol.SpeechSettings.Masking = true;
 
                 // If this save throws, the exception leaves the catch and escapes the constructor.

@@ -145,13 +145,13 @@ namespace ZALNERO.ABControlPanel.Views
                 // An unlisted step size keeps the current image.
                 switch (value)
                 {
-                    case IntensitySteps.One:
+                    case IntensitySteps.One_dB:
                         ViewTools.BeginInvokeIfRequired(this, () => this.buttonStepSize.Image = (Images.toggle_1_24x24));
                         break;
-                    case IntensitySteps.Two:
+                    case IntensitySteps.Two_dB:
                         ViewTools.BeginInvokeIfRequired(this, () => this.buttonStepSize.Image = (Images.toggle_2_24x24));
                         break;
-                    case IntensitySteps.Five:
+                    case IntensitySteps.Five_dB:
                         ViewTools.BeginInvokeIfRequired(this, () => this.buttonStepSize.Image = (Images.toggle_5_24x24));
                         break;
                     default:

@@ -299,7 +299,7 @@ namespace ZALNERO.ABControlPanel.Views
             {
                 // A playing fragment is orange, or white once playback has stopped.
                 labels[waveLogic.CurrentSpeechFragment].BackColor = waveLogic.PlayBackState ==
-                                               PlayBackState.Stoped 
+                                               PlayBackState.Stopped 
                                                    ? Color.White 
                                                    : Color.Orange;
             }
@@ -312,7 +312,7 @@ namespace ZALNERO.ABControlPanel.Views
                 if(!isNone)
                 {
                      labels[waveLogic.CurrentSpeechFragment].BackColor = waveLogic.PlayBackState ==
-                                                    PlayBackState.Stoped
+                                                    PlayBackState.Stopped
                                                         ? Color.White
                                                         : Color.LightGray;
                 }
@@ -380,7 +380,7 @@ namespace ZALNERO.ABControlPanel.Views
 
             switch (playBackState)
             {
-                case PlayBackState.Stoped:
+                case PlayBackState.Stopped:
 
                     if (waveLogic.CurrentSpeechFragment != null && labels.ContainsKey(waveLogic.CurrentSpeechFragment))
                     {

@@ -153,13 +153,13 @@ namespace ZALNERO.ABControlPanel.Views
                 // Any step value other than these three leaves the current image unchanged.
                 switch (value)
                 {
-                    case IntensitySteps.Db1_double_page_1:
+                    case IntensitySteps.One_dB:
                         this.BeginInvokeIfRequired(() => { buttonStepSize.Image = Resources.Images.toggle_1_24x24; });
                         break;
-                    case IntensitySteps.Db2_double_page_2:
+                    case IntensitySteps.Two_dB:
                         this.BeginInvokeIfRequired(() => { buttonStepSize.Image = Resources.Images.toggle_2_24x24; });
                         break;
-                    case IntensitySteps.Db5_double_page_5:
+                    case IntensitySteps.Five_dB:
                         this.BeginInvokeIfRequired(() => { buttonStepSize.Image = Resources.Images.toggle_5_24x24;});
                         break;
                 }

@@ -29,7 +29,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Shared
             this.basicTestView = basicTestView;
             this.keyboardListener = keyboardListener;
 
-            intensitySteps.AddRange(new[] {IntensitySteps._0_dB, IntensitySteps._1_dB, IntensitySteps._2_dB});
+            intensitySteps.AddRange(new[] {IntensitySteps.One_dB, IntensitySteps.Two_dB, IntensitySteps.Five_dB});
 
             active = false;
         }

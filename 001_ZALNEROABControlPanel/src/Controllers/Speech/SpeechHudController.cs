@@ -40,17 +40,17 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 			this.keyboardListener = keyboardListener;
 			// The lists are filled once here; outputs and pulse types are not refreshed later,
 			// while inputs and presentation states are.
-			this.availableInputsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.InputChannel>)this.speechLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1));
-			this.availableInputsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.InputChannel>)this.speechLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel2));
-			this.availableOutputsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.OutputChannel>)speechLogic.AvailebelOutputs(Channel.Channel1));
+			this.availableInputsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.InputChannel>)this.speechLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1));
+			this.availableInputsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.InputChannel>)this.speechLogic.AvailebelSignals(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch2));
+			this.availableOutputsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.OutputChannel>)speechLogic.AvailebelOutputs(Channel.Ch1));
 			// Sound field and free field are taken out, so the output keys never cycle onto them.
-			this.availableOutputsChannel1.Remove(OutputChannel.SoundField);
-			this.availableOutputsChannel1.Remove(OutputChannel.FreeField);
-			this.availableOutputsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.OutputChannel>)speechLogic.AvailebelOutputs(Channel.Channel2));
-			this.availableOutputsChannel2.Remove(OutputChannel.SoundField);
-			this.availableOutputsChannel2.Remove(OutputChannel.FreeField);
-			this.availablePresentationsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1));
-			this.availablePresentationsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel2));
+			this.availableOutputsChannel1.Remove(OutputChannel.FF);
+			this.availableOutputsChannel1.Remove(OutputChannel.FF1L);
+			this.availableOutputsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.OutputChannel>)speechLogic.AvailebelOutputs(Channel.Ch2));
+			this.availableOutputsChannel2.Remove(OutputChannel.FF);
+			this.availableOutputsChannel2.Remove(OutputChannel.FF1L);
+			this.availablePresentationsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1));
+			this.availablePresentationsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch2));
 			this.availablePulses.AddRange((IEnumerable<ZenveNo.AudiogramSuiteAndModuleInterface.PulseType>)this.speechLogic.AvailebelPulseTypes);
 			this.headUpDisplayView.Initialize(speechLogic);
 			this.active = false;
@@ -211,12 +211,12 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 					// The presentation list is rebuilt on every press rather than kept from
 					// construction, so the cycle follows the states the logic offers now.
 					this.availablePresentationsChannel1 = new ZALNERO.ABControlPanel.Utilities.Iterator<ZALNERO.AUD.AUDCommon.Enums.PresentationState>();
-					this.availablePresentationsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1));
+					this.availablePresentationsChannel1.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1));
 					this.speechLogic.PresentationStateChannel1 = this.availablePresentationsChannel1.GetNext(this.speechLogic.PresentationStateChannel1);
 					break;
 				case Keys.IterateChannel2PresentationState:
 					this.availablePresentationsChannel2 = new ZALNERO.ABControlPanel.Utilities.Iterator<ZALNERO.AUD.AUDCommon.Enums.PresentationState>();
-					this.availablePresentationsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel2));
+					this.availablePresentationsChannel2.AddRange((IEnumerable<ZALNERO.AUD.AUDCommon.Enums.PresentationState>)this.speechLogic.AvailebelPresentationStates(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch2));
 					this.speechLogic.PresentationStateChannel2 = this.availablePresentationsChannel2.GetNext(this.speechLogic.PresentationStateChannel2);
 					break;
 				case Keys.IteratePulseState:
@@ -241,7 +241,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 				case Keys.Channel2ManRev:
 					// Toggles channel 2 between Manual and REV; any state other than Manual, REV
 					// included, goes to Manual.
-					this.speechLogic.PresentationStateChannel2 = this.speechLogic.PresentationStateChannel2 != PresentationState.Manual ? PresentationState.Manual : PresentationState.REV;
+					this.speechLogic.PresentationStateChannel2 = this.speechLogic.PresentationStateChannel2 != PresentationState.Manual ? PresentationState.Manual : PresentationState.Reverse;
 					break;
 				case Keys.F5:
 				case Keys.DAK_F2:
@@ -271,7 +271,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 				case Keys.function:
 					// Switches channel 1 to the opposite output only if the logic lists that
 					// output for channel 1; otherwise the key does nothing.
-					if (!this.speechLogic.AvailebelOutputs(ZALNERO.AUD.AUDCommon.Enums.Channel.Channel1).Contains<ZALNERO.AUD.AUDCommon.Enums.OutputChannel>(this.speechLogic.OutputChannel1.GetOppesiteOutputChannel()))
+					if (!this.speechLogic.AvailebelOutputs(ZALNERO.AUD.AUDCommon.Enums.Channel.Ch1).Contains<ZALNERO.AUD.AUDCommon.Enums.OutputChannel>(this.speechLogic.OutputChannel1.GetOppesiteOutputChannel()))
 						break;
 					this.speechLogic.OutputChannel1 = this.speechLogic.OutputChannel1.GetOppesiteOutputChannel();
 					break;
@@ -318,12 +318,12 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 		{
 			if (this.speechLogic.OutputChannel1.IsBone())
 			{
-				if (this.speechLogic.DevOutputChannel == OutputChannel.NoOutput)
+				if (this.speechLogic.DevOutputChannel == OutputChannel.Off)
 					return;
 				this.speechLogic.OutputChannel1 = this.speechLogic.DevOutputChannel;
 			}
 			else
-				this.speechLogic.OutputChannel1 = OutputChannel.BoneRight;
+				this.speechLogic.OutputChannel1 = OutputChannel.Bone_Right;
 		}
 	}
 }

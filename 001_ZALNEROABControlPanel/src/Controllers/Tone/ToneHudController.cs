@@ -55,18 +55,18 @@ namespace ZALNERO.ABControlPanel.Controllers.Tone
             // The cycle lists are filled once here from what the logic reports at construction;
             // later changes to the available signals, outputs, presentation states or pulse types
             // are not seen by the key handlers.
-            this.availableInputsChannel1.AddRange(toneLogic.AvailebelSignals(Channel.Channel1));
-            this.availableInputsChannel2.AddRange(toneLogic.AvailebelSignals(Channel.Channel2));
-            this.availableOutputsChannel1.AddRange(toneLogic.AvailebelOutputs(Channel.Channel1));
-            // AudioCmn and BCnone are taken out of both output cycles, so the iterate-output keys
+            this.availableInputsChannel1.AddRange(toneLogic.AvailebelSignals(Channel.Ch1));
+            this.availableInputsChannel2.AddRange(toneLogic.AvailebelSignals(Channel.Ch2));
+            this.availableOutputsChannel1.AddRange(toneLogic.AvailebelOutputs(Channel.Ch1));
+            // AudiometricHeadPhones and Bone are taken out of both output cycles, so the iterate-output keys
             // never select them; they can still be set by other code.
-            this.availableOutputsChannel1.Remove(OutputChannel.AudioCmn);
-            this.availableOutputsChannel1.Remove(OutputChannel.BCnone);
-            this.availableOutputsChannel2.AddRange(toneLogic.AvailebelOutputs(Channel.Channel2));
-            this.availableOutputsChannel2.Remove(OutputChannel.AudioCmn);
-            this.availableOutputsChannel2.Remove(OutputChannel.BCnone);
-            this.availablePresentationsChannel1.AddRange(toneLogic.AvailebelPresentationStates(Channel.Channel1));
-            this.availablePresentationsChannel2.AddRange(toneLogic.AvailebelPresentationStates(Channel.Channel2));
+            this.availableOutputsChannel1.Remove(OutputChannel.AudiometricHeadPhones);
+            this.availableOutputsChannel1.Remove(OutputChannel.Bone);
+            this.availableOutputsChannel2.AddRange(toneLogic.AvailebelOutputs(Channel.Ch2));
+            this.availableOutputsChannel2.Remove(OutputChannel.AudiometricHeadPhones);
+            this.availableOutputsChannel2.Remove(OutputChannel.Bone);
+            this.availablePresentationsChannel1.AddRange(toneLogic.AvailebelPresentationStates(Channel.Ch1));
+            this.availablePresentationsChannel2.AddRange(toneLogic.AvailebelPresentationStates(Channel.Ch2));
             this.availablePulses.AddRange(toneLogic.AvailebelPulseTypes);
 
             headUpDisplayView.Initialize(toneLogic);
@@ -224,13 +224,13 @@ namespace ZALNERO.ABControlPanel.Controllers.Tone
                 case Keys.DAK_F3:
                     // Toggles channel 1 between Cont and Pulse; any other presentation state also
                     // goes to Cont.
-                    if (this.toneLogic.PresentationStateChannel1 == PresentationState.Cont)
+                    if (this.toneLogic.PresentationStateChannel1 == PresentationState.Continuous)
                     {
                         this.toneLogic.PresentationStateChannel1 = PresentationState.Pulse;
                     }
                     else
                     {
-                        this.toneLogic.PresentationStateChannel1 = PresentationState.Cont;
+                        this.toneLogic.PresentationStateChannel1 = PresentationState.Continuous;
                     }
 
                     break;
@@ -238,13 +238,13 @@ namespace ZALNERO.ABControlPanel.Controllers.Tone
                 case Keys.Channel2ManRev:
                     // Same toggle as the channel 1 key, for channel 2; both keys share this
                     // branch.
-                    if (this.toneLogic.PresentationStateChannel2 == PresentationState.Cont)
+                    if (this.toneLogic.PresentationStateChannel2 == PresentationState.Continuous)
                     {
                         this.toneLogic.PresentationStateChannel2 = PresentationState.Pulse;
                     }
                     else
                     {
-                        this.toneLogic.PresentationStateChannel2 = PresentationState.Cont;
+                        this.toneLogic.PresentationStateChannel2 = PresentationState.Continuous;
                     }
 
                     break;
@@ -270,7 +270,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Tone
                 case Keys.function:
                     // Switches channel 1 to the opposite output only if the logic lists that
                     // output as available for channel 1; otherwise the key does nothing.
-                    if (this.toneLogic.AvailebelOutputs(Channel.Channel1).Contains(this.toneLogic.OutputChannel1.GetOppesiteOutputChannel()))
+                    if (this.toneLogic.AvailebelOutputs(Channel.Ch1).Contains(this.toneLogic.OutputChannel1.GetOppesiteOutputChannel()))
                     {
                         this.toneLogic.OutputChannel1 = this.toneLogic.OutputChannel1.GetOppesiteOutputChannel();
                     }
@@ -303,18 +303,18 @@ namespace ZALNERO.ABControlPanel.Controllers.Tone
         private void SelectBone()
         {
             // Pressing bone while already on bone returns to DevOutputChannel, unless that is
-            // None, in which case the output stays on bone.
+            // Off, in which case the output stays on bone.
             if (this.toneLogic.OutputChannel1.IsBone())
             {
-                if (this.toneLogic.DevOutputChannel != OutputChannel.None)
+                if (this.toneLogic.DevOutputChannel != OutputChannel.Off)
                 {
                     this.toneLogic.OutputChannel1 = this.toneLogic.DevOutputChannel;
                 }
             }
             else
             {
-                // Any non-bone output switches to BCner.
-                this.toneLogic.OutputChannel1 = OutputChannel.BCner;
+                // Any non-bone output switches to Bone_Right.
+                this.toneLogic.OutputChannel1 = OutputChannel.Bone_Right;
             }
         }
     }

@@ -46,20 +46,20 @@ namespace ZALNERO.ABControlPanel.Controllers.Weber
             this.hudSetup = hudSetup;
             this.keyboardListener = keyboardListener;
 
-            availableInputsChannel1.AddRange(weberLogic.AvailebelSignals(Channel.LEFT));
-            availableInputsChannel2.AddRange(weberLogic.AvailebelSignals(Channel.RIGHT));
+            availableInputsChannel1.AddRange(weberLogic.AvailebelSignals(Channel.Ch1));
+            availableInputsChannel2.AddRange(weberLogic.AvailebelSignals(Channel.Ch2));
 
-            availableOutputsChannel1.AddRange(weberLogic.AvailebelOutputs(Channel.LEFT));
+            availableOutputsChannel1.AddRange(weberLogic.AvailebelOutputs(Channel.Ch1));
             // Sound field and monitor outputs are left out of the keyboard cycle for this test, so
             // the output keys never select them even when the logic offers them.
-            availableOutputsChannel1.Remove(OutputChannel.SoundField);
-            availableOutputsChannel1.Remove(OutputChannel.Monitor);
-            availableOutputsChannel2.AddRange(weberLogic.AvailebelOutputs(Channel.RIGHT));
-            availableOutputsChannel2.Remove(OutputChannel.SoundField);
-            availableOutputsChannel2.Remove(OutputChannel.Monitor);
+            availableOutputsChannel1.Remove(OutputChannel.FF);
+            availableOutputsChannel1.Remove(OutputChannel.Undefined);
+            availableOutputsChannel2.AddRange(weberLogic.AvailebelOutputs(Channel.Ch2));
+            availableOutputsChannel2.Remove(OutputChannel.FF);
+            availableOutputsChannel2.Remove(OutputChannel.Undefined);
 
-            availablePresentationsChannel1.AddRange(weberLogic.AvailebelPresentationStates(Channel.LEFT));
-            availablePresentationsChannel2.AddRange(weberLogic.AvailebelPresentationStates(Channel.RIGHT));
+            availablePresentationsChannel1.AddRange(weberLogic.AvailebelPresentationStates(Channel.Ch1));
+            availablePresentationsChannel2.AddRange(weberLogic.AvailebelPresentationStates(Channel.Ch2));
 
             availablePulses.AddRange(weberLogic.AvailebelPulseTypes);
 
