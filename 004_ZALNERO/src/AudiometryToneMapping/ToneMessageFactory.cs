@@ -11,7 +11,7 @@ internal static class ToneMessageFactory {
 	public static AuditBaseCommunication.TonePointStoredMessage  CreateTonePointMessage( ZenveNo.GeneralSuiteAndModuleInterface.EarSide side, double frequency, double intensity, bool maskingFlag, double maskingLevel, ZenveNo.AudiogramSuiteAndModuleInterface.ThresholdStatus status, ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType storeType, ZenveNo.AudiogramSuiteAndModuleInterface.ConductionTypes conductionType   )
 {
 	// Casts to int truncate toward zero, so 1000.9 Hz becomes 1000 and -2.5 dB becomes -2. Any
-	// side other than Right maps to Left, and any status other than Valid maps to Invalid.
+	// side other than Right maps to Left, and any status other than Heard maps to NotHeard.
 	AuditBaseCommunication.TonePointStoredMessage tonePointStoredMessage = new AuditBaseCommunication.TonePointStoredMessage {
 		Side = side == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? AuditBaseCommunication.TonePointStoredMessage.EarSide.Right : AuditBaseCommunication.TonePointStoredMessage.EarSide.Left,
 		Frequency = (int)frequency,

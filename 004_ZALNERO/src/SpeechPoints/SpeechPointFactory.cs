@@ -39,7 +39,7 @@ namespace SpeechPoints
             //Type of SRTCurve
             switch (storeType)
             {
-                // SRT is stored as the synchronized SRT curve. Store types not listed here leave
+                // SRT is stored as the SRT curve. Store types not listed here leave
                 // Type at its default value.
                 case ProtocolExtensions.SpeechStoreType.SRT:
                     sizes.Type = SpeechPointStoredMessage.CurveType.SRT;
