@@ -7,7 +7,7 @@ namespace ZALNERO.AUD.AUDData
     {
         public const string TestResult = "TestResult";
 
-        public const string TonePTA = "TonePTA";
+        public const string TonePTA = "TestDataSet";
 
         public const string Records = "Records";
 

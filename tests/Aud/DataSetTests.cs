@@ -1,31 +1,52 @@
-using System.Xml;
+using System;
+using System.Collections.Generic;
+using SELDAVEX.Common.DatabaseInterface;
 using Xunit;
 using ZALNERO.AUD.AUDData;
+using ZALNERO.AUD.SettingsData;
 using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.GeneralSuiteAndModuleInterface;
-using ZenveNo.XmlTools;
 
 namespace Tests.Aud
 {
     public class DataSetTests
     {
-        [Fact]
-        public void ToneDataSavedLoadsBackWithItsPoints()
+        private class DbSession : ISession, IProtocol
         {
+            private readonly List<ITest> tests = new List<ITest>();
+
+            private class DbTest : ITest
+            {
+                public string Name { get; set; }
+                public int EarSideId { get; set; }
+                public byte[] Data { get; set; }
+            }
+
+            public DateTime CreateDate { get { return new DateTime(2026, 1, 2); } }
+            public string Report { get; set; }
+            public IProtocol Protocol { get { return this; } }
+            public byte[] Settings { get; set; }
+            public IEnumerable<ITest> Tests { get { return tests; } }
+            public object this[string propertyName] { get { return null; } }
+            public bool PropertyExists(string propertyName) { return false; }
+            public T GetInstance<T>() { var test = new DbTest(); tests.Add(test); return (T)(object)test; }
+        }
+
+        [Fact]
+        public void SessionSavedToTheDatabaseLoadsBackWithItsToneData()
+        {
+            var session = new Session("tester", false) { Protocol = new Protocol { ProtocolName = "AuditBase" } };
             var toneData = new ToneData(EarSide.Left, THCondidtion.Unaided, ConductionTypes.Air, SubMeasurementTypes.HL, false);
             toneData.AddThreshold(new TonePoint(1000, 35, int.MinValue, ThresholdStatus.Heard, "TDH39", ConductionTypes.None));
             toneData.AddThreshold(new TonePoint(4000, 50, 60, ThresholdStatus.NotHeard, "TDH39", ConductionTypes.Air));
-            var saved = new TestDataSet();
-            saved.ToneDataSet.Add(toneData);
-            XmlDocument document = XmlHelper.CreateDocument(typeof(TestDataSet).Name);
-            saved.SaveToneData(document);
+            session.TestDataSet.ToneDataSet.Add(toneData);
+            var db = new DbSession();
+            session.SaveToISession(db, true, null);
 
-            var loaded = new TestDataSet();
-            loaded.LoadToneData(XmlHelper.SelectSingleNode(document.DocumentElement, AudXml.TestResult + "/" + AudXml.TonePTA));
-
-            ToneData loadedData = loaded.ToneDataSet[0];
-            Assert.Equal(new object[] { EarSide.Left, ConductionTypes.Air, 35.0, ThresholdStatus.Heard, 50.0, 60.0, ThresholdStatus.NotHeard },
-                new object[] { loadedData.Earside, loadedData.Conduction, loadedData.FindThreshold(1000).UnmaskedIntensity, loadedData.FindThreshold(1000).UmaskedThresholdStatus,
+            var loaded = new Session(db);
+            ToneData loadedData = loaded.TestDataSet.ToneDataSet[0];
+            Assert.Equal(new object[] { "AuditBase", EarSide.Left, ConductionTypes.Air, 35.0, ThresholdStatus.Heard, 50.0, 60.0, ThresholdStatus.NotHeard },
+                new object[] { loaded.Protocol.ProtocolName, loadedData.Earside, loadedData.Conduction, loadedData.FindThreshold(1000).UnmaskedIntensity, loadedData.FindThreshold(1000).UmaskedThresholdStatus,
                     loadedData.FindThreshold(4000).MaskedThersholdIntensity, loadedData.FindThreshold(4000).MaskedThresholdIntensityMasked, loadedData.FindThreshold(4000).MaskedThresholdStatus });
         }
     }
