@@ -207,16 +207,16 @@ namespace ZALNERO.ABControlPanel.Views
 
                 switch (value)
                 {
-                    case ProtocolExtensions.SpeechStoreType.Srt:
+                    case ProtocolExtensions.SpeechStoreType.SRT:
                         ViewTools.BeginInvokeIfRequired(this, () => radioButtonSRT.Checked = true);
                         break;
-                    case ProtocolExtensions.SpeechStoreType.Ucl:
+                    case ProtocolExtensions.SpeechStoreType.UCL:
                         ViewTools.BeginInvokeIfRequired(this, () => radioButtonUCL.Checked = true);
                         break;
-                    case ProtocolExtensions.SpeechStoreType.Modified1:
+                    case ProtocolExtensions.SpeechStoreType.WR1:
                         ViewTools.BeginInvokeIfRequired(this, () => radioButtonMD1.Checked = true);
                         break;
-                    case ProtocolExtensions.SpeechStoreType.Modified2:
+                    case ProtocolExtensions.SpeechStoreType.WR2:
                         ViewTools.BeginInvokeIfRequired(this, () => radioButtonMD2.Checked = true);
                         break;
                 }
@@ -308,7 +308,7 @@ namespace ZALNERO.ABControlPanel.Views
         }
 
         /// <summary>
-        /// The sender's Checked state is not tested, so Modified2 is raised whenever this button's
+        /// The sender's Checked state is not tested, so WR2 is raised whenever this button's
         /// CheckedChanged fires, including when it becomes unchecked.
         /// </summary>
         private void RadioButtonWr2OnCheckedChanged(object sender, EventArgs eventArgs)
@@ -319,7 +319,7 @@ namespace ZALNERO.ABControlPanel.Views
                     this,
                     new SpeechStoreTypeChangedEventArgs
                     {
-                        StoreType = ProtocolExtensions.SpeechStoreType.Modified2
+                        StoreType = ProtocolExtensions.SpeechStoreType.WR2
                     });
             }
         }
@@ -332,7 +332,7 @@ namespace ZALNERO.ABControlPanel.Views
                     this,
                     new SpeechStoreTypeChangedEventArgs
                     {
-                        StoreType = ProtocolExtensions.SpeechStoreType.Modified1
+                        StoreType = ProtocolExtensions.SpeechStoreType.WR1
                     });
             }
         }
@@ -345,7 +345,7 @@ namespace ZALNERO.ABControlPanel.Views
                     this,
                     new SpeechStoreTypeChangedEventArgs
                     {
-                        StoreType = ProtocolExtensions.SpeechStoreType.Ucl
+                        StoreType = ProtocolExtensions.SpeechStoreType.UCL
                     });
             }
         }
@@ -358,7 +358,7 @@ namespace ZALNERO.ABControlPanel.Views
                     this,
                     new SpeechStoreTypeChangedEventArgs
                     {
-                        StoreType = ProtocolExtensions.SpeechStoreType.Srt
+                        StoreType = ProtocolExtensions.SpeechStoreType.SRT
                     });
             }
         }
@@ -545,13 +545,13 @@ namespace ZALNERO.ABControlPanel.Views
             {
                 switch (value)
                 {
-                    case AUD.AUDCommon.Enums.IntensitySteps.Step_1dB:
+                    case AUD.AUDCommon.Enums.IntensitySteps.One_dB:
                         ViewTools.BeginInvokeIfRequired(this, () => buttonStepSize.Image = Views.Resources.Images.toggle_1_24x24);
                         break;
-                    case AUD.AUDCommon.Enums.IntensitySteps.Step_2dB:
+                    case AUD.AUDCommon.Enums.IntensitySteps.Two_dB:
                         ViewTools.BeginInvokeIfRequired(this, () => buttonStepSize.Image = Views.Resources.Images.toggle_2_24x24);
                         break;
-                    case AUD.AUDCommon.Enums.IntensitySteps.Step_5dB:
+                    case AUD.AUDCommon.Enums.IntensitySteps.Five_dB:
                         ViewTools.BeginInvokeIfRequired(this, () => buttonStepSize.Image = Views.Resources.Images.toggle_5_24x24);
                         break;
                 }

@@ -245,28 +245,28 @@ namespace ZALNERO.ABControlPanel.Controllers.Speech
 					break;
 				case Keys.F5:
 				case Keys.DAK_F2:
-					// Cycles the store type IS, SD, Other, HINT and back to IS; any other value is
+					// Cycles the store type SRT, UCL, WR1, WR2 and back to SRT; any other value is
 					// left unchanged.
-					if (this.speechLogic.SpeechStoreType == ProtocolExtensions.SpeechStoreType.IS)
+					if (this.speechLogic.SpeechStoreType == ProtocolExtensions.SpeechStoreType.SRT)
 					{
-						this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.SD;
+						this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.UCL;
 						break;
 					}
-					if (this.speechLogic.SpeechStoreType == ProtocolExtensions.SpeechStoreType.SD)
+					if (this.speechLogic.SpeechStoreType == ProtocolExtensions.SpeechStoreType.UCL)
 					{
-						this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.Other;
+						this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.WR1;
 						break;
 					}
-					if (this.speechLogic.SpeechStoreType == ProtocolExtensions.SpeechStoreType.Other)
+					if (this.speechLogic.SpeechStoreType == ProtocolExtensions.SpeechStoreType.WR1)
 					{
-						this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.HINT;
+						this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.WR2;
 						break;
 					}
-					if (this.speechLogic.SpeechStoreType != ProtocolExtensions.SpeechStoreType.HINT)
+					if (this.speechLogic.SpeechStoreType != ProtocolExtensions.SpeechStoreType.WR2)
 					{
 						break;
 					}
-					this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.IS;
+					this.speechLogic.SpeechStoreType = ProtocolExtensions.SpeechStoreType.SRT;
 					break;
 				case Keys.function:
 					// Switches channel 1 to the opposite output only if the logic lists that
