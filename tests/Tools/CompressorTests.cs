@@ -7,10 +7,13 @@ namespace Tests.Tools
 {
     public class CompressorTests
     {
-        /// <summary>The round trip the calibration managers (005 Lzma, 015 Zip) make through device storage, and the licence proxies' Fast and Gzip.</summary>
+        /// <summary>
+        /// The round trip 005's calibration manager makes through device storage (Lzma) and the
+        /// licence loaders' methods (008 Fast, 016 Gzip); 015's Zip is covered by the Magnum
+        /// calibration test.
+        /// </summary>
         [Theory]
         [InlineData(CompressionMethod.Lzma)]
-        [InlineData(CompressionMethod.Zip)]
         [InlineData(CompressionMethod.Gzip)]
         [InlineData(CompressionMethod.Fast)]
         public void CompressedDataDecompressesToTheOriginal(CompressionMethod method)

@@ -1,41 +1,24 @@
-using System.Collections.Generic;
-using System.Globalization;
-using System.Resources;
 using Xunit;
-using ZenveNo.AudiogramSuiteAndModuleInterface;
+using ZALNERO.AUD.AUDCommon.Enums;
 using ZenveNo.Logic.Tools;
 
 namespace Tests.Tools
 {
     public class EnumWrapperTests
     {
-        private class TableResourceManager : ResourceManager
-        {
-            private readonly Dictionary<string, string> table;
-
-            public TableResourceManager(Dictionary<string, string> table)
-            {
-                this.table = table;
-            }
-
-            public override string GetString(string name, CultureInfo culture)
-            {
-                string text;
-                return table.TryGetValue(name, out text) ? text : null;
-            }
-        }
-
-        /// <summary>As 007's enum extensions use it: label from key Enum_Member, else the member name; cast back to the value.</summary>
+        /// <summary>
+        /// 001's wave-file view fills its combo boxes with 007's GetEnumWrapper items and casts the
+        /// selected item back; a member without a resource key is shown by its name.
+        /// </summary>
         [Fact]
-        public void LabelComesFromEnumMemberKeyAndCastGivesValueBack()
+        public void ComboItemCastsBackAndMemberWithoutKeyShowsItsName()
         {
-            EnumWrapper<TestType>.SetResourceManager(new TableResourceManager(new Dictionary<string, string> { { "TestType_Tone", "Pure tone" } }));
+            object selected = WaveSpeechType.Words.GetEnumWrapper();
 
-            Assert.Equal("Pure tone", new EnumWrapper<TestType>(TestType.Tone).ToString());
-            Assert.Equal("Speech", new EnumWrapper<TestType>(TestType.Speech).ToString());
-            object selected = new EnumWrapper<TestType>(TestType.Weber);
-            Assert.Equal(TestType.Weber, (TestType)(EnumWrapper<TestType>)selected);
-            Assert.Equal(new EnumWrapper<TestType>(TestType.Weber), selected);
+            Assert.Equal(WaveSpeechType.Words, (WaveSpeechType)(EnumWrapper<WaveSpeechType>)selected);
+            Assert.Equal(WaveSpeechType.Words.GetEnumWrapper(), selected);
+            Assert.NotEqual(WaveSpeechType.Numbers.GetEnumWrapper(), selected);
+            Assert.Equal("Unsynch", WaveSpeechType.Unsynch.EnumWrapperString());
         }
     }
 }
