@@ -26,8 +26,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         public WeberLogic(MainLogic mainLogic, IGeneralHardware hardware, IMessageBoard messageBoard)
             : base(mainLogic, hardware, messageBoard)
         {
-            // Fixed routing: channel 1 uses BIAP_1_2_40 with Signal_1, and channel 2 uses
-            // BIAP_3_40 with no input. This matches what AvailebelOutputs and AvailebelSignals
+            // Fixed routing: channel 1 uses Bone with Tone, and channel 2 uses Off with no input. This matches what AvailebelOutputs and AvailebelSignals
             // return.
             OutputChannel1 = OutputChannel.Bone;
             OutputChannel2 = OutputChannel.Off;
@@ -137,7 +136,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// </returns>
         public override IEnumerable<OutputChannel> AvailebelOutputs( Channel channel )
         {
-            // Every channel other than Left gets BIAP_3_40.
+            // Every channel other than Ch1 gets Off.
             if ( channel == Channel.Ch1 )
                 yield return OutputChannel.Bone;
             else
@@ -153,7 +152,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
         /// </returns>
         public override IEnumerable<InputChannel> AvailebelSignals( Channel channel )
         {
-            // Only Left yields a signal. Any other channel gets an empty sequence, so channel 2
+            // Only Ch1 yields a signal. Any other channel gets an empty sequence, so channel 2
             // has no selectable input.
             if ( channel == Channel.Ch1 )
                 yield return InputChannel.Tone;
