@@ -3,15 +3,27 @@ using ZenveNo.HardwareControl.Audiometer;
 namespace Audiometry.Control
 {
     /// <summary>
-    /// The operator's monitor: its level and which audiometer channels it hears.
+    /// The operator's monitor: on or off (channel mask 0), its level and which audiometer
+	/// channels it hears.
     /// </summary>
     internal class MonitorControl : ControlBase, IMonitorControl
     {
         readonly bool[] channels = new bool[2];
         double level;
+        bool on;
 
         public MonitorControl(ControlHost host) : base(host)
         {
+        }
+
+        public bool On
+        {
+            get { return on; }
+            set
+            {
+                on = value;
+                CommandBus.SendCommand(CommandCode.SetMonitorChannel, 0, value ? SwitchState.On : SwitchState.Off);
+            }
         }
 
         public double Level
@@ -43,6 +55,7 @@ namespace Audiometry.Control
 
         public override void Connect()
         {
+            on = false;
             for (int i = 0; i < channels.Length; i++)
                 channels[i] = false;
             CommandBus.SendCommand(CommandCode.SetMonitorChannel, 3, SwitchState.Off);
