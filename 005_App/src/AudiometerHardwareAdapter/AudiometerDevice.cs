@@ -69,6 +69,7 @@ namespace AudiometerHardwareAdapter
         private readonly IMainHitRemLogic           mMainHitRemLogic;           // The main hitrem logic
         private readonly AudMeasurementFactory      mAudMeasurementFactory;     // The measurement factory that is used to create all the audiometric measurements
         private readonly CalibrationCorrection      m_einsteinStandard;
+        private readonly IAudiometerStandard        aud_standard;               // The audiometer standard with its corrections
         private readonly ILicense                   _mLicense;
         private readonly MeasurementRouter          mThorHardware;
         private readonly int                        m_productId;
@@ -143,7 +144,7 @@ namespace AudiometerHardwareAdapter
             // One instance is shared by the audiometer standard, the calibration manager and the
             // measurement factory, so a correction set through any of them is seen by all.
             m_einsteinStandard = new CalibrationCorrection();
-            IAudiometerStandard  aud_standard = new ZenveNo.AudiometerCore.Calibration.AudiometerStandard(s_pureToneDoc, conditions)
+            aud_standard = new ZenveNo.AudiometerCore.Calibration.AudiometerStandard(s_pureToneDoc, conditions)
             {
                 StandardCorrections = new ZenveNo.AudiometerCore.Calibration.IStandardCorrection[] {
                     freefield, m_einsteinStandard}
@@ -304,15 +305,15 @@ namespace AudiometerHardwareAdapter
             string name = typeof(T).FullName;
             // The choice depends only on the namespace prefix of T. Any unmatched type returns
             // default(T), which is null for reference types, rather than throwing.
-            if (name.StartsWith(@"IA.Thor.Hardware.Aud"))
+            if (name.StartsWith(@"ZenveNo.GeneralHardware.Audiometer"))
             {
                 return mAudMeasurementFactory.CreateMeasurement<T>();
             }
-            if (name.StartsWith(@"ZenveNo.HitRemCore.HitRem"))
+            if (name.StartsWith(@"ZenveNo.GeneralHardware.HitRem"))
             {
                 return mMainHitRemLogic.CreateMeasurement<T>();
             }
-            if (name.StartsWith(@"IA.Thor.Hardware.ThorMeasurements"))
+            if (name.StartsWith(@"ZenveNo.GeneralHardware.HardwareCalibration"))
             {
                 return mThorHardware.CreateMeasurement<T>();
             }
@@ -349,11 +350,11 @@ namespace AudiometerHardwareAdapter
             string name = type.FullName;
             // Prefix matches are tested before the exact type checks below, and an unknown T
             // returns default(T).
-            if (name.StartsWith(@"IA.Thor.Hardware.Aud"))
+            if (name.StartsWith(@"ZenveNo.GeneralHardware.Audiometer"))
             {
                 return mInterfaceProvider.GetInterface<T>();
             }
-            if (name.StartsWith(@"ZenveNo.HitRemCore.HitRem"))
+            if (name.StartsWith(@"ZenveNo.GeneralHardware.HitRem"))
             {
                 return mMainHitRemLogic.GetInterface<T>();
             }
@@ -374,7 +375,7 @@ namespace AudiometerHardwareAdapter
             if (type == typeof(ILocalSettings))
                 return (T)(Object)mLocalSettings;
             if (type == typeof(IAudiometerStandard))
-                return (T)(Object)m_einsteinStandard;
+                return (T)(Object)aud_standard;
             if (type == typeof(ILicense))
                 return (T)(Object)mHardwareControl.GetControlInterface<ILicense>();
             if (type == typeof(IFileHandler))

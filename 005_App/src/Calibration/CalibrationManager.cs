@@ -82,7 +82,8 @@ namespace Calibration
             this.dockedControl.Connect();
             this.information.XPath = ResourceStrings.StringTable.GetString(0);
             // List order sets the order of loading, saving, importing and exporting. Each call
-            // appends all six nodes again.
+            // lists the six nodes afresh.
+            this.nodes.Clear();
             this.nodes.Add(this.hardwareNode);
             this.nodes.Add(this.calibrationNode);
             this.nodes.Add(this.calibrationStore);
@@ -216,9 +217,10 @@ namespace Calibration
             {
                 try
                 {
-                    // A memory stream over a byte array cannot grow, so a length beyond the stored
-                    // bytes throws here and ends in the fallback below.
-                    stream.SetLength(length + 12);
+                    // The length counts the 12-byte header. A memory stream over a byte array
+                    // cannot grow, so a length beyond the stored bytes throws here and ends in the
+                    // fallback below.
+                    stream.SetLength(length);
                     // These two header fields are read only to move the stream past them, so
                     // decompression starts at the compressed payload.
                     int formatVersion = reader.ReadInt32();

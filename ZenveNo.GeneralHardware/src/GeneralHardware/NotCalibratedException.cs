@@ -13,6 +13,11 @@ namespace ZenveNo.GeneralHardware
         {
         }
 
+        public NotCalibratedException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
         public NotCalibratedException(string message, int transducer)
             : base(message)
         {

@@ -11,6 +11,7 @@ namespace App.Calibration.Attenuator
     using ZenveNo.HardwareControl.Hardware;
     using ZenveNo.HardwareControl.HitRem;
     using ZenveNo.HardwareControl.Audiometer;
+    using IFftMultiInputsMeasurement = ZenveNo.HardwareControl.HitRem.IFftMultiInputsMeasurement;
 
     internal class AttenuatorCalibrationTest : MeasurementBase, IAttenuatorTest, ZenveNo.GeneralHardware.IMeasurement
     {
@@ -40,9 +41,9 @@ namespace App.Calibration.Attenuator
             fft = mc.CreateMeasurement<IFftMultiInputsMeasurement>();
 
             // The manual reference value only takes effect because ReferenceMethod is set to
-            // ManualValue on the next line.
-            fft.ReferenceControl.ManualReferenceValue = (uint)(12000.0);
-            fft.ReferenceControl.ReferenceMethod = ReferenceMethod.ManualValue;
+            // Manual on the next line.
+            fft.ReferenceControl.ManualReferenceValue = (int)(12000.0);
+            fft.ReferenceControl.ReferenceMethod = ReferenceMethod.Manual;
             // Every FFT result is passed through NewFftMeasurement to the NewFft listeners.
             fft.NewMeasurement = NewFftMeasurement;
             fft.CalibrationMode = true;
@@ -51,7 +52,7 @@ namespace App.Calibration.Attenuator
             fft.AverageTime = 100;
             fft.AverageCycles = 5;
             fft.ReadOutTime = 40;
-            fft.FftWindow = FftWindow.Uniform;
+            fft.FftWindow = FftWindow.Rectangular;
 
             inputControl = hc.GetControlInterface<IInputControl>();
             outputControl = hc.GetControlInterface<IOutputControl>();

@@ -31,12 +31,12 @@ namespace ZALNERO.Thor.Common.Hardware
             switch (location)
             {
                 case DirectoryLocation.Installation:
-                    // The installation path is read from a machine-wide registry key. Null is
-                    // returned when that key does not exist.
+                    // The installation path is read from a machine-wide registry key. Without that
+                    // key (no installer ran, or no registry) it is the folder of this assembly.
                     RegistryKey hklm = Registry.LocalMachine;
                     RegistryKey folder = hklm.OpenSubKey(@"SOFTWARE\Evrovex\THORInstall");
                     if (folder == null)
-                        return null;
+                        return Path.GetDirectoryName(typeof(FileHandler).Assembly.Location) + Path.DirectorySeparatorChar;
                     else
                         return folder.GetValue("installpath").ToString();
 

@@ -1,0 +1,4 @@
+using System.Reflection;
+
+[assembly: AssemblyProduct("Thor")]
+[assembly: AssemblyTitle("ZALNERO.Thor.Common.Hardware")]
