@@ -1,20 +1,16 @@
-using System;
-using System.Collections.Generic;
+using System.Threading;
+using System.Xml;
 using Xunit;
 using ZenveNo.GeneralHardware;
 using ZenveNo.GeneralHardware.HitRem;
-using ZenveNo.HardwareControl;
 using ZenveNo.HitRemCore;
-using HardwareOutput = ZenveNo.HardwareControl.Hardware.OutputTransducer;
-using IHardwareRms = ZenveNo.HardwareControl.HitRem.IRmsMeasurement;
-using IReferenceControl = ZenveNo.HardwareControl.HitRem.IReferenceControl;
+using MagnumHardwareControl = ZALNERO.Magnum.Hardware.MagnumHardwareControl.HardwareControl;
 
 namespace Tests.HitRem
 {
     /// <summary>
-    /// The real HitRem family on a hardware that answers like the device: the hardware RMS
-    /// measurement reports one result and ends when it is started. The start slot stands for the
-    /// adapter behind its licence check.
+    /// The real HitRem family on the Magnum hardware control over the USB device stand-in, whose
+    /// capture is silence. The start slot stands for the adapter behind its licence check.
     /// </summary>
     public class RealHitRemTests
     {
@@ -22,15 +18,13 @@ namespace Tests.HitRem
         {
             public Calibration() : base(null)
             {
-                SetCalibrationValue(InputTransducer.ExternalMic, 0);
-                SetCalibrationValue(InputTransducer.Microphone, 0);
             }
 
-            public override void Load(System.Xml.XmlElement root)
+            public override void Load(XmlElement root)
             {
             }
 
-            public override void Save(System.Xml.XmlElement root)
+            public override void Save(XmlElement root)
             {
             }
 
@@ -40,44 +34,70 @@ namespace Tests.HitRem
             }
         }
 
-        [Fact]
-        public void RmsMeasurementSetsTheReferenceAndForwardsTheHardwareResult()
+        private class LocalSettings : ILocalSettings
         {
-            var handlers = new Dictionary<string, Func<FakeHardware, object[], object>>
+            private readonly XmlDocument document = new XmlDocument();
+
+            public LocalSettings()
             {
-                { "IOutputControl.get_SupportedOutputs", (f, a) => new[] { HardwareOutput.Casing } },
-                { "IMeasurementControl.AssignInputs", (f, a) => new[] { 0, 1 } },
-                { "IMeasurement.FirmwareSupportsMeasurement", (f, a) => true },
-                {
-                    "IMeasurement.Start", (f, a) =>
-                    {
-                        ((SimpleMeasurementDelegate)f["NewMeasurement"])(70.5, 92.25);
-                        ((EndMeasurementDelegate)f["EndMeasurement"])(0);
-                        return null;
-                    }
-                },
-            };
-            var hardware = FakeHardware.Create<IHardwareControl>(handlers);
+                document.LoadXml("<LocalSettings><correction_curves/></LocalSettings>");
+            }
+
+            public string LocalSettingsDirectory
+            {
+                get { return "."; }
+            }
+
+            public XmlElement Root
+            {
+                get { return document.DocumentElement; }
+            }
+
+            public void Reload()
+            {
+            }
+
+            public void Save()
+            {
+            }
+
+            public void Export(XmlElement element)
+            {
+            }
+
+            public event ReloadedDelegate SettingsReloaded;
+        }
+
+        [Fact]
+        public void RmsMeasurementOnTheMagnumControlMeasuresTheStandInsCapture()
+        {
+            var communication = new ZenveNo.UsbCommunication.UsbCommunication(6);
+            Assert.True(communication.Connect(0));
+            var hardware = new MagnumHardwareControl(communication, false);
+            hardware.Connect();
             var slot = new StartSlot();
-            var logic = new MainHitRemLogic(hardware, slot, FakeHardware.Create<ILocalSettings>(handlers))
-            {
-                Calibration = new Calibration()
-            };
+            var logic = new MainHitRemLogic(hardware, slot, new LocalSettings()) { Calibration = new Calibration() };
             var rms = logic.CreateMeasurement<IRmsMeasurement>();
-            rms.InputLevel = 70;
-            var results = new List<double>();
-            var ended = -2;
-            rms.NewMeasurement += (level, value) => results.Add(value);
-            rms.EndMeasurement += code => ended = code;
+            // The Magnum inputs take no HitRem transducer, and its reference control no method None.
+            rms.RefenceTransducer = InputTransducer.None;
+            rms.MeasuringTransducer = InputTransducer.None;
+            rms.ReferenceMethod = ReferenceMethod.Coupler2CcSubstitution;
+            var results = 0;
+            var levels = new double[2];
+            var ended = new ManualResetEvent(false);
+            var code = -2;
+            rms.NewMeasurement += (reference, measured) => { results++; levels = new[] { reference, measured }; };
+            rms.EndMeasurement += c => { code = c; ended.Set(); };
 
             rms.Start();
 
-            Assert.Equal(new[] { 92.25 }, results);
-            Assert.Equal(0, ended);
+            Assert.True(ended.WaitOne(20000));
+            hardware.Disconnect();
+            communication.Disconnect();
+            Assert.Equal(0, code);
+            Assert.Equal(1, results);
+            Assert.Equal(new[] { double.NegativeInfinity, double.NegativeInfinity }, levels);
             Assert.Null(slot.ActiveMeasurement);
-            var device = hardware.GetControlInterface<ZenveNo.HardwareControl.HitRem.IMeasurementControl>().CreateMeasurement<IHardwareRms>();
-            Assert.Equal(70.0, device.ReferenceControl.ReferenceLevel);
-            Assert.Equal(12500, device.ReferenceControl.ManualReferenceValue);
         }
     }
 }

@@ -10,12 +10,14 @@ namespace FrequencyMeasurement
 	using ZALNERO.Magnum.Hardware.MagnumHardwareControl;
 	using MeasurementControls;
 	using ITripleFrequencyMeasurement = ZenveNo.HardwareControl.HitRem.ITripleFrequencyMeasurement;
+	using IRmsMeasurement = ZenveNo.HardwareControl.HitRem.IRmsMeasurement;
 
 	/// <summary>
 	/// Plays the tone at three frequencies in turn, waiting for each to settle, and reports the
-	/// averaged power of both channels as levels once per cycle.
+	/// averaged power of both channels as levels once per cycle. As the RMS measurement its
+	/// frequencies are not set and all three take the generator's frequency.
 	/// </summary>
-	internal class TripleFrequencyMeasurement : MeasurementBase, ITripleFrequencyMeasurement, IMeasurement
+	internal class TripleFrequencyMeasurement : MeasurementBase, ITripleFrequencyMeasurement, IRmsMeasurement, IMeasurement
 	{
 		private readonly int[] frequencies = new int[3];
 
@@ -66,7 +68,10 @@ namespace FrequencyMeasurement
 
 		protected override void SetupMeasurement()
 		{
-			this.ReferenceHardware.GetOutput().GetSignalControl().Frequency = this.frequencies.First();
+			var signal = this.ReferenceHardware.GetOutput().GetSignalControl();
+			for (int i = 0; i < 3; i++)
+				if (this.frequencies[i] == 0) this.frequencies[i] = signal.Frequency;
+			signal.Frequency = this.frequencies.First();
 		}
 
 		protected internal override void DoAnalysis()

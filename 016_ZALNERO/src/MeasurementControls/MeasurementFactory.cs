@@ -18,6 +18,7 @@ using ISingleFrequencyMeasurement = ZenveNo.HardwareControl.HitRem.ISingleFreque
 using IFftMultiInputsMeasurement = ZenveNo.HardwareControl.HitRem.IFftMultiInputsMeasurement;
 using IAttackReleaseMeasurement = ZenveNo.HardwareControl.HitRem.IAttackReleaseMeasurement;
 using ITripleFrequencyMeasurement = ZenveNo.HardwareControl.HitRem.ITripleFrequencyMeasurement;
+using IRmsMeasurement = ZenveNo.HardwareControl.HitRem.IRmsMeasurement;
 
 namespace MeasurementControls
 {
@@ -73,7 +74,7 @@ namespace MeasurementControls
             {
                 return (T)(object)new AttackReleaseAnalyzer(_hardwareControl);
             }
-            if (requestedType == typeof(ITripleFrequencyMeasurement))
+            if (requestedType == typeof(ITripleFrequencyMeasurement) || requestedType == typeof(IRmsMeasurement))
             {
                 return (T)(object)new TripleFrequencyMeasurement(_hardwareControl);
             }
