@@ -1,8 +1,10 @@
+using System.Linq;
 using System.Threading;
 using System.Xml;
 using Xunit;
 using ZenveNo.GeneralHardware;
 using ZenveNo.GeneralHardware.HitRem;
+using ZenveNo.GeneralHardware.HitRem.Calibration;
 using ZenveNo.HitRemCore;
 using MagnumHardwareControl = ZALNERO.Magnum.Hardware.MagnumHardwareControl.HardwareControl;
 
@@ -98,6 +100,23 @@ namespace Tests.HitRem
             Assert.Equal(1, results);
             Assert.Equal(new[] { double.NegativeInfinity, double.NegativeInfinity }, levels);
             Assert.Null(slot.ActiveMeasurement);
+        }
+
+        [Fact]
+        public void CalibrationTypesOfBothLogicsAreTheClassesTheyCreate()
+        {
+            var hardware = new MagnumHardwareControl(new ZenveNo.UsbCommunication.UsbCommunication(6), false);
+            IMainHitRemLogic logic = new MainHitRemLogic(hardware, new StartSlot(), new LocalSettings()) { Calibration = new Calibration() };
+            var created = new object[]
+            {
+                logic.CreateMeasurement<ITubeCalibration>(), logic.CreateMeasurement<ICouplerCalibration>(),
+                logic.CreateMeasurement<IBatterySimulatorCalibration>(), logic.CreateMeasurement<IPreRecordedDataCalibration>()
+            };
+            Assert.Equal(created.Select(m => m.GetType()), logic.CalibrationMeasurements());
+
+            logic = new ZenveNo.HitRemCore.Simulation.MainHitRemLogic(new StartSlot());
+            created = new object[] { logic.CreateMeasurement<ITubeCalibration>(), logic.CreateMeasurement<IPreRecordedDataCalibration>() };
+            Assert.Equal(created.Select(m => m.GetType()), logic.CalibrationMeasurements());
         }
     }
 }

@@ -93,12 +93,16 @@ namespace ZenveNo.HitRemCore
             return hardwareControl.GetControlInterface<IMeasurementControl>().LinearizationFrequencyStep;
         }
 
+        /// <summary>
+        /// The classes of the calibrations: the hardware control counts an active measurement of
+        /// these classes as a calibration.
+        /// </summary>
         public IEnumerable<Type> CalibrationMeasurements()
         {
-            yield return typeof(ITubeCalibration);
-            yield return typeof(ICouplerCalibration);
-            yield return typeof(IBatterySimulatorCalibration);
-            yield return typeof(IPreRecordedDataCalibration);
+            yield return typeof(global::HitRemCalibration.TubeCalibrator);
+            yield return typeof(global::HitRemCore.CouplerCalibrationMeasurement);
+            yield return typeof(global::BatterySimulatorCalibration.BatterySimulatorCalibrator);
+            yield return typeof(global::PreRecordedSweep.PreRecordedSweepMeasurement);
         }
 
         /// <summary>Reads the local correction curves again once the device is connected.</summary>

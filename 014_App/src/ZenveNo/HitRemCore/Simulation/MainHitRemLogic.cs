@@ -31,10 +31,14 @@ namespace ZenveNo.HitRemCore.Simulation
             get { return measurementLogic; }
         }
 
+        /// <summary>
+        /// The classes of the calibrations: the hardware control counts an active measurement of
+        /// these classes as a calibration.
+        /// </summary>
         public IEnumerable<Type> CalibrationMeasurements()
         {
-            yield return typeof(ITubeCalibration);
-            yield return typeof(IPreRecordedDataCalibration);
+            yield return typeof(global::Measurements.Calibration.TubeCalibration);
+            yield return typeof(global::HitRemCalibration2.PreRecordedDataCalibration);
         }
 
         public void Connect()
