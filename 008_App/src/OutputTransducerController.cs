@@ -64,6 +64,9 @@ internal partial class OutputTransducerController : ControlBase
         // switch off and air pressure turns it on, so the two states exclude each other.
         this.transducers[OutputTransducer.LaserShutter] = new TransducerEntry(SignalId.Shutter, PortMask.Switch, PortMask.None);
         this.transducers[OutputTransducer.ControlAirPressure] = new TransducerEntry(SignalId.Shutter, PortMask.Switch, PortMask.Switch);
+        // The audio outputs of the output control drive the device receiver and own no port bits.
+        foreach (OutputTransducer output in App.Outputs.OutputController.supportedOutputs)
+            this.transducers[output] = new TransducerEntry(SignalId.DEVICE_RECEIVER, PortMask.None, PortMask.None);
     }
 
     /// <summary>

@@ -350,7 +350,7 @@ namespace AudiometerHardwareAdapter
             string name = type.FullName;
             // Prefix matches are tested before the exact type checks below, and an unknown T
             // returns default(T).
-            if (name.StartsWith(@"ZenveNo.GeneralHardware.Audiometer"))
+            if (name.StartsWith(@"ZenveNo.AudiometerCore"))
             {
                 return mInterfaceProvider.GetInterface<T>();
             }

@@ -507,7 +507,7 @@ namespace CalibrationStore
       // RemoveAll clears the child nodes and attributes, so the group is rebuilt from scratch on
       // every save.
       groupElement.RemoveAll();
-      freeFieldType = GetTransducerSetup(OutputTransducer.FreeFieldMask).TransducerType;
+      freeFieldType = transducerSetups[OutputTransducer.FreeFieldMask].TransducerType;
       if(freeFieldType != TransducerType.None)
       {
         string memberName = GetFreeFieldGroupMember(OutputTransducer.FreeFieldMask);

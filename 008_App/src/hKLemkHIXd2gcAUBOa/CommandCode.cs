@@ -22,6 +22,7 @@ namespace hKLemkHIXd2gcAUBOa
         SetTalkBackLevel = 0x2106,
         SetTalkBackSwitch = 0x2107,
         TalkBackCal_KEY = 0x2108,
+        BatteryCal_KEY = 0x2109,
 
         MeasureMode = 0x2000,
         PostFilterScaling = 0x2001,

@@ -78,7 +78,10 @@ namespace ZenveNo.XmlTools
             return (XmlElement)parent.InsertAfter(GetDocument(parent).CreateElement(name), refChild);
         }
 
-        /// <summary>Returns the element at the path below parent, creating every missing step.</summary>
+        /// <summary>
+        /// Returns the element at the path below parent, creating every missing step. A step may
+        /// name attribute values (object[@type="x" and @name="y"]); a created element gets them.
+        /// </summary>
         public static XmlElement AutoGetElement(XmlNode parent, string path)
         {
             XmlNode current = parent;
@@ -86,10 +89,27 @@ namespace ZenveNo.XmlTools
             {
                 XmlNode child = current.SelectSingleNode(step);
                 if (child == null)
-                    child = AddElement(current, step);
+                    child = AddStepElement(current, step);
                 current = child;
             }
             return (XmlElement)current;
+        }
+
+        private static XmlElement AddStepElement(XmlNode parent, string step)
+        {
+            int predicate = step.IndexOf('[');
+            if (predicate < 0)
+                return AddElement(parent, step);
+            XmlElement element = AddElement(parent, step.Substring(0, predicate));
+            string condition = step.Substring(predicate + 1, step.LastIndexOf(']') - predicate - 1);
+            foreach (string test in condition.Split(new[] { " and " }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                int equals = test.IndexOf('=');
+                string name = test.Substring(0, equals).Trim().TrimStart('@');
+                string value = test.Substring(equals + 1).Trim().Trim('"', '\'');
+                element.SetAttribute(name, value);
+            }
+            return element;
         }
 
         public static XmlElement SelectSingleNode(XmlNode node, string xpath)

@@ -16,7 +16,7 @@ namespace App.Outputs
         /// A single shared array; SupportedOutputs returns this same instance to every caller, not
         /// a copy.
         /// </summary>
-        static readonly OutputTransducer[] supportedOutputs = 
+        internal static readonly OutputTransducer[] supportedOutputs = 
             new OutputTransducer[] {
                 OutputTransducer.Right, OutputTransducer.Left,
                 OutputTransducer.Center, OutputTransducer.SubWoofer,

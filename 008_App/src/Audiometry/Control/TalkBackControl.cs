@@ -1,14 +1,17 @@
 using ZenveNo.HardwareControl.Audiometer;
+using ZenveNo.HardwareControl.Hardware;
 
 namespace Audiometry.Control
 {
     /// <summary>
-    /// Talk back from the patient's microphone to the operator.
+    /// Talk back from the patient's microphone to the operator. The microphone is the input
+    /// after the four recorder inputs, calibrated with the talk back.
     /// </summary>
-    internal class TalkBackControl : ControlBase, ITalkBackControl
+    internal class TalkBackControl : ControlBase, ITalkBackControl, IInput
     {
         double level;
         bool soundOn;
+        MicrophoneInput input = MicrophoneInput.One;
 
         public TalkBackControl(ControlHost host) : base(host)
         {
@@ -37,6 +40,17 @@ namespace Audiometry.Control
         public bool Supported
         {
             get { return true; }
+        }
+
+        public int Index
+        {
+            get { return 4; }
+        }
+
+        public MicrophoneInput Input
+        {
+            get { return input; }
+            set { input = value; }
         }
 
         public void SetHardwareCalibration(short index, double calibrationLevel, short value)

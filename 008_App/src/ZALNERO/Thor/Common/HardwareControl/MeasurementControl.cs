@@ -2,6 +2,7 @@ using System;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.HardwareControl.HitRem;
 using ZenveNo.GeneralHardware.HitRem;
+using ZenveNo.StandardCommunication;
 using Hardware.DacControl;
 using IRawSampleMeasurement = ZenveNo.HardwareControl.HitRem.IRawSampleMeasurement;
 using IComplexFftMeasurement = ZenveNo.HardwareControl.HitRem.IComplexFftMeasurement;
@@ -84,9 +85,18 @@ namespace ZALNERO.Thor.Common.HardwareControl
             get { return 124; }
         }
 
+        /// <summary>
+        /// Sends the battery simulator's calibration: voltage offset and gain, current offset and
+        /// gain.
+        /// </summary>
         public void SetBatteryHardwareCalibration(int frequency, double magnitude, int phaseFrequency, double phase)
         {
-            throw new NotSupportedException();
+            Parameters parameters = new Parameters();
+            parameters.Write((short)frequency);
+            parameters.Write((float)magnitude);
+            parameters.Write((short)phaseFrequency);
+            parameters.Write((float)phase);
+            hardware.CommandBus.N3osQiomk(CommandCode.BatteryCal_KEY, ref parameters);
         }
 
         private static int FixedInput(MicrophoneInput input)

@@ -66,13 +66,14 @@ namespace ZALNERO.Thor.Common.HardwareControl
         }
 
         /// <summary>
-        /// The reply holds the status, then major and minor as bytes and build and revision as
-        /// 16-bit values.
+        /// The reply holds the status and two spare bytes, then major and minor as bytes and build
+        /// and revision as 16-bit values.
         /// </summary>
         private static Version ReadVersion(ControlHost host, CommandCode command)
         {
             Parameters parameters = new Parameters();
             host.N3osQiomk(command, ref parameters);
+            parameters.ReadInt16();
             parameters.ReadInt16();
             int major = parameters.ReadByte();
             int minor = parameters.ReadByte();

@@ -1,0 +1,252 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml;
+using Xunit;
+using ZenveNo.AudiometerCore;
+using ZenveNo.AudiometerCore.Calibration;
+using ZenveNo.CommonTools.InterfaceTools;
+using ZenveNo.GeneralHardware;
+using ZenveNo.GeneralHardware.Audiometer;
+using ZenveNo.GeneralHardware.Audiometer.Calibration;
+using ZenveNo.GeneralHardware.HardwareCalibration;
+using ZenveNo.HardwareControl;
+using ZenveNo.HardwareControl.HitRem;
+using ZenveNo.License;
+using ZenveNo.StandardCommunication;
+using ZenveNo.UsbCommunication;
+using ZALNERO.Thor.Common.Hardware;
+using ZALNERO.Thor.Common.HardwareControl;
+using HardwareOutputTransducer = ZenveNo.HardwareControl.Hardware.OutputTransducer;
+using IMeasurement = ZenveNo.GeneralHardware.IMeasurement;
+using IRmsMeasurement = ZenveNo.HardwareControl.HitRem.IRmsMeasurement;
+
+// ThorControlCreator names the calling assembly's product.
+[assembly: System.Reflection.AssemblyProduct("Tests")]
+
+namespace Tests.Thor
+{
+    public class ThorHardwareTests : IDisposable
+    {
+        private readonly IGeneralHardware hardware = ThorHardwareCreator.CreateHardware();
+
+        public void Dispose()
+        {
+            hardware.Disconnect();
+        }
+
+        /// <summary>
+        /// Connects as 001's HardwareConnector does: a connect that throws counts as not connected
+        /// and is tried again. The first one ends in the licence loader, which picks the checker
+        /// by a hidden GUID string that matches no type (README, 008).
+        /// </summary>
+        private static void Connect(Func<bool> connect)
+        {
+            try
+            {
+                connect();
+            }
+            catch (NullReferenceException)
+            {
+            }
+        }
+
+        [Fact]
+        public void Connect_OnTheUsbStandIn_ReadsTheThorDevice()
+        {
+            Connect(() => hardware.Connect(0));
+
+            Assert.True(hardware.Connect(0));
+            Assert.Equal("Thor USB", hardware.ProductName);
+            Assert.Equal(new Version(2, 4, 17, 0), hardware.GetInterface<ZenveNo.GeneralHardware.Auxiliary.IVersionInfo>().FirmwareVersion);
+        }
+
+        [Fact]
+        public void CreateMeasurement_Audiometer_IsTheEngine_AndItsStartIsRefusedWithoutLicence()
+        {
+            Connect(() => hardware.Connect(0));
+
+            IAudiometer audiometer = hardware.CreateMeasurement<IAudiometer>();
+
+            Assert.Equal("ZenveNo.AudiometerCore", audiometer.GetType().Namespace);
+            Assert.Throws<NotLicensedException>(() => audiometer.Start());
+            Assert.Same(hardware.GetInterface<IAudiometerStandard>(), hardware.GetInterface<IAudiometerStandard>());
+            Assert.IsType<AudiometerStandard>(hardware.GetInterface<IAudiometerStandard>());
+        }
+
+        [Fact]
+        public void Calibration_SavedToTheDeviceSlot_IsLoadedBack_AndTravelsThroughAFile()
+        {
+            Connect(() => hardware.Connect(0));
+            var information = hardware.GetInterface<ICalibrationInformation>();
+            var manager = hardware.GetInterface<ICalibrationManager>();
+            information.CalibrationContact = "Service desk 42";
+            manager.Save();
+            information.CalibrationContact = "";
+
+            manager.Reload();
+            Assert.Equal("Service desk 42", information.CalibrationContact);
+
+            string file = Path.GetTempFileName();
+            manager.Export(ImportExportOption.All).Save(file);
+            information.CalibrationContact = "";
+            XmlDocument exported = new XmlDocument();
+            exported.Load(file);
+            File.Delete(file);
+            manager.Import(exported.DocumentElement, ImportExportOption.All);
+            Assert.Equal("Service desk 42", information.CalibrationContact);
+        }
+    }
+
+    /// <summary>
+    /// The Thor hardware control on the USB stand-in, as the adapter builds it.
+    /// </summary>
+    public class ThorControlTests
+    {
+        // Command codes of the Thor protocol (008 CommandCode).
+        private const ushort SetFrequency = 0x200A;
+        private const ushort SyncSwitchOnOff = 0x200F;
+        private const ushort SetTransducerType = 0x2016;
+        private const ushort AttenuatorLevel = 0x2019;
+
+        private readonly UsbCommunication link = new UsbCommunication(ThorDevice.ProductId);
+        private readonly IHardwareControl control;
+
+        public ThorControlTests()
+        {
+            link.Connect(0);
+            control = ThorControlCreator.CreateThorControl(link, ThorDevice.ProductId);
+            try
+            {
+                control.Connect();
+            }
+            catch (NullReferenceException)
+            {
+                // The licence loader at the end of Connect (see ThorHardwareTests.Connect).
+            }
+        }
+
+        [Fact]
+        public void RmsMeasurement_RunsOnTheDeviceEvents_ToItsResult()
+        {
+            IRmsMeasurement rms = control.GetControlInterface<IMeasurementControl>().CreateMeasurement<IRmsMeasurement>();
+            rms.ReferenceControl.Input = control.GetControlInterface<ZenveNo.HardwareControl.Hardware.IInputControl>()[0];
+            rms.MeasureInputControl.Input = control.GetControlInterface<ZenveNo.HardwareControl.Hardware.IInputControl>()[1];
+            rms.ReferenceControl.Output = control.GetControlInterface<ZenveNo.HardwareControl.Hardware.IOutputControl>()[0];
+            double level = double.NaN;
+            ManualResetEvent ended = new ManualResetEvent(false);
+            int result = -1;
+            rms.NewMeasurement = (l, v) => level = l;
+            rms.EndMeasurement = code => { result = code; ended.Set(); };
+
+            rms.Start();
+
+            Assert.True(ended.WaitOne(5000));
+            Assert.Equal(0, result);
+            // The device reads 0.5: 20 log10(0.5) + 124.
+            Assert.Equal(124 + 20 * Math.Log10(0.5), level, 3);
+        }
+
+        [Fact]
+        public void Audiometer_LevelFrequencyOutputAndToneSwitch_ReachTheChannelAsCommands()
+        {
+            var factory = new AudMeasurementFactory(new GrantingLogic(), control, new InterfaceProvider(), new FixedCalibration(), null,
+                new AudiometerStandard(AudiometerStandard.LoadAudiometerStandard(), new CalibrationConditions(null)), null, null, null, null);
+            IAudiometer audiometer = factory.CreateMeasurement<IAudiometer>();
+            IVirtualChannel channel = audiometer.VirtualChannel1;
+            audiometer.Start();
+
+            channel.HardwareChannel1.Output = OutputTransducer.EarPhone_Right;
+            channel.SignalType = ZenveNo.GeneralHardware.Audiometer.SignalType.Tone;
+            channel.Frequency = 1000;
+            channel.Level = 40;
+            channel.ToneSwitch = true;
+
+            // Output 0 (mask 1) is routed to the receiver (signal 1), plays a sine at 1000 Hz and is
+            // switched on.
+            Assert.Equal(new short[] { 1, 1, 0 }, Shorts(Request(SetTransducerType), 3));
+            Assert.Equal(1000f, BitConverter.ToSingle(Request(SetFrequency), 2));
+            Assert.Equal(new short[] { 1, 1 }, Shorts(Request(SyncSwitchOnOff), 2));
+            // 100 dB SPL at no attenuation, 40 dB HL and the TDH39's 7.0 dB reference at 1000 Hz
+            // leave 53 dB to attenuate (in hundredths).
+            Assert.Equal(5300, Shorts(Request(AttenuatorLevel), 3)[2]);
+
+            channel.Frequency = 250;
+            // At 250 Hz the reference is 25.5 dB: 100 - 40 - 25.5.
+            Assert.Equal(3450, Shorts(Request(AttenuatorLevel), 3)[2]);
+        }
+
+        private byte[] Request(ushort command)
+        {
+            return link.GetLastRequest(command);
+        }
+
+        private static short[] Shorts(byte[] request, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => BitConverter.ToInt16(request, 2 * i)).ToArray();
+        }
+
+        /// <summary>Grants every start, standing where the adapter's licence check stands.</summary>
+        private class GrantingLogic : IMeasurementLogic
+        {
+            public bool RequestStart(IMeasurement measurement)
+            {
+                ActiveMeasurement = measurement;
+                return true;
+            }
+
+            public bool RequestStart(IMonitorActivity monitor)
+            {
+                return true;
+            }
+
+            public void StopMeasurement(IMeasurement measurement)
+            {
+                ActiveMeasurement = null;
+            }
+
+            public IMeasurement ActiveMeasurement { get; private set; }
+        }
+
+        /// <summary>Right earphone: a TDH39 on the device's right ear output, 100 dB SPL at 0 dB attenuation.</summary>
+        private class FixedCalibration : ICalibrationReader
+        {
+            public double GetCalibrationValue(OutputTransducer output, ZenveNo.GeneralHardware.Audiometer.SignalType signal, int frequency, FilterType filter)
+            {
+                return 100;
+            }
+
+            public IEnumerable<int> GetFrequencies(OutputTransducer output, ZenveNo.GeneralHardware.Audiometer.SignalType signal, FilterType filter)
+            {
+                return new[] { 250, 1000 };
+            }
+
+            public TransducerType GetTransducerType(OutputTransducer output)
+            {
+                return TransducerType.TDH39;
+            }
+
+            public ITransducerSetup GetTransducerSetup(OutputTransducer output)
+            {
+                return null;
+            }
+
+            public HardwareOutputTransducer GetOutputTransducer(OutputTransducer output)
+            {
+                return HardwareOutputTransducer.EarRight;
+            }
+
+            public int GetFreeFieldAngle(OutputTransducer output)
+            {
+                return 0;
+            }
+
+            public IFreeFieldSetup FreeFieldSetup
+            {
+                get { return null; }
+            }
+        }
+    }
+}
