@@ -1,18 +1,22 @@
+using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace ZenveNo.UI
 {
     /// <summary>
-    /// Numeric up-down that shows "Off" instead of its value while IsOff is set.
+    /// Numeric up-down that shows "Off" instead of its value while IsOff is set. Its edit box
+    /// cannot be see-through, so a transparent back colour shows the first solid back colour of
+    /// its parents.
     /// </summary>
     public class NumericUpDown : System.Windows.Forms.NumericUpDown
     {
         private bool isOff;
+        private Color requestedBackColor = Color.Empty;
 
         public NumericUpDown()
         {
-            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             BorderStyle = BorderStyle.FixedSingle;
         }
 
@@ -21,6 +25,35 @@ namespace ZenveNo.UI
         {
             get { return isOff; }
             set { isOff = value; UpdateEditText(); }
+        }
+
+        public override Color BackColor
+        {
+            get { return base.BackColor; }
+            set
+            {
+                requestedBackColor = value;
+                base.BackColor = SolidBackColor();
+            }
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (requestedBackColor.A < 255 && !requestedBackColor.IsEmpty)
+                base.BackColor = SolidBackColor();
+        }
+
+        private Color SolidBackColor()
+        {
+            if (requestedBackColor.IsEmpty || requestedBackColor.A == 255)
+                return requestedBackColor;
+            for (Control parent = Parent; parent != null; parent = parent.Parent)
+            {
+                if (parent.BackColor.A == 255)
+                    return parent.BackColor;
+            }
+            return Color.Empty;
         }
 
         protected override void UpdateEditText()

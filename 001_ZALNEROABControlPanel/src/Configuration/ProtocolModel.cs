@@ -6,6 +6,7 @@ using ZALNERO.ABControlPanel.Extensions;
 using ZALNERO.ABControlPanel.Utilities;
 using ZenveNo.GeneralSuiteAndModuleInterface;
 using ZenveNo.XmlTools;
+using Common = ZenveNo;
 using ProtocolExtensions = ZALNERO.ABControlPanel.Extensions.ProtocolExtensions;
 
 namespace ZALNERO.ABControlPanel.Configuration

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 
 namespace ZALNERO.ABControlPanel.Controllers
@@ -5,7 +6,7 @@ namespace ZALNERO.ABControlPanel.Controllers
     /// <summary>
     /// Forwards Activate and Deactivate to each added controller in insertion order.
     /// </summary>
-    class ControllerGroup : IController
+    class ControllerGroup : IController, IEnumerable<IController>
     {
         readonly List<IController> testControllers = new List<IController>();
 
@@ -28,6 +29,16 @@ namespace ZALNERO.ABControlPanel.Controllers
         public void Add(IController testController)
         {
             testControllers.Add(testController);
+        }
+
+        public IEnumerator<IController> GetEnumerator()
+        {
+            return testControllers.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

@@ -1,10 +1,11 @@
 using ZenveNo.GeneralHardware;
 using ZALNERO.Magnum.Hardware;
-using MagnumHardware = ZALNERO.Magnum.Hardware.MagnumHardware;
 using ZALNERO.Thor.Common.Hardware;
 
 namespace ZALNERO.ABControlPanel.Hardware
 {
+    using MagnumHardware = ZALNERO.Magnum.Hardware.MagnumHardware;
+
     /// <summary>
     /// Any instrument other than Thor or Magnum falls back to simulated hardware.
     /// </summary>

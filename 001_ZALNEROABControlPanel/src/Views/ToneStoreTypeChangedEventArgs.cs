@@ -1,6 +1,7 @@
 using System;
 
 using ZALNERO.AUD.AUDLogic;
+using TestLogic = ZALNERO.AUD.AUDLogic.TestLogic;
 
 namespace ZALNERO.ABControlPanel.Views
 {

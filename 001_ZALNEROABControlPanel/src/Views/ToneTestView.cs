@@ -8,6 +8,8 @@ using ZenveNo.UI;
 
 namespace ZALNERO.ABControlPanel.Views
 {
+	using Images = Resources.Images;
+
 	partial class ToneTestView : GradientUserControl, IBasicTestView, IToneHudView, IToneStoreTypeView, IMonitorView, ITalkBackView, ITalkForwardView
 	{
 		public ToneTestView()
