@@ -1,0 +1,155 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using ZALNERO.ABControlPanel.Configuration;
+using ZALNERO.ABControlPanel.Controllers;
+using ZALNERO.ABControlPanel.Controllers.HardwareConnection;
+using ZALNERO.ABControlPanel.Hardware;
+using ZALNERO.ABControlPanel.Keyboard;
+using ZALNERO.ABControlPanel.Utilities;
+using ZALNERO.ABControlPanel.Views;
+
+namespace Tests.Program
+{
+    /// <summary>
+    /// The program's start, main frame, keyboard and host link, joined as Program.cs joins them.
+    /// </summary>
+    public class ProgramTests
+    {
+        [Fact]
+        public void SimulationModeButtonConnectsTheSimulatedHardwareWhenNoDeviceAnswers()
+        {
+            Stubs.StandInDevice.Attached = false;
+            try
+            {
+                var connectionManager = new HardwareConnectionManager(new HardwareConnector(), new HardwareFactory());
+                var simulationModeView = new SimulationModeView();
+                new SimulationModeController(connectionManager, simulationModeView).Activate();
+
+                connectionManager.ConnectAsync(Instrument.Magnum);
+                Pump(() => simulationModeView.Visible);
+                Descendants(simulationModeView).OfType<ZenveNo.UI.Button>().Single().PerformClick();
+
+                Assert.True(connectionManager.Connected);
+                Assert.True(connectionManager.SimulatingConnection);
+                Assert.True(connectionManager.Hardware.Connected);
+            }
+            finally
+            {
+                Stubs.StandInDevice.Attached = true;
+            }
+        }
+
+        [Fact]
+        public void ButtonsAndFunctionKeysSwitchTheTestAndExitClosesTheFrame()
+        {
+            var keyMessageFilter = new KeyMessageFilter();
+            var keyboardListener = new KeyboardListener(null, keyMessageFilter, new KeyboardSetup());
+            Control tone = new Panel(), speech = new Panel(), weber = new Panel();
+            var mainView = new MainView(tone, speech, weber) { Dock = DockStyle.Fill };
+            var mainFrame = new MainFrame();
+            mainFrame.Controls.Add(mainView);
+            var toneGroup = new CountingController();
+            var speechGroup = new CountingController();
+            var weberGroup = new CountingController();
+            bool closed = false;
+            mainFrame.FormClosed += (sender, args) => closed = true;
+            mainFrame.Show();
+            new MainController(mainFrame, mainView, toneGroup, speechGroup, weberGroup, new CountingController(), keyboardListener).Activate();
+            Assert.True(toneGroup.Active);
+
+            Click(mainView, "buttonSpeech");
+            Assert.True(speechGroup.Active && !toneGroup.Active);
+            Assert.Contains(speech, Descendants(mainView));
+
+            // F4 arrives as a window message through the filter Program.cs registers.
+            var message = Message.Create(mainFrame.Handle, 0x0100, (IntPtr)System.Windows.Forms.Keys.F4, IntPtr.Zero);
+            Assert.True(((IMessageFilter)keyMessageFilter).PreFilterMessage(ref message));
+            Assert.True(weberGroup.Active && !speechGroup.Active);
+
+            Click(mainView, "buttonExit");
+            Assert.True(closed);
+            Assert.False(weberGroup.Active);
+        }
+
+        [Fact]
+        public void FormLocationsAreSavedAndRestored()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                var manager = new ViewLocationManager(new XDocumentFileAccess(file));
+                var form = new Form { Name = "TestForm", StartPosition = FormStartPosition.Manual };
+                manager.RegisterForm(form);
+                form.Location = new Point(33, 44);
+                manager.Save();
+
+                var restored = new ViewLocationManager(new XDocumentFileAccess(file));
+                restored.Load();
+                var again = new Form { Name = "TestForm", StartPosition = FormStartPosition.Manual };
+                restored.RegisterForm(again);
+                again.Show();
+                Assert.Equal(new Point(33, 44), again.Location);
+                again.Close();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        private static void Click(Control parent, string name)
+        {
+            // OnClick, as a mouse click raises it; the check box buttons have no PerformClick.
+            Control button = Descendants(parent).Single(c => c.Name == name);
+            typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            Assert.True(done());
+        }
+
+        private class CountingController : IController
+        {
+            public bool Active { get; private set; }
+
+            public void Activate()
+            {
+                Active = true;
+            }
+
+            public void Deactivate()
+            {
+                Active = false;
+            }
+        }
+
+        private class KeyboardSetup : IKeyboardSetup
+        {
+            public bool SwapIntensityKeysOnPcKeyboard
+            {
+                get { return false; }
+            }
+        }
+    }
+}
