@@ -71,6 +71,11 @@ namespace ZenveNo.AudiometerCore
 
         internal AudiometerStandard Standard { get; private set; }
 
+        internal IOutputControl OutputControl
+        {
+            get { return outputControl; }
+        }
+
         internal IAudiometerControl AudiometerControl
         {
             get { return audiometerControl; }
@@ -152,27 +157,69 @@ namespace ZenveNo.AudiometerCore
                 handler(0);
         }
 
+        /// <summary>
+        /// The outputs the test logic offers for the hardware's sockets.
+        /// </summary>
         public IEnumerable<OutputTransducer> SupportedOutputs
         {
-            get { return audiometerControl.SupportedOutputs; }
+            get { return OutputMapping.ToTestOutputs(audiometerControl.SupportedOutputs); }
         }
 
         /// <summary>
-        /// The generator's signals and the signals of the hardware's inputs.
+        /// The transducer set up on a calibrated output; None where the calibration does not know
+        /// the output.
+        /// </summary>
+        internal ZenveNo.GeneralHardware.Audiometer.Calibration.TransducerType GetTransducerType(OutputTransducer calibrationOutput)
+        {
+            if (calibrationOutput == OutputTransducer.None)
+                return ZenveNo.GeneralHardware.Audiometer.Calibration.TransducerType.None;
+            try
+            {
+                return Reader.GetTransducerType(calibrationOutput);
+            }
+            catch (NotSupportedException)
+            {
+                return ZenveNo.GeneralHardware.Audiometer.Calibration.TransducerType.None;
+            }
+        }
+
+        /// <summary>
+        /// The generator's signals, TEN noise where its data has bands, the signals of the
+        /// hardware's inputs (CDs and microphones) and the wave files where it has a player.
         /// </summary>
         public IEnumerable<SignalType> SupportedSignals
         {
             get
             {
                 List<SignalType> signals = new List<SignalType>(GeneratorSignals);
-                if (inputControl != null)
-                    foreach (ZenveNo.HardwareControl.Hardware.SignalType input in inputControl.SupportedSignals)
-                    {
-                        SignalType signal;
-                        if (Enum.TryParse(input.ToString(), true, out signal) && !signals.Contains(signal))
-                            signals.Add(signal);
-                    }
+                if (TenNoiseFiles.Frequencies.Any())
+                    signals.Add(SignalType.Ten);
+                int inputs = inputControl == null ? 0 : inputControl.Inputs.Count();
+                if (inputs > 0)
+                    signals.AddRange(new[] { SignalType.CD1, SignalType.Mic1 });
+                if (inputs > 1)
+                    signals.AddRange(new[] { SignalType.CD2, SignalType.Mic2 });
+                if (HasWaveFilePlayer)
+                    signals.AddRange(new[] { SignalType.WaveFile1, SignalType.WaveFile2 });
                 return signals;
+            }
+        }
+
+        /// <summary>
+        /// A hardware control without a wave-file player refuses to hand one out.
+        /// </summary>
+        private bool HasWaveFilePlayer
+        {
+            get
+            {
+                try
+                {
+                    return outputControl.WaveFile != null;
+                }
+                catch (NotSupportedException)
+                {
+                    return false;
+                }
             }
         }
 
@@ -182,23 +229,24 @@ namespace ZenveNo.AudiometerCore
         /// </summary>
         public IEnumerable<int> GetCalibratedFrequencies(OutputTransducer output, SignalType signalType, FilterType filterType)
         {
+            output = OutputMapping.ToCalibrationOutput(output);
             IEnumerable<int> frequencies = Reader.GetFrequencies(output, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), filterType);
             if (signalType == SignalType.Ten)
                 frequencies = frequencies.Intersect(TenNoiseFiles.Frequencies);
             if (!SignalMapping.IsFrequencySpecific(signalType))
                 return frequencies.ToList();
-            ZenveNo.GeneralHardware.Audiometer.Calibration.TransducerType type = Reader.GetTransducerType(output);
+            ZenveNo.GeneralHardware.Audiometer.Calibration.TransducerType type = GetTransducerType(output);
             return frequencies.Where(f => !double.IsNaN(Standard.GetCalibrationInfo(type, signalType, f, filterType, 0.0, 0.0, freeFieldMode, 0).HlSplConversion)).ToList();
         }
 
         public bool GetSupportsLinear(OutputTransducer output, SignalType signalType)
         {
-            return Reader.GetFrequencies(output, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.Linear).Any();
+            return Reader.GetFrequencies(OutputMapping.ToCalibrationOutput(output), FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.Linear).Any();
         }
 
         public bool GetSupportsEquivalentFreeField(OutputTransducer output, SignalType signalType)
         {
-            return Reader.GetFrequencies(output, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.FFEquiv).Any();
+            return Reader.GetFrequencies(OutputMapping.ToCalibrationOutput(output), FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.FFEquiv).Any();
         }
 
         /// <summary>

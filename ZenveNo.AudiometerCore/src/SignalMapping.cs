@@ -1,16 +1,22 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using ZenveNo.GeneralHardware.Audiometer;
+using ZenveNo.HardwareControl.Hardware;
 using HardwareSignalType = ZenveNo.HardwareControl.Hardware.SignalType;
+using SignalType = ZenveNo.GeneralHardware.Audiometer.SignalType;
 
 namespace ZenveNo.AudiometerCore
 {
     /// <summary>
     /// The hardware generator signal that presents an audiometer signal, and which signals are
-    /// calibrated per frequency.
+    /// calibrated per frequency. The hardware controls name their generators differently (a
+    /// sine tone, a warbled sine, a third-octave noise ...), so each signal has the names it may
+    /// have, in order.
     /// </summary>
     internal static class SignalMapping
     {
-        public static HardwareSignalType ToHardware(SignalType signal)
+        public static HardwareSignalType[] ToHardware(SignalType signal)
         {
             switch (signal)
             {
@@ -21,18 +27,18 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.PULSED_PT_PAIR:
                 case SignalType.InternalPulseSwitch:
                 case SignalType.ExternalPulseSwitch:
-                    return HardwareSignalType.Sine;
+                    return new[] { HardwareSignalType.SineTone, HardwareSignalType.Sine };
                 case SignalType.WarbleTone:
                 case SignalType.FrequencyModulatedTone:
-                    return HardwareSignalType.WarbledSine;
+                    return new[] { HardwareSignalType.Warble, HardwareSignalType.WarbledSine };
                 case SignalType.NarrowBandNoise:
                 case SignalType.Ten:
-                    return HardwareSignalType.ThirdOctaveBandNoise;
+                    return new[] { HardwareSignalType.NarrowBandNoise, HardwareSignalType.ThirdOctaveBandNoise };
                 case SignalType.WhiteNoise:
                 case SignalType.Noise:
-                    return HardwareSignalType.WhiteNoise;
+                    return new[] { HardwareSignalType.WhiteNoise };
                 case SignalType.SpeechNoise:
-                    return HardwareSignalType.SSN;
+                    return new[] { HardwareSignalType.SSN, HardwareSignalType.PinkNoise };
                 case SignalType.Speech:
                 case SignalType.CD1:
                 case SignalType.CD2:
@@ -41,10 +47,34 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.ExternalInput:
                 case SignalType.WaveFile1:
                 case SignalType.WaveFile2:
-                    return HardwareSignalType.External;
+                    return new[] { HardwareSignalType.External, HardwareSignalType.SignalSelector };
                 default:
-                    return HardwareSignalType.None;
+                    return new[] { HardwareSignalType.None, HardwareSignalType.Zero };
             }
+        }
+
+        /// <summary>
+        /// Sets the first of the signal's hardware names that the signal control takes.
+        /// </summary>
+        public static void Apply(ISignalControl control, SignalType signal)
+        {
+            HardwareSignalType[] names = ToHardware(signal);
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    control.SignalType = names[i];
+                    return;
+                }
+                catch (Exception e) when ((e is NotSupportedException || e is ArgumentOutOfRangeException) && i + 1 < names.Length)
+                {
+                }
+            }
+        }
+
+        public static bool IsExternal(SignalType signal)
+        {
+            return ToHardware(signal).Contains(HardwareSignalType.External);
         }
 
         /// <summary>
@@ -53,15 +83,8 @@ namespace ZenveNo.AudiometerCore
         /// </summary>
         public static bool IsFrequencySpecific(SignalType signal)
         {
-            switch (ToHardware(signal))
-            {
-                case HardwareSignalType.Sine:
-                case HardwareSignalType.WarbledSine:
-                case HardwareSignalType.ThirdOctaveBandNoise:
-                    return true;
-                default:
-                    return false;
-            }
+            HardwareSignalType name = ToHardware(signal)[0];
+            return name == HardwareSignalType.SineTone || name == HardwareSignalType.Warble || name == HardwareSignalType.NarrowBandNoise;
         }
     }
 }

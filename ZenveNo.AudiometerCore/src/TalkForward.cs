@@ -70,7 +70,7 @@ namespace ZenveNo.AudiometerCore
             get
             {
                 double calibration = GetCalibration(Output1);
-                TransducerType type = Output1 == OutputTransducer.None ? TransducerType.None : audiometer.Reader.GetTransducerType(Output1);
+                TransducerType type = audiometer.GetTransducerType(OutputMapping.ToCalibrationOutput(Output1));
                 return audiometer.Standard.GetCalibrationInfo(type, SignalType.Speech, 0, FilterType.Standard, calibration,
                     AttenuatorRange, audiometer.FreeFieldMode, 0).MaxLevelHL;
             }
@@ -120,16 +120,16 @@ namespace ZenveNo.AudiometerCore
 
         private void RouteOutput(IOutput output, OutputTransducer transducer)
         {
-            if (transducer == OutputTransducer.None)
+            if (OutputMapping.ToCalibrationOutput(transducer) == OutputTransducer.None)
             {
                 output.AttenuatorLevel = AttenuatorRange;
                 return;
             }
-            output.Output = audiometer.Reader.GetOutputTransducer(transducer);
+            OutputMapping.Route(outputs, output, transducer);
             output.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.External;
             output.Signal.InputChannel = input;
             double calibration = GetCalibration(transducer);
-            CalibrationInfo info = audiometer.Standard.GetCalibrationInfo(audiometer.Reader.GetTransducerType(transducer), SignalType.Speech, 0,
+            CalibrationInfo info = audiometer.Standard.GetCalibrationInfo(audiometer.GetTransducerType(OutputMapping.ToCalibrationOutput(transducer)), SignalType.Speech, 0,
                 FilterType.Standard, calibration, AttenuatorRange, audiometer.FreeFieldMode, output.Index);
             output.AttenuatorLevel = double.IsNaN(calibration)
                 ? AttenuatorRange
@@ -138,6 +138,7 @@ namespace ZenveNo.AudiometerCore
 
         private double GetCalibration(OutputTransducer transducer)
         {
+            transducer = OutputMapping.ToCalibrationOutput(transducer);
             if (transducer == OutputTransducer.None)
                 return double.NaN;
             try
@@ -145,6 +146,10 @@ namespace ZenveNo.AudiometerCore
                 return audiometer.Reader.GetCalibrationValue(transducer, SignalType.Speech, 0, FilterType.Standard);
             }
             catch (NotCalibratedException)
+            {
+                return double.NaN;
+            }
+            catch (NotSupportedException)
             {
                 return double.NaN;
             }

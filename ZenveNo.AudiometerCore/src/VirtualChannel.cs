@@ -181,14 +181,17 @@ namespace ZenveNo.AudiometerCore
             }
         }
 
+        private OutputTransducer CalibrationOutput
+        {
+            get { return OutputMapping.ToCalibrationOutput(hardwareChannel.Output); }
+        }
+
+        /// <summary>
+        /// An output the calibration does not know has no transducer.
+        /// </summary>
         private TransducerType TransducerType
         {
-            get
-            {
-                if (hardwareChannel.Output == OutputTransducer.None)
-                    return TransducerType.None;
-                return audiometer.Reader.GetTransducerType(hardwareChannel.Output);
-            }
+            get { return audiometer.GetTransducerType(CalibrationOutput); }
         }
 
         private int CalibrationFrequency
@@ -201,14 +204,13 @@ namespace ZenveNo.AudiometerCore
         /// </summary>
         internal void Apply()
         {
-            OutputTransducer transducer = hardwareChannel.Output;
-            if (transducer != OutputTransducer.None)
+            if (CalibrationOutput != OutputTransducer.None)
             {
-                output.Output = audiometer.Reader.GetOutputTransducer(transducer);
+                OutputMapping.Route(audiometer.OutputControl, output, hardwareChannel.Output);
                 channel.Filter.TransducerType = TransducerType;
                 channel.Filter.Apply();
             }
-            output.Signal.SignalType = SignalMapping.ToHardware(signalType);
+            SignalMapping.Apply(output.Signal, signalType);
             output.Signal.Frequency = frequency;
             ApplyInput();
             info = GetCalibrationInfo(CalibrationFrequency, out calibrationLevel);
@@ -221,7 +223,7 @@ namespace ZenveNo.AudiometerCore
         private void ApplyInput()
         {
             IInput input = audiometer.GetInput(signalType);
-            bool external = input != null && SignalMapping.ToHardware(signalType) == ZenveNo.HardwareControl.Hardware.SignalType.External;
+            bool external = input != null && SignalMapping.IsExternal(signalType);
             if (external)
                 output.Signal.InputChannel = input;
             if (vuMeter == null && external)
@@ -239,7 +241,7 @@ namespace ZenveNo.AudiometerCore
         private CalibrationInfo GetCalibrationInfo(int calibrationFrequency, out double calibration)
         {
             calibration = double.NaN;
-            OutputTransducer transducer = hardwareChannel.Output;
+            OutputTransducer transducer = CalibrationOutput;
             if (transducer != OutputTransducer.None)
             {
                 try
@@ -250,6 +252,10 @@ namespace ZenveNo.AudiometerCore
                 catch (NotCalibratedException)
                 {
                     // An uncalibrated point keeps the output silent.
+                }
+                catch (System.NotSupportedException)
+                {
+                    // So does an output the device does not have.
                 }
                 if (AudiometerStandard.IsSpeech(signalType))
                     calibration += audiometer.GetInputCalibration(signalType);
@@ -278,7 +284,7 @@ namespace ZenveNo.AudiometerCore
         /// </summary>
         internal IEnumerable<LevelInfo> GetMaxLevels()
         {
-            if (hardwareChannel.Output == OutputTransducer.None)
+            if (CalibrationOutput == OutputTransducer.None)
                 return new LevelInfo[0];
             return audiometer.GetCalibratedFrequencies(hardwareChannel.Output, signalType, filterType)
                 .Select(f =>
