@@ -23,9 +23,6 @@ using HardwareOutputTransducer = ZenveNo.HardwareControl.Hardware.OutputTransduc
 using IMeasurement = ZenveNo.GeneralHardware.IMeasurement;
 using IRmsMeasurement = ZenveNo.HardwareControl.HitRem.IRmsMeasurement;
 
-// ThorControlCreator names the calling assembly's product.
-[assembly: System.Reflection.AssemblyProduct("Tests")]
-
 namespace Tests.Thor
 {
     public class ThorHardwareTests : IDisposable
@@ -158,7 +155,7 @@ namespace Tests.Thor
             IVirtualChannel channel = audiometer.VirtualChannel1;
             audiometer.Start();
 
-            channel.HardwareChannel1.Output = OutputTransducer.EarPhone_Right;
+            channel.HardwareChannel1.Output = OutputTransducer.Right;
             channel.SignalType = ZenveNo.GeneralHardware.Audiometer.SignalType.Tone;
             channel.Frequency = 1000;
             channel.Level = 40;
@@ -210,7 +207,7 @@ namespace Tests.Thor
             public IMeasurement ActiveMeasurement { get; private set; }
         }
 
-        /// <summary>Right earphone: a TDH39 on the device's right ear output, 100 dB SPL at 0 dB attenuation.</summary>
+        /// <summary>Every output a TDH39 at 100 dB SPL for no attenuation.</summary>
         private class FixedCalibration : ICalibrationReader
         {
             public double GetCalibrationValue(OutputTransducer output, ZenveNo.GeneralHardware.Audiometer.SignalType signal, int frequency, FilterType filter)
