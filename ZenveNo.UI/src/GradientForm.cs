@@ -5,14 +5,14 @@ using System.Windows.Forms;
 namespace ZenveNo.UI
 {
     /// <summary>
-    /// Form whose background runs from BackColor1 to BackColor2 at Angle degrees; without
-    /// both colours it paints BackColor.
+    /// Form whose background runs from BackColor1 to BackColor2 at Angle degrees, by default top to
+    /// bottom from dark to light teal; with either colour empty it paints BackColor.
     /// </summary>
     public class GradientForm : Form
     {
-        private float angle;
-        private Color backColor1 = Color.Empty;
-        private Color backColor2 = Color.Empty;
+        private float angle = 90;
+        private Color backColor1 = Color.FromArgb(58, 112, 125);
+        private Color backColor2 = Color.FromArgb(98, 170, 177);
 
         public GradientForm()
         {

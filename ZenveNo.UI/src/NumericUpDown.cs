@@ -7,8 +7,8 @@ namespace ZenveNo.UI
 {
     /// <summary>
     /// Numeric up-down that shows "Off" instead of its value while IsOff is set. Its edit box
-    /// cannot be see-through, so a transparent back colour shows the first solid back colour of
-    /// its parents.
+    /// cannot be see-through, so a transparent back colour shows the first solid colour behind it:
+    /// a gradient parent's first colour or another parent's back colour.
     /// </summary>
     public class NumericUpDown : System.Windows.Forms.NumericUpDown
     {
@@ -50,6 +50,9 @@ namespace ZenveNo.UI
                 return requestedBackColor;
             for (Control parent = Parent; parent != null; parent = parent.Parent)
             {
+                GradientUserControl gradient = parent as GradientUserControl;
+                if (gradient != null && !gradient.BackColor1.IsEmpty && !gradient.BackColor2.IsEmpty)
+                    return gradient.BackColor1;
                 if (parent.BackColor.A == 255)
                     return parent.BackColor;
             }
