@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using ZenveNo.GeneralHardware;
 using ZALNERO.ABControlPanel.Configuration;
 using ZALNERO.ABControlPanel.Controllers;
 using ZALNERO.ABControlPanel.Controllers.HardwareConnection;
@@ -22,25 +23,17 @@ namespace Tests.Program
         [Fact]
         public void SimulationModeButtonConnectsTheSimulatedHardwareWhenNoDeviceAnswers()
         {
-            Stubs.StandInDevice.Attached = false;
-            try
-            {
-                var connectionManager = new HardwareConnectionManager(new HardwareConnector(), new HardwareFactory());
-                var simulationModeView = new SimulationModeView();
-                new SimulationModeController(connectionManager, simulationModeView).Activate();
+            var connectionManager = new HardwareConnectionManager(new HardwareConnector(), new NoDeviceFactory());
+            var simulationModeView = new SimulationModeView();
+            new SimulationModeController(connectionManager, simulationModeView).Activate();
 
-                connectionManager.ConnectAsync(Instrument.Magnum);
-                Pump(() => simulationModeView.Visible);
-                Descendants(simulationModeView).OfType<ZenveNo.UI.Button>().Single().PerformClick();
+            connectionManager.ConnectAsync(Instrument.Magnum);
+            Pump(() => simulationModeView.Visible);
+            Descendants(simulationModeView).OfType<ZenveNo.UI.Button>().Single().PerformClick();
 
-                Assert.True(connectionManager.Connected);
-                Assert.True(connectionManager.SimulatingConnection);
-                Assert.True(connectionManager.Hardware.Connected);
-            }
-            finally
-            {
-                Stubs.StandInDevice.Attached = true;
-            }
+            Assert.True(connectionManager.Connected);
+            Assert.True(connectionManager.SimulatingConnection);
+            Assert.True(connectionManager.Hardware.Connected);
         }
 
         [Fact]
@@ -142,6 +135,38 @@ namespace Tests.Program
             {
                 Active = false;
             }
+        }
+
+        /// <summary>
+        /// The instrument that never answers; the simulated hardware is the program's own.
+        /// </summary>
+        private class NoDeviceFactory : IHardwareFactory
+        {
+            public IGeneralHardware SimulatedHardware
+            {
+                get { return new HardwareFactory().SimulatedHardware; }
+            }
+
+            public IGeneralHardware Create(Instrument instrument)
+            {
+                return new AbsentHardware();
+            }
+        }
+
+        private class AbsentHardware : IGeneralHardware
+        {
+            public bool Connect(long serial) { throw new InvalidOperationException("No device answers."); }
+            public void Disconnect() { }
+            public System.Collections.Generic.IList<long> DetectedHardware { get { return new long[0]; } }
+            public bool Connected { get { return false; } }
+            public long Serial { get { return 0; } }
+            public string ProductName { get { return ""; } }
+            public ConnectionType ConnectionType { get { return default(ConnectionType); } }
+            public IMeasurement RunningMeasurement { get { return null; } }
+            public T CreateMeasurement<T>() { return default(T); }
+            public T GetInterface<T>() { return default(T); }
+            public bool GetFeatureSupported(string className) { return false; }
+            public event ConnectionLostDelegate ConnectionLost { add { } remove { } }
         }
 
         private class KeyboardSetup : IKeyboardSetup
