@@ -61,13 +61,14 @@ namespace Tests.Thor
         }
 
         [Fact]
-        public void CreateMeasurement_Audiometer_IsTheEngine_AndItsStartIsRefusedWithoutLicence()
+        public void CreateMeasurement_ReachesTheEngineAndHitRem_AndTheEngineStartIsRefusedWithoutLicence()
         {
             Connect(() => hardware.Connect(0));
 
             IAudiometer audiometer = hardware.CreateMeasurement<IAudiometer>();
 
             Assert.Equal("ZenveNo.AudiometerCore", audiometer.GetType().Namespace);
+            Assert.Equal("ZenveNo.HitRemCore", hardware.CreateMeasurement<ZenveNo.GeneralHardware.HitRem.IRmsMeasurement>().GetType().Assembly.GetName().Name);
             Assert.Throws<NotLicensedException>(() => audiometer.Start());
             Assert.Same(hardware.GetInterface<IAudiometerStandard>(), hardware.GetInterface<IAudiometerStandard>());
             Assert.IsType<AudiometerStandard>(hardware.GetInterface<IAudiometerStandard>());
