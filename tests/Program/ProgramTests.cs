@@ -8,6 +8,7 @@ using ZenveNo.GeneralHardware;
 using ZALNERO.ABControlPanel.Configuration;
 using ZALNERO.ABControlPanel.Controllers;
 using ZALNERO.ABControlPanel.Controllers.HardwareConnection;
+using ZALNERO.ABControlPanel.Controllers.Preferences;
 using ZALNERO.ABControlPanel.Hardware;
 using ZALNERO.ABControlPanel.Keyboard;
 using ZALNERO.ABControlPanel.Utilities;
@@ -66,6 +67,49 @@ namespace Tests.Program
             Click(mainView, "buttonExit");
             Assert.True(closed);
             Assert.False(weberGroup.Active);
+        }
+
+        [Fact]
+        public void PreferencesCheckBoxAndSaveWriteTheProtocol()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            try
+            {
+                var model = new ProtocolModel(new XmlDocumentFileAccess(file));
+                bool before = model.JumpToOneKHzByOutputChange;
+                var mainForm = new Form();
+                mainForm.Show();
+                var dialog = new PreferencesDialogView(mainForm, null);
+                var keyboardListener = new KeyboardListener(null, new KeyMessageFilter(), new KeyboardSetup());
+                var controller = new PreferencesController(model, new FixedSetup(), new ApplicationInfo(), dialog, keyboardListener);
+
+                // The dialog is modal: the clicks run from a timer inside its message loop, and Save
+                // hides it, which ends Activate.
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (sender, args) =>
+                    {
+                        timer.Stop();
+                        try
+                        {
+                            Click(dialog, "checkBoxJumpTo1KhzByOutputChange");
+                            Click(dialog, "buttonSave");
+                        }
+                        finally
+                        {
+                            dialog.Hide();
+                        }
+                    };
+                timer.Start();
+                controller.Activate();
+
+                Assert.Equal(!before, new ProtocolModel(new XmlDocumentFileAccess(file)).JumpToOneKHzByOutputChange);
+                mainForm.Close();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
@@ -167,6 +211,18 @@ namespace Tests.Program
             public T GetInterface<T>() { return default(T); }
             public bool GetFeatureSupported(string className) { return false; }
             public event ConnectionLostDelegate ConnectionLost { add { } remove { } }
+        }
+
+        private class FixedSetup : IAudiometerSetupFacade
+        {
+            public System.Collections.Generic.IEnumerable<string> ToneStandards { get { return new[] { "Tone" }; } }
+            public string CurrentToneStandard { get; set; }
+            public System.Collections.Generic.IEnumerable<string> SpeechStandards { get { return new[] { "Speech" }; } }
+            public string CurrentSpeechStandard { get; set; }
+            public ZALNERO.AUD.AUDCommon.Enums.FilterMode FilterMode { get; set; }
+            public bool RestartRequired { get { return false; } }
+            public void ApplyChanges() { }
+            public void RevertChanges() { }
         }
 
         private class KeyboardSetup : IKeyboardSetup
