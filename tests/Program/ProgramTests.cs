@@ -3,12 +3,16 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using AuditBaseCommunication;
 using Xunit;
+using ZALNERO.AUD.AUDLogic;
+using ZALNERO.AUD.SettingsData;
 using ZenveNo.GeneralHardware;
 using ZALNERO.ABControlPanel.Configuration;
 using ZALNERO.ABControlPanel.Controllers;
 using ZALNERO.ABControlPanel.Controllers.HardwareConnection;
 using ZALNERO.ABControlPanel.Controllers.Preferences;
+using ZALNERO.ABControlPanel.Controllers.Shared;
 using ZALNERO.ABControlPanel.Hardware;
 using ZALNERO.ABControlPanel.Keyboard;
 using ZALNERO.ABControlPanel.Utilities;
@@ -67,6 +71,36 @@ namespace Tests.Program
             Click(mainView, "buttonExit");
             Assert.True(closed);
             Assert.False(weberGroup.Active);
+        }
+
+        [Fact]
+        public void ToneStepSizeButtonStepsTheToneLogic()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            try
+            {
+                var communicator = new AuditBaseCommunicatorFactory().Create();
+                var model = new ProtocolModel(new XmlDocumentFileAccess(file));
+                ILogicFacade logicFacade = new MainLogic(communicator.MessageBoard, new Tests.Logic.TestHardware(), model, new SessionManager(), new GeneralSettings());
+                var keyboardListener = new KeyboardListener(null, new KeyMessageFilter(), model);
+                var toneTestView = new ToneTestView();
+                var toneGroup = new ControllerGroup {
+                    new BasicTestController(logicFacade.ToneTestLogic, toneTestView, keyboardListener),
+                    new TestLogicActivationController(logicFacade.ToneTestLogic)
+                };
+                toneGroup.Activate();
+                var step = logicFacade.ToneTestLogic.IntensityStep;
+
+                Click(toneTestView, "buttonStepSize");
+
+                Assert.NotEqual(step, logicFacade.ToneTestLogic.IntensityStep);
+                toneGroup.Deactivate();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
