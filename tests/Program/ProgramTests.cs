@@ -138,6 +138,8 @@ namespace Tests.Program
                 controller.Activate();
 
                 Assert.Equal(!before, new ProtocolModel(new XmlDocumentFileAccess(file)).JumpToOneKHzByOutputChange);
+                // The main frame takes clicks (and Exit) again once the dialog is gone.
+                Assert.True(mainForm.Enabled);
                 mainForm.Close();
             }
             finally

@@ -134,7 +134,9 @@ namespace ZALNERO.ABControlPanel.Views
          // Already hidden: nothing to do, and focus is left where it is.
          if (!Visible) return;
 
-         ViewTools.BeginInvokeIfRequired(mainForm, () => Hide());
+         // Mono leaves the owner of a modal dialog disabled when the dialog is hidden rather than
+         // closed, so the main frame is enabled again here.
+         ViewTools.BeginInvokeIfRequired(mainForm, () => { Hide(); mainForm.Enabled = true; });
          mainForm.Focus();
       }
 
