@@ -54,7 +54,7 @@ namespace CalibrationStore
         signal,
         frequency,
         filter) +
-           "/calibration";
+           "/value";
 
       try
       {
@@ -112,7 +112,7 @@ namespace CalibrationStore
               features.IsTransducerLinearized(type),
               signal,
               0,
-              filter) + "/value";
+              filter) + "/@frequency";
           readValues = true;
           break;
         default:
@@ -700,7 +700,7 @@ namespace CalibrationStore
       string path;
       note = GetFilterNote(linearized, filter);
       signalName = GetSignalName(signal);
-      path = string.Format("value/frequency[\"{0}\"]", signalName);
+      path = string.Format("calibration[@signaltype=\"{0}\"]", signalName);
       switch(signal)
       {
         case SignalType.Tone:
@@ -708,7 +708,7 @@ namespace CalibrationStore
         case SignalType.Swept:
           if(frequency != 0)
           {
-            path += string.Format("[@value=\"{0}\"]", frequency);
+            path += string.Format("[@frequency=\"{0}\"]", frequency);
           }
           break;
         case SignalType.WhiteNoise:
@@ -723,11 +723,11 @@ namespace CalibrationStore
         case SignalType.InverseChirp:
           if(note == "")
           {
-            path += "[not (@note)]";
+            path += "[@filtertype=\"\"]";
           }
           else
           {
-            path += string.Format("[@note=\"{0}\"]", note);
+            path += string.Format("[@filtertype=\"{0}\"]", note);
           }
           break;
       }
@@ -735,7 +735,7 @@ namespace CalibrationStore
     }
 
     /// <summary>
-    /// An empty result means "no note attribute" in BuildSignalPath. AboveHFLimitLinear gives an
+    /// An empty result is an empty filtertype attribute in BuildSignalPath. AboveHFLimitLinear gives an
     /// empty note whether or not the transducer is linearized.
     /// </summary>
     static string GetFilterNote(bool linearized, FilterType filter)
