@@ -14,6 +14,8 @@ namespace HostLink
     {
         private const int HostMessage = 0x0425;
 
+        private const string ProgramDomainKey = "HostLink.Program";
+
         /// <summary>
         /// The parameters the host reads for each message type (the answer to parameter 0) and the
         /// parameter that ends the message.
@@ -34,6 +36,17 @@ namespace HostLink
         private static int Main(string[] args)
         {
             string program = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine("001_ZALNEROABControlPanel", "bin", "Debug", "net48", "ZALNERO.ABControlPanel.exe"));
+            if (AppDomain.CurrentDomain.GetData(ProgramDomainKey) == null)
+            {
+                // The program runs as in its own process: its folder is the base directory and its
+                // .config (binding redirects, dllmap) applies.
+                AppDomainSetup setup = new AppDomainSetup();
+                setup.ApplicationBase = Path.GetDirectoryName(program);
+                setup.ConfigurationFile = program + ".config";
+                AppDomain domain = AppDomain.CreateDomain("ZALNERO.ABControlPanel", null, setup);
+                domain.SetData(ProgramDomainKey, program);
+                return domain.ExecuteAssembly(typeof(HostLink).Assembly.Location, new[] { program });
+            }
             Assembly assembly = Assembly.LoadFrom(program);
             Environment.CurrentDirectory = Path.GetDirectoryName(program);
 
