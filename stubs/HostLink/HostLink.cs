@@ -12,8 +12,6 @@ namespace HostLink
 {
     internal static class HostLink
     {
-        private const int HostMessage = 0x0425;
-
         /// <summary>
         /// The parameters the host reads for each message type (the answer to parameter 0) and the
         /// parameter that ends the message.
@@ -28,34 +26,36 @@ namespace HostLink
 
         private static readonly string[] TypeNames = { "", "CursorMoved", "TonePointStored", "SpeechPointStored" };
 
-        private static MethodInfo sendMessage;
-
         [STAThread]
         private static int Main(string[] args)
         {
             string program = Path.GetFullPath(args.Length > 0 ? args[0] : Path.Combine("001_ZALNEROABControlPanel", "bin", "Debug", "net48", "ZALNERO.ABControlPanel.exe"));
-            Assembly assembly = Assembly.LoadFrom(program);
             Environment.CurrentDirectory = Path.GetDirectoryName(program);
+            // The program gets a domain of its own with its folder and configuration file (binding
+            // redirects), as when it is started on its own.
+            AppDomain domain = AppDomain.CreateDomain("ZALNERO.ABControlPanel", null,
+                new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(program), ConfigurationFile = program + ".config" });
+            var window = (MainFrameWindow)domain.CreateInstanceFromAndUnwrap(typeof(HostLink).Assembly.Location, typeof(MainFrameWindow).FullName);
 
-            Thread programThread = new Thread(() => assembly.EntryPoint.Invoke(null, assembly.EntryPoint.GetParameters().Length == 0 ? null : new object[] { new string[0] }));
+            Thread programThread = new Thread(() => domain.ExecuteAssembly(program));
             programThread.SetApartmentState(ApartmentState.STA);
             programThread.Start();
             Console.WriteLine("host: started " + program);
 
-            Form frame = null;
+            bool found = false;
             while (programThread.IsAlive)
             {
-                if (frame == null)
+                if (!found)
                 {
-                    frame = FindMainFrame();
-                    if (frame != null)
+                    found = window.Find();
+                    if (found)
                     {
                         Console.WriteLine("host: main frame found");
                     }
                 }
                 else
                 {
-                    ReadMessages(frame);
+                    ReadMessages(window);
                 }
                 Thread.Sleep(200);
             }
@@ -63,52 +63,58 @@ namespace HostLink
             return 0;
         }
 
-        private static Form FindMainFrame()
-        {
-            foreach (Form form in Application.OpenForms)
-            {
-                if (form.GetType().Name == "MainFrame" && form.IsHandleCreated)
-                {
-                    return form;
-                }
-            }
-            return null;
-        }
-
         /// <summary>
         /// Reads messages until the board answers parameter 0 with 0 (nothing queued).
         /// </summary>
-        private static void ReadMessages(Form frame)
+        private static void ReadMessages(MainFrameWindow window)
         {
-            try
+            while (true)
             {
-                while (true)
+                int type = window.Send(0);
+                if (type <= 0 || type >= Parameters.Length)
                 {
-                    int type = Send(frame, 0);
-                    if (type <= 0 || type >= Parameters.Length)
-                    {
-                        return;
-                    }
-                    Console.Write("host: " + TypeNames[type]);
-                    foreach (int parameter in Parameters[type])
-                    {
-                        Console.Write(" " + parameter + "=" + Send(frame, parameter));
-                    }
-                    Console.WriteLine();
+                    return;
+                }
+                Console.Write("host: " + TypeNames[type]);
+                foreach (int parameter in Parameters[type])
+                {
+                    Console.Write(" " + parameter + "=" + window.Send(parameter));
+                }
+                Console.WriteLine();
+            }
+        }
+    }
+
+    /// <summary>
+    /// The main frame's window as the host reaches it; it lives in the program's domain, where the
+    /// frame is among the open forms.
+    /// </summary>
+    internal class MainFrameWindow : MarshalByRefObject
+    {
+        private const int HostMessage = 0x0425;
+
+        private Form frame;
+
+        private MethodInfo sendMessage;
+
+        public bool Find()
+        {
+            FormCollection forms = Application.OpenForms;
+            for (int i = 0; i < forms.Count; i++)
+            {
+                if (forms[i].GetType().Name == "MainFrame" && forms[i].IsHandleCreated)
+                {
+                    frame = forms[i];
+                    return true;
                 }
             }
-            catch (ObjectDisposedException)
-            {
-            }
-            catch (InvalidOperationException)
-            {
-            }
+            return false;
         }
 
         /// <summary>
         /// Sends the host message to the frame on its own thread and returns the frame's result.
         /// </summary>
-        private static int Send(Form frame, int parameter)
+        public int Send(int parameter)
         {
             if (sendMessage == null)
             {
@@ -122,7 +128,15 @@ namespace HostLink
                 }
             }
             Type msgType = sendMessage.GetParameters()[1].ParameterType;
-            return (int)frame.Invoke(new Func<int>(() => ((IntPtr)sendMessage.Invoke(null, new object[] { frame.Handle, Enum.ToObject(msgType, HostMessage), new IntPtr(parameter), IntPtr.Zero })).ToInt32()));
+            try
+            {
+                return (int)frame.Invoke(new Func<int>(() => ((IntPtr)sendMessage.Invoke(null, new object[] { frame.Handle, Enum.ToObject(msgType, HostMessage), new IntPtr(parameter), IntPtr.Zero })).ToInt32()));
+            }
+            catch (InvalidOperationException)
+            {
+                // The frame has closed (ObjectDisposedException is one too): nothing more to read.
+                return 0;
+            }
         }
     }
 }
