@@ -587,8 +587,9 @@ namespace CalibrationStore
 
       connected = true;
       audiometerControl = hardwareControl.GetControlInterface<IAudiometerControl>();
-      // A snapshot taken at connection time. It is not updated until the next connection.
-      supportedOutputs = audiometerControl.SupportedOutputs.ToList();
+      // A snapshot taken at connection time. It is not updated until the next connection. The
+      // control names its sockets; the store names the outputs they serve.
+      supportedOutputs = DeviceOutputs.GetCalibrationOutputs(audiometerControl.SupportedOutputs);
       freeFieldSetup.SupportedTypes = GetSupportedFreeFieldTypes();
     }
 
