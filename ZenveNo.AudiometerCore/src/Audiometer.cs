@@ -230,7 +230,7 @@ namespace ZenveNo.AudiometerCore
         public IEnumerable<int> GetCalibratedFrequencies(OutputTransducer output, SignalType signalType, FilterType filterType)
         {
             output = OutputMapping.ToCalibrationOutput(output);
-            IEnumerable<int> frequencies = Reader.GetFrequencies(output, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), filterType);
+            IEnumerable<int> frequencies = GetFrequencies(output, signalType, filterType);
             if (signalType == SignalType.Ten)
                 frequencies = frequencies.Intersect(TenNoiseFiles.Frequencies);
             if (!SignalMapping.IsFrequencySpecific(signalType))
@@ -239,14 +239,30 @@ namespace ZenveNo.AudiometerCore
             return frequencies.Where(f => !double.IsNaN(Standard.GetCalibrationInfo(type, signalType, f, filterType, 0.0, 0.0, freeFieldMode, 0).HlSplConversion)).ToList();
         }
 
+        /// <summary>
+        /// The calibration's frequencies of a signal on an output; none on an output the device
+        /// does not have or for a signal its calibration does not know.
+        /// </summary>
+        private IEnumerable<int> GetFrequencies(OutputTransducer calibrationOutput, SignalType signalType, FilterType filterType)
+        {
+            try
+            {
+                return Reader.GetFrequencies(calibrationOutput, FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), filterType);
+            }
+            catch (Exception e) when (e is NotSupportedException || e is NotCalibratedException)
+            {
+                return new int[0];
+            }
+        }
+
         public bool GetSupportsLinear(OutputTransducer output, SignalType signalType)
         {
-            return Reader.GetFrequencies(OutputMapping.ToCalibrationOutput(output), FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.Linear).Any();
+            return GetFrequencies(OutputMapping.ToCalibrationOutput(output), signalType, FilterType.Linear).Any();
         }
 
         public bool GetSupportsEquivalentFreeField(OutputTransducer output, SignalType signalType)
         {
-            return Reader.GetFrequencies(OutputMapping.ToCalibrationOutput(output), FreeFieldConfigurationStandard.GetCalibrationSignal(signalType), FilterType.FFEquiv).Any();
+            return GetFrequencies(OutputMapping.ToCalibrationOutput(output), signalType, FilterType.FFEquiv).Any();
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ namespace ZALNERO.AUD.AUDCommon.Enums
 {
     public enum InputChannel
     {
-        Undefined,
+        Undefined = -1,
         Tone,
         Wable_tone,
         NB,
