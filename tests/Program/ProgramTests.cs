@@ -3,10 +3,16 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using AuditBaseCommunication;
 using Xunit;
+using ZALNERO.AUD.AUDLogic;
+using ZALNERO.AUD.SettingsData;
+using ZenveNo.GeneralHardware;
 using ZALNERO.ABControlPanel.Configuration;
 using ZALNERO.ABControlPanel.Controllers;
 using ZALNERO.ABControlPanel.Controllers.HardwareConnection;
+using ZALNERO.ABControlPanel.Controllers.Preferences;
+using ZALNERO.ABControlPanel.Controllers.Shared;
 using ZALNERO.ABControlPanel.Hardware;
 using ZALNERO.ABControlPanel.Keyboard;
 using ZALNERO.ABControlPanel.Utilities;
@@ -22,25 +28,17 @@ namespace Tests.Program
         [Fact]
         public void SimulationModeButtonConnectsTheSimulatedHardwareWhenNoDeviceAnswers()
         {
-            Stubs.StandInDevice.Attached = false;
-            try
-            {
-                var connectionManager = new HardwareConnectionManager(new HardwareConnector(), new HardwareFactory());
-                var simulationModeView = new SimulationModeView();
-                new SimulationModeController(connectionManager, simulationModeView).Activate();
+            var connectionManager = new HardwareConnectionManager(new HardwareConnector(), new NoDeviceFactory());
+            var simulationModeView = new SimulationModeView();
+            new SimulationModeController(connectionManager, simulationModeView).Activate();
 
-                connectionManager.ConnectAsync(Instrument.Magnum);
-                Pump(() => simulationModeView.Visible);
-                Descendants(simulationModeView).OfType<ZenveNo.UI.Button>().Single().PerformClick();
+            connectionManager.ConnectAsync(Instrument.Magnum);
+            Pump(() => simulationModeView.Visible);
+            Descendants(simulationModeView).OfType<ZenveNo.UI.Button>().Single().PerformClick();
 
-                Assert.True(connectionManager.Connected);
-                Assert.True(connectionManager.SimulatingConnection);
-                Assert.True(connectionManager.Hardware.Connected);
-            }
-            finally
-            {
-                Stubs.StandInDevice.Attached = true;
-            }
+            Assert.True(connectionManager.Connected);
+            Assert.True(connectionManager.SimulatingConnection);
+            Assert.True(connectionManager.Hardware.Connected);
         }
 
         [Fact]
@@ -73,6 +71,79 @@ namespace Tests.Program
             Click(mainView, "buttonExit");
             Assert.True(closed);
             Assert.False(weberGroup.Active);
+        }
+
+        [Fact]
+        public void ToneStepSizeButtonStepsTheToneLogic()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            try
+            {
+                var communicator = new AuditBaseCommunicatorFactory().Create();
+                var model = new ProtocolModel(new XmlDocumentFileAccess(file));
+                ILogicFacade logicFacade = new MainLogic(communicator.MessageBoard, new Tests.Logic.TestHardware(), model, new SessionManager(), new GeneralSettings());
+                var keyboardListener = new KeyboardListener(null, new KeyMessageFilter(), model);
+                var toneTestView = new ToneTestView();
+                var toneGroup = new ControllerGroup {
+                    new BasicTestController(logicFacade.ToneTestLogic, toneTestView, keyboardListener),
+                    new TestLogicActivationController(logicFacade.ToneTestLogic)
+                };
+                toneGroup.Activate();
+                var step = logicFacade.ToneTestLogic.IntensityStep;
+
+                Click(toneTestView, "buttonStepSize");
+
+                Assert.NotEqual(step, logicFacade.ToneTestLogic.IntensityStep);
+                toneGroup.Deactivate();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void PreferencesCheckBoxAndSaveWriteTheProtocol()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            try
+            {
+                var model = new ProtocolModel(new XmlDocumentFileAccess(file));
+                bool before = model.JumpToOneKHzByOutputChange;
+                var mainForm = new Form();
+                mainForm.Show();
+                var dialog = new PreferencesDialogView(mainForm, null);
+                var keyboardListener = new KeyboardListener(null, new KeyMessageFilter(), new KeyboardSetup());
+                var controller = new PreferencesController(model, new FixedSetup(), new ApplicationInfo(), dialog, keyboardListener);
+
+                // The dialog is modal: the clicks run from a timer inside its message loop, and Save
+                // hides it, which ends Activate.
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (sender, args) =>
+                    {
+                        timer.Stop();
+                        try
+                        {
+                            Click(dialog, "checkBoxJumpTo1KhzByOutputChange");
+                            Click(dialog, "buttonSave");
+                        }
+                        finally
+                        {
+                            dialog.Hide();
+                        }
+                    };
+                timer.Start();
+                controller.Activate();
+
+                Assert.Equal(!before, new ProtocolModel(new XmlDocumentFileAccess(file)).JumpToOneKHzByOutputChange);
+                mainForm.Close();
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
@@ -142,6 +213,50 @@ namespace Tests.Program
             {
                 Active = false;
             }
+        }
+
+        /// <summary>
+        /// The instrument that never answers; the simulated hardware is the program's own.
+        /// </summary>
+        private class NoDeviceFactory : IHardwareFactory
+        {
+            public IGeneralHardware SimulatedHardware
+            {
+                get { return new HardwareFactory().SimulatedHardware; }
+            }
+
+            public IGeneralHardware Create(Instrument instrument)
+            {
+                return new AbsentHardware();
+            }
+        }
+
+        private class AbsentHardware : IGeneralHardware
+        {
+            public bool Connect(long serial) { throw new InvalidOperationException("No device answers."); }
+            public void Disconnect() { }
+            public System.Collections.Generic.IList<long> DetectedHardware { get { return new long[0]; } }
+            public bool Connected { get { return false; } }
+            public long Serial { get { return 0; } }
+            public string ProductName { get { return ""; } }
+            public ConnectionType ConnectionType { get { return default(ConnectionType); } }
+            public IMeasurement RunningMeasurement { get { return null; } }
+            public T CreateMeasurement<T>() { return default(T); }
+            public T GetInterface<T>() { return default(T); }
+            public bool GetFeatureSupported(string className) { return false; }
+            public event ConnectionLostDelegate ConnectionLost { add { } remove { } }
+        }
+
+        private class FixedSetup : IAudiometerSetupFacade
+        {
+            public System.Collections.Generic.IEnumerable<string> ToneStandards { get { return new[] { "Tone" }; } }
+            public string CurrentToneStandard { get; set; }
+            public System.Collections.Generic.IEnumerable<string> SpeechStandards { get { return new[] { "Speech" }; } }
+            public string CurrentSpeechStandard { get; set; }
+            public ZALNERO.AUD.AUDCommon.Enums.FilterMode FilterMode { get; set; }
+            public bool RestartRequired { get { return false; } }
+            public void ApplyChanges() { }
+            public void RevertChanges() { }
         }
 
         private class KeyboardSetup : IKeyboardSetup

@@ -54,7 +54,7 @@ namespace CalibrationStore
         signal,
         frequency,
         filter) +
-           "/calibration";
+           "/value";
 
       try
       {
@@ -112,7 +112,7 @@ namespace CalibrationStore
               features.IsTransducerLinearized(type),
               signal,
               0,
-              filter) + "/value";
+              filter) + "/@frequency";
           readValues = true;
           break;
         default:
@@ -507,7 +507,7 @@ namespace CalibrationStore
       // RemoveAll clears the child nodes and attributes, so the group is rebuilt from scratch on
       // every save.
       groupElement.RemoveAll();
-      freeFieldType = GetTransducerSetup(OutputTransducer.FreeFieldMask).TransducerType;
+      freeFieldType = transducerSetups[OutputTransducer.FreeFieldMask].TransducerType;
       if(freeFieldType != TransducerType.None)
       {
         string memberName = GetFreeFieldGroupMember(OutputTransducer.FreeFieldMask);
@@ -587,8 +587,9 @@ namespace CalibrationStore
 
       connected = true;
       audiometerControl = hardwareControl.GetControlInterface<IAudiometerControl>();
-      // A snapshot taken at connection time. It is not updated until the next connection.
-      supportedOutputs = audiometerControl.SupportedOutputs.ToList();
+      // A snapshot taken at connection time. It is not updated until the next connection. The
+      // control names its sockets; the store names the outputs they serve.
+      supportedOutputs = DeviceOutputs.GetCalibrationOutputs(audiometerControl.SupportedOutputs);
       freeFieldSetup.SupportedTypes = GetSupportedFreeFieldTypes();
     }
 
@@ -700,7 +701,7 @@ namespace CalibrationStore
       string path;
       note = GetFilterNote(linearized, filter);
       signalName = GetSignalName(signal);
-      path = string.Format("value/frequency[\"{0}\"]", signalName);
+      path = string.Format("calibration[@signaltype=\"{0}\"]", signalName);
       switch(signal)
       {
         case SignalType.Tone:
@@ -708,7 +709,7 @@ namespace CalibrationStore
         case SignalType.Swept:
           if(frequency != 0)
           {
-            path += string.Format("[@value=\"{0}\"]", frequency);
+            path += string.Format("[@frequency=\"{0}\"]", frequency);
           }
           break;
         case SignalType.WhiteNoise:
@@ -723,11 +724,11 @@ namespace CalibrationStore
         case SignalType.InverseChirp:
           if(note == "")
           {
-            path += "[not (@note)]";
+            path += "[@filtertype=\"\"]";
           }
           else
           {
-            path += string.Format("[@note=\"{0}\"]", note);
+            path += string.Format("[@filtertype=\"{0}\"]", note);
           }
           break;
       }
@@ -735,7 +736,7 @@ namespace CalibrationStore
     }
 
     /// <summary>
-    /// An empty result means "no note attribute" in BuildSignalPath. AboveHFLimitLinear gives an
+    /// An empty result is an empty filtertype attribute in BuildSignalPath. AboveHFLimitLinear gives an
     /// empty note whether or not the transducer is linearized.
     /// </summary>
     static string GetFilterNote(bool linearized, FilterType filter)
