@@ -405,8 +405,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             DeterminAvailebelOutputs();
             FireAvailebelOutputsChangedChannel1(availebelOutputs[Channel.Ch1]);
             FireAvailebelOutputsChangedChannel2(availebelOutputs[Channel.Ch2]);
-            FireAvailebelInputChangedChannel1(availebelSignals[Channel.Ch1][outputChannel1]);
-            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Ch2][outputChannel2]);
+            FireAvailebelInputChangedChannel1(availebelSignals[Channel.Ch1].ContainsKey(outputChannel1) ? availebelSignals[Channel.Ch1][outputChannel1] : new List<InputChannel>());
+            FireAvailebelInputChangedChannel2(availebelSignals[Channel.Ch2].ContainsKey(outputChannel2) ? availebelSignals[Channel.Ch2][outputChannel2] : new List<InputChannel>());
         }
 
         /// <summary>
