@@ -492,12 +492,12 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                 OutputChannel2 = AvailebelOutputs(Channel.Ch2).Any() ? AvailebelOutputs(Channel.Ch2).First() : default(OutputChannel);
             }
 
-            InputChannel1 = availebelSignals[Channel.Ch1][outputChannel1].Contains(protocol.SpeechSettings.InputChannel1)
+            InputChannel1 = availebelSignals[Channel.Ch1].ContainsKey(outputChannel1) && availebelSignals[Channel.Ch1][outputChannel1].Contains(protocol.SpeechSettings.InputChannel1)
                 ? protocol.SpeechSettings.InputChannel1
-                : availebelSignals[Channel.Ch1][outputChannel1].FirstOrDefault();
-            InputChannel2 = availebelSignals[Channel.Ch2][outputChannel2].Contains(protocol.SpeechSettings.InputChannel2)
+                : availebelSignals[Channel.Ch1].ContainsKey(outputChannel1) ? availebelSignals[Channel.Ch1][outputChannel1].FirstOrDefault() : default(InputChannel);
+            InputChannel2 = availebelSignals[Channel.Ch2].ContainsKey(outputChannel2) && availebelSignals[Channel.Ch2][outputChannel2].Contains(protocol.SpeechSettings.InputChannel2)
                 ? protocol.SpeechSettings.InputChannel2
-                : availebelSignals[Channel.Ch2][outputChannel2].FirstOrDefault();
+                : availebelSignals[Channel.Ch2].ContainsKey(outputChannel2) ? availebelSignals[Channel.Ch2][outputChannel2].FirstOrDefault() : default(InputChannel);
 
             SpeechMeasurementType = protocol.SpeechSettings.SpeechMeasurementTypes;
             SubMeasurementType = protocol.SpeechSettings.SpeechSubMeasurementTypes;
