@@ -1,8 +1,9 @@
 // Stands in for the Thor audiometer behind ZenveNo.UsbCommunication.UsbCommunication (product ids
 // 0xA001 legacy module, 0xA002 Thor). It answers the Thor protocol: hardware, protocol, software and
 // keyboard versions (firmware comes from SimulatedCommunication), the licence key table (0x4002)
-// holding no keys, the data storage slots (0x4800 read, 0x8800 write; slot 0 of 12288 bytes and
-// slot 1 of 255 start erased, 0xFF, and keep what is written), and it runs a measurement when the
+// holding no keys, the data storage slots (0x4800 read, 0x8800 write; slot 0 of 12288 bytes starts
+// with the factory calibration of FactoryCalibration.bin followed by erased bytes, 0xFF, slot 1 of
+// 255 starts erased; both keep what is written), and it runs a measurement when the
 // measure mode gets the measuring bit: status (0x1000), result (0x1001) and stop (0x1002) events
 // follow on another thread, as the device sends them.
 using System;
@@ -41,7 +42,7 @@ namespace ZenveNo.UsbCommunication
         public ThorDevice(SimulatedCommunication link)
         {
             this.link = link;
-            slots[0] = Erased(12288);
+            slots[0] = FactoryCalibration(12288);
             slots[1] = Erased(255);
             HardwareVersion = new Version(1, 2, 1, 0);
             ProtocolVersion = new Version(1, 0, 10, 0);
@@ -157,6 +158,15 @@ namespace ZenveNo.UsbCommunication
         {
             reply.Write((short)0);
             reply.Write((ushort)0);
+        }
+
+        /// <summary>The calibration a device leaves the factory with, in a slot of the given size.</summary>
+        private static byte[] FactoryCalibration(int size)
+        {
+            byte[] bytes = Erased(size);
+            using (Stream stream = typeof(ThorDevice).Assembly.GetManifestResourceStream("ZenveNo.UsbCommunication.FactoryCalibration.bin"))
+                stream.Read(bytes, 0, (int)stream.Length);
+            return bytes;
         }
 
         private static byte[] Erased(int size)
