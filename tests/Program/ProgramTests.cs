@@ -42,6 +42,32 @@ namespace Tests.Program
         }
 
         [Fact]
+        public void MainLogicIsBuiltOnTheThorAdapterWithTheStandInCalibration()
+        {
+            var connectionManager = new HardwareConnectionManager(new HardwareConnector(), new HardwareFactory());
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            try
+            {
+                connectionManager.ConnectAsync(Instrument.Thor);
+                Pump(() => connectionManager.Connected);
+                var communicator = new AuditBaseCommunicatorFactory().Create();
+
+                ILogicFacade logicFacade = new MainLogic(communicator.MessageBoard, connectionManager.Hardware,
+                    new ProtocolModel(new XmlDocumentFileAccess(file)), new SessionManager(), new GeneralSettings());
+
+                Assert.False(connectionManager.SimulatingConnection);
+                Assert.Equal("Thor USB", connectionManager.Hardware.ProductName);
+                Assert.NotNull(logicFacade.SpeechTestLogic);
+            }
+            finally
+            {
+                File.Delete(file);
+                connectionManager.Hardware.Disconnect();
+            }
+        }
+
+        [Fact]
         public void ButtonsAndFunctionKeysSwitchTheTestAndExitClosesTheFrame()
         {
             var keyMessageFilter = new KeyMessageFilter();
