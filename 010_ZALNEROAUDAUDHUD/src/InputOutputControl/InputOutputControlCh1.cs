@@ -158,6 +158,9 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
                 return;
             }
 
+            // Until the output tags exist, an output change is ignored as an input change is.
+            if (outputLabels.Count == 0) return;
+
             if (!outputLabels.ContainsKey(outputChannel))
             {
                 throw new ArgumentException(outputChannel + "is not available outputChannel");
