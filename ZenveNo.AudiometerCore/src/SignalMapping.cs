@@ -47,7 +47,7 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.ExternalInput:
                 case SignalType.WaveFile1:
                 case SignalType.WaveFile2:
-                    return new[] { HardwareSignalType.External, HardwareSignalType.SignalSelector };
+                    return new[] { HardwareSignalType.External, HardwareSignalType.SignalSelector, HardwareSignalType.Recordings };
                 default:
                     return new[] { HardwareSignalType.None, HardwareSignalType.Zero };
             }

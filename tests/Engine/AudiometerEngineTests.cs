@@ -1,4 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
+using AuditBaseCommunication;
+using ZALNERO.AUD.AUDCommon.Enums;
+using ZALNERO.AUD.AUDLogic;
+using ZALNERO.AUD.SettingsData;
 using Xunit;
 using ZenveNo.AudiometerCore;
 using ZenveNo.AudiometerCore.Calibration;
@@ -19,7 +24,8 @@ namespace Tests.Engine
 {
     /// <summary>
     /// The engine on the Magnum hardware control over the simulated device link, built as 015's
-    /// AudiometerDevice builds it; the start is granted by the test (behind the licence check).
+    /// AudiometerDevice builds it, and 004's logic on it as MainLogic is built in Program.cs; the
+    /// start is granted by the test (behind the licence check).
     /// </summary>
     public class AudiometerEngineTests
     {
@@ -40,12 +46,14 @@ namespace Tests.Engine
             CalibrationFeatures features = new CalibrationFeatures(hardwareControl);
             calibration = new CalibrationValues(hardwareControl, custom, new FreeFieldSetup(), features);
             ((TransducerSetup)calibration.GetTransducerSetup(OutputTransducer.Earphone)).TransducerType = TransducerType.TDH39;
-            foreach (int frequency in new[] { 1000, 4000 })
+            foreach (int frequency in new[] { 125, 250, 500, 750, 1000, 1500, 2000, 3000, 4000, 6000, 8000 })
                 calibration.SetCalibrationValue(calibration.GetCalibrationElement(OutputTransducer.Earphone, SignalType.Tone, frequency, FilterType.Standard), 100.0);
-            AudMeasurementFactory factory = new AudMeasurementFactory(new GrantingLogic(), hardwareControl, new InterfaceProvider(), calibration, calibration,
+            factory = new AudMeasurementFactory(new GrantingLogic(), hardwareControl, new InterfaceProvider(), calibration, calibration,
                 standard, custom, null, features, new FeatureTable());
             audiometer = factory.CreateMeasurement<IAudiometer>();
         }
+
+        private readonly AudMeasurementFactory factory;
 
         private IOutput Output
         {
@@ -53,15 +61,16 @@ namespace Tests.Engine
         }
 
         [Fact]
-        public void LevelFrequencyOutputAndToneSwitch_ReachTheHardwareChannel()
+        public void ToneLogicsLevelFrequencyOutputAndToneSwitch_ReachTheHardwareChannel()
         {
-            audiometer.Start();
-            IVirtualChannel channel = audiometer.VirtualChannel1;
-            channel.SignalType = SignalType.Tone;
-            channel.HardwareChannel1.Output = OutputTransducer.TDH39_Right;
-            channel.Frequency = 1000;
-            channel.Level = 40;
-            channel.ToneSwitch = true;
+            var communicator = new AuditBaseCommunicatorFactory().Create();
+            var logic = new MainLogic(communicator.MessageBoard, new EngineHardware(factory), new ProtocolManager(), new SessionManager(), new GeneralSettings());
+            var tone = logic.ToneTestLogic;
+            tone.Activate();
+            tone.OutputChannel1 = OutputChannel.Right;
+            tone.Frequency = 1000;
+            tone.IntensityChannel1 = 40;
+            tone.ToneSwitchChannel1 = true;
 
             Assert.Equal(ZenveNo.HardwareControl.Hardware.OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_RIGHT_EARPHONE_INSITU, Output.Output);
             Assert.Equal(1000, Output.Signal.Frequency);
@@ -90,8 +99,41 @@ namespace Tests.Engine
         [Fact]
         public void CalibratedFrequencies_AreTheStoredPointsOfTheOutput()
         {
-            Assert.Equal(new[] { 1000, 4000 }, audiometer.GetCalibratedFrequencies(OutputTransducer.TDH39_Right, SignalType.Tone, FilterType.Standard).ToArray());
+            Assert.Equal(new[] { 125, 250, 500, 750, 1000, 1500, 2000, 3000, 4000, 6000, 8000 }, audiometer.GetCalibratedFrequencies(OutputTransducer.TDH39_Right, SignalType.Tone, FilterType.Standard).ToArray());
             Assert.Empty(audiometer.GetCalibratedFrequencies(OutputTransducer.B71, SignalType.Tone, FilterType.Standard));
+        }
+
+        /// <summary>
+        /// The device as MainLogic sees it: CreateMeasurement hands out the engine, as a device
+        /// adapter's measurement factory does.
+        /// </summary>
+        private class EngineHardware : IGeneralHardware
+        {
+            private readonly AudMeasurementFactory factory;
+
+            public EngineHardware(AudMeasurementFactory factory)
+            {
+                this.factory = factory;
+            }
+
+            public bool Connect(long serial) { return true; }
+            public void Disconnect() { }
+            public IList<long> DetectedHardware { get { return new List<long>(); } }
+            public bool Connected { get { return true; } }
+            public long Serial { get { return 1; } }
+            public string ProductName { get { return "Engine"; } }
+            public ConnectionType ConnectionType { get { return ConnectionType.Simulated; } }
+            public IMeasurement RunningMeasurement { get { return null; } }
+            public T CreateMeasurement<T>() { return factory.CreateMeasurement<T>(); }
+            public T GetInterface<T>() { return default(T); }
+            public bool GetFeatureSupported(string className) { return false; }
+            public event ConnectionLostDelegate ConnectionLost { add { } remove { } }
+        }
+
+        private class ProtocolManager : IProtocolManager
+        {
+            public Protocol CurrentProtocol { get; set; } = new Protocol();
+            public event CurrentProtocolChangedDelegate CurrentProtocolChanged { add { } remove { } }
         }
 
         private class GrantingLogic : IMeasurementLogic

@@ -805,7 +805,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 audiometer.VirtualChannel1.Mute = true;
 
-                audiometer.VirtualChannel1.HardwareChannel1.Output = value.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.NoSignal);
+                audiometer.VirtualChannel1.HardwareChannel1.Output = value.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.Off);
 
                 if (switchControlInterface != null)
                 {
@@ -859,7 +859,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             {
                 audiometer.VirtualChannel2.Mute = true;
 
-                audiometer.VirtualChannel2.HardwareChannel1.Output = value.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.NoSignal);
+                audiometer.VirtualChannel2.HardwareChannel1.Output = value.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.Off);
 
                 if (switchControlInterface != null)
                 {
@@ -1237,8 +1237,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             audiometer.VirtualChannel1.Mute = true;
             audiometer.VirtualChannel2.Mute = true;
 
-            audiometer.VirtualChannel1.HardwareChannel1.Output = outputChannel1.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.NoSignal);
-            audiometer.VirtualChannel2.HardwareChannel1.Output = outputChannel2.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.NoSignal);
+            audiometer.VirtualChannel1.HardwareChannel1.Output = outputChannel1.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.Off);
+            audiometer.VirtualChannel2.HardwareChannel1.Output = outputChannel2.GetAsOutputTransducer(switchHeadsetToAlternativeHeadSet ? alternativHighFrequencyHeadset : OutputTransducer.Off);
 
 
             // First throws when channel 1's output offers no signal; channel 2 falls back to the
