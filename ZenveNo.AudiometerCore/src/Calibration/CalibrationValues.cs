@@ -17,7 +17,6 @@ namespace ZenveNo.AudiometerCore.Calibration
     /// </summary>
     public class CalibrationValues : ICalibrationReader, ICalibrationValues, ICalibrationNode
     {
-        private readonly ICalibrationStandard standard;
         private readonly FreeFieldSetup freeFieldSetup;
         private readonly CalibrationFeatures features;
         private readonly Dictionary<OutputTransducer, TransducerSetup> transducerSetups = new Dictionary<OutputTransducer, TransducerSetup>();
@@ -25,7 +24,6 @@ namespace ZenveNo.AudiometerCore.Calibration
 
         public CalibrationValues(IHardwareControl hardwareControl, ICalibrationStandard standard, ICalibrationSetup freeFieldSetup, CalibrationFeatures features)
         {
-            this.standard = standard;
             this.freeFieldSetup = (FreeFieldSetup)freeFieldSetup;
             this.features = features;
             XPath = "Calibration";

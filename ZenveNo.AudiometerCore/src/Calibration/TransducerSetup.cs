@@ -7,8 +7,6 @@ namespace ZenveNo.AudiometerCore.Calibration
     /// </summary>
     public class TransducerSetup : ITransducerSetup
     {
-        protected readonly CalibrationFeatures features;
-
         public TransducerSetup()
         {
             TransducerType = TransducerType.None;
@@ -18,7 +16,6 @@ namespace ZenveNo.AudiometerCore.Calibration
         public TransducerSetup(CalibrationFeatures features)
             : this()
         {
-            this.features = features;
         }
 
         public TransducerType TransducerType { get; set; }
