@@ -10,7 +10,6 @@ namespace ZenveNo.AudiometerCore
     internal class AudiometerMonitor : IAudiometerMonitor
     {
         private readonly IMonitorControl control;
-        private bool soundOn;
 
         public AudiometerMonitor(IMonitorControl control)
         {
@@ -34,23 +33,18 @@ namespace ZenveNo.AudiometerCore
         }
 
         /// <summary>
-        /// Whether channel 1 (index 0) or 2 (index 1) is heard on the monitor.
+        /// Whether channel 1 or 2 is heard on the monitor (the control's input 0 or 1).
         /// </summary>
         public bool this[int channel]
         {
-            get { return control[channel]; }
-            set { control[channel] = value; }
+            get { return control[channel - 1]; }
+            set { control[channel - 1] = value; }
         }
 
         public bool SoundOn
         {
-            get { return soundOn; }
-            set
-            {
-                soundOn = value;
-                control[0] = value;
-                control[1] = value;
-            }
+            get { return control.On; }
+            set { control.On = value; }
         }
     }
 }

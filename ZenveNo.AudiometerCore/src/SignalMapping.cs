@@ -47,6 +47,8 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.ExternalInput:
                 case SignalType.WaveFile1:
                 case SignalType.WaveFile2:
+                case SignalType.MicFwd:
+                case SignalType.IntercomNormalized:
                     return new[] { HardwareSignalType.External, HardwareSignalType.SignalSelector, HardwareSignalType.Recordings };
                 default:
                     return new[] { HardwareSignalType.None, HardwareSignalType.Zero };

@@ -126,7 +126,7 @@ namespace ZenveNo.AudiometerCore
                 return;
             }
             OutputMapping.Route(outputs, output, transducer);
-            output.Signal.SignalType = ZenveNo.HardwareControl.Hardware.SignalType.External;
+            SignalMapping.Apply(output.Signal, SignalType);
             output.Signal.InputChannel = input;
             double calibration = GetCalibration(transducer);
             CalibrationInfo info = audiometer.Standard.GetCalibrationInfo(audiometer.GetTransducerType(OutputMapping.ToCalibrationOutput(transducer)), SignalType.Speech, 0,

@@ -80,6 +80,35 @@ namespace Tests.Engine
         }
 
         [Fact]
+        public void MonitorTalkBackAndTalkForwardOfTheToneLogic_ReachTheHardware()
+        {
+            calibration.SetCalibrationValue(calibration.GetCalibrationElement(OutputTransducer.Earphone, SignalType.Speech, 0, FilterType.Standard), 100.0);
+            var communicator = new AuditBaseCommunicatorFactory().Create();
+            var tone = new MainLogic(communicator.MessageBoard, new EngineHardware(factory), new ProtocolManager(), new SessionManager(), new GeneralSettings()).ToneTestLogic;
+            tone.Activate();
+            tone.OutputChannel1 = OutputChannel.Right;
+            IAudiometerControl control = hardwareControl.GetControlInterface<IAudiometerControl>();
+
+            tone.MonitorLogic.Channel1Enabled = true;
+            tone.MonitorLogic.MonitorLevel = 50;
+            Assert.True(control.Monitor1.On && control.Monitor1[0] && !control.Monitor1[1]);
+            Assert.Equal(50.0, control.Monitor1.Level, 3);
+
+            tone.TalkBackLogic.Enabled = true;
+            tone.TalkBackLogic.TalkBackLevel = 60;
+            Assert.True(control.TalkBack.SoundOn);
+            Assert.Equal(60.0, control.TalkBack.Level, 3);
+
+            tone.TalkForwardLogic.Enabled = true;
+            tone.TalkForwardLogic.Level = 60;
+            // Magnum presents an outside signal on its recordings generator.
+            Assert.Equal(ZenveNo.HardwareControl.Hardware.SignalType.Recordings, Output.Signal.SignalType);
+            double at60 = Output.AttenuatorLevel;
+            tone.TalkForwardLogic.Level = 70;
+            Assert.Equal(at60 - 10.0, Output.AttenuatorLevel, 3);
+        }
+
+        [Fact]
         public void StandardReference_ChangesTheAttenuation_AndTheRangeLimitsTheLevel()
         {
             audiometer.Start();
