@@ -130,6 +130,30 @@ namespace Tests.Program
         }
 
         [Fact]
+        public void SpeechViewsInputCalibrationLevelReachesTheAudiometer()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            try
+            {
+                var hardware = new Tests.Logic.TestHardware();
+                var speech = new MainLogic(new AuditBaseCommunicatorFactory().Create().MessageBoard, hardware,
+                    new ProtocolModel(new XmlDocumentFileAccess(file)), new SessionManager(), new GeneralSettings()).SpeechTestLogic;
+                var levels = new Levels(new XDocumentFileAccess(file));
+                var view = new SpeechTestView();
+                new InputCalibrationLevelController(speech.InputLevelLogic, view, levels).Activate();
+
+                Descendants(view).OfType<ZenveNo.UI.NumericUpDown>().Single(c => c.Name == "numericUpDownSelectedInputCalibrationLevel").Value = 12;
+
+                Assert.Equal(12.0, hardware.Audiometer.InputCalibrations[speech.InputLevelLogic.SignalTypes.First()]);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void PreferencesCheckBoxAndSaveWriteTheProtocol()
         {
             string file = Path.GetTempFileName();

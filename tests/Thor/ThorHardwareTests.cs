@@ -4,7 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml;
+using AuditBaseCommunication;
 using Xunit;
+using ZALNERO.ABControlPanel.Configuration;
+using ZALNERO.ABControlPanel.Controllers.Tone;
+using ZALNERO.ABControlPanel.Keyboard;
+using ZALNERO.ABControlPanel.Utilities;
+using ZALNERO.ABControlPanel.Views;
+using ZALNERO.AUD.AUDLogic;
+using ZALNERO.AUD.SettingsData;
+using ZenveNo.GeneralHardware.Auxiliary;
 using ZenveNo.AudiometerCore;
 using ZenveNo.AudiometerCore.Calibration;
 using ZenveNo.CommonTools.InterfaceTools;
@@ -108,6 +117,7 @@ namespace Tests.Thor
         private const ushort SyncSwitchOnOff = 0x200F;
         private const ushort SetTransducerType = 0x2016;
         private const ushort AttenuatorLevel = 0x2019;
+        private const ushort KeyEvent = 0x1403;
 
         private readonly UsbCommunication link = new UsbCommunication(ThorDevice.ProductId);
         private readonly IHardwareControl control;
@@ -174,6 +184,26 @@ namespace Tests.Thor
             channel.Frequency = 250;
             // At 250 Hz the reference is 25.5 dB: 100 - 40 - 25.5.
             Assert.Equal(3450, Shorts(Request(AttenuatorLevel), 3)[2]);
+        }
+
+        [Fact]
+        public void DeviceToneSwitchKey_SwitchesTheToneThroughTheProgramsKeyboardListener()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            var model = new ProtocolModel(new XmlDocumentFileAccess(file));
+            var tone = new MainLogic(new AuditBaseCommunicatorFactory().Create().MessageBoard, new Tests.Logic.TestHardware(), model,
+                new SessionManager(), new GeneralSettings()).ToneTestLogic;
+            // Program.cs hands the listener the adapter's keyboard, which is the control's.
+            var listener = new KeyboardListener(control.GetControlInterface<IAudiometerKeyboard>(), new KeyMessageFilter(), model);
+            new ToneHudController(tone, new ToneTestView(), model, listener).Activate();
+            tone.Activate();
+
+            link.RaiseEvent(KeyEvent, (byte)Key.Ch1ToneSwitch, 1);
+            Assert.True(tone.ToneSwitchChannel1);
+            link.RaiseEvent(KeyEvent, (byte)Key.Ch1ToneSwitch, 0);
+            Assert.False(tone.ToneSwitchChannel1);
+            File.Delete(file);
         }
 
         private byte[] Request(ushort command)
