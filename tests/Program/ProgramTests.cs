@@ -164,7 +164,9 @@ namespace Tests.Program
                 bool before = model.JumpToOneKHzByOutputChange;
                 var mainForm = new Form();
                 mainForm.Show();
-                var dialog = new PreferencesDialogView(mainForm, null);
+                var levels = new Levels(new XDocumentFileAccess(file + ".levels"));
+                levels.CD1Level = 7;
+                var dialog = new PreferencesDialogView(mainForm, levels);
                 var keyboardListener = new KeyboardListener(null, new KeyMessageFilter(), new KeyboardSetup());
                 var controller = new PreferencesController(model, new FixedSetup(), new ApplicationInfo(), dialog, keyboardListener);
 
@@ -177,6 +179,7 @@ namespace Tests.Program
                         try
                         {
                             Click(dialog, "checkBoxJumpTo1KhzByOutputChange");
+                            Click(dialog, "buttonSaveLevels");
                             Click(dialog, "buttonSave");
                         }
                         finally
@@ -188,6 +191,9 @@ namespace Tests.Program
                 controller.Activate();
 
                 Assert.Equal(!before, new ProtocolModel(new XmlDocumentFileAccess(file)).JumpToOneKHzByOutputChange);
+                var savedLevels = new Levels(new XDocumentFileAccess(file + ".levels"));
+                savedLevels.Load();
+                Assert.Equal(7.0, savedLevels.CD1Level);
                 // The main frame takes clicks (and Exit) again once the dialog is gone.
                 Assert.True(mainForm.Enabled);
                 mainForm.Close();
@@ -195,6 +201,7 @@ namespace Tests.Program
             finally
             {
                 File.Delete(file);
+                File.Delete(file + ".levels");
             }
         }
 
