@@ -27,7 +27,7 @@ namespace ZenveNo.AudiometerCore
         private const int AudiometerMeasurementId = 0x00070001;
         private static readonly SignalType[] GeneratorSignals =
         {
-            SignalType.Tone, SignalType.WarbleTone, SignalType.NarrowBandNoise, SignalType.WhiteNoise, SignalType.SpeechNoise
+            SignalType.Tone, SignalType.WarbleTone, SignalType.NarrowBandNoise, SignalType.Noise, SignalType.SpeechNoise
         };
         private readonly IMeasurementLogic measurementLogic;
         private readonly IAudiometerControl audiometerControl;
@@ -185,7 +185,8 @@ namespace ZenveNo.AudiometerCore
 
         /// <summary>
         /// The generator's signals, TEN noise where its data has bands, the signals of the
-        /// hardware's inputs (CDs and microphones) and the wave files where it has a player.
+        /// hardware's inputs (CDs and microphones) and the wave files where it has a player, named
+        /// as 004's logic reads them (see SignalMapping.ToPresented).
         /// </summary>
         public IEnumerable<SignalType> SupportedSignals
         {
@@ -196,11 +197,11 @@ namespace ZenveNo.AudiometerCore
                     signals.Add(SignalType.Ten);
                 int inputs = inputControl == null ? 0 : inputControl.Inputs.Count();
                 if (inputs > 0)
-                    signals.AddRange(new[] { SignalType.CD1, SignalType.Mic1 });
+                    signals.AddRange(new[] { SignalType.ExternalPulseSwitch, SignalType.InternalPulseSwitch });
                 if (inputs > 1)
-                    signals.AddRange(new[] { SignalType.CD2, SignalType.Mic2 });
+                    signals.AddRange(new[] { SignalType.ExternalSignalIpsilateral, SignalType.ExternalSignalContralateral });
                 if (HasWaveFilePlayer)
-                    signals.AddRange(new[] { SignalType.WaveFile1, SignalType.WaveFile2 });
+                    signals.AddRange(new[] { SignalType.SpeechWaveRight, SignalType.SpeechWaveLeft });
                 return signals;
             }
         }
@@ -271,7 +272,7 @@ namespace ZenveNo.AudiometerCore
         /// </summary>
         public void SetInputCalibration(SignalType signalType, double level)
         {
-            inputCalibration[signalType] = level;
+            inputCalibration[SignalMapping.ToPresented(signalType)] = level;
             ApplyChannels();
         }
 

@@ -25,8 +25,6 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.PULSE:
                 case SignalType.PULSED_PT:
                 case SignalType.PULSED_PT_PAIR:
-                case SignalType.InternalPulseSwitch:
-                case SignalType.ExternalPulseSwitch:
                     return new[] { HardwareSignalType.SineTone, HardwareSignalType.Sine };
                 case SignalType.WarbleTone:
                 case SignalType.FrequencyModulatedTone:
@@ -49,9 +47,42 @@ namespace ZenveNo.AudiometerCore
                 case SignalType.WaveFile2:
                 case SignalType.MicFwd:
                 case SignalType.IntercomNormalized:
+                case SignalType.ExternalPulseSwitch:
+                case SignalType.InternalPulseSwitch:
+                case SignalType.ExternalSignalIpsilateral:
+                case SignalType.ExternalSignalContralateral:
+                case SignalType.SpeechWaveRight:
+                case SignalType.SpeechWaveLeft:
                     return new[] { HardwareSignalType.External, HardwareSignalType.SignalSelector, HardwareSignalType.Recordings };
                 default:
                     return new[] { HardwareSignalType.None, HardwareSignalType.Zero };
+            }
+        }
+
+        /// <summary>
+        /// 004's speech logic names the inputs by other signals than the ones they are presented
+        /// with (CD 1 is the external pulse switch, microphone 1 the internal one, CD 2 and
+        /// microphone 2 the ipsi- and contralateral external signals, wave files 1 and 2 the right
+        /// and left speech waves); this gives the presented signal.
+        /// </summary>
+        public static SignalType ToPresented(SignalType signal)
+        {
+            switch (signal)
+            {
+                case SignalType.ExternalPulseSwitch:
+                    return SignalType.CD1;
+                case SignalType.InternalPulseSwitch:
+                    return SignalType.Mic1;
+                case SignalType.ExternalSignalIpsilateral:
+                    return SignalType.CD2;
+                case SignalType.ExternalSignalContralateral:
+                    return SignalType.Mic2;
+                case SignalType.SpeechWaveRight:
+                    return SignalType.WaveFile1;
+                case SignalType.SpeechWaveLeft:
+                    return SignalType.WaveFile2;
+                default:
+                    return signal;
             }
         }
 

@@ -109,6 +109,24 @@ namespace Tests.Engine
         }
 
         [Fact]
+        public void SpeechLogicOffersTheCalibratedInputs_AndTheirInputCalibrationMovesTheLevel()
+        {
+            calibration.SetCalibrationValue(calibration.GetCalibrationElement(OutputTransducer.Earphone, SignalType.Speech, 0, FilterType.Standard), 100.0);
+            var communicator = new AuditBaseCommunicatorFactory().Create();
+            var speech = new MainLogic(communicator.MessageBoard, new EngineHardware(factory), new ProtocolManager(), new SessionManager(), new GeneralSettings()).SpeechTestLogic;
+            speech.Activate();
+            speech.OutputChannel1 = OutputChannel.Right;
+
+            Assert.Equal(new[] { InputChannel.Mic1, InputChannel.Mic2, InputChannel.CD1, InputChannel.CD2 }, speech.AvailebelSignals(Channel.Ch1).OrderBy(i => i).ToArray());
+
+            speech.InputChannel1 = InputChannel.CD1;
+            speech.IntensityChannel1 = 40;
+            double attenuation = Output.AttenuatorLevel;
+            speech.InputLevelLogic.SetLevel(ZenveNo.GeneralHardware.Audiometer.SignalType.ExternalPulseSwitch, 5);
+            Assert.Equal(attenuation + 5.0, Output.AttenuatorLevel, 3);
+        }
+
+        [Fact]
         public void StandardReference_ChangesTheAttenuation_AndTheRangeLimitsTheLevel()
         {
             audiometer.Start();

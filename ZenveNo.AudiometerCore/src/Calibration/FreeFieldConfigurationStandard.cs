@@ -30,14 +30,17 @@ namespace ZenveNo.AudiometerCore.Calibration
                 case SignalType.PULSED_PT:
                 case SignalType.PULSED_PT_PAIR:
                 case SignalType.PureToneContinuous:
-                case SignalType.InternalPulseSwitch:
-                case SignalType.ExternalPulseSwitch:
                     return SignalType.Tone;
                 case SignalType.WarbleTone:
                 case SignalType.FrequencyModulatedTone:
                     return SignalType.WarbleTone;
+                case SignalType.Noise:
+                    return SignalType.WhiteNoise;
+                case SignalType.SpeechNoise:
+                    return SignalType.SpeechNoise;
                 default:
-                    return signal;
+                    // Speech from an input or a wave file has the speech calibration.
+                    return SignalMapping.IsExternal(signal) ? SignalType.Speech : signal;
             }
         }
 
