@@ -122,7 +122,7 @@ namespace Tests.Engine
             speech.InputChannel1 = InputChannel.CD1;
             speech.IntensityChannel1 = 40;
             double attenuation = Output.AttenuatorLevel;
-            speech.InputLevelLogic.SetLevel(ZenveNo.GeneralHardware.Audiometer.SignalType.ExternalPulseSwitch, 5);
+            speech.InputLevelLogic.SetLevel(ZenveNo.GeneralHardware.Audiometer.SignalType.CD1SpeechSignal, 5);
             Assert.Equal(attenuation + 5.0, Output.AttenuatorLevel, 3);
         }
 

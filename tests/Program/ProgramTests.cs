@@ -145,7 +145,9 @@ namespace Tests.Program
 
                 Descendants(view).OfType<ZenveNo.UI.NumericUpDown>().Single(c => c.Name == "numericUpDownSelectedInputCalibrationLevel").Value = 12;
 
-                Assert.Equal(12.0, hardware.Audiometer.InputCalibrations[speech.InputLevelLogic.SignalTypes.First()]);
+                // The CD 1 input, as the speech logic names it for the audiometer, and as the levels keep it.
+                Assert.Equal(12.0, hardware.Audiometer.InputCalibrations[ZenveNo.GeneralHardware.Audiometer.SignalType.ExternalPulseSwitch]);
+                Assert.Equal(12.0, levels.CD1Level);
             }
             finally
             {

@@ -90,8 +90,8 @@ namespace ZALNERO.ABControlPanel.Controllers.Shared
 
             foreach (var signalType in inputLevelLogic.SignalTypes)
             {
-                // These two types are left out of the list; every other type gets a name from
-                // SignalTypeToString.
+                // These two types are left out of the list; every other type must have a name in
+                // SignalTypeToString or that method throws.
                 if (signalType != SignalType.CalibrationExternalSpeechSignal && signalType != SignalType.TreoffEnableSpeechSignal)
                 {
                     // Dictionary.Add throws if two signal types map to the same name.
@@ -212,9 +212,9 @@ namespace ZALNERO.ABControlPanel.Controllers.Shared
                     return "Mic3";
 
                 default:
-                    // The speech logic also reports pulse-switch, external and wave signals; they are
-                    // listed under their own names (their levels are not kept in the settings).
-                    return signalType.ToString();
+                    // Reached for any signal type without a short name, including the two left out
+                    // in SetupView.
+                    throw new ArgumentOutOfRangeException();
             }
         }
     }

@@ -16,6 +16,18 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
         private const double MinLevel = -30;
         private const double MaxLevel = 30;
 
+        /// <summary>
+        /// The speech logic names the CD and microphone inputs by the signals the audiometer reports
+        /// for them; the program keeps their levels under the speech-signal names.
+        /// </summary>
+        private static readonly Dictionary<SignalType, SignalType> LevelNames = new Dictionary<SignalType, SignalType>
+        {
+            { SignalType.ExternalPulseSwitch, SignalType.CD1SpeechSignal },
+            { SignalType.InternalPulseSwitch, SignalType.Mic1SpeechSignal },
+            { SignalType.ExternalSignalIpsilateral, SignalType.CD2SpeechSignal },
+            { SignalType.ExternalSignalContralateral, SignalType.Mic2SpeechSignal }
+        };
+
         private readonly IAudiometer audiometer;
         private readonly List<SignalType> signalTypes;
         private readonly Dictionary<SignalType, double> levels = new Dictionary<SignalType, double>();
@@ -23,7 +35,7 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
         public InputLevelLogic(IAudiometer audiometer, IEnumerable<SignalType> signalTypes)
         {
             this.audiometer = audiometer;
-            this.signalTypes = signalTypes.ToList();
+            this.signalTypes = signalTypes.Select(s => LevelNames.ContainsKey(s) ? LevelNames[s] : s).ToList();
             foreach (var signalType in this.signalTypes)
             {
                 levels[signalType] = 0;
@@ -60,7 +72,7 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
             if (level > MaxLevel) level = MaxLevel;
 
             levels[signalType] = level;
-            audiometer.SetInputCalibration(signalType, level);
+            audiometer.SetInputCalibration(LevelNames.Where(n => n.Value == signalType).Select(n => n.Key).DefaultIfEmpty(signalType).First(), level);
 
             if (LevelChanged != null) LevelChanged(signalType, level);
         }
