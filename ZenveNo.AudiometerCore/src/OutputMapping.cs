@@ -88,7 +88,7 @@ namespace ZenveNo.AudiometerCore
 
         private static readonly HardwareOutputTransducer[] EarphoneRight = { HardwareOutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_RIGHT_EARPHONE_INSITU, HardwareOutputTransducer.EarRight, HardwareOutputTransducer.EarphoneRight };
         private static readonly HardwareOutputTransducer[] EarphoneLeft = { HardwareOutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_LEFT_EARPHONE_INSITU, HardwareOutputTransducer.EarLeft, HardwareOutputTransducer.EarphoneLeft };
-        private static readonly HardwareOutputTransducer[] Bone = { HardwareOutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_BONE_LEFT, HardwareOutputTransducer.BoneVibratorLeft, HardwareOutputTransducer.Bone };
+        private static readonly HardwareOutputTransducer[] Bone = { HardwareOutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_BONE_LEFT, HardwareOutputTransducer.BoneVibratorLeft };
         private static readonly HardwareOutputTransducer[] FreeFieldRight = { HardwareOutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_FREE_FIELD_RIGHT, HardwareOutputTransducer.FrontRight, HardwareOutputTransducer.FreeFieldRight };
         private static readonly HardwareOutputTransducer[] FreeFieldLeft = { HardwareOutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_FREE_FIELD_LEFT, HardwareOutputTransducer.FrontLeft, HardwareOutputTransducer.FreeFieldLeft };
         private static readonly HardwareOutputTransducer[] InsertRight = { HardwareOutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_RIGHT_INSERT, HardwareOutputTransducer.InsertEarRight };

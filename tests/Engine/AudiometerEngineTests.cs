@@ -127,6 +127,16 @@ namespace Tests.Engine
         }
 
         [Fact]
+        public void WeberLogic_PresentsOnMagnumsBoneVibrator()
+        {
+            var communicator = new AuditBaseCommunicatorFactory().Create();
+            var weber = new MainLogic(communicator.MessageBoard, new EngineHardware(factory), new ProtocolManager(), new SessionManager(), new GeneralSettings()).WeberTestLogic;
+            weber.Activate();
+
+            Assert.Equal(ZenveNo.HardwareControl.Hardware.OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_BONE_LEFT, Output.Output);
+        }
+
+        [Fact]
         public void StandardReference_ChangesTheAttenuation_AndTheRangeLimitsTheLevel()
         {
             audiometer.Start();
