@@ -12,7 +12,7 @@ namespace Tests.Aud
         /// Window message 0x0425 sent to the main frame through the window system, as the host
         /// sends it; the frame's WndProc hands wParam to the board and returns its answer.
         /// </summary>
-        private static int Send(Form frame, int parameter)
+        internal static int Send(Form frame, int parameter)
         {
             Type xplatUI = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
             foreach (MethodInfo method in xplatUI.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))

@@ -48,6 +48,7 @@ namespace Tests.Engine
             ((TransducerSetup)calibration.GetTransducerSetup(OutputTransducer.Earphone)).TransducerType = TransducerType.TDH39;
             foreach (int frequency in new[] { 125, 250, 500, 750, 1000, 1500, 2000, 3000, 4000, 6000, 8000 })
                 calibration.SetCalibrationValue(calibration.GetCalibrationElement(OutputTransducer.Earphone, SignalType.Tone, frequency, FilterType.Standard), 100.0);
+            calibration.SetCalibrationValue(calibration.GetCalibrationElement(OutputTransducer.Earphone, SignalType.Speech, 0, FilterType.Standard), 100.0);
             factory = new AudMeasurementFactory(new GrantingLogic(), hardwareControl, new InterfaceProvider(), calibration, calibration,
                 standard, custom, null, features, new FeatureTable());
             audiometer = factory.CreateMeasurement<IAudiometer>();
@@ -55,7 +56,13 @@ namespace Tests.Engine
 
         private readonly AudMeasurementFactory factory;
 
-        private IOutput Output
+        /// <summary>The device as MainLogic sees it, handing out this engine.</summary>
+        internal IGeneralHardware Hardware
+        {
+            get { return new EngineHardware(factory); }
+        }
+
+        internal IOutput Output
         {
             get { return hardwareControl.GetControlInterface<IOutputControl>()[0]; }
         }
@@ -82,7 +89,6 @@ namespace Tests.Engine
         [Fact]
         public void MonitorTalkBackAndTalkForwardOfTheToneLogic_ReachTheHardware()
         {
-            calibration.SetCalibrationValue(calibration.GetCalibrationElement(OutputTransducer.Earphone, SignalType.Speech, 0, FilterType.Standard), 100.0);
             var communicator = new AuditBaseCommunicatorFactory().Create();
             var tone = new MainLogic(communicator.MessageBoard, new EngineHardware(factory), new ProtocolManager(), new SessionManager(), new GeneralSettings()).ToneTestLogic;
             tone.Activate();
@@ -111,7 +117,6 @@ namespace Tests.Engine
         [Fact]
         public void SpeechLogicOffersTheCalibratedInputs_AndTheirInputCalibrationMovesTheLevel()
         {
-            calibration.SetCalibrationValue(calibration.GetCalibrationElement(OutputTransducer.Earphone, SignalType.Speech, 0, FilterType.Standard), 100.0);
             var communicator = new AuditBaseCommunicatorFactory().Create();
             var speech = new MainLogic(communicator.MessageBoard, new EngineHardware(factory), new ProtocolManager(), new SessionManager(), new GeneralSettings()).SpeechTestLogic;
             speech.Activate();

@@ -13,6 +13,9 @@ using ZALNERO.ABControlPanel.Controllers;
 using ZALNERO.ABControlPanel.Controllers.HardwareConnection;
 using ZALNERO.ABControlPanel.Controllers.Preferences;
 using ZALNERO.ABControlPanel.Controllers.Shared;
+using ZALNERO.ABControlPanel.Controllers.Speech;
+using ZALNERO.ABControlPanel.Controllers.Tone;
+using ZALNERO.ABControlPanel.Controllers.Weber;
 using ZALNERO.ABControlPanel.Hardware;
 using ZALNERO.ABControlPanel.Keyboard;
 using ZALNERO.ABControlPanel.Utilities;
@@ -97,6 +100,89 @@ namespace Tests.Program
             Click(mainView, "buttonExit");
             Assert.True(closed);
             Assert.False(weberGroup.Active);
+        }
+
+        /// <summary>
+        /// Every view and controller joined as Program.cs joins them, on the engine over Magnum's
+        /// control, behind the licence check (the test grants the audiometer's start).
+        /// </summary>
+        [Fact]
+        public void MainFrameRunsToneSpeechAndWeberOnTheEngineAsProgramJoinsThem()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(dir);
+            try
+            {
+                var engine = new Tests.Engine.AudiometerEngineTests();
+                var toneTestView = new ToneTestView();
+                var weberTestView = new WeberTestView();
+                var speechTestView = new SpeechTestView();
+                var mainView = new MainView(toneTestView, speechTestView, weberTestView) { Dock = DockStyle.Fill };
+                var mainFrame = new MainFrame();
+                mainFrame.Controls.Add(mainView);
+                var levels = new Levels(new XDocumentFileAccess(Path.Combine(dir, "Levels.xml")));
+                var talkForwardView = new TalkForwardDialogView(mainFrame);
+                var generalSettings = new GeneralSettings();
+                var model = new ProtocolModel(new XmlDocumentFileAccess(Path.Combine(dir, "Protocol.xml")));
+                var communicator = new AuditBaseCommunicatorFactory().Create();
+                mainFrame.MessageProcessor = communicator.MessageProcessor;
+                ILogicFacade logic = new MainLogic(communicator.MessageBoard, engine.Hardware, model, new SessionManager(), generalSettings);
+                var keyboardListener = new KeyboardListener(null, new KeyMessageFilter(), model);
+                var toneGroup = new ControllerGroup {
+                    new ToneStoreTypeController(logic.ToneTestLogic, toneTestView),
+                    new MonitorController(logic.ToneTestLogic.MonitorLogic, toneTestView, keyboardListener, levels),
+                    new TalkBackController(logic.ToneTestLogic.TalkBackLogic, toneTestView, keyboardListener, levels),
+                    new TalkForwardController(logic.ToneTestLogic.TalkForwardLogic, toneTestView, talkForwardView, keyboardListener, levels),
+                    new ToneHudController(logic.ToneTestLogic, toneTestView, model, keyboardListener),
+                    new BasicTestController(logic.ToneTestLogic, toneTestView, keyboardListener),
+                    new TestLogicActivationController(logic.ToneTestLogic)
+                };
+                var speechGroup = new ControllerGroup {
+                    new SpeechStoreTypeController(logic.SpeechTestLogic, speechTestView),
+                    new MonitorController(logic.SpeechTestLogic.MonitorLogic, speechTestView, keyboardListener, levels),
+                    new TalkBackController(logic.SpeechTestLogic.TalkBackLogic, speechTestView, keyboardListener, levels),
+                    new TalkForwardController(logic.SpeechTestLogic.TalkForwardLogic, speechTestView, talkForwardView, keyboardListener, levels),
+                    new InputCalibrationLevelController(logic.SpeechTestLogic.InputLevelLogic, speechTestView, levels),
+                    new WavefilePresentationController(logic.SpeechTestLogic, new WavefilePresentationView()),
+                    new SpeechHudController(logic.SpeechTestLogic, speechTestView, keyboardListener),
+                    new BasicTestController(logic.SpeechTestLogic, speechTestView, keyboardListener),
+                    new TestLogicActivationController(logic.SpeechTestLogic)
+                };
+                var weberGroup = new ControllerGroup {
+                    new MonitorController(logic.WeberTestLogic.MonitorLogic, weberTestView, keyboardListener, levels),
+                    new TalkBackController(logic.WeberTestLogic.TalkBackLogic, weberTestView, keyboardListener, levels),
+                    new TalkForwardController(logic.WeberTestLogic.TalkForwardLogic, weberTestView, talkForwardView, keyboardListener, levels),
+                    new WeberHudController(logic.WeberTestLogic, weberTestView, model, keyboardListener),
+                    new BasicTestController(logic.WeberTestLogic, weberTestView, keyboardListener),
+                    new TestLogicActivationController(logic.WeberTestLogic)
+                };
+                var preferencesController = new PreferencesController(model, new FixedSetup(), new ApplicationInfo(), new PreferencesDialogView(mainFrame, levels), keyboardListener);
+                mainFrame.Show();
+                new MainController(mainFrame, mainView, toneGroup, speechGroup, weberGroup, preferencesController, keyboardListener).Activate();
+
+                // The tone HUD's store button posts the point (and moves on to the next frequency),
+                // which the host reads from the frame.
+                int frequency = (int)logic.ToneTestLogic.Frequency;
+                Click(toneTestView, "_store");
+                int type;
+                while ((type = Tests.Aud.HostLinkTests.Send(mainFrame, 0)) == 1)
+                    Tests.Aud.HostLinkTests.Send(mainFrame, 19);
+                Assert.Equal(2, type);
+                Assert.Equal(frequency, Tests.Aud.HostLinkTests.Send(mainFrame, 20));
+
+                Click(mainView, "buttonSpeech");
+                Assert.Equal("CD1", Descendants(speechTestView).Single(c => c.Name == "comboBoxSelectedInputCalibrationControl").Text);
+
+                Click(mainView, "buttonWeber");
+                Assert.Equal(ZenveNo.HardwareControl.Hardware.OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_BONE_LEFT, engine.Output.Output);
+
+                Click(mainView, "buttonExit");
+                Assert.False(mainFrame.Visible);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
 
         [Fact]
