@@ -136,12 +136,14 @@ namespace ZALNERO.AUD.AUDCommon
         public static PulsePresentation PulseType2PulsePresentation(PulseType value)
         {
             // With HwPulsType2PulsType this turns a hardware pulse setting into a presentation in
-            // two steps. Both throw on anything outside the three listed values.
+            // two steps. Both throw on anything outside the listed values. Single and multi pulses
+            // are both pulsed; they differ in the off time the logic sets.
             switch (value)
             {
                 case PulseType.Continuous:
                     return PulsePresentation.Continuous;
                 case PulseType.SinglePulse:
+                case PulseType.MultiPulse:
                     return PulsePresentation.Pulse;
                 case PulseType.Warble:
                     return PulsePresentation.Warble;

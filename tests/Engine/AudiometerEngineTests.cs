@@ -5,6 +5,7 @@ using ZALNERO.AUD.AUDCommon.Enums;
 using ZALNERO.AUD.AUDLogic;
 using ZALNERO.AUD.SettingsData;
 using Xunit;
+using ZenveNo.AudiogramSuiteAndModuleInterface;
 using ZenveNo.AudiometerCore;
 using ZenveNo.AudiometerCore.Calibration;
 using ZenveNo.CommonTools;
@@ -84,6 +85,10 @@ namespace Tests.Engine
             // 100 dB SPL at 0 dB attenuation, 40 dB HL + 7.0 dB reference (TDH39 at 1 kHz).
             Assert.Equal(53.0, Output.AttenuatorLevel, 3);
             Assert.True(hardwareControl.GetControlInterface<IAudiometerControl>()[0].ToneSwitch.ToneSwitch);
+
+            // Multi pulses, which the logic offers beside single pulses, pulse the tone.
+            tone.PulseType = PulseType.MultiPulse;
+            Assert.Equal(PulseMode.OnOffPulsing, hardwareControl.GetControlInterface<IAudiometerControl>()[0].Pulse.PulseMode);
         }
 
         [Fact]
