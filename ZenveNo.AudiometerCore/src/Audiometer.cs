@@ -369,10 +369,20 @@ namespace ZenveNo.AudiometerCore
         /// <summary>
         /// Sets both channels on the hardware again from their settings.
         /// </summary>
+        /// <summary>
+        /// Whether the talk forward or the intercom presents on the output (0 or 1).
+        /// </summary>
+        internal bool TalkForwardHas(int output)
+        {
+            return ((TalkForward)TalkForward).Has(output) || ((TalkForward)TalkForwardIntercom).Has(output);
+        }
+
         internal void ApplyChannels()
         {
             foreach (VirtualChannel channel in channels)
                 channel.Apply();
+            ((TalkForward)TalkForward).Reapply();
+            ((TalkForward)TalkForwardIntercom).Reapply();
         }
     }
 }

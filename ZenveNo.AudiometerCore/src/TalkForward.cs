@@ -93,6 +93,24 @@ namespace ZenveNo.AudiometerCore
             }
         }
 
+        /// <summary>
+        /// Whether its sound is on and goes to the output (0 or 1); an output it has no transducer
+        /// for stays with its audiometer channel.
+        /// </summary>
+        internal bool Has(int output)
+        {
+            return soundOn && OutputMapping.ToCalibrationOutput(output == 0 ? Output1 : Output2) != OutputTransducer.None;
+        }
+
+        /// <summary>
+        /// Takes its outputs back after the audiometer channels were set again while it is on.
+        /// </summary>
+        internal void Reapply()
+        {
+            if (soundOn)
+                Route();
+        }
+
         public event MicLevelChangedDelegate MicLevelChanged;
 
         public event VuMeterDelegate VuMeterData;
@@ -121,14 +139,11 @@ namespace ZenveNo.AudiometerCore
         private void RouteOutput(IOutput output, OutputTransducer transducer)
         {
             if (OutputMapping.ToCalibrationOutput(transducer) == OutputTransducer.None)
-            {
-                output.AttenuatorLevel = AttenuatorRange;
                 return;
-            }
             OutputMapping.Route(outputs, output, transducer);
             SignalMapping.Apply(output.Signal, SignalType);
             output.Signal.InputChannel = input;
-            double calibration = GetCalibration(transducer);
+            double calibration = GetCalibration(transducer) + audiometer.GetInputCalibration(SignalType);
             CalibrationInfo info = audiometer.Standard.GetCalibrationInfo(audiometer.GetTransducerType(OutputMapping.ToCalibrationOutput(transducer)), SignalType.Speech, 0,
                 FilterType.Standard, calibration, AttenuatorRange, audiometer.FreeFieldMode, output.Index);
             output.AttenuatorLevel = double.IsNaN(calibration)

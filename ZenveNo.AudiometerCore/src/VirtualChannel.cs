@@ -204,6 +204,11 @@ namespace ZenveNo.AudiometerCore
         /// </summary>
         internal void Apply()
         {
+            info = GetCalibrationInfo(CalibrationFrequency, out calibrationLevel);
+            // While a talk forward has the channel's output, its settings wait for it to give the
+            // output back.
+            if (audiometer.TalkForwardHas(index))
+                return;
             if (CalibrationOutput != OutputTransducer.None)
             {
                 OutputMapping.Route(audiometer.OutputControl, output, hardwareChannel.Output);
@@ -213,7 +218,6 @@ namespace ZenveNo.AudiometerCore
             SignalMapping.Apply(output.Signal, signalType);
             output.Signal.Frequency = frequency;
             ApplyInput();
-            info = GetCalibrationInfo(CalibrationFrequency, out calibrationLevel);
             ApplyLevel();
         }
 
@@ -270,6 +274,8 @@ namespace ZenveNo.AudiometerCore
 
         private void ApplyLevel()
         {
+            if (audiometer.TalkForwardHas(index))
+                return;
             double attenuation = AttenuatorRange;
             if (!double.IsNaN(calibrationLevel) && !double.IsNaN(MaxLevel))
             {

@@ -110,13 +110,21 @@ namespace Tests.Engine
             Assert.True(control.TalkBack.SoundOn);
             Assert.Equal(60.0, control.TalkBack.Level, 3);
 
+            // The program's controller sets the stored gain before the talk forward is switched on.
+            tone.TalkForwardLogic.InputCalibration = 0;
             tone.TalkForwardLogic.Enabled = true;
             tone.TalkForwardLogic.Level = 60;
-            // Magnum presents an outside signal on its recordings generator.
+            // Magnum presents an outside signal on its recordings generator: 100 dB SPL speech
+            // calibration less 60 dB HL and the TDH39's 19.5 dB speech reference.
             Assert.Equal(ZenveNo.HardwareControl.Hardware.SignalType.Recordings, Output.Signal.SignalType);
-            double at60 = Output.AttenuatorLevel;
-            tone.TalkForwardLogic.Level = 70;
-            Assert.Equal(at60 - 10.0, Output.AttenuatorLevel, 3);
+            Assert.Equal(20.5, Output.AttenuatorLevel, 3);
+            // The tone channel waits while the talk forward has its output; the gain adds to the
+            // calibration.
+            tone.IntensityChannel1 = 30;
+            tone.TalkForwardLogic.InputCalibration = 10;
+            Assert.Equal(30.5, Output.AttenuatorLevel, 3);
+            tone.TalkForwardLogic.Enabled = false;
+            Assert.Equal(ZenveNo.HardwareControl.Hardware.SignalType.SineTone, Output.Signal.SignalType);
         }
 
         [Fact]
