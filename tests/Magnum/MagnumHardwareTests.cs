@@ -67,6 +67,47 @@ namespace Tests.Magnum
             Assert.True(sounding);
         }
 
+        /// <summary>
+        /// The narrow-band noise generator filters white noise through 003's band-pass biquads:
+        /// what it plays has its power at its frequency.
+        /// </summary>
+        [Fact]
+        public void NarrowBandNoise_HasItsPowerAtItsFrequency()
+        {
+            Assert.True(hardware.Connect(0));
+            ISignalControl signal = hardware.GetInterface<IOutputControl>()[0].Signal;
+            signal.SignalType = SignalType.NarrowBandNoise;
+            signal.Frequency = 1000;
+            IToneSwitch toneSwitch = hardware.GetInterface<IAudiometerControl>()[0].ToneSwitch;
+            toneSwitch.Mute = false;
+            toneSwitch.ToneSwitch = true;
+
+            SecondaryBuffer player = SecondaryBuffer.LastCreated;
+            byte[] played = new byte[0];
+            for (int i = 0; i < 100 && played.All(b => b == 0); i++)
+            {
+                Thread.Sleep(20);
+                played = player.Read(0, player.BytesLength);
+            }
+            // 16-bit stereo at 44.1 kHz: both channels summed.
+            double[] samples = Enumerable.Range(0, played.Length / 4)
+                .Select(i => (double)BitConverter.ToInt16(played, 4 * i) + BitConverter.ToInt16(played, 4 * i + 2)).ToArray();
+            Assert.True(Power(samples, 1000) > 100 * Power(samples, 4000));
+        }
+
+        /// <summary>The power of one frequency in the samples (Goertzel).</summary>
+        private static double Power(double[] samples, double frequency)
+        {
+            double coefficient = 2 * Math.Cos(2 * Math.PI * frequency / 44100), previous = 0, beforePrevious = 0;
+            foreach (double sample in samples)
+            {
+                double current = sample + coefficient * previous - beforePrevious;
+                beforePrevious = previous;
+                previous = current;
+            }
+            return previous * previous + beforePrevious * beforePrevious - coefficient * previous * beforePrevious;
+        }
+
         [Fact]
         public void RequestStart_WithoutLicence_IsRefused()
         {
