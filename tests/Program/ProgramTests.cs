@@ -170,6 +170,31 @@ namespace Tests.Program
                 Assert.Equal(2, type);
                 Assert.Equal(frequency, Tests.Aud.HostLinkTests.Send(mainFrame, 20));
 
+                // The talk-forward dialog (modal: its slider and Close run from a timer inside its
+                // message loop) sets the level that the talk forward presents and the levels keep.
+                double attenuation = double.NaN;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (sender, args) =>
+                    {
+                        timer.Stop();
+                        try
+                        {
+                            ((ZenveNo.UI.Slider)Descendants(talkForwardView).Single(c => c.Name == "sliderIntensity")).Value = 70;
+                            attenuation = engine.Output.AttenuatorLevel;
+                            Click(talkForwardView, "buttonClose");
+                        }
+                        finally
+                        {
+                            talkForwardView.Hide();
+                        }
+                    };
+                timer.Start();
+                Click(toneTestView, "buttonTalkForward");
+                Pump(() => !timer.Enabled && !talkForwardView.Visible);
+                // 100 dB SPL speech calibration less 70 dB HL and the TDH39's 19.5 dB speech reference.
+                Assert.Equal(10.5, attenuation, 3);
+                Assert.Equal(70.0, levels.TalkForwardLevel);
+
                 Click(mainView, "buttonSpeech");
                 Assert.Equal("CD1", Descendants(speechTestView).Single(c => c.Name == "comboBoxSelectedInputCalibrationControl").Text);
 
