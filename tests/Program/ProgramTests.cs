@@ -164,11 +164,16 @@ namespace Tests.Program
                 // which the host reads from the frame.
                 int frequency = (int)logic.ToneTestLogic.Frequency;
                 Click(toneTestView, "_store");
-                int type;
-                while ((type = Tests.Aud.HostLinkTests.Send(mainFrame, 0)) == 1)
-                    Tests.Aud.HostLinkTests.Send(mainFrame, 19);
-                Assert.Equal(2, type);
+                Func<int> nextStoredType = () =>
+                    {
+                        int type;
+                        while ((type = Tests.Aud.HostLinkTests.Send(mainFrame, 0)) == 1)
+                            Tests.Aud.HostLinkTests.Send(mainFrame, 19);
+                        return type;
+                    };
+                Assert.Equal(2, nextStoredType());
                 Assert.Equal(frequency, Tests.Aud.HostLinkTests.Send(mainFrame, 20));
+                Tests.Aud.HostLinkTests.Send(mainFrame, 29);
 
                 // The talk-forward dialog (modal: its slider and Close run from a timer inside its
                 // message loop) sets the level that the talk forward presents and the levels keep.
@@ -197,6 +202,9 @@ namespace Tests.Program
 
                 Click(mainView, "buttonSpeech");
                 Assert.Equal("CD1", Descendants(speechTestView).Single(c => c.Name == "comboBoxSelectedInputCalibrationControl").Text);
+                Click(speechTestView, "_store");
+                Assert.Equal(3, nextStoredType());
+                Assert.Equal(logic.SpeechTestLogic.IntensityChannel1, Tests.Aud.HostLinkTests.Send(mainFrame, 31));
 
                 Click(mainView, "buttonWeber");
                 Assert.Equal(ZenveNo.HardwareControl.Hardware.OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_BONE_LEFT, engine.Output.Output);
