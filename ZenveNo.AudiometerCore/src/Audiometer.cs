@@ -367,9 +367,6 @@ namespace ZenveNo.AudiometerCore
         }
 
         /// <summary>
-        /// Sets both channels on the hardware again from their settings.
-        /// </summary>
-        /// <summary>
         /// Whether the talk forward or the intercom presents on the output (0 or 1).
         /// </summary>
         internal bool TalkForwardHas(int output)
@@ -377,6 +374,9 @@ namespace ZenveNo.AudiometerCore
             return ((TalkForward)TalkForward).Has(output) || ((TalkForward)TalkForwardIntercom).Has(output);
         }
 
+        /// <summary>
+        /// Sets both channels on the hardware again from their settings.
+        /// </summary>
         internal void ApplyChannels()
         {
             foreach (VirtualChannel channel in channels)

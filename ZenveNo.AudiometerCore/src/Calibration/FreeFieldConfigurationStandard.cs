@@ -36,8 +36,6 @@ namespace ZenveNo.AudiometerCore.Calibration
                     return SignalType.WarbleTone;
                 case SignalType.Noise:
                     return SignalType.WhiteNoise;
-                case SignalType.SpeechNoise:
-                    return SignalType.SpeechNoise;
                 default:
                     // Speech from an input or a wave file has the speech calibration.
                     return SignalMapping.IsExternal(signal) ? SignalType.Speech : signal;
