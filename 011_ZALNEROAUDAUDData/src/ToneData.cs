@@ -44,7 +44,7 @@ namespace ZALNERO.AUD.AUDData
             this.thCondition = THCondidtion.Unknown;
             this.conduction = ConductionTypes.Undefined;
             this.subMeasurementtype = SubMeasurementTypes.Undefined;
-            // The signal and presentation types stay NotInitializated until they are set through
+            // The signal and presentation types stay Undefined until they are set through
             // their properties.
             signalType = InputTypes.Undefined;
             signalTypeMasking = InputTypes.Undefined;

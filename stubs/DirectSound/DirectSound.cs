@@ -73,32 +73,14 @@ namespace Microsoft.DirectX.DirectSound
     /// The devices of this machine: the primary driver, the computer's own sound card and, while
     /// the stand-in USB device is attached, the audiometer's sound device.
     /// </summary>
-    public class DevicesCollection : IEnumerable
+    public class DevicesCollection : DeviceList
     {
-        private readonly List<DeviceInformation> devices;
-
         public DevicesCollection()
         {
-            devices = new List<DeviceInformation>();
             devices.Add(new DeviceInformation(Guid.Empty, "Primary Sound Driver", ""));
             devices.Add(new DeviceInformation(new Guid("9a1d3b6e-0c4f-4e57-8a51-0d1c2b3a4f50"), ZenveNo.AudioControl.SoundSetup.ComputerPlaybackDevice, "pc-audio"));
             if (Stubs.StandInDevice.Attached)
                 devices.Add(new DeviceInformation(Stubs.StandInDevice.GetDeviceGuid(0), "Speakers (" + Stubs.StandInDevice.ProductName + ")", "usbaudio"));
-        }
-
-        public int Count
-        {
-            get { return devices.Count; }
-        }
-
-        public DeviceInformation this[int index]
-        {
-            get { return devices[index]; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return devices.GetEnumerator();
         }
     }
 
@@ -106,13 +88,10 @@ namespace Microsoft.DirectX.DirectSound
     /// The capture devices of this machine: the computer's microphone and, while the stand-in USB
     /// device is attached, the audiometer's two capture interfaces.
     /// </summary>
-    public class CaptureDevicesCollection : IEnumerable
+    public class CaptureDevicesCollection : DeviceList
     {
-        private readonly List<DeviceInformation> devices;
-
         public CaptureDevicesCollection()
         {
-            devices = new List<DeviceInformation>();
             devices.Add(new DeviceInformation(new Guid("9a1d3b6e-0c4f-4e57-8a51-0d1c2b3a4f51"), ZenveNo.AudioControl.SoundSetup.ComputerRecordDevice, "pc-audio"));
             if (Stubs.StandInDevice.Attached)
             {
@@ -120,6 +99,14 @@ namespace Microsoft.DirectX.DirectSound
                 devices.Add(new DeviceInformation(Stubs.StandInDevice.GetDeviceGuid(5), "Microphone (" + Stubs.StandInDevice.ProductName + ")", "usbaudio"));
             }
         }
+    }
+
+    /// <summary>
+    /// The devices a collection lists, in order.
+    /// </summary>
+    public abstract class DeviceList : IEnumerable
+    {
+        protected readonly List<DeviceInformation> devices = new List<DeviceInformation>();
 
         public int Count
         {

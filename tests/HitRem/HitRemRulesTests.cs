@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Xml;
 using Xunit;
 using ZenveNo.GeneralHardware.HitRem;
 using ZenveNo.HitRemCore;
@@ -9,26 +8,6 @@ namespace Tests.HitRem
 {
     public class HitRemRulesTests
     {
-        private class Calibration : CalibrationBase
-        {
-            public Calibration() : base(null)
-            {
-            }
-
-            public override void Load(XmlElement root)
-            {
-            }
-
-            public override void Save(XmlElement root)
-            {
-            }
-
-            public override int GetPreRecordedCalibrationLevel(SignalType signal)
-            {
-                return 0;
-            }
-        }
-
         [Theory]
         [InlineData(SweepResolution.OctaveStep1_24, 1)]
         [InlineData(SweepResolution.OctaveStep1_12, 2)]
@@ -66,7 +45,7 @@ namespace Tests.HitRem
         [Fact]
         public void CalibrationValueIsTheCurveAt250HzAndAddsToCorrections()
         {
-            var calibration = new Calibration();
+            var calibration = new EmptyCalibration();
             Assert.True(double.IsNaN(calibration.GetCalibrationValue(InputTransducer.Microphone)));
             Assert.True(double.IsNaN(calibration.GetCalibrationValue(InputTransducer.LoopMic1)));
 

@@ -16,26 +16,6 @@ namespace Tests.HitRem
     /// </summary>
     public class RealHitRemTests
     {
-        private class Calibration : CalibrationBase
-        {
-            public Calibration() : base(null)
-            {
-            }
-
-            public override void Load(XmlElement root)
-            {
-            }
-
-            public override void Save(XmlElement root)
-            {
-            }
-
-            public override int GetPreRecordedCalibrationLevel(SignalType signal)
-            {
-                return 0;
-            }
-        }
-
         private class LocalSettings : ILocalSettings
         {
             private readonly XmlDocument document = new XmlDocument();
@@ -78,7 +58,7 @@ namespace Tests.HitRem
             var hardware = new MagnumHardwareControl(communication, false);
             hardware.Connect();
             var slot = new StartSlot();
-            var logic = new MainHitRemLogic(hardware, slot, new LocalSettings()) { Calibration = new Calibration() };
+            var logic = new MainHitRemLogic(hardware, slot, new LocalSettings()) { Calibration = new EmptyCalibration() };
             var rms = logic.CreateMeasurement<IRmsMeasurement>();
             // The Magnum inputs take no HitRem transducer, and its reference control no method None.
             rms.RefenceTransducer = InputTransducer.None;
@@ -106,7 +86,7 @@ namespace Tests.HitRem
         public void CalibrationTypesOfBothLogicsAreTheClassesTheyCreate()
         {
             var hardware = new MagnumHardwareControl(new ZenveNo.UsbCommunication.UsbCommunication(6), false);
-            IMainHitRemLogic logic = new MainHitRemLogic(hardware, new StartSlot(), new LocalSettings()) { Calibration = new Calibration() };
+            IMainHitRemLogic logic = new MainHitRemLogic(hardware, new StartSlot(), new LocalSettings()) { Calibration = new EmptyCalibration() };
             var created = new object[]
             {
                 logic.CreateMeasurement<ITubeCalibration>(), logic.CreateMeasurement<ICouplerCalibration>(),
