@@ -92,10 +92,22 @@ namespace Tests.Program
             Assert.True(speechGroup.Active && !toneGroup.Active);
             Assert.Contains(speech, Descendants(mainView));
 
-            // F4 arrives as a window message through the filter Program.cs registers.
-            var message = Message.Create(mainFrame.Handle, 0x0100, (IntPtr)System.Windows.Forms.Keys.F4, IntPtr.Zero);
-            Assert.True(((IMessageFilter)keyMessageFilter).PreFilterMessage(ref message));
+            // F4 arrives as a window message through the filter Program.cs registers, with bit 30
+            // of lParam set on its first press as mono's X11 driver sets it.
+            Func<int, bool> sendF4 = msg =>
+                {
+                    var message = Message.Create(mainFrame.Handle, msg, (IntPtr)System.Windows.Forms.Keys.F4, (IntPtr)0x403D0001);
+                    return ((IMessageFilter)keyMessageFilter).PreFilterMessage(ref message);
+                };
+            Assert.True(sendF4(0x0100));
             Assert.True(weberGroup.Active && !speechGroup.Active);
+            // A second key-down before the key-up is an auto-repeat and does nothing.
+            Click(mainView, "buttonSpeech");
+            sendF4(0x0100);
+            Assert.True(speechGroup.Active);
+            sendF4(0x0101);
+            sendF4(0x0100);
+            Assert.True(weberGroup.Active);
 
             Click(mainView, "buttonExit");
             Assert.True(closed);
@@ -201,6 +213,18 @@ namespace Tests.Program
                 Assert.Equal(70.0, levels.TalkForwardLevel);
 
                 Click(mainView, "buttonSpeech");
+                // The HUD's check mark (its left half) counts a word right, its cross a word wrong.
+                var centerButton = speechTestView.CenterButton;
+                Action<int> clickAt = x =>
+                    {
+                        foreach (string handler in new[] { "OnMouseDown", "OnMouseUp" })
+                            typeof(Control).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                                .Invoke(centerButton, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, centerButton.Height / 2, 0) });
+                    };
+                clickAt(centerButton.Width / 4);
+                Assert.Equal(100, logic.SpeechTestLogic.Score);
+                clickAt(centerButton.Width * 3 / 4);
+                Assert.Equal(50, logic.SpeechTestLogic.Score);
                 Assert.Equal("CD1", Descendants(speechTestView).Single(c => c.Name == "comboBoxSelectedInputCalibrationControl").Text);
                 Click(speechTestView, "_store");
                 Assert.Equal(3, nextStoredType());

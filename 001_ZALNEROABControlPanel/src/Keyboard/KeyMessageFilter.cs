@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 namespace ZALNERO.ABControlPanel.Keyboard
@@ -9,9 +10,10 @@ namespace ZALNERO.ABControlPanel.Keyboard
 		private const int WmSysKeydown = 0x0104;
 		private const int WmSysKeyUp = 0x0105;
 		/// <summary>
-		/// Bit 30 of lParam is set when the key was already down, which marks an auto-repeat.
+		/// The keys that are down; a key-down for one of them is an auto-repeat (what bit 30 of lParam
+		/// tells on Windows; mono's X11 driver sets that bit on the first press too).
 		/// </summary>
-		private const int RepeatKey = 0x40000000;
+		private readonly HashSet<int> keysDown = new HashSet<int>();
 
 		#region IMessageFilter Members
 
@@ -24,7 +26,7 @@ namespace ZALNERO.ABControlPanel.Keyboard
 			{
 				// Auto-repeats are swallowed without being reported, so holding a key fires only
 				// once.
-				if (((int)m.LParam & RepeatKey) == 0 && KeyDownDelegate != null)
+				if (keysDown.Add((int)m.WParam) && KeyDownDelegate != null)
 					KeyDownDelegate(ref m);
 
 				// Returning true keeps every key message from reaching the focused control.
@@ -33,6 +35,7 @@ namespace ZALNERO.ABControlPanel.Keyboard
 
 			if (m.Msg == WmKeyUp || m.Msg == WmSysKeyUp)
 			{
+				keysDown.Remove((int)m.WParam);
 				if (KeyUpDelegate != null)
 					KeyUpDelegate(ref m);
 

@@ -1,11 +1,11 @@
 namespace ZALNERO.ABControlPanel.Controllers.Speech
 {
 	/// <summary>
-	/// Word scores for SpeechLogic.AddWordScore, whose scale runs from 0 (correct) to 3 (incorrect).
+	/// Word scores for SpeechLogic.AddWordScore, whose scale runs from 0 (incorrect) to 3 (correct).
 	/// </summary>
 	internal static class VirtualScoreModifiers
 	{
-		public const int WordsCorrectIncreseRight = 0;
-		public const int WordsIncorrectIncreseLeft = 3;
+		public const int WordsCorrectIncreseRight = 3;
+		public const int WordsIncorrectIncreseLeft = 0;
 	}
 }
