@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using AuditBaseCommunication;
 using Xunit;
+using ZALNERO.AUD.AUDCommon.Enums;
 using ZALNERO.AUD.AUDLogic;
 using ZALNERO.AUD.SettingsData;
 using ZenveNo.GeneralHardware;
@@ -215,6 +216,44 @@ namespace Tests.Program
             finally
             {
                 Directory.Delete(dir, true);
+            }
+        }
+
+        /// <summary>
+        /// The HUD as the tone view hosts it, laid out: every input and output tag lies inside its
+        /// panel, channel control and cell, and a click on channel 1's other output tag sets it.
+        /// </summary>
+        [Fact]
+        public void ToneHudShowsEveryTagWholeAndAnOutputTagClickSetsTheOutput()
+        {
+            string file = Path.GetTempFileName();
+            File.Delete(file);
+            try
+            {
+                var model = new ProtocolModel(new XmlDocumentFileAccess(file));
+                var tone = new MainLogic(new AuditBaseCommunicatorFactory().Create().MessageBoard, new Tests.Logic.TestHardware(), model, new SessionManager(), new GeneralSettings()).ToneTestLogic;
+                var view = new ToneTestView();
+                new ToneHudController(tone, view, model, new KeyboardListener(null, new KeyMessageFilter(), model));
+                var form = new Form { ClientSize = view.Size };
+                form.Controls.Add(view);
+                form.Show();
+                Application.DoEvents();
+
+                var tags = Descendants(view).OfType<System.Windows.Forms.Label>().Where(l => l.Tag is OutputChannel || l.Tag is InputChannel).ToList();
+                Assert.NotEmpty(tags);
+                foreach (Control tag in tags)
+                    for (Control c = tag; !(c is ZALNERO.AUD.AUDHUD.HeadUpDisplay); c = c.Parent)
+                        Assert.True(c.Parent.ClientRectangle.Contains(c.Bounds), tag.Text + " in " + c.Parent.Name);
+                Control other = Descendants(Descendants(view).Single(c => c.Name == "outputPanel"))
+                    .First(c => c.Tag is OutputChannel && (OutputChannel)c.Tag != tone.OutputChannel1);
+                typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(other, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                Assert.Equal(other.Tag, tone.OutputChannel1);
+                form.Close();
+            }
+            finally
+            {
+                File.Delete(file);
             }
         }
 
