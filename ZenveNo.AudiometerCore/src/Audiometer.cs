@@ -30,6 +30,7 @@ namespace ZenveNo.AudiometerCore
             SignalType.Tone, SignalType.WarbleTone, SignalType.NarrowBandNoise, SignalType.Noise, SignalType.SpeechNoise
         };
         private readonly IMeasurementLogic measurementLogic;
+        private readonly IHardwareControl hardwareControl;
         private readonly IAudiometerControl audiometerControl;
         private readonly IInputControl inputControl;
         private readonly IOutputControl outputControl;
@@ -43,6 +44,7 @@ namespace ZenveNo.AudiometerCore
         public Audiometer(IMeasurementLogic measurementLogic, IHardwareControl hardwareControl, ICalibrationReader reader, AudiometerStandard standard)
         {
             this.measurementLogic = measurementLogic;
+            this.hardwareControl = hardwareControl;
             Reader = reader;
             Standard = standard;
             audiometerControl = hardwareControl.GetControlInterface<IAudiometerControl>();
@@ -206,20 +208,26 @@ namespace ZenveNo.AudiometerCore
             }
         }
 
-        /// <summary>
-        /// A hardware control without a wave-file player refuses to hand one out.
-        /// </summary>
         private bool HasWaveFilePlayer
+        {
+            get { return WaveFilePlayer != null; }
+        }
+
+        /// <summary>
+        /// The output control's wave-file player, else the hardware control's (Thor's output control
+        /// has none, its DAC control hands it out); an output control that refuses one (Magnum) has none.
+        /// </summary>
+        private IWaveFileControl WaveFilePlayer
         {
             get
             {
                 try
                 {
-                    return outputControl.WaveFile != null;
+                    return outputControl.WaveFile ?? hardwareControl.GetControlInterface<IWaveFileControl>();
                 }
                 catch (NotSupportedException)
                 {
-                    return false;
+                    return null;
                 }
             }
         }
@@ -335,7 +343,7 @@ namespace ZenveNo.AudiometerCore
         /// </summary>
         public void PlayWave(byte[] waveData)
         {
-            IWaveFileControl player = outputControl.WaveFile;
+            IWaveFileControl player = WaveFilePlayer;
             int position = GetDataOffset(waveData);
             waveEnded.Reset();
             player.RequestSound = buffer =>

@@ -5,7 +5,9 @@
 // with the factory calibration of FactoryCalibration.bin followed by erased bytes, 0xFF, slot 1 of
 // 255 starts erased; both keep what is written), and it runs a measurement when the
 // measure mode gets the measuring bit: status (0x1000), result (0x1001) and stop (0x1002) events
-// follow on another thread, as the device sends them.
+// follow on another thread, as the device sends them. While the measure mode has the stimulus
+// generator bit (0x0080, set by 008's WaveFileController.Start) it asks for sound with the stimulus
+// event (0x5200) as the device does, on a clock at the stream's byte rate, and keeps what comes back (Sound).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,11 +35,19 @@ namespace ZenveNo.UsbCommunication
         private const ushort MeasurementStoppedEvent = 0x1002;
         private const short MeasuringBit = 0x0002;
         private const short SingleFrequency = 2;
+        private const ushort StimulusRequestEvent = 0x5200;
+        private const short StimulusGeneratorBit = 0x0080;
+        /// <summary>44.1 kHz, 16-bit, right and left.</summary>
+        private const int StimulusByteRate = 44100 * 2 * 2;
+        /// <summary>The bytes asked for at a time: the size of 008's stimulus buffer.</summary>
+        private const short StimulusBlock = 4096;
 
         private readonly SimulatedCommunication link;
         private readonly Dictionary<int, byte[]> slots = new Dictionary<int, byte[]>();
         private short measuringType;
         private bool measuring;
+        private bool streaming;
+        private readonly MemoryStream sound = new MemoryStream();
 
         public ThorDevice(SimulatedCommunication link)
         {
@@ -119,6 +129,10 @@ namespace ZenveNo.UsbCommunication
                     if (start && !measuring)
                         ThreadPool.QueueUserWorkItem(RunMeasurement);
                     measuring = start;
+                    bool streamed = streaming;
+                    streaming = (BitConverter.ToInt16(request, 0) & StimulusGeneratorBit) != 0;
+                    if (streaming && !streamed)
+                        new Thread(RequestSound) { IsBackground = true }.Start();
                     WriteStatus(ref reply);
                     return true;
                 default:
@@ -130,6 +144,26 @@ namespace ZenveNo.UsbCommunication
         public byte[] GetSlot(int index)
         {
             return (byte[])slots[index].Clone();
+        }
+
+        /// <summary>The sound the program has streamed to the stimulus generator.</summary>
+        public byte[] Sound
+        {
+            get
+            {
+                lock (sound)
+                    return sound.ToArray();
+            }
+        }
+
+        private void RequestSound()
+        {
+            while (streaming)
+            {
+                lock (sound)
+                    link.RaiseRealtimeEvent(StimulusRequestEvent, sound, BitConverter.GetBytes(StimulusBlock));
+                Thread.Sleep(1000 * StimulusBlock / StimulusByteRate);
+            }
         }
 
         private void RunMeasurement(object state)

@@ -7,10 +7,12 @@ using System.Xml;
 using AuditBaseCommunication;
 using Xunit;
 using ZALNERO.ABControlPanel.Configuration;
+using ZALNERO.ABControlPanel.Controllers.Speech;
 using ZALNERO.ABControlPanel.Controllers.Tone;
 using ZALNERO.ABControlPanel.Keyboard;
 using ZALNERO.ABControlPanel.Utilities;
 using ZALNERO.ABControlPanel.Views;
+using ZALNERO.AUD.AUDCommon.Enums;
 using ZALNERO.AUD.AUDLogic;
 using ZALNERO.AUD.SettingsData;
 using ZenveNo.GeneralHardware.Auxiliary;
@@ -206,6 +208,67 @@ namespace Tests.Thor
             File.Delete(file);
         }
 
+        [Fact]
+        public void SpeechWaveLogic_ListsTheCdFolder_AndStreamsItsWordsToTheDevice()
+        {
+            // A CD as 007's SpeechDataManager reads it, where 005's file handler has the documents.
+            string cd = new FileHandler().GetFolderPath(DirectoryLocation.LocalDocuments) + "Test CD";
+            Directory.CreateDirectory(cd);
+            File.WriteAllText(cd + @"\parameter.txt", "<parameters><maxLevel waveFileCalibrationLevel=\"10\"/><track name=\"L1\" type=\"Numbers\" " +
+                "syllabicType=\"Single\"><w word=\"a\" filename=\"a.wav\"/><w word=\"b\" filename=\"b.wav\"/></track></parameters>");
+            File.WriteAllBytes(cd + @"\a.wav", Wave(1));
+            File.WriteAllBytes(cd + @"\b.wav", Wave(2));
+            string protocol = Path.GetTempFileName();
+            File.Delete(protocol);
+            var factory = new AudMeasurementFactory(new GrantingLogic(), control, new InterfaceProvider(), new FixedCalibration(), null,
+                new AudiometerStandard(AudiometerStandard.LoadAudiometerStandard(), new CalibrationConditions(null)), null, null, null, null);
+            var speech = new MainLogic(new AuditBaseCommunicatorFactory().Create().MessageBoard, new EngineHardware(factory),
+                new ProtocolModel(new XmlDocumentFileAccess(protocol)), new SessionManager(), new GeneralSettings()).SpeechTestLogic;
+            var view = new WavefilePresentationView();
+            new WavefilePresentationController(speech, view).Activate();
+            speech.Activate();
+            speech.Protocol.WaveSpeechSettings.SecondsBeforePlayingNextWord = 0;
+            var wave = speech.WaveLogic;
+            try
+            {
+                Assert.False(view.Visible);
+                speech.InputChannel1 = InputChannel.Wavefile1;
+                Assert.True(view.Visible);
+                wave.SpeechCD = wave.SpeechDataManager.AvailebelCDs.Single(n => n.Name == "Test CD");
+                Assert.Equal("L1", wave.SpeechTrack.Name);
+                Assert.Equal(new[] { "a", "b" }, wave.SpeechTrack.SpeechFragments.Select(n => n.Word));
+
+                wave.Play();
+                Assert.True(SpinWait.SpinUntil(() => wave.WaitingForScore, 5000));
+                Assert.Equal(Wave(1).Skip(44), link.ThorDevice.Sound.Take(6000));
+                speech.AddWordScore(3);
+                Assert.True(SpinWait.SpinUntil(() => wave.WaitingForScore && wave.CurrentSpeechFragment.Word == "b", 5000));
+                Assert.Equal(6000, link.ThorDevice.Sound.Count(n => n == 2));
+                wave.Stop();
+                Assert.Equal(PlayBackState.Stopped, wave.PlayBackState);
+            }
+            finally
+            {
+                Directory.Delete(cd, true);
+                File.Delete(protocol);
+            }
+        }
+
+        /// <summary>A RIFF wave file whose 6000 data bytes all hold the value.</summary>
+        private static byte[] Wave(byte value)
+        {
+            MemoryStream file = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(file);
+            writer.Write("RIFF".ToCharArray());
+            writer.Write(36 + 6000);
+            writer.Write("WAVEfmt ".ToCharArray());
+            writer.Write(new byte[] { 16, 0, 0, 0, 1, 0, 2, 0, 0x44, 0xAC, 0, 0, 0x10, 0xB1, 2, 0, 4, 0, 16, 0 });
+            writer.Write("data".ToCharArray());
+            writer.Write(6000);
+            writer.Write(Enumerable.Repeat(value, 6000).ToArray());
+            return file.ToArray();
+        }
+
         private byte[] Request(ushort command)
         {
             return link.GetLastRequest(command);
@@ -238,7 +301,39 @@ namespace Tests.Thor
             public IMeasurement ActiveMeasurement { get; private set; }
         }
 
-        /// <summary>Every output a TDH39 at 100 dB SPL for no attenuation.</summary>
+        /// <summary>The engine on the control, with 005's file handler, as the adapter gives them once started.</summary>
+        private class EngineHardware : IGeneralHardware
+        {
+            private readonly AudMeasurementFactory factory;
+
+            public EngineHardware(AudMeasurementFactory factory)
+            {
+                this.factory = factory;
+            }
+
+            public T CreateMeasurement<T>()
+            {
+                return factory.CreateMeasurement<T>();
+            }
+
+            public T GetInterface<T>()
+            {
+                return typeof(T) == typeof(IFileHandler) ? (T)(object)new FileHandler() : default(T);
+            }
+
+            public bool Connect(long serial) { return true; }
+            public void Disconnect() { }
+            public IList<long> DetectedHardware { get { return new List<long>(); } }
+            public bool Connected { get { return true; } }
+            public long Serial { get { return 1; } }
+            public string ProductName { get { return "Thor"; } }
+            public ConnectionType ConnectionType { get { return ConnectionType.Simulated; } }
+            public IMeasurement RunningMeasurement { get { return null; } }
+            public bool GetFeatureSupported(string className) { return false; }
+            public event ConnectionLostDelegate ConnectionLost { add { } remove { } }
+        }
+
+        /// <summary>Every output a TDH39 at 100 dB SPL for no attenuation, at 250 and 1000 Hz; speech once.</summary>
         private class FixedCalibration : ICalibrationReader
         {
             public double GetCalibrationValue(OutputTransducer output, ZenveNo.GeneralHardware.Audiometer.SignalType signal, int frequency, FilterType filter)
@@ -248,7 +343,7 @@ namespace Tests.Thor
 
             public IEnumerable<int> GetFrequencies(OutputTransducer output, ZenveNo.GeneralHardware.Audiometer.SignalType signal, FilterType filter)
             {
-                return new[] { 250, 1000 };
+                return signal == ZenveNo.GeneralHardware.Audiometer.SignalType.Speech ? new[] { 0 } : new[] { 250, 1000 };
             }
 
             public TransducerType GetTransducerType(OutputTransducer output)

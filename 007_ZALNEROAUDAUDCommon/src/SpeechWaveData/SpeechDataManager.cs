@@ -26,9 +26,9 @@ namespace ZALNERO.AUD.AUDCommon.SpeechWaveData {
             }
 
             foreach (var item in fileNames) {
-                // Keeps the last path segment, so "Root\CD1" gives "CD1". With no backslash ind is
-                // -1 and the whole string is kept.
-                int ind = item.LastIndexOf(@"\", System.StringComparison.Ordinal);
+                // Keeps the last path segment, so "Root\CD1" (and "Root\/CD1" on mono) gives "CD1".
+                // With no separator ind is -1 and the whole string is kept.
+                int ind = item.LastIndexOfAny(new[] { '\\', Path.DirectorySeparatorChar });
                 string cdName = item.Substring(ind + 1, item.Length - ind - 1);
                 cds.Add(new SpeechCD(cdName, fileSystem));
             }

@@ -61,6 +61,11 @@ namespace ZALNERO.Thor.Common.Hardware
                     // Temporary resolves to the same folder as ApplicationData.
                     return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\";
 
+                case DirectoryLocation.LocalDocuments:
+                case DirectoryLocation.RemoteDocuments:
+                    // The documents the program reads, such as the speech material (one folder per CD).
+                    return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Documents\";
+
                 default:
                     // Any location not handled above throws instead of returning a path.
                     throw new ArgumentOutOfRangeException("location");
