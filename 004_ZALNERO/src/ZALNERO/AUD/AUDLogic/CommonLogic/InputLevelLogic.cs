@@ -5,7 +5,7 @@ using ZenveNo.GeneralHardware.Audiometer;
 namespace ZALNERO.AUD.AUDLogic.CommonLogic
 {
     /// <summary>
-    /// Input calibration levels of the speech inputs (CD, microphone, wave): each level is kept
+    /// Input calibration levels of the speech inputs (CD, microphone): each level is kept
     /// within its range and sent to the audiometer as the input calibration of that signal.
     /// </summary>
     public class InputLevelLogic
@@ -35,7 +35,8 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
         public InputLevelLogic(IAudiometer audiometer, IEnumerable<SignalType> signalTypes)
         {
             this.audiometer = audiometer;
-            this.signalTypes = signalTypes.Select(s => LevelNames.ContainsKey(s) ? LevelNames[s] : s).ToList();
+            // The wave files have no level here: SpeechWaveLogic presents them at their CD's calibration.
+            this.signalTypes = signalTypes.Where(LevelNames.ContainsKey).Select(s => LevelNames[s]).ToList();
             foreach (var signalType in this.signalTypes)
             {
                 levels[signalType] = 0;

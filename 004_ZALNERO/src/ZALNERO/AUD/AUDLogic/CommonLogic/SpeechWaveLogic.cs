@@ -68,7 +68,8 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
             get { return speechTrack; }
             set
             {
-                if (speechTrack == value) return;
+                // The same track set again is announced again: 001's view selects the track it
+                // lists and builds the word tiles when it is announced.
                 Stop();
                 speechTrack = value;
                 trackCompleted = false;
