@@ -202,15 +202,10 @@ namespace ZenveNo.AudiometerCore
                     signals.AddRange(new[] { SignalType.ExternalPulseSwitch, SignalType.InternalPulseSwitch });
                 if (inputs > 1)
                     signals.AddRange(new[] { SignalType.ExternalSignalIpsilateral, SignalType.ExternalSignalContralateral });
-                if (HasWaveFilePlayer)
+                if (WaveFilePlayer != null)
                     signals.AddRange(new[] { SignalType.SpeechWaveRight, SignalType.SpeechWaveLeft });
                 return signals;
             }
-        }
-
-        private bool HasWaveFilePlayer
-        {
-            get { return WaveFilePlayer != null; }
         }
 
         /// <summary>
