@@ -182,13 +182,16 @@ namespace Tests.Engine
         /// The device as MainLogic sees it: CreateMeasurement hands out the engine, as a device
         /// adapter's measurement factory does.
         /// </summary>
-        private class EngineHardware : IGeneralHardware
+        /// <summary>The engine, and the file handler where the adapter has one, as the adapter gives them once started.</summary>
+        internal class EngineHardware : IGeneralHardware
         {
             private readonly AudMeasurementFactory factory;
+            private readonly object fileHandler;
 
-            public EngineHardware(AudMeasurementFactory factory)
+            public EngineHardware(AudMeasurementFactory factory, object fileHandler = null)
             {
                 this.factory = factory;
+                this.fileHandler = fileHandler;
             }
 
             public bool Connect(long serial) { return true; }
@@ -200,7 +203,7 @@ namespace Tests.Engine
             public ConnectionType ConnectionType { get { return ConnectionType.Simulated; } }
             public IMeasurement RunningMeasurement { get { return null; } }
             public T CreateMeasurement<T>() { return factory.CreateMeasurement<T>(); }
-            public T GetInterface<T>() { return default(T); }
+            public T GetInterface<T>() { return fileHandler is T handler ? handler : default(T); }
             public bool GetFeatureSupported(string className) { return false; }
             public event ConnectionLostDelegate ConnectionLost { add { } remove { } }
         }

@@ -222,7 +222,7 @@ namespace Tests.Thor
             File.Delete(protocol);
             var factory = new AudMeasurementFactory(new GrantingLogic(), control, new InterfaceProvider(), new FixedCalibration(), null,
                 new AudiometerStandard(AudiometerStandard.LoadAudiometerStandard(), new CalibrationConditions(null)), null, null, null, null);
-            var speech = new MainLogic(new AuditBaseCommunicatorFactory().Create().MessageBoard, new EngineHardware(factory),
+            var speech = new MainLogic(new AuditBaseCommunicatorFactory().Create().MessageBoard, new Tests.Engine.AudiometerEngineTests.EngineHardware(factory, new FileHandler()),
                 new ProtocolModel(new XmlDocumentFileAccess(protocol)), new SessionManager(), new GeneralSettings()).SpeechTestLogic;
             var view = new WavefilePresentationView();
             new WavefilePresentationController(speech, view).Activate();
@@ -299,38 +299,6 @@ namespace Tests.Thor
             }
 
             public IMeasurement ActiveMeasurement { get; private set; }
-        }
-
-        /// <summary>The engine on the control, with 005's file handler, as the adapter gives them once started.</summary>
-        private class EngineHardware : IGeneralHardware
-        {
-            private readonly AudMeasurementFactory factory;
-
-            public EngineHardware(AudMeasurementFactory factory)
-            {
-                this.factory = factory;
-            }
-
-            public T CreateMeasurement<T>()
-            {
-                return factory.CreateMeasurement<T>();
-            }
-
-            public T GetInterface<T>()
-            {
-                return typeof(T) == typeof(IFileHandler) ? (T)(object)new FileHandler() : default(T);
-            }
-
-            public bool Connect(long serial) { return true; }
-            public void Disconnect() { }
-            public IList<long> DetectedHardware { get { return new List<long>(); } }
-            public bool Connected { get { return true; } }
-            public long Serial { get { return 1; } }
-            public string ProductName { get { return "Thor"; } }
-            public ConnectionType ConnectionType { get { return ConnectionType.Simulated; } }
-            public IMeasurement RunningMeasurement { get { return null; } }
-            public bool GetFeatureSupported(string className) { return false; }
-            public event ConnectionLostDelegate ConnectionLost { add { } remove { } }
         }
 
         /// <summary>Every output a TDH39 at 100 dB SPL for no attenuation, at 250 and 1000 Hz; speech once.</summary>
