@@ -228,6 +228,7 @@ namespace Tests.Thor
             new WavefilePresentationController(speech, view).Activate();
             speech.Activate();
             speech.Protocol.WaveSpeechSettings.SecondsBeforePlayingNextWord = 0;
+            speech.Protocol.WaveSpeechSettings.SecondsWaitForAnswar = 60;
             var wave = speech.WaveLogic;
             try
             {

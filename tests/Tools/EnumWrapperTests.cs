@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using ZALNERO.AUD.AUDCommon.Enums;
 using ZenveNo.Logic.Tools;
@@ -19,6 +20,20 @@ namespace Tests.Tools
             Assert.Equal(WaveSpeechType.Words.GetEnumWrapper(), selected);
             Assert.NotEqual(WaveSpeechType.Numbers.GetEnumWrapper(), selected);
             Assert.Equal("Unsynch", WaveSpeechType.Unsynch.EnumWrapperString());
+        }
+
+        /// <summary>
+        /// The wave-file view selects its type and syllabic-type items by the enum value, so the
+        /// combo boxes show the types that filter the track list.
+        /// </summary>
+        [Fact]
+        public void WaveFileViewSelectsItsTypeItemsByValue()
+        {
+            var view = new ZALNERO.ABControlPanel.Views.WavefilePresentationView();
+
+            var comboBoxType = (System.Windows.Forms.ComboBox)view.Controls.Find("comboBoxType", true).Single();
+
+            Assert.Equal(WaveSpeechType.Numbers.GetEnumWrapper(), comboBoxType.SelectedItem);
         }
     }
 }

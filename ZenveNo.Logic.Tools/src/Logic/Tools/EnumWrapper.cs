@@ -48,8 +48,9 @@ namespace ZenveNo.Logic.Tools
 
         public override bool Equals(object obj)
         {
+            // A wrapper equals its value too, so a list of wrappers finds the item for a value.
             EnumWrapper<T> other = obj as EnumWrapper<T>;
-            return other != null && other.value.Equals(value);
+            return other != null ? other.value.Equals(value) : value.Equals(obj);
         }
 
         public override int GetHashCode()
