@@ -242,6 +242,14 @@ namespace Tests.Thor
                 wave.Play();
                 Assert.True(SpinWait.SpinUntil(() => wave.WaitingForScore, 5000));
                 Assert.Equal(Wave(1).Skip(44), link.ThorDevice.Sound.Take(6000));
+                // Paused, nothing more sounds; a second Pause plays the unscored word again.
+                view.buttonPause.PerformClick();
+                Assert.Equal(PlayBackState.Pausing, wave.PlayBackState);
+                int paused = link.ThorDevice.Sound.Length;
+                Thread.Sleep(1000);
+                Assert.Equal(paused, link.ThorDevice.Sound.Length);
+                view.buttonPause.PerformClick();
+                Assert.True(SpinWait.SpinUntil(() => wave.WaitingForScore && link.ThorDevice.Sound.Count(n => n == 1) == 12000, 5000));
                 speech.AddWordScore(3);
                 Assert.True(SpinWait.SpinUntil(() => wave.WaitingForScore && wave.CurrentSpeechFragment.Word == "b", 5000));
                 Assert.Equal(6000, link.ThorDevice.Sound.Count(n => n == 2));

@@ -152,12 +152,18 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
         }
 
         /// <summary>
-        /// Stops after the fragment that sounds; Play goes on with the next fragment.
+        /// Stops after the fragment that sounds; Play, or Pause again, goes on with the paused
+        /// fragment if it has no score yet, else with the next one.
         /// </summary>
         public void Pause()
         {
             lock (sync)
             {
+                if (playBackState == PlayBackState.Pausing)
+                {
+                    Play();
+                    return;
+                }
                 if (playBackState != PlayBackState.Playing) return;
                 SetPlayBackState(PlayBackState.Pausing);
             }
