@@ -51,8 +51,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Preferences
         }
 
         /// <summary>
-        /// Handlers are not detached here, so after the first activation they stay attached to the
-        /// dialog.
+        /// Handlers are detached here and attached again on the next activation.
         /// </summary>
         public void Deactivate()
         {
@@ -60,6 +59,7 @@ namespace ZALNERO.ABControlPanel.Controllers.Preferences
 
             if (active)
             {
+                UnsubscribeFromEvents();
                 active = false;
             }
         }
@@ -128,6 +128,25 @@ namespace ZALNERO.ABControlPanel.Controllers.Preferences
             preferencesDialogView.ToneStandardChanged += SetToneStandard;
             preferencesDialogView.SpeechStandardChanged += SetSpeechStandard;
             preferencesDialogView.FilterModeChanged += SetFilterMode;
+        }
+
+        private void UnsubscribeFromEvents()
+        {
+            preferencesDialogView.ButterflyReturnToValueChanged -= SetButterflyReturnToValue;
+            preferencesDialogView.CancelClicked -= PreferencesDialogViewOnCancelClicked;
+            preferencesDialogView.IgnoreMouseOverTouchSwitchClicked -= ToggleIgnoreMouseOverTouch;
+            preferencesDialogView.IntensityDecreaseWhenChangingFrequencyChanged -= SetIntensityDecreaseWhenChangingFrequency;
+            preferencesDialogView.JumpStrategyChanged -= SetJumpStrategy;
+            preferencesDialogView.JumpToOneKHzByOutputChangeClicked -= ToggleJumpToOneKHzByOutputChange;
+            preferencesDialogView.SaveClicked -= PreferencesDialogViewOnSaveClicked;
+            preferencesDialogView.SwapArrowsOnIntensityButtonsClicked -= ToggleSwapArrowsOnIntensityButtons;
+            preferencesDialogView.SwapIntensityKeysOnPcKeyboardClicked -= ToggleSwapIntensityKeysOnPcKeyboard;
+            preferencesDialogView.SwitchOffMaskingAtStoreClicked -= ToggleSwitchOffMaskingAtStore;
+            preferencesDialogView.SwitchOffMaskingAtFrequnecyChangedEvent -= ToggleSwitchOffMaskingAtFrequencyChanged;
+            preferencesDialogView.SpeechStoreTypeChanged -= SetSpeechStoreType;
+            preferencesDialogView.ToneStandardChanged -= SetToneStandard;
+            preferencesDialogView.SpeechStandardChanged -= SetSpeechStandard;
+            preferencesDialogView.FilterModeChanged -= SetFilterMode;
         }
 
         /// <summary>
