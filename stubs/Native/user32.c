@@ -1,5 +1,5 @@
 /*
- * Stand-in for user32.dll's GetKeyState on Linux (mono maps user32.dll here through the dllmap in
+ * Stand-in for user32.dll's GetKeyState and GetAsyncKeyState on Linux (mono maps user32.dll here through the dllmap in
  * ZALNERO.ABControlPanel.exe.config). It reads the key's physical state from the X server with
  * XQueryKeymap; toggle states are not reported.
  */
@@ -52,4 +52,13 @@ short GetKeyState(int virtualKey)
     }
     XCloseDisplay(display);
     return state;
+}
+
+/*
+ * The same physical state as GetKeyState, which here is read from the X server on any thread; the
+ * "pressed since the last call" bit is not reported.
+ */
+short GetAsyncKeyState(int virtualKey)
+{
+    return GetKeyState(virtualKey);
 }

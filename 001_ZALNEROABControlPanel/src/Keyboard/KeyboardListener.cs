@@ -40,6 +40,9 @@ namespace ZALNERO.ABControlPanel.Keyboard
 	    [DllImport("user32.dll")]
 		static extern short GetKeyState(VirtualKeyStates nVirtKey);
 
+	    [DllImport("user32.dll")]
+		static extern short GetAsyncKeyState(VirtualKeyStates vKey);
+
         /// <summary>
         /// One-second, one-shot timers that re-check whether the tone switch key is still held, so
         /// a missed key-up still ends up deactivating the tone.
@@ -80,7 +83,7 @@ namespace ZALNERO.ABControlPanel.Keyboard
         /// </summary>
         void ToneSwitchChannel2TimeoutOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {
-            if (RControlKeyPressed)
+            if (Convert.ToBoolean(GetAsyncKeyState(VirtualKeyStates.VK_RCONTROL) & VirtualKeyPressed))
             {
                 toneSwitchChannel2Timeout.Start();
             }
@@ -96,7 +99,7 @@ namespace ZALNERO.ABControlPanel.Keyboard
         /// </summary>
         void ToneSwitchChannel1TimeoutOnElapsed(object sender, ElapsedEventArgs elapsedEventArgs)
         {
-            if (SpacePressed || LControlKeyPressed)
+            if (Convert.ToBoolean(GetAsyncKeyState(VirtualKeyStates.VK_SPACE) & VirtualKeyPressed) || Convert.ToBoolean(GetAsyncKeyState(VirtualKeyStates.VK_LCONTROL) & VirtualKeyPressed))
             {
                 toneSwitchChannel1Timeout.Start();
             }
