@@ -15,6 +15,7 @@ namespace ZALNERO.ABControlPanel.Utilities
 		public void Clear()
 		{
 			items.Clear();
+			index = 0;
 		}
 	
 		public void Remove(T item)
