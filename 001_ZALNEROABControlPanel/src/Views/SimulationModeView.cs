@@ -13,10 +13,10 @@ namespace ZALNERO.ABControlPanel.Views
             // first shown.
             this.CreateHandle();
 
-            // Every close request is cancelled; the notice can only be hidden.
+            // Close requests from the user are cancelled, so the notice can only be hidden by them.
             this.FormClosing += delegate (object sender, FormClosingEventArgs args)
             {
-                args.Cancel = true;
+                args.Cancel = args.CloseReason == CloseReason.UserClosing;
             };
         } /* SimulationModeView() */
 
