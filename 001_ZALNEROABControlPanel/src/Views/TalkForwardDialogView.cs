@@ -28,9 +28,9 @@ namespace ZALNERO.ABControlPanel.Views
          talkForwardUserControl.SliderIntensity.ValueChanged += FireTalkForwardIntensityChangedEvent;
          talkForwardUserControl.VuSliderGain.ValueChanged += FireTalkForwardGainChangedEvent;
 
-         // Every close request is cancelled, including the system close command. HideDialog is the
-         // only way the dialog goes away.
-         FormClosing += (sender, args) => { args.Cancel = true; };
+         // User close requests are cancelled, including the system close command, so HideDialog is
+         // the only way the user makes the dialog go away; an application exit or shutdown is let through.
+         FormClosing += (sender, args) => { args.Cancel = args.CloseReason == CloseReason.UserClosing; };
 
          MouseDown +=
             (sender, args) =>
@@ -65,11 +65,13 @@ namespace ZALNERO.ABControlPanel.Views
       {
          set
          {
-            talkForwardUserControl.SliderIntensity.ValueChanged -= FireTalkForwardIntensityChangedEvent;
             ViewTools.BeginInvokeIfRequired(mainForm,
                                             () =>
-                                            talkForwardUserControl.SliderIntensity.Value = (int)value);
-            talkForwardUserControl.SliderIntensity.ValueChanged += FireTalkForwardIntensityChangedEvent;
+                                               {
+                                                  talkForwardUserControl.SliderIntensity.ValueChanged -= FireTalkForwardIntensityChangedEvent;
+                                                  talkForwardUserControl.SliderIntensity.Value = (int)value;
+                                                  talkForwardUserControl.SliderIntensity.ValueChanged += FireTalkForwardIntensityChangedEvent;
+                                               });
 
             ViewTools.BeginInvokeIfRequired(mainForm,
                                             () =>
