@@ -25,6 +25,8 @@ namespace ZALNERO.ABControlPanel.Views
 
         private SpeechPoint overlaySpeechPoint;
 
+        private bool applyingOverlay;
+
         private SpeechCD speechCD;
 
         private SpeechLogic speechLogic;
@@ -133,7 +135,9 @@ namespace ZALNERO.ABControlPanel.Views
                 // Clearing the overlay goes back to the CD and track held by waveLogic.
                 if (value == null)
                 {
+                    applyingOverlay = true;
                     SpeechCD = waveLogic == null ? null : waveLogic.SpeechCD;
+                    applyingOverlay = false;
                     SpeechTrack = waveLogic == null ? null : waveLogic.SpeechTrack;
                     return;
                 }
@@ -150,7 +154,9 @@ namespace ZALNERO.ABControlPanel.Views
                 {
                     return;
                 }
+                applyingOverlay = true;
                 SpeechCD = cd;
+                applyingOverlay = false;
 
                 if (value.SpeechWords.Count == 0)
                 {
@@ -571,7 +577,7 @@ namespace ZALNERO.ABControlPanel.Views
         private void ComboBoxTrackSelectedIndexChanged(object sender, EventArgs e)
         {
             // Index -1 occurs when Items.Clear empties the list. There is no track to pass on.
-            if (comboBoxTrack.SelectedIndex == -1)
+            if (comboBoxTrack.SelectedIndex == -1 || applyingOverlay)
             {
                 return;
             }
@@ -634,7 +640,10 @@ namespace ZALNERO.ABControlPanel.Views
                 comboBoxTrack.SelectedIndex = 0;
                 return;
             }
-            waveLogic.SpeechTrack = null;
+            if (!applyingOverlay)
+            {
+                waveLogic.SpeechTrack = null;
+            }
         }
 
         private void UpdateLabels(SpeechTrack track)
@@ -650,6 +659,10 @@ namespace ZALNERO.ABControlPanel.Views
             SuspendLayout();
             panelFragments.SuspendLayout();
             panelFragments.Controls.Clear();
+            foreach (Label oldLabel in labels.Values)
+            {
+                oldLabel.Dispose();
+            }
             labels.Clear();
             if (track != null)
             {
@@ -695,8 +708,9 @@ namespace ZALNERO.ABControlPanel.Views
 
         private void OnFormClosing(object sender, FormClosingEventArgs formClosingEventArgs)
         {
-            // Closing is always cancelled, so this instance stays available to be shown again.
-            formClosingEventArgs.Cancel = true;
+            // A user close is cancelled, so this instance stays available to be shown again; an
+            // application exit or shutdown is let through.
+            formClosingEventArgs.Cancel = formClosingEventArgs.CloseReason == CloseReason.UserClosing;
         }
 
         #region Implementation of IView
