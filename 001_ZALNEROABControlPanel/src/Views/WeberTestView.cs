@@ -184,9 +184,12 @@ namespace ZALNERO.ABControlPanel.Views
                 // The handler is detached around the update and attached again afterwards. It must
                 // be re-attached on every path, or user changes to the monitor level stop being
                 // reported.
-                numericUpDownMonitor.ValueChanged -= NumericUpDownMonitorOnValueChanged;
-                this.BeginInvokeIfRequired(() => { numericUpDownMonitor.Value = value; });
-                numericUpDownMonitor.ValueChanged += NumericUpDownMonitorOnValueChanged;
+                this.BeginInvokeIfRequired(() =>
+                {
+                    numericUpDownMonitor.ValueChanged -= NumericUpDownMonitorOnValueChanged;
+                    try { numericUpDownMonitor.Value = value; }
+                    finally { numericUpDownMonitor.ValueChanged += NumericUpDownMonitorOnValueChanged; }
+                });
             }
         }
         public int MonitorMinLevel { set { this.BeginInvokeIfRequired(() => { numericUpDownMonitor.Minimum = value; }); } }
@@ -208,9 +211,12 @@ namespace ZALNERO.ABControlPanel.Views
             set
             {
                 // Same detach and re-attach pattern as MonitorLevel, for the talk-back level.
-                numericUpDownTalkBack.ValueChanged -= NumericUpDownTalkBackOnValueChanged;
-                this.BeginInvokeIfRequired(() => { numericUpDownTalkBack.Value = value; });
-                numericUpDownTalkBack.ValueChanged += NumericUpDownTalkBackOnValueChanged;
+                this.BeginInvokeIfRequired(() =>
+                {
+                    numericUpDownTalkBack.ValueChanged -= NumericUpDownTalkBackOnValueChanged;
+                    try { numericUpDownTalkBack.Value = value; }
+                    finally { numericUpDownTalkBack.ValueChanged += NumericUpDownTalkBackOnValueChanged; }
+                });
             }
         }
         public int TalkbackMinLevel { set { this.BeginInvokeIfRequired(() => { numericUpDownTalkBack.Minimum = value; }); } }
