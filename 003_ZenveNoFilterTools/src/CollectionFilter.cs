@@ -55,7 +55,7 @@ namespace ZenveNo.FilterTools
         public double SingleSample(double sample)
         {
             double result = sample;
-            foreach (var filter in filters)
+            foreach (var filter in filters ?? new IFilter[0])
             {
                 if (filter != null)
                     result = filter.SingleSample(result);
@@ -69,7 +69,7 @@ namespace ZenveNo.FilterTools
         /// </summary>
         public void MultipleSamples(double[] samples)
         {
-            foreach (var filter in filters)
+            foreach (var filter in filters ?? new IFilter[0])
             {
                 if (filter != null)
                     filter.MultipleSamples(samples);
@@ -78,7 +78,7 @@ namespace ZenveNo.FilterTools
 
         public void Reset()
         {
-            foreach (var filter in filters)
+            foreach (var filter in filters ?? new IFilter[0])
             {
                 if (filter != null)
                     filter.Reset();
