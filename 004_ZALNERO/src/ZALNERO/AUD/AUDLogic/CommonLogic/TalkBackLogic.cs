@@ -75,7 +75,7 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
             // The hardware span is mapped onto a 0..120 slider. For example, MinLevel -10 and
             // MaxLevel 50 give a range of 60.
             RangeValues = (TalkBack.MaxLevel - MinValue) / 1;
-            _Level = TalkBack.Level;
+            _Level = RangeValues != 0 ? (TalkBack.Level - MinValue) * 120.0 / RangeValues : 0;
         }
 
         private void Protocol_LinkingChanged(Session linking)
