@@ -72,8 +72,8 @@ namespace ZALNERO.AUD.AUDLogic
             if (standard == null)
                 return StandardType.UnknownStandard.ToString();
 
-            // Every test type other than Tone, including Weber, reports the speech standard.
-            return testType == TestType.Tone
+            // Tone and Weber report the tone standard; every other test type reports the speech standard.
+            return testType == TestType.Tone || testType == TestType.Weber
                 ? standard.CurrentToneStandard
                 : standard.CurrentSpeechStandard;
         }
