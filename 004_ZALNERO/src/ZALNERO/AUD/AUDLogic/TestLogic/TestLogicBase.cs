@@ -2128,6 +2128,12 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             { }
 
             mainLogic.ProtocolManager.CurrentProtocolChanged -= ProtocolManagerCurrentProtocolChanged;
+            mainLogic.GeneralSettings.SettingsSaved -= GeneralSettingsOnSettingsSaved;
+
+            if (powerInterface != null)
+            {
+                powerInterface.PowerStatusChanged -= PowerInterfacePowerStatusChanged;
+            }
 
             if (audiometer != null)
             {
