@@ -576,7 +576,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
                     switch (protocol.CommonSettings.BoneMaskingOutput)
                     {
                         case BoneMasking.Ipsilateral:
-                            boneMasking = OutputChannel.Left;
+                            boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.Left : OutputChannel.Right;
                             break;
                         case BoneMasking.Both:
                             boneMasking = outputChannel1.GetEarSide() == EarSide.Left ? OutputChannel.HfRight : OutputChannel.HfLeft;
