@@ -218,7 +218,7 @@ namespace Audiometry.Calibration
             if (info.MaxLevelSPL == 0.0 || Double.IsNaN(info.MaxLevelSPL))
                 return info;
 
-            if (LevelsAvailable(transducerType))
+            if (LevelsAvailable(transducerType) && this.transducerType == transducerType)
                 ApplyStandardCorrection(ref info);
 
             return info;
@@ -227,7 +227,7 @@ namespace Audiometry.Calibration
         public LevelInfo CorrectLevelInfo(LevelInfo levelInfo, TransducerType transducerType, ref double presentationLevel, FilterType filter,
             LevelMode mode, FreeFieldMode freeFieldMode, int selectedOutput)
         {
-            if (LevelsAvailable(transducerType))
+            if (LevelsAvailable(transducerType) && this.transducerType == transducerType)
             {
                 // The lookup uses the mapped calibration signal, while the result keeps the
                 // presented signal type.
