@@ -134,7 +134,7 @@ namespace ZALNERO.Thor.Common.Hardware
         {
             // FileMode.Open throws FileNotFoundException when the file does not exist. The buffer
             // is sized from Length, and the cast limits it to int range.
-            FileStream file = new FileStream(path, FileMode.Open);
+            FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] data = new byte[file.Length];
             file.Read(data, 0, (int)file.Length);
             file.Close();
