@@ -169,6 +169,7 @@ namespace ZALNERO.AUD.AUDCommon.Enums
 				case OutputChannel.InsertRight:
 				case OutputChannel.InsertLeft:
 				case OutputChannel.Insert_Mask:
+				case OutputChannel.InsertBoth:
 					// Insert_Mask is grouped with the sided inserts under ZALNERO.
 					return ConductionTypes.IA;
 
