@@ -123,7 +123,7 @@ namespace ZALNERO.AUD.AUDCommon
 			List<string> saTmpResults = new List<string>();
 
 			XmlDocument xmlFile = XmlHelper.Load(new MemoryStream(Data));
-			foreach (XmlElement node in XmlHelper.SelectNodes(xmlFile.DocumentElement, "//ns:Exam")) {
+			foreach (XmlElement node in XmlHelper.SelectNodes(xmlFile.DocumentElement, "//ns:Exam | //ns:Weber | //ns:SISI | //ns:WBMTR | //ns:MHA | //ns:Promontory")) {
 				string tmpTestName;
 				ZenveNo.GeneralHardware.DeviceSync.Side tmpSide = ZenveNo.GeneralHardware.DeviceSync.Side.None;
 				string fileName = FileName;
