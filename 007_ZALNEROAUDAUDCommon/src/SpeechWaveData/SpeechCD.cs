@@ -46,7 +46,7 @@ namespace ZALNERO.AUD.AUDCommon.SpeechWaveData {
         /// tried again on the next access.
         /// </summary>
         void LoadParameterFile() {
-            if (fileRead)
+            if (fileRead || folder == null)
                 return;
 
             int failTry = 0;
