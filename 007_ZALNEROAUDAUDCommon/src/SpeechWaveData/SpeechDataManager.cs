@@ -57,7 +57,7 @@ namespace ZALNERO.AUD.AUDCommon.SpeechWaveData {
             // A single leading ".\" is removed. Otherwise all leading dots and backslashes are
             // trimmed, so "..\a.wav" becomes "a.wav".
             fileName = fileName.StartsWith(@".\", System.StringComparison.CurrentCultureIgnoreCase) ? fileName.Substring(@".\".Length) : fileName.TrimStart('.', '\\');
-            if (data.Attributes["PrimaryChannel"] != null && data.Attributes["PrimaryChannel"].Value != "Right") {
+            if (data.Attributes["PrimaryChannel"] != null && data.Attributes["PrimaryChannel"].Value == "Right") {
                 primaryChannel = ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right;
             }
             if (data.Attributes["phonems"] != null) {
