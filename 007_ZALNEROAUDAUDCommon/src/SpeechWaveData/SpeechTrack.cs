@@ -34,11 +34,12 @@ namespace ZALNERO.AUD.AUDCommon.SpeechWaveData
             waveSpeechSyllabicTypes = (WaveSpeechSyllabicTypes) System.Enum.Parse(typeof (WaveSpeechSyllabicTypes), wSST);
             this.name = name.Value;
 
-            // Fragments get indices from 0 in document order. Every child node becomes a fragment,
-            // including comment nodes.
+            // Fragments get indices from 0 in document order. Every child element becomes a fragment;
+            // comment and text nodes are skipped.
             int i = 0;
             foreach (XmlNode node in data.ChildNodes)
             {                
+                if (node.NodeType != XmlNodeType.Element) continue;
                 speechFragments.Add(new SpeechFragment(node, i++));
             }           
         }
