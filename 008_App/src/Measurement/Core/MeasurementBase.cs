@@ -579,6 +579,10 @@ namespace Measurement.Core
 			// delivering it.
 			if (this.ResultCodeField != 0)
 			{
+				if (!this.ReferenceDataReadyField)
+				{
+					CommandBus.FdpxUfdNf(CommandCode.ReferenceDataEvent);
+				}
 				if (this.EndMeasurementField != null)
 				{
 					this.EndMeasurementField(this.ResultCodeField);
