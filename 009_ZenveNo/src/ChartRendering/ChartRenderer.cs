@@ -192,8 +192,11 @@ namespace ChartRendering
                 }
                 catch (DeviceLostException)
                 {
-                    // Repeats until the device is usable again or has been reset.
-                    while (!TryRecoverDevice()) { }
+                    // Tries once to make the device usable again; the caller can retry later.
+                    if (!TryRecoverDevice())
+                    {
+                        return false;
+                    }
                 }
                 catch (OutOfVideoMemoryException)
                 {
