@@ -111,7 +111,7 @@ namespace Rendering.DirectX
                 if (img.Image != null)
                 {
                     mySprite.Begin(SpriteFlags.AlphaBlend | SpriteFlags.SortTexture);
-                    mySprite.Draw(img.Image, pos, center, (int)System.Drawing.Color.White.ToArgb());
+                    mySprite.Draw(img.Image, center, pos, (int)System.Drawing.Color.White.ToArgb());
                     mySprite.End();
                 }
             }
