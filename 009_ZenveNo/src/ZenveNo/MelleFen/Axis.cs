@@ -1423,10 +1423,13 @@ namespace ZenveNo.MelleFen
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ComputeLabelStagger()
         {
-            // With padding off, the previous stagger array and staggerHeight are left as they
-            // were.
+            // With padding off, no stagger array is kept and staggerHeight is 0.
             if (!UsePadding)
+            {
+                labelStagger = null;
+                staggerHeight = 0;
                 return;
+            }
 
             // With fewer than two labels nothing can overlap, and labelStagger is not allocated
             // here.
