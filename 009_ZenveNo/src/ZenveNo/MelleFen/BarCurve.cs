@@ -188,7 +188,8 @@ namespace ZenveNo.MelleFen
 				}
 				else
 				{
-                    barArray[index] = new Vector3(xCoordinate + halfWidth, YArray[index].Y, 0f);
+                    // Points beyond the end of DataList2 end at the axis baseline.
+                    barArray[index] = new Vector3(xCoordinate + halfWidth, index < YArray.Length ? YArray[index].Y : coordinateSystem.XAxis.GetScreenPosition(), 0f);
 
 				}
 
