@@ -573,7 +573,7 @@ namespace ZenveNo.MelleFen
                             ((LineCurve)cur).CurveTextMarker.SetDrawPointer(false);
 
                             Point PosOffStartPosition;
-                            Size TextDim = getTextSizeTM((LineCurve)cur);
+                            Size TextDim = TextRenderer.MeasureText(((LineCurve)cur).textMarker.Text, ((LineCurve)cur).textMarker.Font);
 
                             if (((LineCurve)cur).DataList[0].X <= ((LineCurve)cur).CoordinateSystem.XAxis.Min)
                                 PosOffStartPosition = ((LineCurve)cur).CoordinateSystem.ToScreen(new XYPoint(((LineCurve)cur).CoordinateSystem.XAxis.TicXPositions[0], ((LineCurve)cur).DataList[0].Y));
@@ -612,7 +612,7 @@ namespace ZenveNo.MelleFen
                                 if (TraceIndex <= 0)
                                     break;
                                 Point PosOffset = new Point((int)vertexArray[TraceIndex].X, (int)vertexArray[TraceIndex].Y);
-                                Rectangle GraphRect = new Rectangle(PosOffset, new Size( ((LineCurve)cur).CurveTextMarker.GetTextHeight(), ((LineCurve)cur).CurveTextMarker.GetTextWidth() ));
+                                Rectangle GraphRect = new Rectangle(PosOffset, new Size( ((LineCurve)cur).CurveTextMarker.GetTextWidth(), ((LineCurve)cur).CurveTextMarker.GetTextHeight() ));
                                 
                                 if (!OverlappingMarkers(GraphRect,cur, renderer))
                                 {
