@@ -360,7 +360,11 @@ namespace ZenveNo.MelleFen
 						}
 					}
 				}
-				previousLineCurveData = lineCurveData;
+				previousLineCurveData = new List<XYPoint>[lineCurveData.Length];
+				for (int k = 0; k < lineCurveData.Length; k++)
+				{
+					previousLineCurveData[k] = new List<XYPoint>(lineCurveData[k]);
+				}
 				middlePoint = lineCurveData[0][lineCurveData[0].Count / 2];
 				// Any change in the rectangle returned by CSPlqKtSvE forces a rebuild.
 				bool flag2 = drawingStrategy.OuterBounds.X != lastViewport.X || drawingStrategy.OuterBounds.Y != lastViewport.Y || drawingStrategy.OuterBounds.Width != lastViewport.Width || drawingStrategy.OuterBounds.Height != lastViewport.Height;
