@@ -237,8 +237,9 @@ namespace ZenveNo.MelleFen
                 lock (this)
                     drawingStrategy.DrawPolyline(lineRenderer, lines, lineColor, lineStyle);
             
-            // Symbols are drawn after the line, and outside the lock.
-            ls.Draw(drawingStrategy);
+            // Symbols are drawn after the line, and outside the lock, only while there are points.
+            if (points != null && points.Length > 0)
+                ls.Draw(drawingStrategy);
         }
 
         /// <summary>
