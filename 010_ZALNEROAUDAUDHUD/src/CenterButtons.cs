@@ -77,7 +77,7 @@ namespace ZALNERO.AUD.AUDHUD
                 // In the remaining modes exactly one of centre and score is visible, and score
                 // only in SpeechMode2.
                 _center.Visible = (_style != DisplayStyle.SpeechMode2);
-                _score.Visible = !_center.Visible;
+                _score.Visible = (_style == DisplayStyle.SpeechMode2);
 
                 if (_style == DisplayStyle.Admin || _style == DisplayStyle.SpeechMode2)
                 {
