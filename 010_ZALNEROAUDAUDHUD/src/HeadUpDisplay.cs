@@ -860,6 +860,12 @@ namespace ZALNERO.AUD.AUDHUD
 
     private void OnTestLogicIsMaskingChannel2Changed(bool isMasking)
     {
+      if (InvokeRequired)
+      {
+        BeginInvoke(new MethodInvoker(() => OnTestLogicIsMaskingChannel2Changed(isMasking)));
+        return;
+      }
+
       UpdateChannelControls();
     }
 
