@@ -90,6 +90,12 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 
     private void CurrentTestProtocolChanged(Protocol e)
     {
+      if (InvokeRequired)
+      {
+        BeginInvoke(new MethodInvoker(() => CurrentTestProtocolChanged(e)));
+        return;
+      }
+
       _showInActivInputOutputeOnMouseOver = e.CommonSettings.OnlyShowInputOutputOnMouseOver;
 
       if (_showInActivInputOutputeOnMouseOver)
@@ -152,7 +158,7 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 
       if (!_outputLabels.ContainsKey(e))
       {
-        throw new ArgumentException(@"Test");
+        return;
       }
 
       if (_speakerOutput != 0 && _outputLabels.ContainsKey(_speakerOutput))
