@@ -534,7 +534,7 @@ namespace ZALNERO.AUD.AUDHUD
         {
             // Text switches to the dark _ActiveColorLight whenever a bright glow is behind it,
             // using the same conditions that draw the glow.
-            if ((_highlight && !_disableCenterHightlight) || ((_leftButtonPressed || _rightButtonPressed) && !_disableCenterButton))
+            if ((_highlight && !_disableCenterHightlight) || ((_leftButtonPressed || _rightButtonPressed) && !_disableCenterButton && !_disableStoreLightCenterButton))
                 Shapes.DrawText(pg, _centerButton, this.Text, this.Font, HorizontalAlignment.Center, _ActiveColorLight, this.Enabled, true);
             else
                 Shapes.DrawText(pg, _centerButton, this.Text, this.Font, HorizontalAlignment.Center, this.ForeColor, this.Enabled, true);
