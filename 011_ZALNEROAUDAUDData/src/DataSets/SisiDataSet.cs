@@ -75,13 +75,13 @@ namespace ZALNERO.AUD.AUDData.DataSets
 		/// <param name="earSide">Uho čija krivulja indeksa osjetljivosti govora treba biti uklonjena.</param>
 		public bool RemoveCurve(EarSide earSide)
 		{
-			// Only the first entry for the ear is removed per call, and true is returned only in
-			// that case.
+			// All entries for the ear are removed per call, and true is returned only when at
+			// least one existed.
 			var toneData = this.Where(n => n.EarSide == earSide).FirstOrDefault();
 
 			if (toneData != null)
 			{
-				Remove(toneData);
+				RemoveAll(n => n.EarSide == earSide);
 				if (SisiDataRemoved != null)
 					SisiDataRemoved(this, toneData);
 				if (DataSetChanged != null)
