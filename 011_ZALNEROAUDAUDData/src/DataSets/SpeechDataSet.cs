@@ -147,7 +147,7 @@ namespace ZALNERO.AUD.AUDData.DataSets
 
             if (firstdefault != null)
             {
-                Remove(firstdefault);
+                base.Remove(firstdefault);
                 if (speechDataRemoved != null)
                 {
                     speechDataRemoved(this, firstdefault);
