@@ -288,7 +288,7 @@ namespace ZALNERO.AUD.AUDData.DataSets
             if (this.Where(toneData => toneData.Earside == earSide && toneData.FindThreshold(frequency, intensity) != null).Count() > 1)
                 query = query.Where(toneData => toneData.Conduction == conductionType);
             var result = query.FirstOrDefault();
-            return Remove(result);
+            return result != null && RemoveCurve(result);
         }
 
         /// <summary>
