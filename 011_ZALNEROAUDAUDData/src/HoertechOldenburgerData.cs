@@ -50,7 +50,7 @@ namespace ZALNERO.AUD.AUDData
         public override void LoadData(XmlElement root)
         {
             var blobElement=XmlHelper.SelectSingleNode(root, ".//Document");
-            Blob = XElement.Parse(blobElement.InnerText);
+            Blob = blobElement != null ? XElement.Parse(blobElement.InnerText) : null;
         }
      
     }
