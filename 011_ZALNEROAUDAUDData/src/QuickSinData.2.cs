@@ -126,7 +126,7 @@ namespace ZALNERO.AUD.AUDData
             CultureInfo en = new CultureInfo(XmlElementNames.EnglishCulture);
             XmlElement sentenceElem = rsSettingsElem.AddElement(XmlElementNames.QuicksinSentence);
             // The name is saved without its file extension, so after loading, SentenceAsWavefile
-            // holds no extension either and will not match a name that still has one in Add.
+            // holds no extension either; Add therefore matches on the name without extension.
             sentenceElem.AddElement(XmlElementNames.QuicksinSentence, this.Sentence);
             sentenceElem.AddElement(XmlElementNames.QuickSinScore, this.Score.ToString(en));
             sentenceElem.AddElement(XmlElementNames.QuickSinScoreAided, this.ScoreAided.ToString(en));
@@ -377,9 +377,9 @@ namespace ZALNERO.AUD.AUDData
         /// <param name="qsSentence">sentence instance to be added</param>
         public void Add(QuickSinSentence qsSentence)
         {
-            // Sentences are matched by their stored wav file name, so adding a second sentence
+            // Sentences are matched by their name without extension, so adding a second sentence
             // with the same name merges into the first instead of making a duplicate.
-            QuickSinSentence current = this.sentences.Find(n => n.SentenceAsWavefile == qsSentence.SentenceAsWavefile);
+            QuickSinSentence current = this.sentences.Find(n => n.Sentence == qsSentence.Sentence);
             if (current == null)
             {
                 this.sentences.Add(qsSentence);
