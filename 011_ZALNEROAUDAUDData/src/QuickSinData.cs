@@ -262,7 +262,7 @@ namespace ZALNERO.AUD.AUDData
         public void Validate()
         {
             //remove all empty tracks
-            tracks.RemoveAll(n=> n.SNR==int.MinValue);
+            tracks.RemoveAll(n=> n.SNR==int.MinValue && n.SNRAIDED==int.MinValue);
         }
 
         /// <summary>
