@@ -67,7 +67,7 @@ namespace ZALNERO.AUD.AUDData
             _overrideColor = Color.Transparent;
             // With a null session the object keeps its empty defaults and has no database session
             // to load from.
-            if (session == null) return;
+            if (session == null) { _dataLoaded = true; return; }
             _isCurrentSession = false;
             _dbSession = session;
             _createDateTime = session.CreateDate;
@@ -171,7 +171,7 @@ namespace ZALNERO.AUD.AUDData
             get {
                 bool hasData = false;
 
-                if (_testDataSet.ContainData)
+                if (TestDataSet.ContainData)
                     hasData = true;
 
                 // Reading Report loads a database session if needed. A null report also counts as
@@ -523,6 +523,7 @@ namespace ZALNERO.AUD.AUDData
                             _testDataSet.LoadQuickSinData(testDataSetNode);
                             break;
                         case "Hoertech60Sentences":
+                        case nameof(TestType.HoertechOldenburger):
                             _testDataSet.LoadHoertechOldenburgerData(testDataSetNode);
                             break;
                         // This name is written both for Hughson-Westlake and for Bekesy tone
@@ -608,9 +609,9 @@ namespace ZALNERO.AUD.AUDData
                 case TestType.ToneDecay:
                     foreach (ToneDecayPoint data in dataSet.ToneDecayData.GetList()) {
                         // Int32.MinValue marks a missing value on a tone decay point.
-                        if (data.Right != Int32.MinValue)
-                            containsLeft = true;
                         if (data.Left != Int32.MinValue)
+                            containsLeft = true;
+                        if (data.Right != Int32.MinValue)
                             containsRight = true;
                     }
                     break;

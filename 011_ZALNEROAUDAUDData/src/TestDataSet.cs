@@ -852,7 +852,7 @@ namespace ZALNERO.AUD.AUDData
 
         public void LoadHoertechOldenburgerData(XmlElement xmlElement)
         {
-            foreach (XmlNode xn in XmlHelper.SelectNodes(xmlElement, AudXml.HOERTECH_OLDENBURG_RESULT))
+            foreach (XmlNode xn in XmlHelper.SelectNodes(xmlElement, AudXml.HOERTECH_OLDENBURG_RESULT + "|" + AudXml.ItemPath))
             {
                 HoertechOldenburgerData hod = new HoertechOldenburgerData(true);
                 hod.LoadData((XmlElement)xn);
