@@ -194,16 +194,17 @@ namespace ZALNERO.AUD.AUDData
                 sp_pta_bc = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(root, "PTABC").InnerText);
             }
             
-            if (XmlHelper.SelectSingleNode(root, "LabelPositionX") != null)
+            XmlElement labelRoot = (XmlHelper.SelectSingleNode(root, "LabelPosition") as XmlElement) ?? root;
+            if (XmlHelper.SelectSingleNode(labelRoot, "LabelPositionX") != null)
             {
-                labelCoordinates.X = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(root, "LabelPositionX").InnerText);
+                labelCoordinates.X = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(labelRoot, "LabelPositionX").InnerText);
             }
-            if (XmlHelper.SelectSingleNode(root, "LabelPositionY") != null)
+            if (XmlHelper.SelectSingleNode(labelRoot, "LabelPositionY") != null)
             {
-                labelCoordinates.Y = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(root, "LabelPositionY").InnerText);
+                labelCoordinates.Y = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(labelRoot, "LabelPositionY").InnerText);
             }
 
-            foreach (XmlElement curveElementNode in XmlHelper.SelectNodes(root, "SpeechThresholdNode"))
+            foreach (XmlElement curveElementNode in XmlHelper.SelectNodes(root, "SpeechThresholdNode|SpeechScore"))
             {
                 _curve.Add(new SpeechPoint(curveElementNode));
             }

@@ -527,8 +527,8 @@ namespace ZALNERO.AUD.AUDData
                 // Enum.Parse throws ArgumentException for a name that is not in the enum. One bad
                 // item therefore stops the loop, and items already added stay in the set.
                 EarSide earside = (EarSide)Enum.Parse(typeof(EarSide),XmlHelper.SelectSingleNode((XmlElement)xn, "EarSide").InnerText);
-                THCondidtion condition = (THCondidtion)Enum.Parse(typeof(THCondidtion), XmlHelper.SelectSingleNode((XmlElement)xn, "THCondition").InnerText);
-                ConductionTypes conduction = (ConductionTypes)Enum.Parse(typeof(ConductionTypes), XmlHelper.SelectSingleNode((XmlElement)xn, "Conduction").InnerText);
+                THCondidtion condition = (THCondidtion)Enum.Parse(typeof(THCondidtion), XmlHelper.SelectSingleNode((XmlElement)xn, "THCondition|THConditionTest").InnerText);
+                ConductionTypes conduction = (ConductionTypes)Enum.Parse(typeof(ConductionTypes), XmlHelper.SelectSingleNode((XmlElement)xn, "Conduction|ConductionTest").InnerText);
                 // NoiseTotype, LCondition and RCondition are optional. When the node is absent the
                 // value is the cast of -1, which callers can tell apart from a parsed value.
                 Ch2EarSide noiseTotype = (Ch2EarSide)(-1);
