@@ -47,7 +47,7 @@ namespace ZALNERO.AUD.AUDData
         /// <summary>
         /// Speech Words
         /// </summary>
-        private readonly List<SpeechWord> _speechWords = new List<SpeechWord>();
+        private List<SpeechWord> _speechWords = new List<SpeechWord>();
 
         /// <summary>
         /// The list name of a ISF440 list (if present)
@@ -464,6 +464,7 @@ namespace ZALNERO.AUD.AUDData
         public Object Clone()
         {
             var clonedPoint = MemberwiseClone() as SpeechPoint;
+            clonedPoint._speechWords = new List<SpeechWord>();
             
             // Invoke the events for every speechword()
             // Add per word in the wordscore section
