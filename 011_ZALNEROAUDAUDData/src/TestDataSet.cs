@@ -966,7 +966,7 @@ namespace ZALNERO.AUD.AUDData
         {
             TestDataSet retVal = new TestDataSet();
 
-            retVal.toneDataSet = new ToneDataSet();
+            retVal.ToneDataSet = new ToneDataSet();
             // The writable copies are collected in a temporary set, then restored into the copy's
             // tone set with RestoreData rather than added one by one.
             ToneDataSet tds = new ToneDataSet();
@@ -975,27 +975,27 @@ namespace ZALNERO.AUD.AUDData
                 tds.Add(td.CloneAsWriteable());
             }
             retVal.toneDataSet.RestoreData(tds);
-            retVal.speechDataSet = new SpeechDataSet();
+            retVal.SpeechDataSet = new SpeechDataSet();
             foreach (SpeechData td in this.SpeechDataSet)
             {
                 retVal.speechDataSet.Add(td.CloneAsWriteable());
             }
-            retVal.mldDataSet = new MldDataSet();
+            retVal.MLDDataSet = new MldDataSet();
             foreach (MLDData td in this.MLDDataSet)
             {
                 retVal.mldDataSet.Add(td.CloneAsWriteable());
             }
-            retVal.sisiDataSet = new SisiDataSet();
+            retVal.SisiDataSet = new SisiDataSet();
             foreach (SisiData td in this.SisiDataSet)
             {
                 retVal.sisiDataSet.Add(td.CloneAsWriteable());
             }
-            retVal.weberDataSet = new WeberDataSet();
+            retVal.WeberDataSet = new WeberDataSet();
             foreach (WeberData td in WeberDataSet)
             {
                 retVal.weberDataSet.Add(td.CloneAsWriteable());
             }
-            retVal.quickSinDataSet = new QuickSinDataSet();
+            retVal.QuickSinDataList = new QuickSinDataSet();
             foreach (QuickSinData qd in QuickSinDataList)
             {
                 // QuickSin entries are copied with Clone, not with a writable variant as the other
@@ -1011,7 +1011,13 @@ namespace ZALNERO.AUD.AUDData
                 ads.Add(ad.CloneAsWriteable());
             }
             retVal.hughsonWestlakeDataSet.RestoreData(ads);
-            retVal.toneDecayData = new ToneDecayData(false);
+            AutoDataSet bds = new AutoDataSet();
+            foreach (AutoData ad in bekesyDataSet)
+            {
+                bds.Add(ad.CloneAsWriteable());
+            }
+            retVal.bekesyDataSet.RestoreData(bds);
+            retVal.ToneDecayData = new ToneDecayData(false);
             foreach (ToneDecayPoint point in this.toneDecayData.GetList())
             {
                 retVal.ToneDecayData.AddToneDacayPoint(point, point.Frequency);
