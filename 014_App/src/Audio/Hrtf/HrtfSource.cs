@@ -308,8 +308,8 @@ namespace Audio.Hrtf
             }
             // The scale brings the peak up to full scale. Example: a peak of 16384 gives a scale
             // of 32767 / 16384 ≈ 2.0.
-            scale[0] = maxShortValue / maxL;
-            scale[1] = maxShortValue / maxR;
+            scale[0] = maxShortValue / (maxL > 0 ? maxL : maxR);
+            scale[1] = maxShortValue / (maxR > 0 ? maxR : maxL);
             this.saveAmplification();
 
         }
@@ -323,7 +323,7 @@ namespace Audio.Hrtf
             string path = FilePath + ".ampl";
             if( !File.Exists(path) )
                 return false;
-            FileStream stream = new FileStream(path, FileMode.Open);
+            FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read);
             BinaryReader reader = new BinaryReader(stream);
             byte format;
             switch (stream.Length)
@@ -407,7 +407,7 @@ namespace Audio.Hrtf
             FileStream stream = null;
             try
             {
-                stream = new FileStream(path, FileMode.Open);
+                stream = new FileStream(path, FileMode.Open, FileAccess.Read);
                 calibrationValue = LoadImpulseResponses(stream);
             }
             catch (Exception e)
@@ -707,6 +707,13 @@ namespace Audio.Hrtf
                 stream.Read(chunkId, 0, 4);
                 BinaryReader reader = new BinaryReader(stream);
                 dataSize = reader.ReadUInt32();
+                // Chunks other than data are skipped using their size field and pad byte.
+                while (Encoding.ASCII.GetString(chunkId) != "data")
+                {
+                    stream.Seek((long)dataSize + (dataSize & 1), SeekOrigin.Current);
+                    stream.Read(chunkId, 0, 4);
+                    dataSize = reader.ReadUInt32();
+                }
             }
 
             public void ReadDataSamples(FileStream stream)
