@@ -67,9 +67,9 @@ namespace Correction
 
 				/// half-octave
 				case FftCorrectionMethod.HalfOctave:
-					// 2^(±1/12) gives a half-width of 1/12 octave around each bin.
-					highFrac = Math.Pow( 2, 1.0 / 12 );
-					lowFrac = Math.Pow( 2, -1.0 / 12 );
+					// 2^(±1/4) gives a half-width of 1/4 octave around each bin.
+					highFrac = Math.Pow( 2, 1.0 / 4 );
+					lowFrac = Math.Pow( 2, -1.0 / 4 );
 					break;
 
 				/// 1/12 octave
