@@ -45,7 +45,7 @@ namespace EqInputNoiseSweeps
         {
             get
             {
-                return typeof(IEqInputNoiseMeasurement);
+                return typeof(IEqInputNoiseSweptMeasurement);
             }
         }
 
