@@ -36,10 +36,14 @@ namespace HitRem.HarmonicDistortion
             }
             // Each harmonic is read from the single nearest bin; Convert.ToInt32 rounds half to
             // even. With FrequencyHz 1000 and FrequencyStep 10 the bins are 100, 200 and 300.
-            // Three times FrequencyHz must lie inside the spectrum, or the third index throws.
+            // Three times FrequencyHz must lie inside the spectrum, or no distortion is worked out.
             int fundamentalIndex = Convert.ToInt32((double)(this.FrequencyHz / this.fftMeasurement.FrequencyStep));
             int secondHarmonicIndex = Convert.ToInt32((double)((this.FrequencyHz * 2) / this.fftMeasurement.FrequencyStep));
             int thirdHarmonicIndex = Convert.ToInt32((double)((this.FrequencyHz * 3) / this.fftMeasurement.FrequencyStep));
+            if (thirdHarmonicIndex >= levels.Length)
+            {
+                return;
+            }
             // Levels are in dB, so 10^(L/10) gives linear power. A fundamental at 0 dB and a 2nd
             // harmonic at -40 dB give powers 1 and 0.0001.
             double fundamentalPower = Math.Pow(10.0, levels[fundamentalIndex] / 10.0);
