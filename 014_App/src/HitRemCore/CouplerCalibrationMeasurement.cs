@@ -53,12 +53,12 @@ namespace HitRemCore
         {
             get
             {
-                _couplerCalibration = CalibrationData.GetCalibrationCurve(MeasuringInputChoice);
-                if (_couplerCalibration == null)
+                var couplerCalibration = CalibrationData.GetCalibrationCurve(MeasuringInputChoice);
+                if (couplerCalibration == null)
                     return null;
                 // Stored values have the opposite sign to the curve exposed to callers, so they
                 // are negated here and in the reported phase.
-                var values = _couplerCalibration.Values.Select((o, i) => -o).ToArray();
+                var values = couplerCalibration.Values.Select((o, i) => -o).ToArray();
                 var firstValue = values[0];
                 // A NaN first point marks a calibration that was cleared or failed, so no curve is
                 // returned.
