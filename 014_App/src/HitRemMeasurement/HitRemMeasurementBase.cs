@@ -321,8 +321,16 @@ namespace HitRemMeasurement
                 {
                     throw new MeasurementRunningException(MainLogic.MeasurementLogic.ActiveMeasurement, this);
                 }
-                FindCalibration(ReferenceInputChoice);
-                FindCalibration(MeasuringInputChoice);
+                try
+                {
+                    FindCalibration(ReferenceInputChoice);
+                    FindCalibration(MeasuringInputChoice);
+                }
+                catch (Exception)
+                {
+                    MainLogic.MeasurementLogic.StopMeasurement(this);
+                    throw;
+                }
                 // With an unfinished trigger sequence the hardware start is deferred to
                 // OnTriggerFinished. IsRunning is set now so that Stop can abort the trigger.
                 if (Trigger != null && !Trigger.IsComplete())
