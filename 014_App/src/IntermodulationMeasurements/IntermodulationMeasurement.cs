@@ -34,7 +34,7 @@ namespace IntermodulationMeasurements
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return typeof(IHarmonicDistortionMeasurement);
+				return typeof(IIntermodulatedDistortionMeasurement);
 			}
 		}
 
