@@ -93,10 +93,14 @@ namespace Measurement.Fft
             waveFileControl.Gain = signalSource.GetCalibrationFactor(ZenveNo.GeneralHardware.HitRem.SignalType.WaveFile);
             waveFileControl.RequestSound = signalSource.CreateSoundWriter();
             // The existing handler is saved before being replaced, so results still reach it
-            // through OnNewFftMeasurement. Configuring twice would make the saved handler this
-            // wrapper itself, which would then call itself recursively.
-            forwardedNewMeasurement = fftMeasurement.NewMeasurement;
-            fftMeasurement.NewMeasurement = new FftMeasurementDelegate(OnNewFftMeasurement);
+            // through OnNewFftMeasurement. When configuring again, the wrapper itself is not
+            // saved, so the previously saved handler is kept.
+            FftMeasurementDelegate wrapper = new FftMeasurementDelegate(OnNewFftMeasurement);
+            if (fftMeasurement.NewMeasurement != wrapper)
+            {
+                forwardedNewMeasurement = fftMeasurement.NewMeasurement;
+            }
+            fftMeasurement.NewMeasurement = wrapper;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
