@@ -106,7 +106,9 @@ namespace ZenveNo.HitRemCore
 
             // The rounded index must stay inside the array. Above 20000 Hz, or above the last
             // multiple of step (index 192, 16000 Hz, at resolution 1), the index passes the end
-            // and the indexer throws.
+            // and the last grid index is returned.
+            if (index >= Count)
+                return (Count - 1) / step * step;
             int high = this[index];
             int low = this[index - step];
 
@@ -145,6 +147,8 @@ namespace ZenveNo.HitRemCore
             if (index == 0)
                 return FrequencyArray[0];
 
+            if (index >= Count)
+                return FrequencyArray[(Count - 1) / step * step];
             int high = FrequencyArray[index];
             int low = FrequencyArray[index - step];
 
