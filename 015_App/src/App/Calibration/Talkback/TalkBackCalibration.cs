@@ -167,7 +167,7 @@ namespace App.Calibration.Talkback
     {
       [MethodImpl(MethodImplOptions.NoInlining)] get
       {
-        return typeof (IMonitorCalibration);
+        return typeof (ITalkBackCalibration);
       }
     }
 
