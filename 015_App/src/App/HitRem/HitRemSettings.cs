@@ -135,10 +135,10 @@ namespace App.HitRem
             switch (value)
             {
                 case "LeftOnly7RightOnly8":
-                    return OutputTransducer.Type7;
+                    return left ? OutputTransducer.Type7 : OutputTransducer.Type8;
 
                 case "LeftOnly8RightOnly7":
-                    return OutputTransducer.Type8;
+                    return left ? OutputTransducer.Type8 : OutputTransducer.Type7;
 
                 case "LeftRightMatch":
                     // For a matched pair the left side gets Type8 and the right side gets Type7.
