@@ -504,7 +504,11 @@ namespace HardwareDriver
         {
             // Called by the hardware control when it replaces its communication, so later calls
             // here use the new one.
+            if (communication != null)
+                communication.SurpriseRemoved -= OnSurpriseRemoved;
             communication = newCommunication;
+            if (communication != null)
+                communication.SurpriseRemoved += OnSurpriseRemoved;
         }
     }
 }
