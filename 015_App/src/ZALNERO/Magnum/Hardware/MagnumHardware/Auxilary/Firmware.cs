@@ -32,8 +32,9 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardware.Auxilary
         var parameters = new Parameters();
         parameters.Write((ushort)0);
         parameters.Write((byte)2);
-        // Every attempt appends to the same stream, so data from failed attempts stays in the
-        // result.
+        // Every attempt starts from an empty stream, so only data from the last attempt stays in
+        // the result.
+        retval.SetLength(0);
         Comm.SendCommand((ushort)ZenveNo.StandardCommunication.CommandSetMagnumLegacy.ReadFirmware, ref parameters, retval);
         int errorCode = parameters.ReadInt16();
         if (errorCode == 0)
@@ -64,10 +65,12 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardware.Auxilary
       var parameters = new Parameters();
       while (data.Position < data.Length)
       {
+        long chunkStart = data.Position;
         bool success = false;
         while (!success)
         {
           parameters.Position = 0;
+          data.Position = chunkStart;
           // The offset is sent as a ushort, so images larger than 65535 bytes wrap around.
           parameters.Write((ushort)data.Position);
           Comm.SendCommand((ushort)CommandSetMagnumLegacy.WriteFLASH, ref parameters, data, 32);
