@@ -39,7 +39,7 @@ namespace App.Hardware.SignalControl
             // Channel 0 takes 1 as its master and channel 1 takes 0, because only the lowest bit
             // of the complement is kept. Channel 2 gets 1 and channel 3 gets 0.
             masterChannel = ~channel & 1;
-            generator = generatorFactory.CreateGenerator(signalType, channel);
+            ReplaceGenerator(generatorFactory.CreateGenerator(signalType, channel));
         }
 
         public SignalType SignalType
@@ -47,8 +47,8 @@ namespace App.Hardware.SignalControl
             get { return signalType; }
             set
             {
-                // The null check lets the first assignment build a generator even when the value
-                // equals the current type.
+                // The null check lets an assignment after ResetGenerator build a generator even when
+                // the value equals the current type.
                 if (signalType != value || generator == null)
                 {
                     ReplaceGenerator(generatorFactory.CreateGenerator(value, channel));
@@ -205,9 +205,11 @@ namespace App.Hardware.SignalControl
             get { return masterChannel; }
             set
             {
-                // This setting has no null check, so it throws after ResetGenerator has cleared
-                // the generator.
-                generator.MasterChannel = masterChannel = value;
+                // After ResetGenerator has cleared the generator, only the stored value changes;
+                // ReplaceGenerator passes it on to the next generator.
+                masterChannel = value;
+                if (generator != null)
+                    generator.MasterChannel = masterChannel;
                 RefreshHardwareState();
             }
         }
@@ -226,7 +228,8 @@ namespace App.Hardware.SignalControl
 
         public void ApplyWarble()
         {
-            generator.ApplyWarble(warbleFrequency, warbleIntensity);
+            if (generator != null)
+                generator.ApplyWarble(warbleFrequency, warbleIntensity);
             RefreshHardwareState();
         }
 
