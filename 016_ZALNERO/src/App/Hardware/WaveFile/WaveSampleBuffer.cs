@@ -209,9 +209,20 @@ namespace App.Hardware.WaveFile
         /// </summary>
         public void SyncData(Guid from, Guid to)
         {
-            buffers[to].samples.Clear();
-            for(int i=0;i<buffers[from].samples.Count;i++)
-                buffers[to].samples.Enqueue(GetBufferPosition(buffers[to].isLeft,i));
+            lock (this)
+            {
+                semBuffers.WaitOne();
+                try
+                {
+                    buffers[to].samples.Clear();
+                    for(int i=0;i<buffers[from].samples.Count;i++)
+                        buffers[to].samples.Enqueue(GetBufferPosition(buffers[to].isLeft,i));
+                }
+                finally
+                {
+                    semBuffers.Release();
+                }
+            }
         }
     }
 }
