@@ -246,9 +246,9 @@ namespace App.Measurement.Filtering
 					if ( WarbleSamples != 0 )
 					{
 						int Mod = MinimumSamples % WarbleSamples;
-						// Adds the remainder rather than rounding up to a whole number of warble
-						// periods; 883 with a 400-sample warble becomes 966.
-						if ( Mod != 0 ) MinimumSamples += Mod;
+						// Rounds up to a whole number of warble periods; 883 with a 400-sample
+						// warble becomes 1200.
+						if ( Mod != 0 ) MinimumSamples += WarbleSamples - Mod;
 					}
 
 					NoiseAverage = new MovingAverageFilter( MinimumSamples );
