@@ -303,7 +303,7 @@ namespace App.Measurement.Settling
 			{
 				if ( Input[ i ] < MinimumLevelValue || Input[ i ] > MaximumLevelValue )
 				{
-					return Input.Length - i;
+					return Input.Length - 1 - i;
 				}
 			}
 
