@@ -260,13 +260,14 @@ namespace Audio.Capture
 			if (AudioCaptureDevice.IsCursorInRange(writeCursor, this.expectedBlock, 60))
 			{
 				int readOffset = this.readBlock * AudioCaptureDevice.blockSize;
-				// With 64 blocks, readBlock 62 and the writer in block 1 gives -61, corrected to 3
-				// blocks behind.
-				int blocksBehind = (writeCursor - readOffset) / AudioCaptureDevice.blockSize;
+				// With 64 blocks, readBlock 62 and the writer in block 1 gives a negative byte
+				// distance, corrected by one ring to 3 blocks behind.
+				int blocksBehind = writeCursor - readOffset;
 				if (blocksBehind < 0)
 				{
-					blocksBehind += 64;
+					blocksBehind += AudioCaptureDevice.bufferSize;
 				}
+				blocksBehind /= AudioCaptureDevice.blockSize;
 				byte[] data = (byte[])this.captureBuffer.Read(readOffset, typeof(byte), LockFlag.None, new int[]
 				{
 					AudioCaptureDevice.blockSize
@@ -292,6 +293,11 @@ namespace Audio.Capture
 		{
 			AutoDispose.Remove(this.autoDisposeId);
 			this.Stop();
+			if (this.volumeControl != null)
+			{
+				this.volumeControl.MicrophoneVolumeChanged -= this.OnMicrophoneVolumeChanged;
+			}
+			this.SetCapture(null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -435,6 +441,7 @@ namespace Audio.Capture
 				// Busy-waits for the capture thread to clear running before the device is disposed
 				// under it.
 				if (this.running &&
+					this.captureThread != null &&
 					this.captureThread.IsAlive)
 				{
 					this.stopRequested = true;
