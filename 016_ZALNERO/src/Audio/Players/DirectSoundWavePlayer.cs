@@ -297,9 +297,9 @@ namespace Audio.Players
             ZenveNo.CommonTools.ThreadingTools.ThreadingHelper.SetThreadPriority(15);
             try
             {
-                // Clears the whole ring with silence before playing.
+                // Clears the third block of the ring with silence before playing.
                 byte[] silence = new byte[DirectSoundWavePlayer.BlockSize];
-                this.playbackBuffer.Write(0, silence, LockFlag.EntireBuffer);
+                this.playbackBuffer.Write(DirectSoundWavePlayer.BlockSize * 2, silence, LockFlag.None);
                 this.playbackBuffer.Play(0, BufferPlayFlags.Looping | BufferPlayFlags.LocateInSoftware);
                 this.isPlaying = true;
                 int block = 0;
