@@ -522,6 +522,13 @@ namespace Audiometer.Pulsing {
                         SetTrackToDefaultEnvelopes();
                     }
                     break;
+                case PulseType.SingleSidePulse:
+                    if (isTonePlaying) {
+                        DrivePulsingSoftware();
+                    } else {
+                        SetTrackToDefaultEnvelopes();
+                    }
+                    break;
                 default:
                     throw new NotSupportedException();
             }
