@@ -132,6 +132,8 @@ internal class BufferedSignalSource : IFilter2
         lock (this)
         {
             AcquireBusy();
+            try
+            {
             int maxpacks = 10;
             if (generator != null)
                 maxpacks = generator.MaxNumberOfPackages;
@@ -149,7 +151,11 @@ internal class BufferedSignalSource : IFilter2
                 if(BufferGenerated!=null)
                 BufferGenerated(newtmp);
             }
-            ReleaseBusy();
+            }
+            finally
+            {
+                ReleaseBusy();
+            }
 
         }
 
@@ -168,6 +174,8 @@ internal class BufferedSignalSource : IFilter2
         lock (this)
         {
             AcquireBusy();
+            try
+            {
 
             double[] t;
             if (generated.Count == 0)
@@ -245,21 +253,25 @@ internal class BufferedSignalSource : IFilter2
             // At most 5 processed blocks stay queued, and the oldest is dropped.
             if (toChannel.Count > 5)
                 fromoutback = toChannel.Dequeue();
-            ReleaseBusy();
             return t;
+            }
+            finally
+            {
+                ReleaseBusy();
+            }
 
         }
     }
     internal void EnqueuePending(double[] t)
     {
-        lock (generated)
+        lock (this)
         {
             generated.Enqueue(t);
         }
     }
     internal void ReplayPending()
     {
-        lock (generated)
+        lock (this)
         {
             if (QueueCleared!=null)
             QueueCleared();
