@@ -114,8 +114,8 @@ namespace CodecFilters
         /// <param name="isInput">determines if filter applied to input</param>
         public CodecSetupBlock[] GenerateSetup(int filterIndex, int channel, bool isInput)
         {
-            // The codec has six biquads per channel and two channels.
-            if (filterIndex < 0 || filterIndex > 5)
+            // The codec has six output and five input biquads per channel, and two channels.
+            if (filterIndex < 0 || filterIndex > (isInput ? 4 : 5))
             {
                 throw new ArgumentOutOfRangeException("filterIndex");
             }
