@@ -22,13 +22,14 @@ internal class DualSourcePump
 	{
 		this.failed = false;
 		DualSourcePump.activeCount++;
-		// idleEvent is reset nowhere in this class, so this wait only holds a caller while Stop is
-		// still in progress.
+		// idleEvent is reset while a worker starts up, so this wait holds a caller until an earlier
+		// worker is running or has ended.
 		this.idleEvent.WaitOne();
 		if (this.running)
 		{
 			return;
 		}
+		this.idleEvent.Reset();
 		this.startSignal = o;
 		this.workerThread = new Thread(new ThreadStart(this.Run));
 		this.workerThread.Name = ResourceStrings.StringTable.svl7ILftAN(412);
@@ -138,6 +139,7 @@ internal class DualSourcePump
 			this.secondMeasurement.Stop();
 			this.running = false;
 			this.stopRequested = false;
+			this.idleEvent.Set();
 		}
 	}
 
