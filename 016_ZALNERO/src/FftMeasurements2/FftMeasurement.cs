@@ -182,6 +182,10 @@ namespace FftMeasurements2
 				secondTargetInputData = null;
 			}
 
+			// referencing
+			if (MeasureRmsCalibration == null)
+				MeasureRmsCalibration = new ExponentialPowerAverager(MeasureInput.Input.Index);
+
 			measuredOutputDataControlList = new ExponentialPowerAverager[]
 			{
 				ReferenceRmsCalibration,
@@ -207,10 +211,6 @@ namespace FftMeasurements2
 			}
 
 			rawMeasCnt = 0;
-
-			// referencing
-			if (MeasureRmsCalibration == null)
-				MeasureRmsCalibration = new ExponentialPowerAverager(MeasureInput.Input.Index);
 		}
 
 		protected internal override void DoAnalysis()
