@@ -123,6 +123,7 @@ namespace HitRemProcessing
                         samples[i] = 0.0;
                     }
                     this._applyReset = false;
+                    this._alarmWasTriggered = false;
                     // -200 marks a discarded block; samples are zeroed so no caller uses them.
                     return -200;
                 }
