@@ -208,6 +208,7 @@ namespace MeasurementControls
                 case MicrophoneInput.Ai0:
                 case MicrophoneInput.Ai0Mix:
                     return 0b0001;
+                case MicrophoneInput.Ai1:
                 case MicrophoneInput.Ai1Mix:
                     return 0b0010;
                 case MicrophoneInput.Ai2:
