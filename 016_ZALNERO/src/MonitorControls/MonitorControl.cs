@@ -145,8 +145,8 @@ namespace MonitorControls
             // Skips the two mask bytes so only channel and attenuation are filled in.
             pars.Position = 2;
             pars.Write((byte)index);
-            // Scales to 64 here against 60 in Write, so level 75 gives 16 here but 15 there.
-            pars.Write((byte)((100D - level) / 100D * 64));
+            // Scales to 60 as in Write, so level 75 gives 15 in both.
+            pars.Write((byte)((100D - level) / 100D * 60));
 
             communication.SendCommand(1312, ref pars);
         }
