@@ -111,9 +111,10 @@ namespace SignalBuffering
         {
             lock (queue)
             {
-                // Dequeue throws on an empty queue, so this needs at least one block queued; that
-                // block becomes the current one.
-                data = queue.Dequeue();
+                // When at least one block is queued, the first queued block becomes the current
+                // one.
+                if (queue.Count > 0)
+                    data = queue.Dequeue();
                 queue.Clear();
                 if (QueueEmptied != null)
                 {
