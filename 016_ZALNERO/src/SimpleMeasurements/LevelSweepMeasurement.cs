@@ -114,10 +114,10 @@ namespace SimpleMeasurements
             ClearInputState(ReferenceHardware);
             ClearInputState(MeasureInput);
 
-            // The step is rounded to a whole number, so the last point can miss StopLevel; e.g.
-            // start 0, stop 10, 4 points gives a step of 3 and points 0, 3, 6, 9. One point or
+            // The step is not rounded, so the last point lands on StopLevel; e.g. start 0,
+            // stop 10, 4 points gives a step of 10/3. One point or
             // fewer gives a step of 0.
-            int diffIndex = measurePoints > 1 ? Convert.ToInt32((stopLevel - startLevel) / (measurePoints - 1)) : 0;
+            double diffIndex = measurePoints > 1 ? (stopLevel - startLevel) / (measurePoints - 1) : 0;
 
             while (IsRunning)
             {
