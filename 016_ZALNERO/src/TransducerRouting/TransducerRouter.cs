@@ -305,16 +305,16 @@ namespace TransducerRouting
 
                 case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NEAR_RIGHT_FREE_FIELD:
                 case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NEAR_RIGHT_INSERT:
-                case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_FREE_FIELD_LEFT_INSERT:
-                    bytes[0] = 0x08;
-                    bytes[5] = 0;
+                case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_FREE_FIELD_RIGHT_INSERT:
+                    bytes[0] = (byte)PortAPins.R_FF_ENABLE;
+                    bytes[5] = 1;
                     break;
 
                 case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NEAR_LEFT_FREE_FIELD:
                 case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_NEAR_LEFT_INSERT:
-                case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_FREE_FIELD_RIGHT_INSERT:
-                    bytes[0] = 0x04;
-                    bytes[5] = 1;
+                case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_FREE_FIELD_LEFT_INSERT:
+                    bytes[0] = (byte)PortAPins.L_FF_ENABLE;
+                    bytes[5] = 0;
                     break;
 
                 case OutputTransducer.MAGNUM_INDIVISUAL_OUTPUT_LIGHT_FREE_FIELD_LEFT:
