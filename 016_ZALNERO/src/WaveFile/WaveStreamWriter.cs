@@ -19,8 +19,8 @@ namespace WaveFile
 			short block_align = (short)(bitsPerSample / 8 * channelCount);
 			writer = new BinaryWriter(baseStream, Encoding.ASCII);
 			writer.Write("RIFF".ToCharArray());
-			// The RIFF size is written from the stream length at construction time and is not
-			// updated by later writes.
+			// The RIFF size is written from the stream length at construction time and is
+			// rewritten by UpdateLength after each write.
 			writer.Write((int)baseStream.Length + 36);
 			writer.Write("WAVEfmt ".ToCharArray());
 			writer.Write(16);
@@ -45,6 +45,9 @@ namespace WaveFile
 		private void UpdateLength()
 		{
 			long old_position = innerStream.Position;
+			// Offset 4 holds the RIFF chunk size, which is the stream length minus 8.
+			innerStream.Position = 4;
+			writer.Write((int)innerStream.Length - 8);
 			// In the 44-byte header, offset 40 holds the data chunk size, which is the stream
 			// length minus 44.
 			innerStream.Position = 40;
