@@ -78,6 +78,11 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.Auxiliary
 				// Unsubscribe from the old stream before replacing it so the meter handler is
 				// never attached to two streams.
 				if (audioOutStream != null) audioOutStream.DataReady -= audioOutStream_DataReady;
+				if (audioOutStream != null && started)
+				{
+					audioOutStream.DataReady -= audioOutStream_DataReady_ToRecord;
+					DisableInput();
+				}
 
 				if (selectedInput == Resources.GetStringResource2())
 				{
@@ -92,12 +97,17 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.Auxiliary
 					throw new ArgumentException(Resources.Strings_NoValidAudioInput);
 				}
 
-				// Only rewires the meter handler; a recording handler added by Start stays on the
-				// previous stream.
+				// Rewires the meter handler and, while recording, the recording handler onto the
+				// new stream.
 				if (vuMeterActivated)
 				{
 					if (!audioOutStream.IsMeasuring()) EnableInput();
 					audioOutStream.DataReady += audioOutStream_DataReady;
+				}
+				if (started)
+				{
+					if (!audioOutStream.IsMeasuring()) EnableInput();
+					audioOutStream.DataReady += audioOutStream_DataReady_ToRecord;
 				}
 			}
 		}
