@@ -40,6 +40,9 @@ namespace ZALNERO.Magnum.Hardware.MagnumHardwareControl.Hardware
 
 		void _hardwareControl_ConnectCalled()
 		{
+			if (_hardware != null) {
+				_hardware.DataReady -= _hardware_DataReady;
+			}
 			_hardware = _hardwareControl.GetOptionalChannel();
 			if (_hardware != null) {
 				_hardware.DataReady += _hardware_DataReady;
