@@ -183,12 +183,14 @@ namespace ZALNERO.ABControlPanel.Views
 		{
 			set
 			{
-				// The handler is detached around the set so that, on the UI thread, a level pushed
-				// in by the logic is not raised back as MonitorLevelChanged; off the UI thread the
-				// set is only queued here and runs later.
-				this.numericUpDownMonitor.ValueChanged -= this.NumericUpDownMonitorOnValueChanged;
-                ViewTools.BeginInvokeIfRequired(this, () => this.numericUpDownMonitor.Value = value );
-				this.numericUpDownMonitor.ValueChanged += this.NumericUpDownMonitorOnValueChanged;
+				// The handler is detached around the set, on the UI thread where the set runs, so
+				// that a level pushed in by the logic is not raised back as MonitorLevelChanged.
+                ViewTools.BeginInvokeIfRequired(this, () =>
+                    {
+                        this.numericUpDownMonitor.ValueChanged -= this.NumericUpDownMonitorOnValueChanged;
+                        this.numericUpDownMonitor.Value = value;
+                        this.numericUpDownMonitor.ValueChanged += this.NumericUpDownMonitorOnValueChanged;
+                    });
 			}
 		}
 		public int MonitorMinLevel
@@ -230,12 +232,14 @@ namespace ZALNERO.ABControlPanel.Views
 		{
 			set
 			{
-				// The handler is detached around the set so that, on the UI thread, a level pushed
-				// in by the logic is not raised back as TalkbackLevelChanged; off the UI thread
-				// the set is only queued here and runs later.
-				this.numericUpDownTalkBack.ValueChanged -= this.NumericUpDownTalkBackOnValueChanged;
-                ViewTools.BeginInvokeIfRequired(this, () => this.numericUpDownTalkBack.Value = value );
-				this.numericUpDownTalkBack.ValueChanged += this.NumericUpDownTalkBackOnValueChanged;
+				// The handler is detached around the set, on the UI thread where the set runs, so
+				// that a level pushed in by the logic is not raised back as TalkbackLevelChanged.
+                ViewTools.BeginInvokeIfRequired(this, () =>
+                    {
+                        this.numericUpDownTalkBack.ValueChanged -= this.NumericUpDownTalkBackOnValueChanged;
+                        this.numericUpDownTalkBack.Value = value;
+                        this.numericUpDownTalkBack.ValueChanged += this.NumericUpDownTalkBackOnValueChanged;
+                    });
 			}
 		}
 		public int TalkbackMinLevel
