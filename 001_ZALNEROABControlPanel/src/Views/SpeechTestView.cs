@@ -29,9 +29,12 @@ namespace ZALNERO.ABControlPanel.Views
                 // The ValueChanged handler is detached around the assignment and attached again
                 // after it. Keep the two paired: removing a handler that is not attached does
                 // nothing, but adding it twice would raise MonitorLevelChanged twice per change.
-                numericUpDownMonitor.ValueChanged -= NumericUpDownMonitorOnValueChanged;
-                ViewTools.BeginInvokeIfRequired(this, () => numericUpDownMonitor.Value = value);
-                numericUpDownMonitor.ValueChanged += NumericUpDownMonitorOnValueChanged;
+                ViewTools.BeginInvokeIfRequired(this, () =>
+                    {
+                        numericUpDownMonitor.ValueChanged -= NumericUpDownMonitorOnValueChanged;
+                        numericUpDownMonitor.Value = value;
+                        numericUpDownMonitor.ValueChanged += NumericUpDownMonitorOnValueChanged;
+                    });
             }
         }
 
@@ -113,9 +116,12 @@ namespace ZALNERO.ABControlPanel.Views
             set
             {
                 // Same detach and reattach pairing as MonitorLevel, here for TalkbackLevelChanged.
-                numericUpDownTalkBack.ValueChanged -= NumericUpDownTalkBackOnValueChanged;
-                ViewTools.BeginInvokeIfRequired(this, () => numericUpDownTalkBack.Value = value);
-                numericUpDownTalkBack.ValueChanged += NumericUpDownTalkBackOnValueChanged;
+                ViewTools.BeginInvokeIfRequired(this, () =>
+                    {
+                        numericUpDownTalkBack.ValueChanged -= NumericUpDownTalkBackOnValueChanged;
+                        numericUpDownTalkBack.Value = value;
+                        numericUpDownTalkBack.ValueChanged += NumericUpDownTalkBackOnValueChanged;
+                    });
             }
         }
 
