@@ -568,10 +568,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 					base.OutputChannel1 = value;
 					if (this.outputChannel1.IsBone())
 					{
-						// For bone output, the masker depends on BoneMaskingOutput. The
-						// side-specific choices take the ear opposite channel 1: a right-ear bone
-						// output with LeftRightHeadphone gives Headphone_Left. A masker not
-						// available on channel 2 switches channel 2 to None.
+						// For bone output, the masker depends on BoneMaskingOutput. Contralateral
+						// takes the ear opposite channel 1 and Ipsilateral the same ear: a right-ear
+						// bone output gives Left or Bone_Right. A masker not available on channel 2
+						// switches channel 2 to None.
 						OutputChannel masker;
 						switch (protocol.CommonSettings.BoneMaskingOutput)
 						{
@@ -579,7 +579,7 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 								masker = OutputChannel.AudiometricHeadPhones;
 								break;
 							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Ipsilateral:
-                                masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Bone_Left : OutputChannel.Bone_Right;
+                                masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Left ? OutputChannel.Bone_Left : OutputChannel.Bone_Right;
 								break;
 							case ZALNERO.AUD.AUDCommon.Enums.BoneMasking.Contralateral:
                                 masker = this.outputChannel1.GetEarSide() == ZenveNo.GeneralSuiteAndModuleInterface.EarSide.Right ? OutputChannel.Left : OutputChannel.Right;
