@@ -88,6 +88,12 @@ namespace ZALNERO.AUD.AUDHUD.InputOutputControl
 
         private void OnCurrentProtocolChanged(Protocol protocol)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke((MethodInvoker)delegate { OnCurrentProtocolChanged(protocol); });
+                return;
+            }
+
             // The mouse-over setting is read from each new protocol, and visibility is applied at
             // once.
             onlyShowOnMouseOver = protocol.CommonSettings.OnlyShowInputOutputOnMouseOver;
