@@ -25,7 +25,7 @@ namespace RmsMeasurements
 
         public override Type GetInterfaceType
         {
-            get { return typeof(IRmsMeasurement); }
+            get { return typeof(ITripleFrequencyMeasurement); }
         }
 
         public override bool GetFeatureSupported(string featureID)
