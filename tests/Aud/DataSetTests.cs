@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using SELDAVEX.Common.DatabaseInterface;
 using Xunit;
 using ZALNERO.AUD.AUDData;
@@ -48,6 +50,28 @@ namespace Tests.Aud
             Assert.Equal(new object[] { "AuditBase", EarSide.Left, ConductionTypes.Air, 35.0, ThresholdStatus.Heard, 50.0, 60.0, ThresholdStatus.NotHeard },
                 new object[] { loaded.Protocol.ProtocolName, loadedData.Earside, loadedData.Conduction, loadedData.FindThreshold(1000).UnmaskedIntensity, loadedData.FindThreshold(1000).UmaskedThresholdStatus,
                     loadedData.FindThreshold(4000).MaskedThersholdIntensity, loadedData.FindThreshold(4000).MaskedThresholdIntensityMasked, loadedData.FindThreshold(4000).MaskedThresholdStatus });
+        }
+
+        [Fact]
+        public void SessionSavedToTheDatabaseLoadsBackItsSpeechAndHoertechData_AndNamesTheToneDecayEar()
+        {
+            var session = new Session("tester", false) { Protocol = new Protocol { ProtocolName = "AuditBase" } };
+            var speechData = new SpeechData(EarSide.Right, EarSide.Right, EarSide.Left, Ch2EarSide.Left, THCondidtion.Unaided, ConductionTypes.Air, ConductionTypes.Air, SpeechMeasurementTypes.SRT, SubMeasurementTypes.HL, false)
+                { LabelCoordinates = new XYPoint(12, 34) };
+            speechData.AddThreshold(new SpeechPoint(40, int.MinValue, 50, 10, ThresholdStatus.Heard));
+            session.TestDataSet.SpeechDataSet.Add(speechData);
+            session.TestDataSet.HoertechOldenburgerDataSet.DataSet.Add(new HoertechOldenburgerData(false) { Blob = XElement.Parse("<result snr=\"-4\"/>") });
+            session.TestDataSet.ToneDecayData.AddValueType(1000, EarSide.Left, 20);
+            var db = new DbSession();
+            session.SaveToISession(db, true, null);
+
+            var loaded = new Session(db);
+            SpeechData loadedSpeech = loaded.TestDataSet.SpeechDataSet[0];
+            Assert.Equal(new object[] { 12.0, 34.0, 40.0, 50 },
+                new object[] { loadedSpeech.LabelCoordinates.X, loadedSpeech.LabelCoordinates.Y, loadedSpeech.Curve.Single().Intensity, loadedSpeech.Curve.Single().Score });
+            Assert.Equal("-4", loaded.TestDataSet.HoertechOldenburgerDataSet.DataSet.Single().Blob.Attribute("snr").Value);
+            // Ear side code 3: the left ear only.
+            Assert.Equal(3, db.Tests.Single(test => test.Name == "ToneDecay").EarSideId);
         }
     }
 }
