@@ -97,6 +97,24 @@ namespace Tests.Logic
             Assert.Equal(tone.GetMinIntensity(Channel.Ch1), tone.IntensityChannel1);
         }
 
+        [Fact]
+        public void IpsilateralBoneMaskingGoesToTheEarOfTheBoneOutput()
+        {
+            protocolManager.CurrentProtocol.CommonSettings.BoneMaskingOutput = BoneMasking.Ipsilateral;
+            var tone = logic.ToneTestLogic;
+            tone.Activate();
+            tone.OutputChannel1 = OutputChannel.Right;
+            tone.OutputChannel2 = OutputChannel.Left;
+            tone.OutputChannel1 = OutputChannel.Bone_Right;
+            Assert.Equal(OutputChannel.Right, tone.OutputChannel2);
+
+            var speech = logic.SpeechTestLogic;
+            speech.Activate();
+            speech.OutputChannel2 = OutputChannel.Left;
+            speech.OutputChannel1 = OutputChannel.Bone_Right;
+            Assert.Equal(OutputChannel.Bone_Right, speech.OutputChannel2);
+        }
+
         private class SpeechCdFolder : ZALNERO.AUD.AUDCommon.IFileSystem
         {
             public string RootPath { get { return @"cds\"; } }
@@ -104,7 +122,7 @@ namespace Tests.Logic
             public byte[] GetFile(string path)
             {
                 return path.EndsWith("parameter.txt")
-                    ? System.Text.Encoding.UTF8.GetBytes("<parameters><maxLevel waveFileCalibrationLevel=\"10\"/><track name=\"L1\" type=\"Words\" syllabicType=\"Single\"><w word=\"a\" filename=\"a.wav\"/><w word=\"b\" filename=\"b.wav\"/></track></parameters>")
+                    ? System.Text.Encoding.UTF8.GetBytes("<parameters><maxLevel waveFileCalibrationLevel=\"10\"/><track name=\"L1\" type=\"Words\" syllabicType=\"Single\"><!-- two words --><w word=\"a\" filename=\"a.wav\"/><w word=\"b\" filename=\"b.wav\"/></track></parameters>")
                     : System.Text.Encoding.UTF8.GetBytes(path);
             }
             public string BrowseForFile(string path) { return null; }
