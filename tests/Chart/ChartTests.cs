@@ -127,6 +127,33 @@ namespace Tests.Chart
             Assert.Equal(ticks[4] + 16, cs.XAxis.UnitTextLocation.X);
         }
 
+        [Fact]
+        public void XAxisLabelsAddedWithoutPadding_AfterAStaggeredLayout_StillPrint()
+        {
+            CoordinateSystem cs;
+            ZenveNo.MelleFen.Chart chart = NewChart(0, 100, false, out cs);
+            cs.XAxis.AddLabels(0, 100, 4);
+            AddLine(chart, cs, new XYPoint(0, 0), new XYPoint(100, 50));
+            Print(chart).Dispose();
+
+            cs.XAxis.UsePadding = false;
+            cs.XAxis.AddLabels(0, 100, 4);
+            Print(chart).Dispose();
+        }
+
+        [Fact]
+        public void BarCurveWithAShorterSecondList_Prints()
+        {
+            CoordinateSystem cs;
+            ZenveNo.MelleFen.Chart chart = NewChart(0, 100, false, out cs);
+            BarCurve bars = chart.NewCurve<BarCurve>();
+            bars.CoordinateSystem = cs;
+            bars.DataList = new List<XYPoint> { new XYPoint(20, 40), new XYPoint(40, 40), new XYPoint(60, 40) };
+            bars.DataList2 = new List<XYPoint> { new XYPoint(20, 30), new XYPoint(40, 30) };
+            chart.AddCurve(bars);
+            Print(chart).Dispose();
+        }
+
         private static bool Near(Bitmap bitmap, Point p, Color color)
         {
             for (int dx = -1; dx <= 1; dx++)
