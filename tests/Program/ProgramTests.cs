@@ -115,6 +115,22 @@ namespace Tests.Program
             Assert.False(weberGroup.Active);
         }
 
+        [Fact]
+        public void WindowsKeptForShowingAgainRefuseAUserCloseButLetTheApplicationExit()
+        {
+            var onFormClosing = typeof(Form).GetMethod("OnFormClosing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            foreach (Form form in new Form[] { new SimulationModeView(), new WavefilePresentationView(), new TalkForwardDialogView(new Form()) })
+            {
+                foreach (CloseReason reason in new[] { CloseReason.UserClosing, CloseReason.ApplicationExitCall })
+                {
+                    var args = new FormClosingEventArgs(reason, false);
+                    onFormClosing.Invoke(form, new object[] { args });
+                    Assert.Equal(reason == CloseReason.UserClosing, args.Cancel);
+                }
+                form.Dispose();
+            }
+        }
+
         /// <summary>
         /// Every view and controller joined as Program.cs joins them, on the engine over Magnum's
         /// control, behind the licence check (the test grants the audiometer's start).
