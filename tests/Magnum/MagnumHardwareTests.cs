@@ -67,6 +67,21 @@ namespace Tests.Magnum
             Assert.True(sounding);
         }
 
+        [Fact]
+        public void SingleSidePulse_OnAHardwareToneSwitchSignal_KeepsTicking()
+        {
+            Assert.True(hardware.Connect(0));
+            hardware.GetInterface<IOutputControl>()[0].Signal.SignalType = SignalType.Silence;
+            IToneSwitch toneSwitch = hardware.GetInterface<IAudiometerControl>()[0].ToneSwitch;
+            toneSwitch.ToneSwitch = true;
+
+            ((IPulse)toneSwitch).PulseType = ZenveNo.AudiogramSuiteAndModuleInterface.PulseType.SingleSidePulse;
+
+            // Each tick runs on the thread pool, where an exception ends the process.
+            Thread.Sleep(300);
+            Assert.Equal(ZenveNo.AudiogramSuiteAndModuleInterface.PulseType.SingleSidePulse, ((IPulse)toneSwitch).PulseType);
+        }
+
         /// <summary>
         /// The narrow-band noise generator filters white noise through 003's band-pass biquads:
         /// what it plays has its power at its frequency.
