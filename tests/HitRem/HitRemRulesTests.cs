@@ -26,6 +26,9 @@ namespace Tests.HitRem
             var index = table.FindClosestIndex(1100, 3);
             Assert.Equal(0, index % 8);
             Assert.Equal(1000, table[index]);
+            // Above the grid's last point the last point of the grid is the closest.
+            Assert.Equal(16000, table[table.FindClosestIndex(17000, 1)]);
+            Assert.Equal(20000, table.FindClosestFrequency(21000, 3));
             Assert.Throws<ArgumentException>(() => table.GetStep(48));
         }
 

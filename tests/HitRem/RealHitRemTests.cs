@@ -60,6 +60,10 @@ namespace Tests.HitRem
             var slot = new StartSlot();
             var logic = new MainHitRemLogic(hardware, slot, new LocalSettings()) { Calibration = new EmptyCalibration() };
             var rms = logic.CreateMeasurement<IRmsMeasurement>();
+            // A transducer without a calibration curve refuses the start and frees the slot.
+            rms.RefenceTransducer = InputTransducer.Microphone;
+            Assert.Throws<NotCalibratedException>(() => rms.Start());
+            Assert.Null(slot.ActiveMeasurement);
             // The Magnum inputs take no HitRem transducer, and its reference control no method None.
             rms.RefenceTransducer = InputTransducer.None;
             rms.MeasuringTransducer = InputTransducer.None;
