@@ -116,6 +116,16 @@ namespace Tests.Program
         }
 
         [Fact]
+        public void CenterButtonsStyledWhileHidden_ShowTheButtonOfTheirStyleOnly()
+        {
+            var buttons = new ZALNERO.AUD.AUDHUD.CenterButtons { Visible = false };
+            buttons.Style = ZALNERO.AUD.AUDHUD.DisplayStyle.Tone;
+            buttons.Visible = true;
+            Assert.True(buttons.CenterButton.Visible);
+            Assert.False(buttons.ScoreButton.Visible);
+        }
+
+        [Fact]
         public void WindowsKeptForShowingAgainRefuseAUserCloseButLetTheApplicationExit()
         {
             var onFormClosing = typeof(Form).GetMethod("OnFormClosing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
