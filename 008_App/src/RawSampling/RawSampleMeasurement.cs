@@ -39,7 +39,7 @@ namespace RawSampling
 			avgReference=new Double[rawSampleSize];
 			signal=new Double[rawSampleSize];
 			reference=new Double[rawSampleSize];
-			queueInformation=controller.CommandBus.Mv5prRPwg().GetInterface<ZenveNo.StandardCommunication.IQueueInformation>();
+			queueInformation=controller.CommandBus.GetCommunication().GetInterface<ZenveNo.StandardCommunication.IQueueInformation>();
 		}
 
 		#region IRawSampleMeasurement Members
@@ -139,22 +139,22 @@ namespace RawSampling
 			}
 
 
-			CommandBus.yX4KHnbAk(CommandCode.MeasConfigDesc, rawSampleSize);
+			CommandBus.SendCommand(CommandCode.MeasConfigDesc, rawSampleSize);
 			ZenveNo.StandardCommunication.Parameters parameters=new ZenveNo.StandardCommunication.Parameters();
 			parameters.Write((Single)100);//duration;
 			parameters.Write((Single)10000);//Timeout;
-			CommandBus.N3osQiomk(CommandCode.CfgDataDailySignal, ref parameters);
+			CommandBus.SendCommand(CommandCode.CfgDataDailySignal, ref parameters);
 
 			ReferenceControlField.Output.Signal.SignalType=ReferenceControlField.Output.Signal.SignalType;
-			CommandBus.yX4KHnbAk(CommandCode.MeasControl, CalibrationFlags.None, 512, 4, CalibrationFlags.Enabled);
-			CommandBus.lJ1wkGcur(CommandCode.RawSamplesmeasData, new ZenveNo.StandardCommunication.NewEventDelegate(OnRawSampleData));
+			CommandBus.SendCommand(CommandCode.MeasControl, CalibrationFlags.None, 512, 4, CalibrationFlags.Enabled);
+			CommandBus.RegisterEvent(CommandCode.RawSamplesmeasData, new ZenveNo.StandardCommunication.NewEventDelegate(OnRawSampleData));
 		}
 
 		protected override void MeasurementEnded()
 		{
 			base.MeasurementEnded();
 			// Removes the handler that SetupMeasurement registered for raw sample events.
-			CommandBus.FdpxUfdNf(CommandCode.RawSamplesmeasData);
+			CommandBus.UnregisterEvent(CommandCode.RawSamplesmeasData);
 		}
 
 		private void OnRawSampleData(UInt16 eventId, ZenveNo.StandardCommunication.Parameters parameters, System.IO.Stream dataStream, int dataSize)

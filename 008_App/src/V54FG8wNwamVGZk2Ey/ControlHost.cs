@@ -20,30 +20,25 @@ namespace V54FG8wNwamVGZk2Ey
         }
 
         #region communication
-        internal IStandardCommunication Mv5prRPwg()
+        internal IStandardCommunication GetCommunication()
         {
             return communication;
         }
 
-        internal IStandardCommunication GetCommunication()
-        {
-            return Mv5prRPwg();
-        }
-
         internal IStandardCommunication GetConnection()
         {
-            return Mv5prRPwg();
+            return GetCommunication();
         }
 
         internal IStandardCommunication GetCommandInterface()
         {
-            return Mv5prRPwg();
+            return GetCommunication();
         }
 
         /// <summary>
         /// Switches to another communication; the event receivers move with it.
         /// </summary>
-        internal void Mc9HoisKO(IStandardCommunication newCommunication)
+        internal void SetCommunication(IStandardCommunication newCommunication)
         {
             communication = newCommunication;
             foreach (KeyValuePair<ushort, NewEventDelegate> receiver in eventReceivers)
@@ -53,7 +48,7 @@ namespace V54FG8wNwamVGZk2Ey
         /// <summary>
         /// Whether the device is there to receive commands.
         /// </summary>
-        internal bool YlTyfIA1d()
+        internal bool IsConnected()
         {
             return communication != null && communication.Connected;
         }
@@ -61,7 +56,7 @@ namespace V54FG8wNwamVGZk2Ey
         /// <summary>
         /// Status of the last command reply: 0 when the device completed it.
         /// </summary>
-        internal int wT24LhmDa()
+        internal int GetLastStatus()
         {
             return lastStatus;
         }
@@ -71,7 +66,7 @@ namespace V54FG8wNwamVGZk2Ey
         /// <summary>
         /// The controls that connect and disconnect with the device, in the order they were added.
         /// </summary>
-        internal IEnumerable<ControlBase> X7eN54FG8
+        internal IEnumerable<ControlBase> Controls
         {
             get { return controls.ToArray(); }
         }
@@ -86,7 +81,7 @@ namespace V54FG8wNwamVGZk2Ey
         /// <summary>
         /// Sends a command with the parameters given; the reply replaces them.
         /// </summary>
-        internal void N3osQiomk(CommandCode command, ref Parameters parameters)
+        internal void SendCommand(CommandCode command, ref Parameters parameters)
         {
             communication.SendCommand((ushort)command, ref parameters);
             lastStatus = parameters.ReadInt16();
@@ -95,52 +90,42 @@ namespace V54FG8wNwamVGZk2Ey
 
         internal void SendParameters(CommandCode command, ref Parameters parameters)
         {
-            N3osQiomk(command, ref parameters);
-        }
-
-        internal void SendCommand(CommandCode command, ref Parameters parameters)
-        {
-            N3osQiomk(command, ref parameters);
+            SendCommand(command, ref parameters);
         }
 
         internal void WriteProURI(CommandCode command, ref Parameters parameters)
         {
-            N3osQiomk(command, ref parameters);
+            SendCommand(command, ref parameters);
         }
 
         /// <summary>
         /// Sends a command whose parameters are the values given, each as a 16-bit value.
         /// </summary>
-        internal void yX4KHnbAk(CommandCode command, params object[] values)
+        internal void SendCommand(CommandCode command, params object[] values)
         {
             Parameters parameters = new Parameters();
             parameters.WriteInt16Values(values);
-            N3osQiomk(command, ref parameters);
-        }
-
-        internal void SendCommand(CommandCode command, params object[] values)
-        {
-            yX4KHnbAk(command, values);
+            SendCommand(command, ref parameters);
         }
 
         internal void SendValues(CommandCode command, object[] values)
         {
-            yX4KHnbAk(command, values);
+            SendCommand(command, values);
         }
 
         internal void Send(CommandCode command, object[] values)
         {
-            yX4KHnbAk(command, values);
+            SendCommand(command, values);
         }
 
         internal void WriteProURI(CommandCode command, object[] values)
         {
-            yX4KHnbAk(command, values);
+            SendCommand(command, values);
         }
 
         internal void SetConfigValue(CommandCode command, params object[] values)
         {
-            yX4KHnbAk(command, values);
+            SendCommand(command, values);
         }
         #endregion
 
@@ -148,67 +133,57 @@ namespace V54FG8wNwamVGZk2Ey
         /// <summary>
         /// Hands the device event to the receiver; a later receiver of the same event replaces it.
         /// </summary>
-        internal void lJ1wkGcur(CommandCode eventCode, NewEventDelegate receiver)
+        internal void RegisterEvent(CommandCode eventCode, NewEventDelegate receiver)
         {
             eventReceivers[(ushort)eventCode] = receiver;
             communication.SetEventReceiver((ushort)eventCode, receiver);
         }
 
-        internal void RegisterEvent(CommandCode eventCode, NewEventDelegate receiver)
-        {
-            lJ1wkGcur(eventCode, receiver);
-        }
-
         internal void RegisterEventHandler(CommandCode eventCode, NewEventDelegate receiver)
         {
-            lJ1wkGcur(eventCode, receiver);
+            RegisterEvent(eventCode, receiver);
         }
 
         internal void AddEventHandler(CommandCode eventCode, NewEventDelegate receiver)
         {
-            lJ1wkGcur(eventCode, receiver);
+            RegisterEvent(eventCode, receiver);
         }
 
         internal void AddResponseHandler(CommandCode eventCode, NewEventDelegate receiver)
         {
-            lJ1wkGcur(eventCode, receiver);
+            RegisterEvent(eventCode, receiver);
         }
 
         internal void SetEventReceiver(CommandCode eventCode, NewEventDelegate receiver)
         {
-            lJ1wkGcur(eventCode, receiver);
+            RegisterEvent(eventCode, receiver);
         }
 
-        internal void FdpxUfdNf(CommandCode eventCode)
+        internal void UnregisterEvent(CommandCode eventCode)
         {
             eventReceivers.Remove((ushort)eventCode);
             if (communication != null)
                 communication.SetEventReceiver((ushort)eventCode, (NewEventDelegate)null);
         }
 
-        internal void UnregisterEvent(CommandCode eventCode)
-        {
-            FdpxUfdNf(eventCode);
-        }
-
         internal void UnregisterEventHandler(CommandCode eventCode)
         {
-            FdpxUfdNf(eventCode);
+            UnregisterEvent(eventCode);
         }
 
         internal void RemoveEvent(CommandCode eventCode)
         {
-            FdpxUfdNf(eventCode);
+            UnregisterEvent(eventCode);
         }
 
         internal void RemoveResponseHandler(CommandCode eventCode)
         {
-            FdpxUfdNf(eventCode);
+            UnregisterEvent(eventCode);
         }
 
         internal void DeleteEvents(CommandCode eventCode)
         {
-            FdpxUfdNf(eventCode);
+            UnregisterEvent(eventCode);
         }
         #endregion
     }

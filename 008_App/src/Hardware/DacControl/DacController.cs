@@ -59,7 +59,7 @@ namespace Hardware.DacControl
         internal DacController(IStandardCommunication comm, int productId, string product)
             : base(new V54FG8wNwamVGZk2Ey.ControlHost(comm ?? new SimulatedCommunication(product)))
         {
-            communication = CommandBus.Mv5prRPwg();
+            communication = CommandBus.GetCommunication();
             primaryTimeout = 512;
             secondaryTimeout = 4;
             spectrumValues = new double[5];
@@ -103,7 +103,7 @@ namespace Hardware.DacControl
 
         internal bool IsReady()
         {
-            return CommandBus.wT24LhmDa() == 0;
+            return CommandBus.GetLastStatus() == 0;
         }
 
         internal OutputTransducerController GetSignalControl()
@@ -123,12 +123,12 @@ namespace Hardware.DacControl
 
         public IStandardCommunication GetCommunication()
         {
-            return CommandBus.Mv5prRPwg();
+            return CommandBus.GetCommunication();
         }
 
         public void SetCommunication(IStandardCommunication newCommunication)
         {
-            CommandBus.Mc9HoisKO(newCommunication);
+            CommandBus.SetCommunication(newCommunication);
         }
 
         public Version GetHardwareVersion()
@@ -152,22 +152,22 @@ namespace Hardware.DacControl
             // Cleared before the children connect, so no channel counts as enabled afterwards.
             enabledChannels = 0;
 
-            foreach (ControlBase child in CommandBus.X7eN54FG8)
+            foreach (ControlBase child in CommandBus.Controls)
                 child.Connect();
             // Sent only after every child has connected.
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x5200);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1000);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1001);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1002);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1200);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1201);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1202);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1203);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1204);
-            CommandBus.Mv5prRPwg().SendDummyEventResponses(0x1205);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x5200);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1000);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1001);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1002);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1200);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1201);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1202);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1203);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1204);
+            CommandBus.GetCommunication().SendDummyEventResponses(0x1205);
             // Uses the communication field, not the one returned by the command bus.
             license.LoadLicenseData(communication); // select the module that holds the license register, update the license control about it
-            CommandBus.lJ1wkGcur(CommandCode.RmsLevel, new ZenveNo.StandardCommunication.NewEventDelegate(OnRmsValuesReceived));
+            CommandBus.RegisterEvent(CommandCode.RmsLevel, new ZenveNo.StandardCommunication.NewEventDelegate(OnRmsValuesReceived));
         }
 
         /// <summary>
@@ -177,19 +177,19 @@ namespace Hardware.DacControl
         {
             // Only a visible disconnect zeroes the measure mode on the device. The children are
             // told in both cases.
-            bool visibleDisconnect = CommandBus.YlTyfIA1d();
+            bool visibleDisconnect = CommandBus.IsConnected();
             if (visibleDisconnect)
             {
                 // disable tx
                 outputFlags = 0;
-                CommandBus.yX4KHnbAk(CommandCode.MeasureMode, 0);
+                CommandBus.SendCommand(CommandCode.MeasureMode, 0);
                 enabledChannels = 0;
             }
-            foreach (ControlBase child in CommandBus.X7eN54FG8)
+            foreach (ControlBase child in CommandBus.Controls)
                 child.Disconnect(visibleDisconnect);
         }
 
-        public bool Connected { get { return CommandBus.Mv5prRPwg().Connected; } }
+        public bool Connected { get { return CommandBus.GetCommunication().Connected; } }
 
         public IEnumerable<Type> GetSupportedInterfaces()
         {
@@ -257,13 +257,13 @@ namespace Hardware.DacControl
         event Action<IHardwareControl> IHardwareControl.ConnectionEstablished { add { hardwareConnectionEstablished += value; } remove { hardwareConnectionEstablished -= value; } }
         #endregion
 
-        public short DacOffset { set { CommandBus.yX4KHnbAk(CommandCode.PostFilterScaling, value); } }
+        public short DacOffset { set { CommandBus.SendCommand(CommandCode.PostFilterScaling, value); } }
 
         #region INotifyCommunicationChanged
         /// <summary>
         /// The command bus is switched first, then listeners get the new value.
         /// </summary>
-        ZenveNo.StandardCommunication.IStandardCommunication ZenveNo.StandardCommunication.ICommunicationControl.Communication { get { return CommandBus.Mv5prRPwg(); } set { CommandBus.Mc9HoisKO(value); if (CommunicationChangedDelegate != null) CommunicationChangedDelegate(value); } }
+        ZenveNo.StandardCommunication.IStandardCommunication ZenveNo.StandardCommunication.ICommunicationControl.Communication { get { return CommandBus.GetCommunication(); } set { CommandBus.SetCommunication(value); if (CommunicationChangedDelegate != null) CommunicationChangedDelegate(value); } }
         public event ZenveNo.StandardCommunication.CommunicationChangedDelegate CommunicationChangedDelegate;
         #endregion
 
@@ -273,7 +273,7 @@ namespace Hardware.DacControl
             outputFlags = 0;
             // Outputs are turned off before the event, so subscribers start from a device with no
             // active measure mode.
-            CommandBus.yX4KHnbAk(CommandCode.MeasureMode, 0);
+            CommandBus.SendCommand(CommandCode.MeasureMode, 0);
 
             hardwareConnectionEstablished(this); // raise the connection established event to notify the audiometer SW that this device is ready
         }
@@ -288,7 +288,7 @@ namespace Hardware.DacControl
             {
                 // disable tx
                 outputFlags = 0;
-                CommandBus.yX4KHnbAk(CommandCode.MeasureMode, 0);
+                CommandBus.SendCommand(CommandCode.MeasureMode, 0);
             }
         }
 
@@ -299,7 +299,7 @@ namespace Hardware.DacControl
             else
                 outputFlags &= ~flag;
             // Sent on every call, even when the flag did not change.
-            CommandBus.yX4KHnbAk(CommandCode.MeasureMode, outputFlags);
+            CommandBus.SendCommand(CommandCode.MeasureMode, outputFlags);
         }
 
         internal void ReplaceOutputFlags(ChannelFlags oldFlags, ChannelFlags newFlags)
@@ -309,8 +309,8 @@ namespace Hardware.DacControl
             outputFlags |= newFlags;	// enable the new measurement
             // When this is false only the stored flags change. The device gets them with the next
             // MeasureMode write.
-            if (CommandBus.YlTyfIA1d())
-                CommandBus.yX4KHnbAk(CommandCode.MeasureMode, outputFlags);
+            if (CommandBus.IsConnected())
+                CommandBus.SendCommand(CommandCode.MeasureMode, outputFlags);
         }
 
         internal event SpectrumDataDelegate SpectrumDataReceived;

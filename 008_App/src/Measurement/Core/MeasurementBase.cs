@@ -336,7 +336,7 @@ namespace Measurement.Core
 			if (this.ReferenceControlField.ReferenceMethod == ReferenceMethod.FirmwareCorrected)
 			{
 				this.ReferenceDataReadyField = false;
-				CommandBus.lJ1wkGcur(CommandCode.ReferenceDataEvent, OnReferenceData);
+				CommandBus.RegisterEvent(CommandCode.ReferenceDataEvent, OnReferenceData);
 			}
 			else
 			{
@@ -353,14 +353,14 @@ namespace Measurement.Core
 			// The measure input is optional. When it is null, no input command is sent.
 			if (this.MeasureInputField != null)
 			{
-				CommandBus.yX4KHnbAk(CommandCode.SetMeasureInput, ((Hardware.Inputs.InputChannel)this.MeasureInputField.Input).GetChannelMask());
+				CommandBus.SendCommand(CommandCode.SetMeasureInput, ((Hardware.Inputs.InputChannel)this.MeasureInputField.Input).GetChannelMask());
 			}
-			CommandBus.yX4KHnbAk(CommandCode.SetSettleParameters, this.SettleTimeField, this.SettleCyclesField, this.ContinuousDelayField, this.PreconditionTimeField);
-			CommandBus.yX4KHnbAk(CommandCode.SetAverageParameters, this.AverageTimeField, this.AverageCyclesField);
-			CommandBus.yX4KHnbAk(CommandCode.SetReadOutParameters, this.ReadOutTimeField, this.MeasurementCountField);
+			CommandBus.SendCommand(CommandCode.SetSettleParameters, this.SettleTimeField, this.SettleCyclesField, this.ContinuousDelayField, this.PreconditionTimeField);
+			CommandBus.SendCommand(CommandCode.SetAverageParameters, this.AverageTimeField, this.AverageCyclesField);
+			CommandBus.SendCommand(CommandCode.SetReadOutParameters, this.ReadOutTimeField, this.MeasurementCountField);
 			this.SendBatterySimulator();
-			CommandBus.lJ1wkGcur(CommandCode.MeasurementStatusEvent, OnMeasurementStatus);
-			CommandBus.lJ1wkGcur(CommandCode.MeasurementStoppedEvent, OnMeasurementStopped);
+			CommandBus.RegisterEvent(CommandCode.MeasurementStatusEvent, OnMeasurementStatus);
+			CommandBus.RegisterEvent(CommandCode.MeasurementStoppedEvent, OnMeasurementStopped);
 			this.ReferenceControlField.SetMaxLevel(MaxLevels.Default);
 			// Subclasses pass their handler for MeasurementResultEvent here, before the
 			// measurement flags are applied.
@@ -369,7 +369,7 @@ namespace Measurement.Core
 			{
 				this.HardwareField.SetOutputFlag(ChannelFlags.Calibration, true);
 			}
-			CommandBus.yX4KHnbAk(CommandCode.SetMeasuringType, this.MeasuringTypeField);
+			CommandBus.SendCommand(CommandCode.SetMeasuringType, this.MeasuringTypeField);
 			// All measurement flags are gathered here and applied in one call. The property
 			// setters push single flags only once IsMeasuringField is true.
 			ChannelFlags flags = ChannelFlags.Measuring;
@@ -406,7 +406,7 @@ namespace Measurement.Core
 		{
 			// Voltage is sent multiplied by 1000 and impedance by 10, so 1.4 and 6.5 become 1400
 			// and 65.
-			CommandBus.yX4KHnbAk(CommandCode.SetBatterySimulator, this.BatterySimulatorField.Voltage * 1000.0, this.BatterySimulatorField.Impedance * 10.0);
+			CommandBus.SendCommand(CommandCode.SetBatterySimulator, this.BatterySimulatorField.Voltage * 1000.0, this.BatterySimulatorField.Impedance * 10.0);
 		}
 
 		/// <inheritdoc />
@@ -497,13 +497,13 @@ namespace Measurement.Core
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void MeasurementEnded()
 		{
-			CommandBus.FdpxUfdNf(CommandCode.MeasurementStatusEvent);
-			CommandBus.FdpxUfdNf(CommandCode.MeasurementStoppedEvent);
+			CommandBus.UnregisterEvent(CommandCode.MeasurementStatusEvent);
+			CommandBus.UnregisterEvent(CommandCode.MeasurementStoppedEvent);
 			this.HardwareField.ReplaceOutputFlags(ChannelFlags.MeasurementMask, ChannelFlags.None);
-			if (CommandBus.YlTyfIA1d())
+			if (CommandBus.IsConnected())
 			{
 				SignalControls.SignalControl.ResetOutputs(CommandBus);
-				CommandBus.yX4KHnbAk(CommandCode.SetMeasuringType, MeasuringType.None);
+				CommandBus.SendCommand(CommandCode.SetMeasuringType, MeasuringType.None);
 			}
 			this.IsMeasuringField = false;
 		}
@@ -553,7 +553,7 @@ namespace Measurement.Core
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnReferenceData(ushort code, Parameters parameters, System.IO.Stream stream, int length)
 		{
-			CommandBus.FdpxUfdNf(CommandCode.ReferenceDataEvent);
+			CommandBus.UnregisterEvent(CommandCode.ReferenceDataEvent);
 			// Protocol builds below 9 deliver null reference data and leave the stream unread.
 			if (this.HardwareField.GetProtocolVersion().Build >= 9)
 			{
@@ -581,7 +581,7 @@ namespace Measurement.Core
 			{
 				if (!this.ReferenceDataReadyField)
 				{
-					CommandBus.FdpxUfdNf(CommandCode.ReferenceDataEvent);
+					CommandBus.UnregisterEvent(CommandCode.ReferenceDataEvent);
 				}
 				if (this.EndMeasurementField != null)
 				{

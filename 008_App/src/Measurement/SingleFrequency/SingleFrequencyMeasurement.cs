@@ -37,7 +37,7 @@ namespace Measurement.SingleFrequency
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SetupMeasurement()
 		{
-			CommandBus.lJ1wkGcur(CommandCode.MeasurementResultEvent, OnFrequencyMeasurement);
+			CommandBus.RegisterEvent(CommandCode.MeasurementResultEvent, OnFrequencyMeasurement);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -45,7 +45,7 @@ namespace Measurement.SingleFrequency
 		{
 			// Base cleanup runs before the result event code is handled.
 			base.MeasurementEnded();
-			CommandBus.FdpxUfdNf(CommandCode.MeasurementResultEvent);
+			CommandBus.UnregisterEvent(CommandCode.MeasurementResultEvent);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -18,12 +18,12 @@ namespace ZALNERO.Thor.Common.HardwareControl
 
         public override void Connect()
         {
-            CommandBus.lJ1wkGcur(CommandCode.KeyEvent, OnKeyEvent);
+            CommandBus.RegisterEvent(CommandCode.KeyEvent, OnKeyEvent);
         }
 
         public override void Disconnect(bool visibleDisconnect)
         {
-            CommandBus.FdpxUfdNf(CommandCode.KeyEvent);
+            CommandBus.UnregisterEvent(CommandCode.KeyEvent);
         }
 
         private void OnKeyEvent(ushort command, Parameters parameters, Stream stream, int length)

@@ -30,7 +30,7 @@ namespace ZALNERO.Thor.Common.HardwareControl
                 Parameters parameters = new Parameters();
                 parameters.Write((ushort)slots[index, 0]);
                 parameters.Write((byte)index);
-                CommandBus.Mv5prRPwg().SendCommand((ushort)CommandCode.ReadStorage, ref parameters, stream);
+                CommandBus.GetCommunication().SendCommand((ushort)CommandCode.ReadStorage, ref parameters, stream);
                 if (parameters.ReadInt16() != 0)
                     throw new CommandFailedException("The data set " + index + " could not be read.");
                 return stream.ToArray();
@@ -43,7 +43,7 @@ namespace ZALNERO.Thor.Common.HardwareControl
                 parameters.Write((ushort)slots[index, 0]);
                 parameters.Write((ushort)value.Length);
                 parameters.Write((byte)index);
-                CommandBus.Mv5prRPwg().SendCommand((ushort)CommandCode.WriteStorage, ref parameters, new MemoryStream(value), value.Length);
+                CommandBus.GetCommunication().SendCommand((ushort)CommandCode.WriteStorage, ref parameters, new MemoryStream(value), value.Length);
                 if (parameters.ReadInt16() != 0)
                     throw new CommandFailedException("The data set " + index + " could not be written.");
             }

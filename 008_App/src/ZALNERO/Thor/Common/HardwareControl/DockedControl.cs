@@ -14,7 +14,7 @@ namespace ZALNERO.Thor.Common.HardwareControl
 
         public override void Connect()
         {
-            CommandBus.yX4KHnbAk(CommandCode.MeasureMode, ChannelFlags.None);
+            CommandBus.SendCommand(CommandCode.MeasureMode, ChannelFlags.None);
         }
     }
 }

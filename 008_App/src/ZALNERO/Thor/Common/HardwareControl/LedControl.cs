@@ -58,7 +58,7 @@ namespace ZALNERO.Thor.Common.HardwareControl
             set
             {
                 intensity = value;
-                CommandBus.yX4KHnbAk(CommandCode.SetLedIntensity, value);
+                CommandBus.SendCommand(CommandCode.SetLedIntensity, value);
             }
         }
 
@@ -68,24 +68,24 @@ namespace ZALNERO.Thor.Common.HardwareControl
             set
             {
                 flashRate = value;
-                CommandBus.yX4KHnbAk(CommandCode.SetLedFlashRate, value);
+                CommandBus.SendCommand(CommandCode.SetLedFlashRate, value);
             }
         }
 
         public void SetSingleDiode(int index, LedState state)
         {
-            CommandBus.yX4KHnbAk(CommandCode.SetLed, index, state, 0);
+            CommandBus.SendCommand(CommandCode.SetLed, index, state, 0);
         }
 
         public void SetSingleColoredDiode(int index, LedState state, int color)
         {
-            CommandBus.yX4KHnbAk(CommandCode.SetLed, index, state, color);
+            CommandBus.SendCommand(CommandCode.SetLed, index, state, color);
         }
 
         public void Clear()
         {
             for (int i = 0; i < SingleDiodes + ColoredDiodes; i++)
-                CommandBus.yX4KHnbAk(CommandCode.SetLed, i, LedState.Off, 0);
+                CommandBus.SendCommand(CommandCode.SetLed, i, LedState.Off, 0);
         }
 
         public override void Connect()

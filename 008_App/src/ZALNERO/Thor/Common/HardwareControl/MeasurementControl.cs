@@ -96,7 +96,7 @@ namespace ZALNERO.Thor.Common.HardwareControl
             parameters.Write((float)magnitude);
             parameters.Write((short)phaseFrequency);
             parameters.Write((float)phase);
-            hardware.CommandBus.N3osQiomk(CommandCode.BatteryCal_KEY, ref parameters);
+            hardware.CommandBus.SendCommand(CommandCode.BatteryCal_KEY, ref parameters);
         }
 
         private static int FixedInput(MicrophoneInput input)

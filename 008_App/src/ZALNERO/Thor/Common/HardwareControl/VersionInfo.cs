@@ -72,7 +72,7 @@ namespace ZALNERO.Thor.Common.HardwareControl
         private static Version ReadVersion(ControlHost host, CommandCode command)
         {
             Parameters parameters = new Parameters();
-            host.N3osQiomk(command, ref parameters);
+            host.SendCommand(command, ref parameters);
             parameters.ReadInt16();
             parameters.ReadInt16();
             int major = parameters.ReadByte();
