@@ -138,12 +138,12 @@ namespace Hardware.DacControl
 
         public Version GetSoftwareVersion()
         {
-            return versionInfo.Xe5gtrenGo();
+            return versionInfo.GetSoftwareVersion();
         }
 
         public Version GetProtocolVersion()
         {
-            return versionInfo.YuWg0UmEST();
+            return versionInfo.GetProtocolVersion();
         }
 
         #region interfaces

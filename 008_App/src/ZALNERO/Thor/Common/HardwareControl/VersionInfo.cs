@@ -55,12 +55,12 @@ namespace ZALNERO.Thor.Common.HardwareControl
             }
         }
 
-        internal Version Xe5gtrenGo()
+        internal Version GetSoftwareVersion()
         {
             return softwareVersion;
         }
 
-        internal Version YuWg0UmEST()
+        internal Version GetProtocolVersion()
         {
             return protocolVersion;
         }
