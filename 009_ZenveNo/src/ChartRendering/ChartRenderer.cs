@@ -107,7 +107,7 @@ namespace ChartRendering
                 }
                 else
                 {
-                    swapChain = new SwapChain(device, BufferOptions.Qdvm6PTPjh());
+                    swapChain = new SwapChain(device, BufferOptions.CreatePresentParameters());
                     sprite = new Sprite(device);
                 }
             }
@@ -286,7 +286,7 @@ namespace ChartRendering
             {
                 try
                 {
-                    device.Reset(new PresentParameters[]{BufferOptions.Qdvm6PTPjh()});
+                    device.Reset(new PresentParameters[]{BufferOptions.CreatePresentParameters()});
                     return true;
                 }
                 catch (DeviceLostException)
@@ -355,7 +355,7 @@ namespace ChartRendering
                         flags = CreateFlags.SoftwareVertexProcessing | CreateFlags.FpuPreserve;
                     }
 
-                    PresentParameters pp = BufferOptions.Qdvm6PTPjh();
+                    PresentParameters pp = BufferOptions.CreatePresentParameters();
                     device = new Device(0, DeviceType.Hardware, embeddingControl, flags,
                         new PresentParameters[] { pp });
                     device.DeviceReset += new EventHandler(OnDeviceReset);
@@ -404,7 +404,7 @@ namespace ChartRendering
         {
             lock (this)
             {
-                BufferOptions.UHam53udtk(((Device)sender).RenderState);
+                BufferOptions.SetRenderStates(((Device)sender).RenderState);
                 isReady = true;
 
                 if (deviceReset != null)
@@ -537,7 +537,7 @@ namespace ChartRendering
                 {
                     if (swapChain.Disposed)
                     {
-                        swapChain = new SwapChain(device, BufferOptions.Qdvm6PTPjh());
+                        swapChain = new SwapChain(device, BufferOptions.CreatePresentParameters());
                     }
                     Surface surfBack = swapChain.GetBackBuffer(0, BackBufferType.Mono);
                     device.SetRenderTarget(0, surfBack);

@@ -112,9 +112,9 @@ namespace Direct3DBuffers {
 				// A zero capacity or missing device leaves the buffer null, and UploadBuffers then
 				// skips it.
 				if (capacity != 0 && device != null) {
-					vertexBuffer = new VertexBuffer(typeof(CustomVertex.PositionColored), capacity, device, BufferOptions.C92m3ClUWX(),
+					vertexBuffer = new VertexBuffer(typeof(CustomVertex.PositionColored), capacity, device, BufferOptions.BufferUsage(),
 					                              CustomVertex.PositionColored.Format,
-					                              BufferOptions.hRMmeKjy4D());
+					                              BufferOptions.BufferPool());
 				}
 			}
 		}
@@ -144,8 +144,8 @@ namespace Direct3DBuffers {
 					}
 				}
 				if (capacity != 0 && device != null) {
-					indexBuffer = new IndexBuffer(typeof(short), capacity, device, BufferOptions.C92m3ClUWX(),
-					                             BufferOptions.hRMmeKjy4D());
+					indexBuffer = new IndexBuffer(typeof(short), capacity, device, BufferOptions.BufferUsage(),
+					                             BufferOptions.BufferPool());
 				}
 			}
 		}
@@ -158,10 +158,10 @@ namespace Direct3DBuffers {
 				// Whole arrays are copied from offset 0 under the lock that guards array
 				// replacement.
 				if (vertices != null && vertexBuffer != null && !vertexBuffer.Disposed) {
-					vertexBuffer.SetData(vertices, 0, BufferOptions.RKqmYBToGy());
+					vertexBuffer.SetData(vertices, 0, BufferOptions.WriteLockFlags());
 				}
 				if (indices != null && indexBuffer != null && !indexBuffer.Disposed) {
-					indexBuffer.SetData(indices, 0, BufferOptions.RKqmYBToGy());
+					indexBuffer.SetData(indices, 0, BufferOptions.WriteLockFlags());
 				}
 			} finally {
 				Monitor.Exit(this);

@@ -10,7 +10,7 @@ namespace Rendering2
         /// <summary>
         /// Present parameters: windowed, discarding swap chain.
         /// </summary>
-        internal static PresentParameters Qdvm6PTPjh()
+        internal static PresentParameters CreatePresentParameters()
         {
             PresentParameters pp = new PresentParameters();
             pp.Windowed = true;
@@ -21,7 +21,7 @@ namespace Rendering2
         /// <summary>
         /// Render states for 2D drawing: alpha blending, no culling, no lighting, no depth test.
         /// </summary>
-        internal static void UHam53udtk(RenderStates renderState)
+        internal static void SetRenderStates(RenderStates renderState)
         {
             renderState.AlphaBlendEnable = true;
             renderState.SourceBlend = Blend.SourceAlpha;
@@ -34,7 +34,7 @@ namespace Rendering2
         /// <summary>
         /// Usage of vertex and index buffers.
         /// </summary>
-        internal static Usage C92m3ClUWX()
+        internal static Usage BufferUsage()
         {
             return Usage.WriteOnly;
         }
@@ -42,7 +42,7 @@ namespace Rendering2
         /// <summary>
         /// Memory pool of vertex and index buffers.
         /// </summary>
-        internal static Pool hRMmeKjy4D()
+        internal static Pool BufferPool()
         {
             return Pool.Managed;
         }
@@ -50,7 +50,7 @@ namespace Rendering2
         /// <summary>
         /// Lock flags for writing whole buffers.
         /// </summary>
-        internal static LockFlags RKqmYBToGy()
+        internal static LockFlags WriteLockFlags()
         {
             return LockFlags.None;
         }
