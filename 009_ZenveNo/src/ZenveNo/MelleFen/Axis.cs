@@ -1122,7 +1122,7 @@ namespace ZenveNo.MelleFen
                 case Placement.Floating:
                     // A floating axis sits at floatingAxisLocation on the sibling's scale. The
                     // sibling's transform must already be configured by SetScaleRange.
-                    double location = MathHelper.RdaRn2Jma(floatingAxisLocation, sibling.minimum, sibling.maximum);
+                    double location = MathHelper.Clamp(floatingAxisLocation, sibling.minimum, sibling.maximum);
                     axisPosition = sibling.GetScale().ToPixel(location);
                     break;
                 case Placement.Left:  

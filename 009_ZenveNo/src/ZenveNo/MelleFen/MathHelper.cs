@@ -7,7 +7,7 @@ namespace ZenveNo.MelleFen
         /// <summary>
         /// Clamps value into the range between the two bounds, in either order.
         /// </summary>
-        internal static double RdaRn2Jma(double value, double bound1, double bound2)
+        internal static double Clamp(double value, double bound1, double bound2)
         {
             double low = Math.Min(bound1, bound2);
             double high = Math.Max(bound1, bound2);
