@@ -366,7 +366,7 @@ namespace ZenveNo.MelleFen
 					previousLineCurveData[k] = new List<XYPoint>(lineCurveData[k]);
 				}
 				middlePoint = lineCurveData[0][lineCurveData[0].Count / 2];
-				// Any change in the rectangle returned by CSPlqKtSvE forces a rebuild.
+				// Any change in the rectangle returned by OuterBounds forces a rebuild.
 				bool flag2 = drawingStrategy.OuterBounds.X != lastViewport.X || drawingStrategy.OuterBounds.Y != lastViewport.Y || drawingStrategy.OuterBounds.Width != lastViewport.Width || drawingStrategy.OuterBounds.Height != lastViewport.Height;
 				lastViewport = drawingStrategy.OuterBounds;
 				// Skip the rebuild only if the content is the same, the y-axis minimum is
