@@ -128,7 +128,7 @@ namespace App.SweepMeasurement
             base.Start();
         }
 
-        void m_InternalMeasurement_NewMeasurement(int frequency, double level, double timeStamp)
+        void m_InternalMeasurement_NewMeasurement(int frequency, double level, double measuredLevel)
         {
             // Readings at 0 Hz never enter the table, so neither pass reports them.
             if (frequency == 0)
@@ -142,15 +142,15 @@ namespace App.SweepMeasurement
                     // twice. Start clears the table so each run begins empty.
                     fSilentMeasurementValues.Add(frequency, Double.MaxValue);
                     if (m_NewToneMeasurement != null)
-                        m_NewToneMeasurement(frequency, level, timeStamp);
+                        m_NewToneMeasurement(frequency, level, measuredLevel);
                     break;                    
                 case 1: // Silent
                     // The indexer throws for a frequency the tone pass did not record, so both
                     // passes must cover the same frequencies.
-                    double minLevel = Math.Min(fSilentMeasurementValues[frequency], timeStamp);
+                    double minLevel = Math.Min(fSilentMeasurementValues[frequency], measuredLevel);
                     fSilentMeasurementValues[frequency] = minLevel;
                     if (m_NewSilentMeasurement != null)
-                        m_NewSilentMeasurement(frequency, timeStamp, minLevel);
+                        m_NewSilentMeasurement(frequency, measuredLevel, minLevel);
                     break;
             }
         }
