@@ -194,7 +194,7 @@ namespace ZALNERO.AUD.AUDData
                 sp_pta_bc = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(root, "PTABC").InnerText);
             }
             
-            XmlElement labelRoot = (XmlHelper.SelectSingleNode(root, "LabelPosition") as XmlElement) ?? root;
+            XmlElement labelRoot = XmlHelper.SelectSingleNode(root, "LabelPosition") ?? root;
             if (XmlHelper.SelectSingleNode(labelRoot, "LabelPositionX") != null)
             {
                 labelCoordinates.X = XmlConvert.ToDouble(XmlHelper.SelectSingleNode(labelRoot, "LabelPositionX").InnerText);
