@@ -271,8 +271,8 @@ namespace FftMeasurements2
 						// then a fixed exponential weight; e.g. target 4 ends with 0.2 per new
 						// spectrum.
 						double averageStep = 1.0 / (currentAverageIndex + 1);
-						double[][] measFrfList = new double[inputRawDataList.Length][];
-						double[][] measCoherenceList = new double[inputRawDataList.Length][];
+						double[][] rawSpectra = new double[inputRawDataList.Length][];
+						double[][] averagedSpectra = new double[inputRawDataList.Length][];
 
 						for (int inputIdx = 0; inputIdx < inputRawDataList.Length; inputIdx++)
 						{
@@ -281,15 +281,15 @@ namespace FftMeasurements2
 
 							// do average and update buffers
 							fftSmootherList[inputIdx].AddSpectrum(measuredFunctionList[inputIdx], averageStep);
-							measFrfList[inputIdx] = fftSmootherList[inputIdx].averagedSpectrum;
-							measCoherenceList[inputIdx] = fftSmootherList[inputIdx].currentSpectrum;
+							rawSpectra[inputIdx] = fftSmootherList[inputIdx].averagedSpectrum;
+							averagedSpectra[inputIdx] = fftSmootherList[inputIdx].currentSpectrum;
 						}
 
 						// pass new results; every second cycle
 						if (rawMeasCnt++ % 2 == 0)
 						{
-							_NewRawMeasurement?.Invoke(measFrfList);
-							_NewMeasurement?.Invoke(measCoherenceList);
+							_NewRawMeasurement?.Invoke(rawSpectra);
+							_NewMeasurement?.Invoke(averagedSpectra);
 
 							if (AdvanceCycle())
 								return;
