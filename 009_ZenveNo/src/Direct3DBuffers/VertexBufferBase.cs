@@ -13,10 +13,10 @@ namespace Direct3DBuffers {
 		#region Variables
 
 		protected PrimitiveType primitiveType;
-		protected int primitiveCount;
+		protected int vertexCount;
 		protected CustomVertex.PositionColored[] vertices;
 		protected VertexBuffer vertexBuffer;
-		protected int vertexCount;
+		protected int primitiveCount;
 		protected short[] indices;
 		protected IndexBuffer indexBuffer;
 
@@ -42,14 +42,14 @@ namespace Direct3DBuffers {
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal int GetPrimitiveCount() {
-			return primitiveCount;
+		internal int GetVertexCount() {
+			return vertexCount;
 		}
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal int GetVertexCount() {
-			return vertexCount;
+		internal int GetPrimitiveCount() {
+			return primitiveCount;
 		}
 
 

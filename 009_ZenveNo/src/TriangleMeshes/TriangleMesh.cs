@@ -8,8 +8,8 @@ using Microsoft.DirectX.Direct3D;
 namespace TriangleMeshes
 {
     /// <summary>
-    /// Each Add* call replaces the mesh contents. Here primitiveCount is the next vertex slot and
-    /// vertexCount the number of index triples written.
+    /// Each Add* call replaces the mesh contents. Here vertexCount is the next vertex slot and
+    /// primitiveCount the number of index triples written.
     /// </summary>
     internal class TriangleMesh : Direct3DBuffers.VertexBufferBase
     {
@@ -39,8 +39,8 @@ namespace TriangleMeshes
                 EnsureIndexCapacity(3);
                 // The counters are reset after capacity is ensured, so earlier contents are
                 // overwritten.
-                primitiveCount = 0;
                 vertexCount = 0;
+                primitiveCount = 0;
 
                 AddVertex(v0);
                 AddVertex(v1);
@@ -61,8 +61,8 @@ namespace TriangleMeshes
                 // A 2×2 grid reserves 6 indices and 4 vertices.
                 AllocateGrid(2, 2, true);
 
-                primitiveCount = 0;
                 vertexCount = 0;
+                primitiveCount = 0;
 
                 // v0 and v1 are opposite corners. corner0 is v0 with v1's X, and corner1 is v1
                 // with v0's X. Both triangles share the v0–v1 diagonal.
@@ -145,8 +145,8 @@ namespace TriangleMeshes
 
                 // A strip of n vertices makes n-2 triangles. For example, 5 pairs give 10 vertices
                 // and 8 triangles.
-                if (primitiveCount > 0)
-                    vertexCount = primitiveCount - 2;
+                if (vertexCount > 0)
+                    primitiveCount = vertexCount - 2;
             }
 
             UploadBuffers();
@@ -156,8 +156,8 @@ namespace TriangleMeshes
         public void AddGrid(Vector3[,] points)
         {                
             primitiveType = PrimitiveType.TriangleList;
-            primitiveCount = 0;
             vertexCount = 0;
+            primitiveCount = 0;
 
             // The first dimension is columns and the second is rows. Vertices are stored row by
             // row, so the vertex number is row * width + column.
@@ -219,8 +219,8 @@ namespace TriangleMeshes
                 // unindexed.
                 AllocateGrid(available, 2, false);
 
-                primitiveCount = 0; 
-                vertexCount = 0;
+                vertexCount = 0; 
+                primitiveCount = 0;
 
                 // Reads points[start] through points[start + available - 1]. With available at 0
                 // the mesh is left empty.
@@ -229,27 +229,27 @@ namespace TriangleMeshes
                     int index = start;
                     for (int i = 0; i < available - 1; i++)
                     {                            
-                        vertices[primitiveCount].Position = points[index].Position + innerOffset;       
-                        vertices[primitiveCount].Color = fillColor.ToArgb();
-                        primitiveCount++;       
+                        vertices[vertexCount].Position = points[index].Position + innerOffset;       
+                        vertices[vertexCount].Color = fillColor.ToArgb();
+                        vertexCount++;       
 
-                        vertices[primitiveCount].Position = points[index].Position + outerOffset;
+                        vertices[vertexCount].Position = points[index].Position + outerOffset;
                         // Keeps fillColor's RGB with alpha 20 out of 255.
-                        vertices[primitiveCount].Color = Color.FromArgb(20, fillColor).ToArgb();
-                        primitiveCount++; 
+                        vertices[vertexCount].Color = Color.FromArgb(20, fillColor).ToArgb();
+                        vertexCount++; 
 
                         index++;
                     }
                 
-                    vertices[primitiveCount].Position = points[index].Position + innerOffset;       
-                    vertices[primitiveCount].Color = fillColor.ToArgb();
-                    primitiveCount++;       
+                    vertices[vertexCount].Position = points[index].Position + innerOffset;       
+                    vertices[vertexCount].Color = fillColor.ToArgb();
+                    vertexCount++;       
                     
-                    vertices[primitiveCount].Position = points[index].Position + outerOffset;
-                    vertices[primitiveCount].Color = Color.FromArgb(20, fillColor).ToArgb();
-                    primitiveCount++; 
+                    vertices[vertexCount].Position = points[index].Position + outerOffset;
+                    vertices[vertexCount].Color = Color.FromArgb(20, fillColor).ToArgb();
+                    vertexCount++; 
                     
-                    vertexCount = primitiveCount - 2;        
+                    primitiveCount = vertexCount - 2;        
                 }
             }
             UploadBuffers();
@@ -280,12 +280,12 @@ namespace TriangleMeshes
             if (isotropic)
                 EnsureIndexCapacity(size);
 
-            vertexCount = 0;
+            primitiveCount = 0;
 
             size = columns * rows;
 
             EnsureVertexCapacity(size);
-            primitiveCount = 0;
+            vertexCount = 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
@@ -293,39 +293,39 @@ namespace TriangleMeshes
         {
             EnsureIndexCapacity(indexCount);
                 
-            vertexCount = 0;
+            primitiveCount = 0;
 
             EnsureVertexCapacity(vertexTotal);
-            primitiveCount = 0;
+            vertexCount = 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
         private void AddVertex(Vector3 position)
         {
             // No bounds check is made: callers must reserve capacity first.
-            vertices[primitiveCount].Position = position;
+            vertices[vertexCount].Position = position;
 
-            vertices[primitiveCount].Color = fillColor.ToArgb();
-            primitiveCount++;
+            vertices[vertexCount].Color = fillColor.ToArgb();
+            vertexCount++;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
         private void AddVertex(Vector3 position, Color vertexColor)
         {
-            vertices[primitiveCount].Position = position;
+            vertices[vertexCount].Position = position;
 
-            vertices[primitiveCount].Color = vertexColor.ToArgb();
-            primitiveCount++;
+            vertices[vertexCount].Color = vertexColor.ToArgb();
+            vertexCount++;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
         private void AddTriangleIndices(int v0, int v1, int v2)
         {
             // Indices are 16-bit, so vertex numbers above 32767 do not fit.
-            indices[vertexCount * 3] = (short)v0;
-            indices[vertexCount * 3 + 1] = (short)v1;
-            indices[vertexCount * 3 + 2] = (short)v2;
-            vertexCount++;
+            indices[primitiveCount * 3] = (short)v0;
+            indices[primitiveCount * 3 + 1] = (short)v1;
+            indices[primitiveCount * 3 + 2] = (short)v2;
+            primitiveCount++;
         }
     }
 }

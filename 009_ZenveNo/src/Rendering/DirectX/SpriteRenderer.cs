@@ -96,12 +96,12 @@ namespace Rendering.DirectX
                     {
                         myDevice.SetStreamSource(0, vb.GetVertexBuffer(), 0);
                         myDevice.Indices = vb.GetIndexBuffer();
-                        myDevice.DrawIndexedPrimitives(vb.GetPrimitiveType(), 0, 0, vb.GetPrimitiveCount(), 0, vb.GetVertexCount());
+                        myDevice.DrawIndexedPrimitives(vb.GetPrimitiveType(), 0, 0, vb.GetVertexCount(), 0, vb.GetPrimitiveCount());
                     }
                     else
                     {
                         myDevice.SetStreamSource(0, vb.GetVertexBuffer(), 0);
-                        myDevice.DrawPrimitives(vb.GetPrimitiveType(), 0, vb.GetVertexCount());
+                        myDevice.DrawPrimitives(vb.GetPrimitiveType(), 0, vb.GetPrimitiveCount());
                     }
                 }
             }

@@ -7,8 +7,7 @@ using Rendering2;
 namespace ZenveNo.MelleFen
 {
     /// <summary>
-    /// Draws one symbol shape at each of a set of points, in one colour. As in TriangleMesh,
-    /// primitiveCount counts vertices and vertexCount primitives.
+    /// Draws one symbol shape at each of a set of points, in one colour.
     /// </summary>
     internal class MarkerRenderer : Direct3DBuffers.VertexBufferBase
     {
@@ -61,8 +60,8 @@ namespace ZenveNo.MelleFen
                         indices[p * shapeIndices + i] = (short)(first + shape.Indices[i]);
                     }
                 }
-                primitiveCount = shapeVertices * points.Length;
-                vertexCount = shape.PrimitivesPerShape * points.Length;
+                vertexCount = shapeVertices * points.Length;
+                primitiveCount = shape.PrimitivesPerShape * points.Length;
             }
             UploadBuffers();
         }
