@@ -146,6 +146,16 @@ namespace Tests.Logic
         }
 
         [Fact]
+        public void ToneAndSpeechLogicBuiltWithoutAnAudiometerTakeTheProtocol()
+        {
+            var tone = new ToneLogic((MainLogic)logic, null, communicator.MessageBoard);
+            var speech = new SpeechLogic((MainLogic)logic, null, communicator.MessageBoard);
+
+            Assert.Equal(30, tone.IntensityChannel1);
+            Assert.Equal(30, speech.IntensityChannel1);
+        }
+
+        [Fact]
         public void WeberStoreGoesIntoTheSessionsWeberCurve()
         {
             var weber = logic.WeberTestLogic;

@@ -523,9 +523,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             IsChannel2Masking = protocol.SpeechSettings.Masking;
             // On time and off time are set equal: the multi-pulse length for Pd, and the
             // single-pulse length for any other pulse type.
-            audiometer.VirtualChannel1.Pulse.OffTime = audiometer.VirtualChannel1.Pulse.OnTime = protocol.SpeechSettings.PulseTypeChannel1 == PulseType.SinglePulse
-                ? protocol.CommonSettings.MultiPulseLength
-                : protocol.CommonSettings.SinglePulseLength;
+            if (audiometer != null)
+                audiometer.VirtualChannel1.Pulse.OffTime = audiometer.VirtualChannel1.Pulse.OnTime = protocol.SpeechSettings.PulseTypeChannel1 == PulseType.SinglePulse
+                    ? protocol.CommonSettings.MultiPulseLength
+                    : protocol.CommonSettings.SinglePulseLength;
             SpeechStoreType = protocol.GetSpeechStoreType();
         }
 

@@ -1982,9 +1982,9 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             get { return extendedChannel2Activ && extendedRange && GetExtendedRangeModeChannel2() == ExtendedRangeMode.Cut; }
         }
 
-        internal ExtendedRangeMode GetExtendedRangeModeChannel1() { return audiometer.VirtualChannel1.HardwareChannel1.ExtendedRangeMode; }
+        internal ExtendedRangeMode GetExtendedRangeModeChannel1() { return audiometer == null ? ExtendedRangeMode.NoExtendedRange : audiometer.VirtualChannel1.HardwareChannel1.ExtendedRangeMode; }
 
-        internal ExtendedRangeMode GetExtendedRangeModeChannel2() { return audiometer.VirtualChannel2.HardwareChannel1.ExtendedRangeMode; }
+        internal ExtendedRangeMode GetExtendedRangeModeChannel2() { return audiometer == null ? ExtendedRangeMode.NoExtendedRange : audiometer.VirtualChannel2.HardwareChannel1.ExtendedRangeMode; }
 
 
         public bool RestrictAutomaticallyExtendedRange { get { return restrictAutomaticallyExtendedRange; }
