@@ -18,7 +18,8 @@ namespace Tests.Logic
         private class ProtocolManager : IProtocolManager
         {
             public Protocol CurrentProtocol { get; set; } = new Protocol();
-            public event CurrentProtocolChangedDelegate CurrentProtocolChanged { add { } remove { } }
+            public event CurrentProtocolChangedDelegate CurrentProtocolChanged;
+            public void Apply(Protocol protocol) { CurrentProtocol = protocol; CurrentProtocolChanged(protocol); }
         }
 
         private readonly IAuditBaseCommunicator communicator = new AuditBaseCommunicatorFactory().Create();
@@ -153,6 +154,20 @@ namespace Tests.Logic
 
             Assert.Equal(30, tone.IntensityChannel1);
             Assert.Equal(30, speech.IntensityChannel1);
+        }
+
+        [Fact]
+        public void ProtocolWithTheKeepSettingForTheOutputIntensityKeepsChannel1()
+        {
+            logic.ToneTestLogic.IntensityChannel1 = 50;
+            logic.SpeechTestLogic.IntensityChannel1 = 50;
+            var protocol = new Protocol();
+            protocol.CommonSettings.DefaultIntensityWhenChangingOutput = (IntensityLevels)(-1000);
+
+            protocolManager.Apply(protocol);
+
+            Assert.Equal(50, logic.ToneTestLogic.IntensityChannel1);
+            Assert.Equal(50, logic.SpeechTestLogic.IntensityChannel1);
         }
 
         [Fact]

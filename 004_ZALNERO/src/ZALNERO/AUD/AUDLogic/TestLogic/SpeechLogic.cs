@@ -510,10 +510,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             FireAvailebelInputChangedChannel1(AvailebelSignals(Channel.Ch1));
 
             // Start intensities apply only while the test is inactive, so a running test keeps its
-            // levels.
+            // levels; a channel 1 default of -1000 keeps that level too.
             if (!active)
             {
-                intensictyChannel1 = protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt();
+                if ((int)protocol.CommonSettings.DefaultIntensityWhenChangingOutput != -1000) { intensictyChannel1 = protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt(); }
                 intensityChannel2 = protocol.CommonSettings.Ch2StartIntensity.AsInt();
             }
             if (TalkBackLogic != null)

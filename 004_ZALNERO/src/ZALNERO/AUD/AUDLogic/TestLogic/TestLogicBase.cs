@@ -169,9 +169,10 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             IntensityStep = val.CommonSettings.IntensitySteps;
             activateExtendedRangeAutomatically = val.CommonSettings.ActivteExtendedRangeAutomatic;
 
-            // Every protocol change resets channel 1 to the protocol default; channel 2 keeps its
-            // intensity.
-            IntensityChannel1 = val.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt();
+            // Every protocol change resets channel 1 to the protocol default, unless that is -1000,
+            // which keeps it; channel 2 keeps its intensity.
+            if ((int)val.CommonSettings.DefaultIntensityWhenChangingOutput != -1000)
+                IntensityChannel1 = val.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt();
 
             if (audiometer != null)
             {

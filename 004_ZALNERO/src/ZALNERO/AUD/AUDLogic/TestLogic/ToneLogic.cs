@@ -132,7 +132,8 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
             InputChannel1 = protocol.ToneSettings.InputChannel1;
             InputChannel2 = protocol.ToneSettings.InputChannel2;
 
-            IntensityChannel1 = protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt();
+            if ((int)protocol.CommonSettings.DefaultIntensityWhenChangingOutput != -1000)
+                IntensityChannel1 = protocol.CommonSettings.DefaultIntensityWhenChangingOutput.AsInt();
             IntensityChannel2 = protocol.CommonSettings.Ch2StartIntensity.AsInt();
             Binaural = protocol.ToneSettings.Binaural;
             SycronMode = protocol.ToneSettings.Synchrone;
