@@ -154,6 +154,22 @@ namespace Tests.Chart
             Print(chart).Dispose();
         }
 
+        [Fact]
+        public void TiltedBarsWithAShorterLowerList_Print()
+        {
+            CoordinateSystem cs;
+            ZenveNo.MelleFen.Chart chart = NewChart(0, 100, false, out cs);
+            FilledCurveExtended hatch = chart.NewCurve<FilledCurveExtended>();
+            hatch.Fill = FilledCurveExtended.FillType.TiltedBars;
+            hatch.Initialize(2, cs, new List<XYPoint>[]
+            {
+                new List<XYPoint> { new XYPoint(0, 10), new XYPoint(100, 20) },
+                new List<XYPoint> { new XYPoint(0, 30), new XYPoint(25, 35), new XYPoint(50, 40), new XYPoint(75, 40), new XYPoint(100, 45) }
+            });
+            chart.AddCurve(hatch);
+            Print(chart).Dispose();
+        }
+
         private static bool Near(Bitmap bitmap, Point p, Color color)
         {
             for (int dx = -1; dx <= 1; dx++)

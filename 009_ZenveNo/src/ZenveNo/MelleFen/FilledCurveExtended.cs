@@ -326,9 +326,9 @@ namespace ZenveNo.MelleFen
 				{
 					return;
 				}
-				// Both bounding curves must start at the same X, within 0.001. If they don't,
-				// nothing is rebuilt and the previous geometry stays.
-				if (Math.Abs(lineCurveData[0][0].X - lineCurveData[LineCurveData.Length - 1][0].X) > 0.001)
+				// Both bounding curves must start at the same X, within 0.001, and hold as many
+				// points. If they don't, nothing is rebuilt and the previous geometry stays.
+				if (Math.Abs(lineCurveData[0][0].X - lineCurveData[LineCurveData.Length - 1][0].X) > 0.001 || lineCurveData[0].Count != lineCurveData[LineCurveData.Length - 1].Count)
 				{
 					return;
 				}
