@@ -155,6 +155,24 @@ namespace Tests.Chart
         }
 
         [Fact]
+        public void BoxCurve_JoinedBoxReachingBelowThePrevious_DrawsItsUncoveredLeftEdge()
+        {
+            CoordinateSystem cs;
+            ZenveNo.MelleFen.Chart chart = NewChart(0, 100, false, out cs);
+            BoxCurve boxes = chart.NewCurve<BoxCurve>();
+            boxes.CoordinateSystem = cs;
+            boxes.Color = Color.Red;
+            boxes.DataList = new List<XYPoint> { new XYPoint(20, 20), new XYPoint(50, 10) };
+            boxes.DataList2 = new List<XYPoint> { new XYPoint(50, 40), new XYPoint(80, 30) };
+            chart.AddCurve(boxes);
+
+            using (Bitmap bitmap = Print(chart))
+            {
+                Assert.True(Near(bitmap, cs.ToScreen(new XYPoint(50, 15)), Color.Red));
+            }
+        }
+
+        [Fact]
         public void TiltedBarsWithAShorterLowerList_Print()
         {
             CoordinateSystem cs;

@@ -210,12 +210,12 @@ namespace ZenveNo.MelleFen
 
                     if (nextYTemp < y2)
                     {
-                        previousXRepeats = true;
+                        nextXRepeats = true;
                         
                     }
                     if (previousYTemp > y1)
                     {
-                        nextXRepeats = true;
+                        previousXRepeats = true;
                     }
                 }
                 else
@@ -258,7 +258,7 @@ namespace ZenveNo.MelleFen
                 }
                 // Six points in this order: previous left Y, then the corners (x1,y1), (x2,y1),
                 // (x2,y2), (x1,y2), then previous right Y. Example: previous box (0,2)-(2,5) and
-                // this box (2,1)-(4,3) give (2,1),(2,1),(4,1),(4,3),(2,3),(2,5).
+                // this box (2,1)-(4,3) give (2,2),(2,1),(4,1),(4,3),(2,3),(2,3).
                 XYPoint[] mainLine = new XYPoint[6];
                 mainLine[0] = lineStartTop;
                 mainLine[1] = lineStartBottom;
