@@ -914,8 +914,9 @@ namespace ZALNERO.AUD.AUDData
         /// <returns></returns>
         public Object Clone()
         {
-            // Each element is copied through its own Clone, so the copy's entries are separate
-            // objects from this instance's.
+            // Each element is copied through its own Clone, or for Hoertech/Oldenburger rebuilt
+            // around the same blob, so the copy's entries are separate objects from this
+            // instance's.
             TestDataSet retVal = new TestDataSet();
 
             retVal.toneDataSet = new ToneDataSet();
@@ -947,6 +948,18 @@ namespace ZALNERO.AUD.AUDData
             foreach (QuickSinData qd in QuickSinDataList)
             {
                 retVal.quickSinDataSet.Add((QuickSinData)qd.Clone());
+            }
+            foreach (HoertechOldenburgerData hod in HoertechOldenburgerDataSet.DataSet)
+            {
+                retVal.hoertechOldenburgerDataSet.DataSet.Add(new HoertechOldenburgerData(hod.ReadOnly) { Blob = hod.Blob });
+            }
+            foreach (AutoData ad in hughsonWestlakeDataSet)
+            {
+                retVal.hughsonWestlakeDataSet.Add((AutoData)ad.Clone());
+            }
+            foreach (AutoData ad in bekesyDataSet)
+            {
+                retVal.bekesyDataSet.Add((AutoData)ad.Clone());
             }
             // Built with true, as the loaders do, while the constructor and CloneAsWritable use
             // false. Points are re-added one by one with their own frequency.
@@ -1001,6 +1014,10 @@ namespace ZALNERO.AUD.AUDData
                 // QuickSin entries are copied with Clone, not with a writable variant as the other
                 // sets are.
                 retVal.quickSinDataSet.Add((QuickSinData)qd.Clone());
+            }
+            foreach (HoertechOldenburgerData hod in HoertechOldenburgerDataSet.DataSet)
+            {
+                retVal.hoertechOldenburgerDataSet.DataSet.Add(new HoertechOldenburgerData(false) { Blob = hod.Blob });
             }
             // The setter restores the empty set into the existing instance. The writable copies
             // are then restored through the field.

@@ -73,5 +73,20 @@ namespace Tests.Aud
             // Ear side code 3: the left ear only.
             Assert.Equal(3, db.Tests.Single(test => test.Name == "ToneDecay").EarSideId);
         }
+
+        [Fact]
+        public void CopiesOfADataSetKeepItsAutomaticAndHoertechResults()
+        {
+            var set = new TestDataSet();
+            set.HughsonWestlakeDataSet.Add(new AutoData(EarSide.Left, THCondidtion.Unaided, ConductionTypes.Air, SubMeasurementTypes.HL, false));
+            set.BekesyDataSet.Add(new AutoData(EarSide.Right, THCondidtion.Unaided, ConductionTypes.Air, SubMeasurementTypes.HL, false) { IsBekesy = true });
+            set.HoertechOldenburgerDataSet.DataSet.Add(new HoertechOldenburgerData(false) { Blob = XElement.Parse("<result snr=\"-4\"/>") });
+
+            foreach (TestDataSet copy in new[] { (TestDataSet)set.Clone(), set.CloneAsWritable() })
+            {
+                Assert.Equal(new object[] { EarSide.Left, EarSide.Right, "-4" },
+                    new object[] { copy.HughsonWestlakeDataSet.Single().Earside, copy.BekesyDataSet.Single().Earside, copy.HoertechOldenburgerDataSet.DataSet.Single().Blob.Attribute("snr").Value });
+            }
+        }
     }
 }
