@@ -78,8 +78,9 @@ namespace ZALNERO.AUD.AUDData
         {
             get
             {
-                // Anything not flagged as Bekesy is reported as an SOAE test.
-                return (IsBekesy) ? TestType.Bekesy : TestType.AudSOAE;
+                // Anything not flagged as Bekesy is a Hughson-Westlake run, the set TestDataSet
+                // files it in.
+                return (IsBekesy) ? TestType.Bekesy : TestType.HughsonWestlake;
             }
         }
 

@@ -75,6 +75,13 @@ namespace Tests.Aud
         }
 
         [Fact]
+        public void AutomaticToneRunIsReportedAsHughsonWestlake()
+        {
+            var autoData = new AutoData(EarSide.Left, THCondidtion.Unaided, ConductionTypes.Air, SubMeasurementTypes.HL, false);
+            Assert.Equal(TestType.HughsonWestlake, autoData.TestType);
+        }
+
+        [Fact]
         public void CopiesOfADataSetKeepItsAutomaticAndHoertechResults()
         {
             var set = new TestDataSet();
