@@ -110,6 +110,12 @@ namespace Tests.Engine
             Assert.True(control.TalkBack.SoundOn);
             Assert.Equal(60.0, control.TalkBack.Level, 3);
 
+            // Switched on before any gain is set, the talk forward presents without one.
+            tone.TalkForwardLogic.Enabled = true;
+            tone.TalkForwardLogic.Level = 60;
+            Assert.Equal(20.5, Output.AttenuatorLevel, 3);
+            tone.TalkForwardLogic.Enabled = false;
+
             // The program's controller sets the stored gain before the talk forward is switched on.
             tone.TalkForwardLogic.InputCalibration = 0;
             tone.TalkForwardLogic.Enabled = true;

@@ -306,8 +306,10 @@ namespace ZALNERO.AUD.AUDLogic.CommonLogic
             else
                 _talkForward.Level = level;
 
-            // Calibration is re-sent on every enable so the hardware matches the cached value.
-            Audiometer.SetInputCalibration(SignalType.MicFwd, m_input_calibration);
+            // Calibration is re-sent on every enable so the hardware matches the cached value; none
+            // is sent before a calibration is assigned.
+            if (m_input_calibration != int.MinValue)
+                Audiometer.SetInputCalibration(SignalType.MicFwd, m_input_calibration);
         }
 
         /// <summary>
