@@ -107,6 +107,31 @@ namespace Tests.Thor
             manager.Import(exported.DocumentElement, ImportExportOption.All);
             Assert.Equal("Service desk 42", information.CalibrationContact);
         }
+
+        [Fact]
+        public void CustomMaximum_CapsTheCalibrationOfItsTransducer()
+        {
+            IStandardCorrection correction = CustomMaximum();
+            var info = new CalibrationInfo(ZenveNo.GeneralHardware.Audiometer.SignalType.Tone, 1000, FilterType.FlatNonLinear, 7.5, -10, 120, 0, 127.5);
+
+            info = correction.CorrectCalibrationInfo(info, TransducerType.S14, FreeFieldMode.NoFreeField, 0);
+
+            Assert.Equal(110, info.MaxLevelSPL);
+            Assert.Equal(102, info.MaxLevelHL);
+        }
+
+        /// <summary>
+        /// The correction of the engine's standard, after connecting, with a maximum of 110 dB SPL for
+        /// the S14's tone at 1000 Hz.
+        /// </summary>
+        private IStandardCorrection CustomMaximum()
+        {
+            Connect(() => hardware.Connect(0));
+            ICustomStandard custom = hardware.GetInterface<ICustomStandard>();
+            custom.Active = true;
+            custom.SetMaximumLevels(TransducerType.S14, new[] { new LevelInfo(ZenveNo.GeneralHardware.Audiometer.SignalType.Tone, 1000, 110) });
+            return (IStandardCorrection)custom;
+        }
     }
 
     /// <summary>

@@ -282,9 +282,18 @@ namespace Audiometry.Calibration
 
         private double GetMaxSpl(SignalType signal, int frequency)
         {
-            // The path always uses FilterType.Standard, whatever filter the calibration has.
-            string path = XmlCalibrationStore.BuildSignalPath(false, signal, frequency, FilterType.Standard);
-            return XmlHelper.ReadValue(maximumLevels, path, Double.MinValue);
+            // The level is looked up where SetMaximumLevels stores it.
+            string path = String.Format("Level[@type='{0}']", XmlCalibrationStore.GetSignalName(signal));
+            switch (signal)
+            {
+                case SignalType.Ipsi:
+                case SignalType.Contra:
+                case SignalType.WarbleTone:
+                    if (frequency != 0)
+                        path += String.Format("[@frequency='{0}']", frequency);
+                    break;
+            }
+            return XmlHelper.ReadValue(maximumLevels, path + "/Value", Double.MinValue);
         }
 
         private static double ApplyCorrection(double hlSplConversion, double maxSpl)
