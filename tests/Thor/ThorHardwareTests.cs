@@ -120,6 +120,17 @@ namespace Tests.Thor
             Assert.Equal(102, info.MaxLevelHL);
         }
 
+        [Fact]
+        public void CustomMaximum_IsAnHlLevelInHlMode_AndTheSplMaximumInSplMode()
+        {
+            IStandardCorrection correction = CustomMaximum();
+            var level = new LevelInfo(ZenveNo.GeneralHardware.Audiometer.SignalType.Tone, 1000, 120);
+            double conversion = 7.5;
+
+            Assert.Equal(102, correction.CorrectLevelInfo(level, TransducerType.S14, ref conversion, FilterType.FlatNonLinear, LevelMode.Db_HL, FreeFieldMode.NoFreeField, 0).Level);
+            Assert.Equal(110, correction.CorrectLevelInfo(level, TransducerType.S14, ref conversion, FilterType.FlatNonLinear, LevelMode.DB_SPL, FreeFieldMode.NoFreeField, 0).Level);
+        }
+
         /// <summary>
         /// The correction of the engine's standard, after connecting, with a maximum of 110 dB SPL for
         /// the S14's tone at 1000 Hz.

@@ -233,9 +233,9 @@ namespace Audiometry.Calibration
                 // presented signal type.
                 SignalType calibSignal = FreeFieldConfigurationStandard.GetCalibrationSignal(levelInfo.SignalType);
                 int frequency = levelInfo.Frequency;
-                // In Hl mode the returned level is the stored maximum SPL. Otherwise
-                // presentationLevel serves as the HL/SPL conversion.
-                if (mode == LevelMode.Db_HL)
+                // In Hl mode presentationLevel serves as the HL/SPL conversion. Otherwise the
+                // returned level is the stored maximum SPL.
+                if (mode != LevelMode.Db_HL)
                 {
                     double maxSpl = GetMaxSpl(calibSignal, frequency);
                     // Double.MinValue marks a signal and frequency with no stored maximum.
