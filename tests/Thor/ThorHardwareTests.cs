@@ -225,6 +225,22 @@ namespace Tests.Thor
         }
 
         [Fact]
+        public void EveryInputTheChannelOrTheControlCallsSupported_IsSelected()
+        {
+            var inputs = control.GetControlInterface<ZenveNo.HardwareControl.Hardware.IInputControl>();
+            ZenveNo.HardwareControl.Hardware.IInput channel = inputs[0];
+            var isSupported = channel.GetType().GetMethod("IsSupportedInput");
+            var supported = Enum.GetValues(typeof(ZenveNo.HardwareControl.Hardware.MicrophoneInput)).Cast<ZenveNo.HardwareControl.Hardware.MicrophoneInput>()
+                .Where(input => (bool)isSupported.Invoke(channel, new object[] { input }));
+
+            foreach (var input in supported.Concat(inputs.SupportedInputs))
+            {
+                channel.Input = input;
+                Assert.Equal(input, channel.Input);
+            }
+        }
+
+        [Fact]
         public void DeviceToneSwitchKey_SwitchesTheToneThroughTheProgramsKeyboardListener()
         {
             string file = Path.GetTempFileName();

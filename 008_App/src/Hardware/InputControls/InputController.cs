@@ -57,7 +57,7 @@ namespace Hardware.InputControls {
 		public Microphone[] SupportedInputs { get { return new Microphone[]
 				{Microphone.Silence,
 				 Microphone.One, Microphone.Two, Microphone.Three,
-				 Microphone.Four, Microphone.Five, 
+				 Microphone.Four,
                  Microphone.One_Double}; } }
 
 		public int GetHardwareInputCalibrationVoltage() {

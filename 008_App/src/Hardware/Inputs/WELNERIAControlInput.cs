@@ -70,7 +70,6 @@ namespace Hardware.Inputs {
     	    case Microphone.Two:
             case Microphone.Three:
             case Microphone.Four:
-            case Microphone.Five:
             case Microphone.One_Double:
 	        case Microphone.Line1:
 	        case Microphone.Line2:
