@@ -1,15 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Microsoft.DirectX.DirectSound;
 using Xunit;
 using ZenveNo.GeneralHardware;
+using PatientResponse = ZenveNo.GeneralHardware.Audiometer.PatientResponse;
 using ZenveNo.GeneralHardware.Auxiliary;
 using ZenveNo.GeneralHardware.HardwareCalibration;
 using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.License;
+using ZenveNo.StandardCommunication;
 using ZALNERO.Magnum.Hardware.MagnumHardware;
+using MagnumHardwareControl = ZALNERO.Magnum.Hardware.MagnumHardwareControl.HardwareControl;
 
 namespace Tests.Magnum
 {
@@ -121,6 +125,20 @@ namespace Tests.Magnum
                 previous = current;
             }
             return previous * previous + beforePrevious * beforePrevious - coefficient * previous * beforePrevious;
+        }
+
+        [Fact]
+        public void PatientResponseEvent_ReachesTheSubscriberOnce()
+        {
+            var link = new SimulatedCommunication("Magnum");
+            link.Connect(0);
+            var control = new MagnumHardwareControl(link, true);
+            var responses = new List<PatientResponse>();
+            control.GetControlInterface<IAudiometerControl>().OnPatientResponse += responses.Add;
+
+            link.RaiseEvent(0x1401, (byte)PatientResponse.Response1Pressed);
+
+            Assert.Equal(PatientResponse.Response1Pressed, Assert.Single(responses));
         }
 
         [Fact]

@@ -73,10 +73,6 @@ namespace AudiometerDriver {
 				return;
 			}
             this.OnPatientResponse(response);
-            // The same handler receives the response value and then the value shifted by 2, so
-            // each button press is raised twice. Code that counts presses must allow for this; for
-            // example, a byte of 1 is raised as 1 and then as 3.
-            this.OnPatientResponse(response + 2);
         }
 
         public int NumberOfAudiometerChannels {
