@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Microsoft.DirectX.DirectSound;
 using Xunit;
@@ -47,6 +48,21 @@ namespace Tests.Magnum
             manager.Reload();
 
             Assert.Equal("Service desk 42", information.CalibrationContact);
+        }
+
+        [Fact]
+        public void Calibration_BrokenInDataStorage_ReportsTheFailedLoad()
+        {
+            Assert.True(hardware.Connect(0));
+            var manager = hardware.GetInterface<ICalibrationManager>();
+            var storage = (IDataStorage)manager.GetType().GetField("dataStorage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+            storage[0] = new byte[] { 16, 0, 0, 0, 1, 0, 0, 0, 4, 0, 0, 0, 1, 2, 3, 4 };
+            var failed = false;
+            manager.CalibrationLoadFailed = () => failed = true;
+
+            manager.Reload();
+
+            Assert.True(failed);
         }
 
         [Fact]

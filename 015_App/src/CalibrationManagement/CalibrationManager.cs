@@ -175,6 +175,9 @@ namespace CalibrationManagement
                 catch (Exception) {
                     settingsDocument =
                         ZenveNo.XmlTools.XmlHelper.CreateDocument( "MELNEDOR", "SettingsV2", "Magnum" );
+                    if (calibrationLoadFailed != null) {
+                        calibrationLoadFailed();
+                    }
                 }
             }
 
