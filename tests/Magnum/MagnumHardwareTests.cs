@@ -158,6 +158,19 @@ namespace Tests.Magnum
         }
 
         [Fact]
+        public void MicrophoneChannels_OfferTheirOwnSource_AndRefuseTheOthers()
+        {
+            var inputs = new MagnumHardwareControl(new SimulatedCommunication("Magnum"), true).GetControlInterface<IInputControl>();
+            Func<int, int, bool> available = (index, source) =>
+                (bool)inputs[index].GetType().GetMethod("IsInputAvailable").Invoke(inputs[index], new object[] { (MicrophoneInput)source });
+
+            Assert.True(available(0, 516));
+            Assert.False(available(0, 517));
+            Assert.True(available(1, 517));
+            Assert.False(available(1, 516));
+        }
+
+        [Fact]
         public void RequestStart_WithoutLicence_IsRefused()
         {
             Assert.True(hardware.Connect(0));

@@ -117,10 +117,10 @@ namespace InputDevices
                     // Each channel rejects only the microphone source that belongs to the other
                     // channel; every other value counts as available, including values the switch
                     // table cannot encode.
-                    return input != (MicrophoneInput)516;
+                    return input != (MicrophoneInput)517;
 
                 case 1:
-                    return input != (MicrophoneInput)517;
+                    return input != (MicrophoneInput)516;
             }
 
             return true;
