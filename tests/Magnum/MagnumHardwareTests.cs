@@ -171,6 +171,22 @@ namespace Tests.Magnum
         }
 
         [Fact]
+        public void MicrophoneChannel_EndingCalibration_LetsItSwitchAgain()
+        {
+            var link = new SimulatedCommunication("Magnum");
+            link.Connect(0);
+            IInput input = new MagnumHardwareControl(link, true).GetControlInterface<IInputControl>()[0];
+            input.Input = (MicrophoneInput)513;
+            Action<bool> beginCalibration = activate => input.GetType().GetMethod("BeginCalibration").Invoke(input, new object[] { activate });
+            PropertyInfo canSwitch = input.GetType().GetProperty("CanSwitch", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            beginCalibration(true);
+            Assert.False((bool)canSwitch.GetValue(input));
+            beginCalibration(false);
+            Assert.True((bool)canSwitch.GetValue(input));
+        }
+
+        [Fact]
         public void RequestStart_WithoutLicence_IsRefused()
         {
             Assert.True(hardware.Connect(0));

@@ -132,9 +132,8 @@ namespace InputDevices
 
         public void BeginCalibration(bool activate)
         {
-            // The calibrating flag is set here and never cleared in this class, so CanSwitch stays
-            // false from then on.
-            calibrating = true;
+            // While calibrating, CanSwitch stays false; calling with false ends it.
+            calibrating = activate;
 
             Enabled = activate;
         }
