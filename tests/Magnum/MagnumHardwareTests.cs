@@ -9,6 +9,7 @@ using ZenveNo.GeneralHardware;
 using PatientResponse = ZenveNo.GeneralHardware.Audiometer.PatientResponse;
 using ZenveNo.GeneralHardware.Auxiliary;
 using ZenveNo.GeneralHardware.HardwareCalibration;
+using CorrectionCurve = ZenveNo.GeneralHardware.HitRem.CorrectionCurve;
 using ZenveNo.HardwareControl.Audiometer;
 using ZenveNo.HardwareControl.Hardware;
 using ZenveNo.License;
@@ -128,6 +129,57 @@ namespace Tests.Magnum
             double[] samples = Enumerable.Range(0, played.Length / 4)
                 .Select(i => (double)BitConverter.ToInt16(played, 4 * i) + BitConverter.ToInt16(played, 4 * i + 2)).ToArray();
             Assert.True(Power(samples, 1000) > 100 * Power(samples, 4000));
+        }
+
+        /// <summary>
+        /// A correction curve holds power factors: 10 dB of correction raises the level that each
+        /// of the hardware control's meters reports by 10 dB.
+        /// </summary>
+        [Fact]
+        public void Correction_RaisesTheMeasuredLevelsByItsDecibels()
+        {
+            Assembly assembly = typeof(MagnumHardwareControl).Assembly;
+            var control = new MagnumHardwareControl(new SimulatedCommunication("Magnum"), true);
+            double[] tone = Enumerable.Range(0, 4410).Select(i => Math.Sin(2 * Math.PI * 1000 * i / 44100)).ToArray();
+            Func<string, object[], object> create = (name, arguments) => Activator.CreateInstance(assembly.GetType(name), BindingFlags.Public | BindingFlags.Instance, null, arguments, null);
+            Func<object, string, object[], object> call = (target, method, arguments) => target.GetType().GetMethod(method).Invoke(target, arguments);
+
+            Func<CorrectionCurve, double> processor = curve =>
+            {
+                object meter = create("HitRemProcessing.HitRemProcessor", new object[0]);
+                meter.GetType().GetProperty("AverageTime").SetValue(meter, 10);
+                call(meter, "Correction", new object[] { curve });
+                call(meter, "ComputeAverage", new object[] { tone.Clone() });
+                return (double)call(meter, "ComputeAverage", new object[] { tone.Clone() });
+            };
+            Func<CorrectionCurve, double> narrowband = curve =>
+            {
+                object meter = create("App.Measurement.Filtering.NarrowbandLevelMeter", new object[] { control });
+                meter.GetType().GetProperty("AverageTime").SetValue(meter, 10);
+                call(meter, "Correction", new object[] { curve });
+                call(meter, "ChangeFrequency", new object[] { 1000 });
+                double level = -200;
+                while (level == -200)
+                    level = (double)call(meter, "ComputeAverage", new object[] { tone.Clone() });
+                return level;
+            };
+            Func<CorrectionCurve, double> exponential = curve =>
+            {
+                object meter = create("ExponentialAverage.ExponentialPowerAverager", new object[0]);
+                call(meter, "SetCalibration", new object[] { curve });
+                call(meter, "Process", new object[] { tone, null });
+                return (double)call(meter, "GetLevel", new object[0]);
+            };
+            Func<CorrectionCurve, double> filterBank = curve =>
+            {
+                object bank = create("FilterBank.OctaveFilterBank", new object[0]);
+                call(bank, "BuildCorrectionWeights", new object[] { curve });
+                call(bank, "AddSpectrum", new object[] { Enumerable.Repeat(1.0, 512).ToArray(), 1.0 });
+                return ((double[])bank.GetType().GetField("currentSpectrum").GetValue(bank))[24];
+            };
+
+            foreach (var level in new[] { processor, narrowband, exponential, filterBank })
+                Assert.Equal(10, level(new CorrectionCurve(10)) - level(CorrectionCurve.NoCorrection), 6);
         }
 
         /// <summary>The power of one frequency in the samples (Goertzel).</summary>

@@ -74,16 +74,16 @@ namespace ExponentialAverage
                 {
                     for (int i = 0; i < data.Length; i++)
                     {
-                        double d = data[i] * this._correctionSquared;
-                        inData[i] = this._rmsValue = this._invSamples * d * d + this._invSamples2 * this._rmsValue;
+                        double d = data[i];
+                        inData[i] = this._rmsValue = this._invSamples * d * d * this._correctionSquared + this._invSamples2 * this._rmsValue;
                     }
                 }
                 else
                 {
                     for (int i = 0; i < data.Length; i++)
                     {
-                        double d = data[i] * this._correctionSquared;
-                        this._rmsValue = this._invSamples * d * d + this._invSamples2 * this._rmsValue;
+                        double d = data[i];
+                        this._rmsValue = this._invSamples * d * d * this._correctionSquared + this._invSamples2 * this._rmsValue;
                     }
                 }
             }

@@ -104,8 +104,8 @@ namespace FilterBank
                 // Bin centre frequency is i*22050/512; e.g. bin 24 is about 1033.6 Hz.
                 // Interpolation runs on log10 frequency.
                 double value = interpolation[Math.Log10(i * (22050.0 / 512))];
-                // Squared because the weights apply to power.
-                this._correction[i] = value * value;
+                // The curve holds power factors, which weight the power as they are.
+                this._correction[i] = value;
             }
         }
     }

@@ -131,8 +131,8 @@ namespace HitRemProcessing
                 double result = 0.0;
                 for (int i = 0; i < samples.Length; i++)
                 {
-                    double s = samples[i] * this._correctionSquared;
-                    samples[i] = result = this._movingAverage.Update(s * s);
+                    double s = samples[i];
+                    samples[i] = result = this._movingAverage.Update(s * s * this._correctionSquared);
                 }
 
                 // Reset may have been requested by another thread while the block was being

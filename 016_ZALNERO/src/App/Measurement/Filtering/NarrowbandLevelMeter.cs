@@ -159,8 +159,8 @@ namespace App.Measurement.Filtering
 				double GainCompensation = IndividualCorrectionCurve.ScaledValues[ StopIndex ];
 				for ( int i = 0; i < Input.Length; ++i )
 				{
-					double OutVal = Input[ i ] * GainCompensation;
-					Input[ i ] = LastValue = NoiseAverage.Update( OutVal * OutVal );
+					double OutVal = Input[ i ];
+					Input[ i ] = LastValue = NoiseAverage.Update( OutVal * OutVal * GainCompensation );
 				}
 
 				// While samples inside the hardware delay remain, the whole block is zeroed and
