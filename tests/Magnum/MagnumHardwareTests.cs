@@ -239,6 +239,23 @@ namespace Tests.Magnum
         }
 
         [Fact]
+        public void MicrophoneChannel_HoldingARecordedOnlyInput_IsEnabledAndConnectedWithoutSendingIt()
+        {
+            var link = new SimulatedCommunication("Magnum");
+            link.Connect(0);
+            var control = new MagnumHardwareControl(link, true);
+            IInput input = control.GetControlInterface<IInputControl>()[0];
+            input.Input = MicrophoneInput.InputCopy;
+
+            input.GetType().GetProperty("Enabled").SetValue(input, true);
+            control.Connect();
+
+            Assert.True(control.Connected);
+
+            Assert.Equal(MicrophoneInput.InputCopy, input.Input);
+        }
+
+        [Fact]
         public void RequestStart_WithoutLicence_IsRefused()
         {
             Assert.True(hardware.Connect(0));

@@ -91,9 +91,7 @@ namespace InputDevices
 
                     // These input values are only recorded and never sent to hardware, and the
                     // input monitor gain is left unchanged for them.
-                    if (value == (MicrophoneInput)1 || value == (MicrophoneInput)3
-                        || value == (MicrophoneInput)4 || value == (MicrophoneInput)257
-                        || value == MicrophoneInput.InputCopy || value == MicrophoneInput.InputHearingLossSimulator)
+                    if (IsRecordedOnly(value))
                     {
                         currentInput = value;
 
@@ -290,6 +288,12 @@ namespace InputDevices
 
         private void Response(MicrophoneInput input)
         {
+            // A recorded-only input stays off the hardware when Enabled or a connect resends it.
+            if (IsRecordedOnly(input))
+            {
+                return;
+            }
+
             // The gain event fires only when the active state actually changes, never on repeated
             // identical settings.
             if (active != (IsMicrophoneSource(input) && enabled))
@@ -341,6 +345,13 @@ namespace InputDevices
                 default:
                     return false;
             }
+        }
+
+        private static bool IsRecordedOnly(MicrophoneInput input)
+        {
+            return input == (MicrophoneInput)1 || input == (MicrophoneInput)3
+                || input == (MicrophoneInput)4 || input == (MicrophoneInput)257
+                || input == MicrophoneInput.InputCopy || input == MicrophoneInput.InputHearingLossSimulator;
         }
 
         internal event GainChangedDelegate GainChanged;
