@@ -21,6 +21,8 @@ using ZALNERO.ABControlPanel.Hardware;
 using ZALNERO.ABControlPanel.Keyboard;
 using ZALNERO.ABControlPanel.Utilities;
 using ZALNERO.ABControlPanel.Views;
+using SpeechStoreType = ZALNERO.ABControlPanel.Extensions.ProtocolExtensions.SpeechStoreType;
+using ToneStoreType = ZALNERO.AUD.AUDLogic.TestLogic.ToneStoreType;
 
 namespace Tests.Program
 {
@@ -361,6 +363,25 @@ namespace Tests.Program
             {
                 File.Delete(file);
             }
+        }
+
+        [Fact]
+        public void StoreTypeButtonsRaiseOnlyTheStoreTypeThatIsChosen()
+        {
+            var speech = new SpeechTestView();
+            var speechTypes = new System.Collections.Generic.List<SpeechStoreType>();
+            speech.StoreTypeChanged += (sender, e) => speechTypes.Add(e.StoreType);
+            var tone = new ToneTestView();
+            var toneTypes = new System.Collections.Generic.List<ToneStoreType>();
+            tone.StoreTypeChanged += (sender, e) => toneTypes.Add(e.StoreType);
+
+            foreach (string name in new[] { "radioButtonSRT", "radioButtonUCL" })
+                Descendants(speech).OfType<RadioButton>().Single(c => c.Name == name).Checked = true;
+            foreach (string name in new[] { "radioButtonAIR", "radioButtonMCL" })
+                Descendants(tone).OfType<RadioButton>().Single(c => c.Name == name).Checked = true;
+
+            Assert.Equal(new System.Collections.Generic.List<SpeechStoreType> { SpeechStoreType.SRT, SpeechStoreType.UCL }, speechTypes);
+            Assert.Equal(new System.Collections.Generic.List<ToneStoreType> { ToneStoreType.AudibleIntensityReference, ToneStoreType.MostComfortableLevel }, toneTypes);
         }
 
         [Fact]

@@ -314,12 +314,12 @@ namespace ZALNERO.ABControlPanel.Views
         }
 
         /// <summary>
-        /// The sender's Checked state is not tested, so WR2 is raised whenever this button's
-        /// CheckedChanged fires, including when it becomes unchecked.
+        /// Each store type is raised only when its button becomes checked, not when a sibling's
+        /// choice unchecks it.
         /// </summary>
         private void RadioButtonWr2OnCheckedChanged(object sender, EventArgs eventArgs)
         {
-            if (StoreTypeChanged != null)
+            if (StoreTypeChanged != null && radioButtonMD2.Checked)
             {
                 StoreTypeChanged(
                     this,
@@ -332,7 +332,7 @@ namespace ZALNERO.ABControlPanel.Views
 
         private void RadioButtonWr1OnCheckedChanged(object sender, EventArgs eventArgs)
         {
-            if (StoreTypeChanged != null)
+            if (StoreTypeChanged != null && radioButtonMD1.Checked)
             {
                 StoreTypeChanged(
                     this,
@@ -345,7 +345,7 @@ namespace ZALNERO.ABControlPanel.Views
 
         private void RadioButtonUclOnCheckedChanged(object sender, EventArgs eventArgs)
         {
-            if (StoreTypeChanged != null)
+            if (StoreTypeChanged != null && radioButtonUCL.Checked)
             {
                 StoreTypeChanged(
                     this,
@@ -358,7 +358,7 @@ namespace ZALNERO.ABControlPanel.Views
 
         private void RadioButtonSrtOnCheckedChanged(object sender, EventArgs eventArgs)
         {
-            if (StoreTypeChanged != null)
+            if (StoreTypeChanged != null && radioButtonSRT.Checked)
             {
                 StoreTypeChanged(
                     this,

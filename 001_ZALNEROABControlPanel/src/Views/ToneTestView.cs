@@ -30,12 +30,12 @@ namespace ZALNERO.ABControlPanel.Views
 		}
 
 		/// <summary>
-		/// This is raised on every CheckedChanged of this button, including when it is unchecked
-		/// because a sibling was chosen.
+		/// Each store type is raised only when its button becomes checked, not when a sibling's
+		/// choice unchecks it.
 		/// </summary>
 		private void RadioButtonUclOnCheckedChanged(object sender, EventArgs eventArgs)
 		{
-			if (StoreTypeChanged != null)
+			if (StoreTypeChanged != null && radioButtonUCL.Checked)
 			{
 				StoreTypeChanged(this, new ToneStoreTypeChangedEventArgs {StoreType = ToneStoreType.UserControlledLevel});
 			}
@@ -43,7 +43,7 @@ namespace ZALNERO.ABControlPanel.Views
 
 		private void RadioButtonMclOnCheckedChanged(object sender, EventArgs eventArgs)
 		{
-			if (StoreTypeChanged != null)
+			if (StoreTypeChanged != null && radioButtonMCL.Checked)
 			{
 				StoreTypeChanged(this, new ToneStoreTypeChangedEventArgs {StoreType = ToneStoreType.MostComfortableLevel});
 			}
@@ -51,7 +51,7 @@ namespace ZALNERO.ABControlPanel.Views
 
 		private void RadioButtonHlOnCheckedChanged(object sender, EventArgs eventArgs)
 		{
-			if (StoreTypeChanged != null)
+			if (StoreTypeChanged != null && radioButtonAIR.Checked)
 			{
 				StoreTypeChanged(this, new ToneStoreTypeChangedEventArgs { StoreType = ToneStoreType.AudibleIntensityReference});
 			}
