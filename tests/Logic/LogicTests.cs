@@ -154,6 +154,8 @@ namespace Tests.Logic
 
             Assert.Equal(30, tone.IntensityChannel1);
             Assert.Equal(30, speech.IntensityChannel1);
+            tone.Activate();
+            speech.Activate();
         }
 
         [Fact]

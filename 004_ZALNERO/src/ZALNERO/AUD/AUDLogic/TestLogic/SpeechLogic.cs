@@ -1308,9 +1308,13 @@ namespace ZALNERO.AUD.AUDLogic.TestLogic
 
         public override void Activate()
         {
-            // Filters and maximum levels are applied before base.Activate.
-            UpdateFilter();
-            UpdateFilter2();
+            // Filters and maximum levels are applied before base.Activate; filters only with an
+            // audiometer.
+            if (audiometer != null)
+            {
+                UpdateFilter();
+                UpdateFilter2();
+            }
             UpdateMaxIntensities(Channel.Multi);
             base.Activate();
 
