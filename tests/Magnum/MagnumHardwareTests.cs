@@ -42,6 +42,8 @@ namespace Tests.Magnum
             Assert.True(hardware.Connect(0));
             var information = hardware.GetInterface<ICalibrationInformation>();
             var manager = hardware.GetInterface<ICalibrationManager>();
+            int externalSaves = 0;
+            manager.ExternalDataSave += () => externalSaves++;
             information.CalibrationContact = "Service desk 42";
             manager.Save();
             information.CalibrationContact = "";
@@ -49,6 +51,7 @@ namespace Tests.Magnum
             manager.Reload();
 
             Assert.Equal("Service desk 42", information.CalibrationContact);
+            Assert.Equal(1, externalSaves);
         }
 
         [Fact]

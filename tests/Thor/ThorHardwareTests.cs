@@ -91,12 +91,22 @@ namespace Tests.Thor
             Connect(() => hardware.Connect(0));
             var information = hardware.GetInterface<ICalibrationInformation>();
             var manager = hardware.GetInterface<ICalibrationManager>();
+            int externalSaves = 0;
+            manager.ExternalDataSave += () => externalSaves++;
             information.CalibrationContact = "Service desk 42";
             manager.Save();
             information.CalibrationContact = "";
 
             manager.Reload();
             Assert.Equal("Service desk 42", information.CalibrationContact);
+            Assert.Equal(1, externalSaves);
+            Assert.Equal(ErrorCodeSave.SUCCESS, manager.ErrorCodeSave);
+            var random = new Random(1);
+            information.CalibrationContact = new string(Enumerable.Range(0, 40000).Select(i => (char)random.Next(33, 127)).ToArray());
+            Assert.ThrowsAny<Exception>(() => manager.Save());
+            Assert.Equal(ErrorCodeSave.FAILED, manager.ErrorCodeSave);
+            Assert.Equal(1, externalSaves);
+            information.CalibrationContact = "Service desk 42";
 
             string file = Path.GetTempFileName();
             manager.Export(ImportExportOption.All).Save(file);

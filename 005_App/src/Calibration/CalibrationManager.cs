@@ -268,6 +268,9 @@ namespace Calibration
         /// </summary>
         public void Save()
         {
+            // The error code reads FAILED until the record is written, so a save that throws
+            // leaves it set.
+            this.ErrorCodeSave = ErrorCodeSave.FAILED;
             // The document from the last Reload is reused, so elements that no node writes are
             // kept on save.
             XmlElement root = this.calibrationDocument.DocumentElement;
@@ -298,6 +301,11 @@ namespace Calibration
             writer.Write(compressed.GetBuffer(), 0, (int)compressed.Length);
             // The whole record replaces the contents of slot 0.
             this.dataStorage[0] = buffer;
+            this.ErrorCodeSave = ErrorCodeSave.SUCCESS;
+            if (this.ExternalDataSave != null)
+            {
+                this.ExternalDataSave();
+            }
         }
 
         /// <summary>

@@ -220,6 +220,10 @@ namespace CalibrationManagement
             binwriter.Write( cstream.GetBuffer(), 0, (int)cstream.Length );
 
             dataStorage[0] = eepromCache;
+            if ( ExternalDataSave != null )
+            {
+                ExternalDataSave();
+            }
         }
 
         /// <summary>
